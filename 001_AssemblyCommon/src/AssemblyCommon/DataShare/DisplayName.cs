@@ -1,0 +1,18 @@
+using System;
+using System.Runtime.Serialization.Formatters.Binary;
+using ES;
+using ES.InternalHelpers;
+using ES.Constraints;
+using ES.Definitions;
+
+
+namespace Common
+{
+    [ES.Constraints.RequireAttribute("item")]
+    public struct DisplayName: ES.IComponent
+    {
+        [ES.Constraints.Size(384)]
+        [ES.Definitions.Default("item", true)]
+        public String           name;
+    }
+}

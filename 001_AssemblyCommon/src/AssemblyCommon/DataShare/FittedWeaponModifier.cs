@@ -1,0 +1,22 @@
+using System;
+using System.Runtime.Serialization.Formatters.Binary;
+using ES;
+using ES.InternalHelpers;
+using ES.Constraints;
+using ES.Definitions;
+
+
+namespace Common
+{
+    // @group possession
+    [ES.Constraints.Unique("weaponPossession", "modifierPossession")]
+    public struct FittedWeaponModifier: ES.IComponent
+    {
+        [ES.Constraints.ReferAttribute("loadout")]
+        public UInt64           loadout;
+        [ES.Constraints.ReferAttribute("possession")]
+        public UInt64           weaponPossession;
+        [ES.Constraints.ReferAttribute("possession")]
+        public UInt64           modifierPossession;
+    }
+}

@@ -1,0 +1,5 @@
+using ES;
+
+namespace Common.Debug
+{
+}

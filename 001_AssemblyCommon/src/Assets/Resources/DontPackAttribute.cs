@@ -1,0 +1,9 @@
+using System;
+
+namespace Common
+{
+	[AttributeUsage (AttributeTargets.Field, AllowMultiple = false)]  
+	public class DontPackAttribute : Attribute  
+	{
+	}
+}

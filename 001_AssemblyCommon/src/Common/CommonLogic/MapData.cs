@@ -1,0 +1,8 @@
+namespace Common
+{
+	public class MapTables : ES.TableSet<MapTables>
+	{
+		public ES.Table<Map> map;
+		public ES.Table<MapRequiredPlayerLevel> mapRequiredPlayerLevel;
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace ES {
+
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = false)]
+    public class InterpolateAttribute : Attribute {
+        
+    }
+}

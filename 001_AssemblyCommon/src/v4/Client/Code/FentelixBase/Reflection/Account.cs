@@ -1,0 +1,15 @@
+using ES;
+using ES.Constraints;
+using System;
+using ES.Definitions;
+namespace Common
+{
+	public struct Account : IComponent
+	{
+		[Size(512)] public string login;
+		[Size(2048)] public string avatarUrl;
+		[Default(0, hiddenOff:true)] public int sessionNum;
+		[DontPack][CustomType("date")][Default( "now()::date", beFunction:false)] public DateTime singupDate;
+		[Default( "now()::date", beFunction:false)][CustomType("date")][DontPack] public DateTime lastLoginDate;
+	}
+}

@@ -1,0 +1,11 @@
+using ES;
+using ES.Constraints;
+using ES.Definitions;
+
+namespace Common
+{
+	public struct BundleCategory : IComponent
+	{
+		[Size(256)][Unique][Default("unnamed category", true)] public string name;
+	}
+}

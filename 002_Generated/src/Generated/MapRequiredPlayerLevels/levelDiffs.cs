@@ -1,0 +1,34 @@
+using ES;
+using Bearded.Utilities;
+using MemberwiseEquality;
+using Common;
+using Common.Meta;
+using Common.Meta.Attributes;
+using Common.Meta.Database;
+using Common.Meta.Parsing;
+using Common.Meta.Queries;
+using Experimental;
+using Experimental.Generator;
+using Experimental.ComponentTables;
+
+public static partial class ILGenerated
+{
+	public static void DoCDiffMapRequiredPlayerLevellevel(
+		ColumnPatcher cp,
+		Table<MapRequiredPlayerLevel> table1,
+		int i1,
+		Table<MapRequiredPlayerLevel> table2,
+		int i2
+	)
+	{
+		var cp_ = cp;
+		if (i1 == -1)
+		{
+			cp_.PackSInt32(table2.data[i2].level);
+		}
+		else
+		{
+			cp_.PackSInt32(table1.data[i1].level, table2.data[i2].level);
+		}
+	}
+}

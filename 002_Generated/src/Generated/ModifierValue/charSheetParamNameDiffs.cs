@@ -1,0 +1,34 @@
+using ES;
+using Bearded.Utilities;
+using MemberwiseEquality;
+using Common;
+using Common.Meta;
+using Common.Meta.Attributes;
+using Common.Meta.Database;
+using Common.Meta.Parsing;
+using Common.Meta.Queries;
+using Experimental;
+using Experimental.Generator;
+using Experimental.ComponentTables;
+
+public static partial class ILGenerated
+{
+	public static void DoCDiffModifierValuecharSheetParamName(
+		ColumnPatcher cp,
+		Table<ModifierValue> table1,
+		int i1,
+		Table<ModifierValue> table2,
+		int i2
+	)
+	{
+		var cp_ = cp;
+		if (i1 == -1)
+		{
+			cp_.PackID(table2.data[i2].charSheetParamName);
+		}
+		else
+		{
+			cp_.PackID(table1.data[i1].charSheetParamName, table2.data[i2].charSheetParamName);
+		}
+	}
+}

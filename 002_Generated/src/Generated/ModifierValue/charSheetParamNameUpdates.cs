@@ -1,0 +1,35 @@
+using ES;
+using Bearded.Utilities;
+using MemberwiseEquality;
+using Common;
+using Common.Meta;
+using Common.Meta.Attributes;
+using Common.Meta.Database;
+using Common.Meta.Parsing;
+using Common.Meta.Queries;
+using Experimental;
+using Experimental.Generator;
+using Experimental.ComponentTables;
+
+public static partial class ILGenerated
+{
+	public static void DoCApplyModifierValuecharSheetParamName(
+		ColumnPatcher cp,
+		Table<ModifierValue> table1,
+		int i1,
+		Table<ModifierValue> table2,
+		int i2
+	)
+	{
+		ref var component = ref table2.data[i2];
+		var cp_ = cp;
+		if (i1 == -1)
+		{
+			component.charSheetParamName = cp_.UnpackID();
+		}
+		else
+		{
+			component.charSheetParamName = cp_.UnpackID(table1.data[i1].charSheetParamName);
+		}
+	}
+}

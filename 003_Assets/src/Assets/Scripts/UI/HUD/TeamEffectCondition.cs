@@ -1,0 +1,10 @@
+using UnityEngine;
+using GameClient.Player;
+
+namespace GameClient {
+	public class TeamEffectCondition : MonoBehaviour {
+
+		public AvatarDescription avatarDescription;
+
+	}
+}

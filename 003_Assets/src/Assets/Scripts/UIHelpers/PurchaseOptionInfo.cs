@@ -1,0 +1,9 @@
+namespace GameClient.UI.MainMenu
+{
+    public class PurchaseOptionInfo
+    {
+        public ulong BundleId;
+        public int HardAmount;
+        public int SoftAmount;
+    }
+}

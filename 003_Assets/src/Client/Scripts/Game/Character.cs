@@ -1,0 +1,17 @@
+using BEPUutilities;
+
+using Common;
+using Common.Game.Input;
+using Common.Meta;
+
+using UnityEngine;
+using UnityEngine.UI;
+
+
+namespace GameClient
+{
+	public class Character : MonoBehaviour
+	{
+		public ulong id;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Common.Game.Physics
+{
+    public class BEPURigidBody : MonoBehaviour
+    {
+        public float mass = 1f;
+    }
+}

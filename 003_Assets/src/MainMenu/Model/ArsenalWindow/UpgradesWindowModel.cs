@@ -1,0 +1,7 @@
+namespace GameClient.UI.MainMenu.Models.ArsenalWindow
+{
+    public class UpgradesWindowModel
+    {
+        public EquipItemPossession CurrentItem;
+    }
+}

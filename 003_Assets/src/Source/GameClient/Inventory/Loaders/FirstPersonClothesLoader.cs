@@ -1,0 +1,20 @@
+using UnityEngine;
+
+using ES;
+
+using Common.Game;
+
+using GameClient.Player;
+
+using GameClient.Items;
+
+namespace GameClient.Inventory.Loaders
+{
+    public class FirstPersonClothesLoader : ClothesLoader
+    {
+      protected override void OnDestroy()
+      {
+              base.OnDestroy();
+      }
+    }
+}

@@ -1,0 +1,68 @@
+using UnityEngine;
+
+namespace GameClient {
+	public class GameMatchWrapper : MonoBehaviour {
+		const string helpString = @"
+===========================================
+            Помощь для новичков:
+===========================================
+ Shift+1 -- включает режим разработчика
+ Shift+2 -- показывает график, где ticks - количество тиков за кадр, lead - значение leadTime (время предсказания в тиках)
+ Shift+3 -- показывает разброс пуль
+ 
+ Shift+U,I -- подкрутить fakeLag [0, 150] (в одну сторону, к пингу прибавляется два раза - на вход и на выход)
+ Shift+J,K -- подкрутить fakeJitter [не больше 20% от fakeLag] (разброс, дополнительный случайный лаг)
+ Shift+N,M -- подкрутить fakePacketLoss [0, 10] (процент потерянных пакетов)
+-------------------------------------------
+ Lost commands - количество пропущенных сервером команд - из-за потерь пакетов, ведёт к misprediction
+ Idled ticks - сколько тиков мы сидели без апдейта логики (бывает, если ушли слишком далеко от сервера)
+ Extrapolated ticks - сколько тиков было проэкстраполировано (не хватило данных сервера, не должно быть заметно)
+
+ lerp/lead time - время в тиках для interpolation time / prediction time
+ applyLag - насколько мы отходим от последнего полученного значения, минимум и максимум
+ server future commands - сколько у сервера лишних команд, минимум и максимум
+ calculated lead - на сколько тиков визуально отстает мир вокруг нас
+ 
+ MISPREDICTION - прокрутка локального стейта, при несовпадении с сервером, вызывает визуальный лаг
+ PROKRUCHENO - выявлена прокрутка - визуально лагает, бывает на респавне и после лага
+ COMMAND LOSS - количество потерянных команд - ведёт к misprediction
+ APPLY TIMEOUT - прокрутка при слишком большом лаге от сервера - вызывает визуальный лаг
+
+ PODKRUTKA - подкрутка ожидаемого времени сервера, само по себе ни на что не влияет, 
+                         служебная инфа, вас она не должна волновать, проходите мимо, тут не на что смотреть
+        ";
+
+		struct Settings {
+			public float shadowDistance;
+		}
+
+		private Settings curSettings;
+
+		public GameMatch gameMatch { get; private set; }
+
+		void Awake() {
+			ClientMonitor.logger.Log(Common.Debug.LogTag.APP, "creating GameMatch object", 0);
+			gameMatch = new GameMatch(Common.Game.Net.instance);
+			gameObject.AddComponent<InputController>(); // Контроллер слушает кнопки и отсылает на гейммэтч, но блокируется, если какое-то UI окно открыто
+			curSettings = new Settings {
+				shadowDistance = 40.0f
+			};
+
+			Audio.AudioManager.LockAudioListener(false);
+		}
+
+		public void Start() {
+			gameMatch.Start();
+		}
+
+		public void Update() {
+			gameMatch.Update();
+		}
+
+		void OnDestroy() {
+			ClientMonitor.logger.Log(Common.Debug.LogTag.APP, "destroing GameMatch", 0);
+			gameMatch.Kill();
+			gameMatch = null;
+		}
+	}
+}
