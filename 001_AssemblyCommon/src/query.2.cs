@@ -136,7 +136,6 @@ namespace ES
                                 }
                             }
 
-                            public delegate void Processor(ulong e1id, ref E1C1 e1c1, ref E1C2 e1c2, ref E1C3 e1c3, ulong e2id, ref E2C1 e2c1, ref E2C2 e2c2, ref E2C3 e2c3);
                         }
                     }
 

@@ -1,6 +1,5 @@
 using System.Runtime.Serialization.Formatters.Binary;
 using ES;
-using ES.InternalHelpers;
 using BEPUutilities;
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization.Formatters.Binary;
 using ES;
-using ES.InternalHelpers;
 using ES.Constraints;
 using ES.Definitions;
 
@@ -11,7 +10,7 @@ namespace Common
     [ES.Constraints.RequireAttribute("item")]
     public struct DisplayName: ES.IComponent
     {
-        [ES.Constraints.Size(384)]
+        [Size(384)]
         [ES.Definitions.Default("item", true)]
         public String           name;
     }

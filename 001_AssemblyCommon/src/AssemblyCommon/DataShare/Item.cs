@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization.Formatters.Binary;
 using ES;
-using ES.InternalHelpers;
 using ES.Constraints;
 using ES.Definitions;
 
@@ -27,7 +26,7 @@ namespace Common
     {
         [ES.Constraints.Unique]
         [ES.Definitions.Default("item", true)]
-        [ES.Constraints.Size(256)]
+        [Size(256)]
         public String           name;
         [ES.Constraints.CheckWithInteger(CheckWithInteger.Operator.GreaterOrEqual, 0)]
         [ES.Definitions.Default(1, true)]

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization.Formatters.Binary;
 using ES;
-using ES.InternalHelpers;
 using ES.Constraints;
 using ES.Definitions;
 
@@ -13,7 +12,7 @@ namespace Common
     {
         [ES.Constraints.ReferAttribute("account")]
         public UInt64           account;
-        [ES.Constraints.Size(256)]
+        [Size(256)]
         public String           name;
     }
 }

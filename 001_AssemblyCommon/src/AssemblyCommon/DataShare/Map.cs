@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization.Formatters.Binary;
 using ES;
-using ES.InternalHelpers;
 using ES.Constraints;
 
 
@@ -9,7 +8,7 @@ namespace Common
 {
     public struct Map: ES.IComponent
     {
-        [ES.Constraints.Size(256)]
+        [Size(256)]
         [ES.Constraints.Unique]
         public String           name;
     }

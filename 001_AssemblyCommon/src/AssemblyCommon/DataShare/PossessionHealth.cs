@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization.Formatters.Binary;
 using ES;
-using ES.InternalHelpers;
 using ES.Constraints;
 using ES.Definitions;
 
@@ -12,7 +11,7 @@ namespace Common
     [ES.Constraints.RequireAttribute("possession")]
     public struct PossessionHealth: ES.IComponent
     {
-        [ES.Constraints.Size(8)]
+        [Size(8)]
         public Int32            health;
     }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization.Formatters.Binary;
 using ES;
-using ES.InternalHelpers;
 using ES.Constraints;
 
 
@@ -11,7 +10,7 @@ namespace Common
     public struct SubscriptionStatus: ES.IComponent
     {
         [ES.Constraints.Unique]
-        [ES.Constraints.Size(256)]
+        [Size(256)]
         public String           name;
     }
 }

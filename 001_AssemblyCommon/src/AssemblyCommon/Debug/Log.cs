@@ -1,4 +1,3 @@
-using ES.Analytics;
 using ES;
 
 

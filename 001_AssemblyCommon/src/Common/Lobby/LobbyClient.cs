@@ -274,9 +274,9 @@ namespace Common.Lobby
 			{
 				var dataStartOffset = MessageParser.MessageHeaderSize;
 				var dataPacker = new BitPacker(sendArgs.Buffer, dataStartOffset, sendArgs.Buffer.Length - MessageParser.MessageHeaderSize);
-				Utility.Pack(message, dataPacker);
+				Protocol.Utility.Pack(message, dataPacker);
 				var dataSize = dataPacker.Length;
-				Utility.PackHeader(message.Kind, (uint)dataSize, sendArgs.Buffer, 0);
+				Protocol.Utility.PackHeader(message.Kind, (uint)dataSize, sendArgs.Buffer, 0);
 				sendArgs.SetBuffer(0, dataSize + MessageParser.MessageHeaderSize);
 				if (!socket.SendAsync(sendArgs))
 				{

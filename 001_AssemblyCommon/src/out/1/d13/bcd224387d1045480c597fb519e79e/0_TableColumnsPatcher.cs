@@ -8,8 +8,6 @@ using ES.Constraints;
 #if UNITY_EDITOR
     using StarMadeUnity;
 #else
-    using Lidgren.Network;
-    using UnityEngine;
 #endif
 
 namespace ES

@@ -8,7 +8,6 @@ using ES.Constraints;
 #if UNITY_EDITOR
     using StarMadeUnity;
 #else   
-    using UnityEngine;
 #endif
 
 namespace ES

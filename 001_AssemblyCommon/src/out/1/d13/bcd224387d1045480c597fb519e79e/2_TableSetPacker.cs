@@ -6,8 +6,6 @@ using Common;
 #if UNITY_EDITOR
     using StarMadeUnity;
 #else
-    using Lidgren.Network;
-    using UnityEngine;
 #endif
 
 

@@ -8,8 +8,8 @@ namespace Common
 	{
 		[Size(512)] public string login;
 		[Size(2048)] public string avatarUrl;
-		[Default(0, hiddenOff:true)] public int sessionNum;
-		[DontPack][CustomType("date")][Default( "now()::date", beFunction:false)] public DateTime singupDate;
-		[Default( "now()::date", beFunction:false)][CustomType("date")][DontPack] public DateTime lastLoginDate;
+		[Default(0, true)] public int sessionNum;
+		[DontPack][CustomType("date")][Default( "now()::date", false)] public DateTime singupDate;
+		[Default( "now()::date", false)][CustomType("date")][DontPack] public DateTime lastLoginDate;
 	}
 }

@@ -1,0 +1,6 @@
+namespace Common
+{
+    public struct Beacon: ES.IComponent
+    {
+    }
+}

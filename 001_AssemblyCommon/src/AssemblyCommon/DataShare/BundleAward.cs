@@ -1,0 +1,6 @@
+namespace Common
+{
+    public struct BundleAward: ES.IComponent
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Common
+{
+    public struct Upgrade: ES.IComponent
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ES
+{
+    public interface IComponent
+    {
+    }
+}

@@ -1,0 +1,45 @@
+// Stand-in for BEPUutilities.Quaternion of the BEPUphysics v1 math library (not served by the registries here):
+// the members that the project calls, with real math.
+namespace BEPUutilities
+{
+    public struct Quaternion
+    {
+        public float X;
+        public float Y;
+        public float Z;
+        public float W;
+
+        public Quaternion(float x, float y, float z, float w)
+        {
+            X = x;
+            Y = y;
+            Z = z;
+            W = w;
+        }
+
+        public static bool operator ==(Quaternion a, Quaternion b)
+        {
+            return a.X == b.X && a.Y == b.Y && a.Z == b.Z && a.W == b.W;
+        }
+
+        public static bool operator !=(Quaternion a, Quaternion b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is Quaternion && this == (Quaternion)obj;
+        }
+
+        public override int GetHashCode()
+        {
+            return X.GetHashCode() ^ (Y.GetHashCode() * 397) ^ (Z.GetHashCode() * 7919) ^ (W.GetHashCode() * 104729);
+        }
+
+        public override string ToString()
+        {
+            return "{" + X + ", " + Y + ", " + Z + ", " + W + "}";
+        }
+    }
+}
