@@ -24,6 +24,7 @@ namespace Common.Debug
         UnityLog = 0x10000,                 // использовать для отладки обработки логов unity (Application.RegisterLogCallback...)        
         Analytics = 0x20000,                // прнимается на стороне клиента, нет отношения к админке
         MatchManager = 0x40000,
-        Sound = 0x80000                     // звук
+        Sound = 0x80000,                    // звук
+        Localization = 0x100000             // тексты интерфейса на языке системы
     }
 }

@@ -2,6 +2,7 @@ using System.Collections;
 using BestHTTP;
 using Common;
 using GameClient.Storage;
+using Config = GameClient.Storage.Config;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;

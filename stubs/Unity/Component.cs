@@ -1,0 +1,112 @@
+// Stand-in for Unity's UnityEngine.Component: a part of a GameObject.
+using System;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        private GameObject owner;
+
+        internal void Attach(GameObject gameObject)
+        {
+            owner = gameObject;
+        }
+
+        internal virtual Component CloneFor(GameObject gameObject)
+        {
+            var copy = (Component)MemberwiseClone();
+            copy.owner = gameObject;
+            copy.destroyed = false;
+            return copy;
+        }
+
+        public GameObject gameObject
+        {
+            get { return owner; }
+        }
+
+        public Transform transform
+        {
+            get { return owner.transform; }
+        }
+
+        public string tag
+        {
+            get { return owner.tag; }
+            set { owner.tag = value; }
+        }
+
+        public T GetComponent<T>()
+        {
+            return owner.GetComponent<T>();
+        }
+
+        public Component GetComponent(Type type)
+        {
+            return owner.GetComponent(type);
+        }
+
+        public T[] GetComponents<T>()
+        {
+            return owner.GetComponents<T>();
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return owner.GetComponentInChildren<T>();
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            return owner.GetComponentInChildren<T>(includeInactive);
+        }
+
+        public T[] GetComponentsInChildren<T>()
+        {
+            return owner.GetComponentsInChildren<T>();
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            return owner.GetComponentsInChildren<T>(includeInactive);
+        }
+
+        public void SendMessage(string methodName)
+        {
+            owner.SendMessage(methodName);
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            owner.SendMessage(methodName, value);
+        }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            owner.SendMessage(methodName, value, options);
+        }
+    }
+
+    public class Behaviour : Component
+    {
+        private bool isEnabled = true;
+
+        public bool enabled
+        {
+            get { return isEnabled; }
+            set
+            {
+                if (isEnabled == value)
+                    return;
+                isEnabled = value;
+                if (gameObject != null && gameObject.activeInHierarchy)
+                    Engine.EnabledChanged(this, value);
+            }
+        }
+
+        public bool isActiveAndEnabled
+        {
+            get { return isEnabled && gameObject.activeInHierarchy; }
+        }
+    }
+}

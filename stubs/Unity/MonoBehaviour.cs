@@ -1,0 +1,67 @@
+// Stand-in for Unity's UnityEngine.MonoBehaviour: coroutines and Invoke, run by the frame loop of Engine.
+using System.Collections;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool awoken;
+        internal bool started;
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            return Engine.StartCoroutine(this, routine);
+        }
+
+        public Coroutine StartCoroutine(string methodName)
+        {
+            var method = Engine.FindMessage(GetType(), methodName, null);
+            return Engine.StartCoroutine(this, (IEnumerator)method.Invoke(this, null));
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            Engine.StopCoroutine(routine);
+        }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            Engine.StopCoroutine(this, routine);
+        }
+
+        public void StopAllCoroutines()
+        {
+            Engine.StopAllCoroutines(this);
+        }
+
+        public void Invoke(string methodName, float time)
+        {
+            Engine.Invoke(this, methodName, time, -1f);
+        }
+
+        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        {
+            Engine.Invoke(this, methodName, time, repeatRate);
+        }
+
+        public void CancelInvoke()
+        {
+            Engine.CancelInvoke(this, null);
+        }
+
+        public void CancelInvoke(string methodName)
+        {
+            Engine.CancelInvoke(this, methodName);
+        }
+
+        public bool IsInvoking(string methodName)
+        {
+            return Engine.IsInvoking(this, methodName);
+        }
+
+        public static void print(object message)
+        {
+            Debug.Log(message);
+        }
+    }
+}

@@ -1,0 +1,48 @@
+// Stand-in for Unity's UnityEngine.Resources: text assets are the files under Engine.ResourcesPath
+// (path without extension, as in Unity); there is no art here, so other assets load as blank objects.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        private static readonly string[] TextExtensions = { ".txt", ".xml", ".bytes", ".json", ".csv", ".html", ".htm", ".yaml", ".fnt" };
+
+        public static T Load<T>(string path) where T : Object
+        {
+            return (T)Load(path, typeof(T));
+        }
+
+        public static Object Load(string path)
+        {
+            return Load(path, typeof(Object));
+        }
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            string file = FindFile(path);
+            if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)) && file != null)
+                return new TextAsset(Path.GetFileName(path), File.ReadAllBytes(file));
+            if (typeof(TextAsset).IsAssignableFrom(systemTypeInstance) || systemTypeInstance == typeof(Object))
+                return null;
+            string name = Path.GetFileName(path);
+            if (systemTypeInstance == typeof(GameObject))
+                return new GameObject(name, true);
+            if (typeof(Component).IsAssignableFrom(systemTypeInstance))
+                return new GameObject(name, true).AddComponent(systemTypeInstance);
+            var blank = (Object)Activator.CreateInstance(systemTypeInstance, true);
+            blank.name = name;
+            return blank;
+        }
+
+        private static string FindFile(string path)
+        {
+            string basePath = Path.Combine(Engine.ResourcesPath, path.Replace('/', Path.DirectorySeparatorChar));
+            foreach (var ext in TextExtensions)
+                if (File.Exists(basePath + ext))
+                    return basePath + ext;
+            return null;
+        }
+    }
+}
