@@ -1,0 +1,54 @@
+// Stand-in for the client's Unity scenes (not in the repository): what each scene holds where the code needs it to start.
+// As in a saved Unity scene, scripts are named; a script that is not in Assembly-CSharp is reported missing, as Unity does.
+using System;
+using UnityEngine;
+
+namespace Host
+{
+    public static class Scenes
+    {
+        public const string First = "Start";
+
+        public static void Register()
+        {
+            // Первая сцена: GameConfig читает настройки, проверяет версию и загружает сцену Main.
+            Engine.RegisterScene(First, () =>
+            {
+                var config = new GameObject("GameConfig");
+                AddScript(config, "GameClient.GameConfig");
+            });
+
+            // Сцена Main: SceneManager рассылает SceneWasLoaded через SendMessage, поэтому все получатели на одном объекте.
+            Engine.RegisterScene("Main", () =>
+            {
+                var main = new GameObject("Main");
+                AddScript(main, "GameClient.Singleton");
+                AddScript(main, "GameClient.Managers.LoginManager");
+                AddScript(main, "GameClient.UI.MainMenu.ItemsManager");
+                AddScript(main, "GameClient.Managers.SceneManager");
+                AddScript(main, "GameClient.Audio.AudioManager");
+                AddScript(main, "GameClient.Managers.GuiManager");
+                AddScript(main, "GameClient.Map.MapDescriptionLoader");
+                AddScript(main, "GameClient.Managers.Game.MiniMapManager");
+                AddScript(main, "GameClient.Managers.LoadingScreenManager");
+                AddScript(main, "GameClient.Managers.AwardManager");
+                AddScript(main, "GameClient.Audio.MusicBox");
+                AddScript(main, "LocalizationManager");
+                AddScript(main, "GameClient.Managers.UserSettingsManager");
+                AddScript(main, "GameClient.Network.Pinger");
+                AddScript(main, "GameClient.Menu.DbgSelectPlayer");
+            });
+        }
+
+        private static void AddScript(GameObject go, string typeName)
+        {
+            Type type = typeof(GameClient.GameConfig).Assembly.GetType(typeName);
+            if (type == null)
+            {
+                UnityEngine.Debug.LogWarning("The referenced script (" + typeName + ") on this Behaviour (Game Object '" + go.name + "') is missing!");
+                return;
+            }
+            go.AddComponent(type);
+        }
+    }
+}

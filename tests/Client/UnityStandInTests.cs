@@ -1,0 +1,97 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Client
+{
+    [CollectionDefinition("Unity", DisableParallelization = true)]
+    public class UnityCollection
+    {
+    }
+
+    // The Unity stand-in does what the client's scripts rely on: Awake on AddComponent, GetComponent of subclasses,
+    // destroyed == null, SendMessage to private methods, coroutines, Invoke, scene loading.
+    [Collection("Unity")]
+    public class UnityStandInTests
+    {
+        public static List<string> calls = new List<string>();
+
+        private class Receiver : MonoBehaviour
+        {
+            private void Awake() { calls.Add("Awake"); }
+            private void Start() { calls.Add("Start"); }
+            private void SceneWasLoaded(int scene) { calls.Add("SceneWasLoaded " + scene); }
+            private void Later() { calls.Add("Later"); }
+
+            public IEnumerator Outer()
+            {
+                calls.Add("outer 1");
+                yield return Inner();
+                calls.Add("outer 2");
+                yield return new WaitForSeconds(0.05f);
+                calls.Add("outer 3");
+            }
+
+            private IEnumerator Inner()
+            {
+                calls.Add("inner 1");
+                yield return null;
+                calls.Add("inner 2");
+            }
+        }
+
+        private class SubReceiver : Receiver
+        {
+        }
+
+        private static void RunFrames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                Engine.Frame();
+                System.Threading.Thread.Sleep(5);
+            }
+        }
+
+        [Fact]
+        public void ScriptsLiveAsInUnity()
+        {
+            Engine.Reset();
+            calls.Clear();
+            var go = new GameObject("Main");
+            var receiver = go.AddComponent<SubReceiver>();
+            Assert.Equal(new[] { "Awake" }, calls);
+            Assert.Same(receiver, go.GetComponent<Receiver>());
+
+            go.SendMessage("SceneWasLoaded", 3);
+            receiver.StartCoroutine(receiver.Outer());
+            receiver.Invoke("Later", 0.02f);
+            Assert.Equal(new[] { "Awake", "SceneWasLoaded 3", "outer 1", "inner 1" }, calls);
+
+            RunFrames(40);
+            Assert.Equal(new[] { "Awake", "SceneWasLoaded 3", "outer 1", "inner 1", "Start", "inner 2", "outer 2", "Later", "outer 3" }, calls);
+
+            Object.Destroy(go);
+            RunFrames(1);
+            Assert.True(go == null);
+            Assert.True(receiver == null);
+        }
+
+        [Fact]
+        public void SceneLoadRunsWhatTheSceneHolds()
+        {
+            Engine.Reset();
+            Engine.RegisterScene("Main", () => new GameObject("Held"));
+            var kept = new GameObject("Kept");
+            Object.DontDestroyOnLoad(kept);
+            var dropped = new GameObject("Dropped");
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Main");
+            Assert.Null(GameObject.Find("Held"));
+            RunFrames(1);
+            Assert.NotNull(GameObject.Find("Held"));
+            Assert.True(kept != null);
+            Assert.True(dropped == null);
+        }
+    }
+}
