@@ -86,6 +86,8 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
+            if (componentType == typeof(RectTransform) && !(ownTransform is RectTransform))
+                return ReplaceTransform(new RectTransform());
             var component = (Component)Activator.CreateInstance(componentType, true);
             component.Attach(this);
             components.Add(component);
@@ -212,6 +214,23 @@ namespace UnityEngine
             return null;
         }
 
+        // Объект интерфейса получает RectTransform вместо Transform (как в Unity), дети и положение сохраняются.
+        private Transform ReplaceTransform(Transform replacement)
+        {
+            var old = ownTransform;
+            replacement.Attach(this);
+            replacement.CopyFrom(old);
+            var parent = old.parent;
+            foreach (Transform child in old.Children())
+                child.SetParent(replacement, false);
+            old.SetParent(null, false);
+            replacement.SetParent(parent, false);
+            components[components.IndexOf(old)] = replacement;
+            ownTransform = replacement;
+            old.destroyed = true;
+            return replacement;
+        }
+
         internal void RemoveComponent(Component component)
         {
             if (component.destroyed)
@@ -243,6 +262,8 @@ namespace UnityEngine
             copy.active = original.active;
             copy.tag = original.tag;
             copy.layer = original.layer;
+            if (original.ownTransform is RectTransform)
+                copy.ReplaceTransform(new RectTransform());
             copy.ownTransform.CopyFrom(original.ownTransform);
             if (parent != null)
                 copy.ownTransform.SetParent(parent, false);

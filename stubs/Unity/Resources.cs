@@ -24,14 +24,26 @@ namespace UnityEngine
             string file = FindFile(path);
             if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)) && file != null)
                 return new TextAsset(Path.GetFileName(path), File.ReadAllBytes(file));
-            if (typeof(TextAsset).IsAssignableFrom(systemTypeInstance) || systemTypeInstance == typeof(Object))
+            if (typeof(TextAsset).IsAssignableFrom(systemTypeInstance))
                 return null;
-            string name = Path.GetFileName(path);
-            if (systemTypeInstance == typeof(GameObject))
+            return Blank(Path.GetFileName(path), systemTypeInstance);
+        }
+
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            return new T[0];
+        }
+
+        // Пустой объект вместо графики, которой здесь нет.
+        internal static Object Blank(string name, Type type)
+        {
+            if (type == typeof(GameObject) || type == typeof(Object))
                 return new GameObject(name, true);
-            if (typeof(Component).IsAssignableFrom(systemTypeInstance))
-                return new GameObject(name, true).AddComponent(systemTypeInstance);
-            var blank = (Object)Activator.CreateInstance(systemTypeInstance, true);
+            if (typeof(Component).IsAssignableFrom(type))
+                return new GameObject(name, true).AddComponent(type);
+            if (type.IsAbstract)
+                return null;
+            var blank = (Object)Activator.CreateInstance(type, true);
             blank.name = name;
             return blank;
         }

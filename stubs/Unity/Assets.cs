@@ -1,0 +1,255 @@
+// Stand-in for Unity's asset types. There is no art here: the assets keep the values set on them and draw nothing.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum HideFlags
+    {
+        None = 0,
+        HideInHierarchy = 1,
+        HideInInspector = 2,
+        DontSaveInEditor = 4,
+        NotEditable = 8,
+        DontSaveInBuild = 16,
+        DontUnloadUnusedAsset = 32,
+        DontSave = 52,
+        HideAndDontSave = 61
+    }
+
+    public enum FilterMode
+    {
+        Point,
+        Bilinear,
+        Trilinear
+    }
+
+    public enum TextureWrapMode
+    {
+        Repeat,
+        Clamp
+    }
+
+    public enum TextureFormat
+    {
+        ARGB32 = 5,
+        RGBA32 = 4,
+        RGB24 = 3
+    }
+
+    public enum RenderTextureFormat
+    {
+        ARGB32 = 0,
+        Depth = 1,
+        ARGBHalf = 2,
+        Default = 7,
+        R8 = 16
+    }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+        public FilterMode filterMode { get; set; }
+        public TextureWrapMode wrapMode { get; set; }
+    }
+
+    public class Texture2D : Texture
+    {
+        private Color[] pixels = new Color[0];
+
+        internal Texture2D()
+        {
+        }
+
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+            pixels = new Color[width * height];
+        }
+
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height)
+        {
+        }
+
+        public void SetPixel(int x, int y, Color color)
+        {
+            if (x >= 0 && y >= 0 && x < width && y < height)
+                pixels[y * width + x] = color;
+        }
+
+        public Color GetPixel(int x, int y)
+        {
+            return x >= 0 && y >= 0 && x < width && y < height ? pixels[y * width + x] : Color.clear;
+        }
+
+        public void Apply()
+        {
+        }
+
+        // Размер берётся из заголовка PNG; картинку здесь не рисуют.
+        public bool LoadImage(byte[] data)
+        {
+            if (data == null || data.Length < 24 || data[0] != 0x89 || data[1] != 0x50)
+                return false;
+            width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
+            height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
+            pixels = new Color[Math.Max(0, width * height)];
+            return true;
+        }
+    }
+
+    public struct RenderBuffer
+    {
+    }
+
+    public class RenderTexture : Texture
+    {
+        internal RenderTexture()
+        {
+        }
+
+        public RenderTexture(int width, int height, int depth)
+        {
+            this.width = width;
+            this.height = height;
+            this.depth = depth;
+        }
+
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth)
+        {
+            this.format = format;
+        }
+
+        public int depth { get; set; }
+        public RenderTextureFormat format { get; set; }
+        public RenderBuffer colorBuffer { get { return new RenderBuffer(); } }
+        public RenderBuffer depthBuffer { get { return new RenderBuffer(); } }
+        public static RenderTexture active { get; set; }
+
+        public static RenderTexture GetTemporary(int width, int height)
+        {
+            return new RenderTexture(width, height, 0);
+        }
+
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer)
+        {
+            return new RenderTexture(width, height, depthBuffer);
+        }
+
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
+        {
+            return new RenderTexture(width, height, depthBuffer, format);
+        }
+
+        public static void ReleaseTemporary(RenderTexture temp)
+        {
+        }
+
+        public bool Create()
+        {
+            return true;
+        }
+
+        public void Release()
+        {
+        }
+
+        public void DiscardContents()
+        {
+        }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; set; }
+        public Rect rect { get; set; }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { texture = texture, rect = rect, name = texture == null ? "" : texture.name };
+        }
+    }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name)
+        {
+            return new Shader { name = name };
+        }
+    }
+
+    public class Material : Object
+    {
+        private readonly Dictionary<string, object> properties = new Dictionary<string, object>();
+
+        public Material(Shader shader)
+        {
+            this.shader = shader;
+        }
+
+        public Material(Material source)
+        {
+            shader = source.shader;
+            properties = new Dictionary<string, object>(source.properties);
+            color = source.color;
+        }
+
+        internal Material()
+        {
+        }
+
+        public Shader shader { get; set; }
+        public int renderQueue { get; set; }
+        public Color color { get; set; } = Color.white;
+        public Texture mainTexture { get; set; }
+
+        public void SetColor(string name, Color value) { properties[name] = value; }
+        public void SetFloat(string name, float value) { properties[name] = value; }
+        public void SetFloat(int nameID, float value) { properties[nameID.ToString()] = value; }
+        public void SetInt(string name, int value) { properties[name] = value; }
+        public void SetMatrix(string name, Matrix4x4 value) { properties[name] = value; }
+        public void SetTexture(string name, Texture value) { properties[name] = value; }
+        public void SetVector(string name, Vector4 value) { properties[name] = value; }
+        public void EnableKeyword(string keyword) { properties["keyword:" + keyword] = true; }
+        public void DisableKeyword(string keyword) { properties.Remove("keyword:" + keyword); }
+
+        public float GetFloat(string name)
+        {
+            object v;
+            return properties.TryGetValue(name, out v) && v is float ? (float)v : 0f;
+        }
+
+        public Color GetColor(string name)
+        {
+            object v;
+            return properties.TryGetValue(name, out v) && v is Color ? (Color)v : Color.clear;
+        }
+
+        public bool HasProperty(string name)
+        {
+            return properties.ContainsKey(name);
+        }
+    }
+
+    public class Mesh : Object
+    {
+        public Vector3[] vertices { get; set; } = new Vector3[0];
+        public int[] triangles { get; set; } = new int[0];
+        public int vertexCount { get { return vertices.Length; } }
+        public Bounds bounds { get; set; }
+
+        public void MarkDynamic()
+        {
+        }
+
+        public void RecalculateBounds()
+        {
+        }
+    }
+
+    public class PhysicMaterial : Object
+    {
+    }
+}
