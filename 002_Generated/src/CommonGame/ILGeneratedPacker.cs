@@ -427,7 +427,7 @@ public static partial class ILGenerated
         a.time = b.UnpackSInt32( 24 );
     }
 
-    public static void DoCPack( ref Weapon a, BitPacker b )
+    public static void DoCPack( ref Common.Game.Weapon a, BitPacker b )
     {
         b.PackByte( (byte)( a.isBurst ? 1 : 0 ), 1 );
         b.PackSingle( a.nextShotMoment, 1, 8, 23 );
@@ -436,7 +436,7 @@ public static partial class ILGenerated
         b.PackSInt32( a.timeOfNextBurst, 24 );
     }
 
-    public static void DoCUnpack( ref Weapon a, BitPacker b )
+    public static void DoCUnpack( ref Common.Game.Weapon a, BitPacker b )
     {
         a.isBurst                 = b.UnpackByte( 1 ) != 0;
         a.nextShotMoment          = b.UnpackSingle( 1, 8, 23 );

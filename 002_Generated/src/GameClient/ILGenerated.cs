@@ -5,8 +5,10 @@ using System.Diagnostics.CodeAnalysis;
 
 public static partial class ILGenerated
 {
-  public static void DoDiff(TablePacker packer, int currentTick, TableSet<Common.Game.MatchStateTables> a, TableSet<Common.Game.MatchStateTables> b)
+  public static void DoDiff(TablePacker packer, int currentTick, TableSet<Common.Game.MatchStateTables> A, TableSet<Common.Game.MatchStateTables> B)
   {
+    var a = (Common.Game.MatchStateTables)A;
+    var b = (Common.Game.MatchStateTables)B;
     var P = packer.columnPatcher;
     var packerSize = P.size;
     packer.Diff<Common.Game.ClientScore>(0, a.bestScore, b.bestScore);

@@ -1,4 +1,3 @@
-using ProtoBuf;
 using ES;
 
 public static partial class ILGenerated

@@ -1,6 +1,5 @@
 using ES;
 using Common;
-namespace Common { namespace Game {
 public static partial class ILGenerated
 {
   public static void DoDiff(ES.TablePacker tablePacker, int change, ES.TableSet<Common.Game.GameStateTables> before, ES.TableSet<Common.Game.GameStateTables> after)
@@ -156,6 +155,16 @@ public static partial class ILGenerated
     _sizeAttribute.bits = 64;
 
     tablePacker.ProcessPatch<Common.Game.CharacterControllerDesc>(11, beforeTables.characterControllerDesc, afterTables.characterControllerDesc, ES.TableColumnsPatcher<Common.Game.CharacterControllerDesc>.diff[0]);
+    tablePacker.ProcessPatch<Common.Game.CharacterControllerDesc>(11, beforeTables.characterControllerDesc, afterTables.characterControllerDesc, ES.TableColumnsPatcher<Common.Game.CharacterControllerDesc>.diff[1]);
+    tablePacker.ProcessPatch<Common.Game.CharacterControllerDesc>(11, beforeTables.characterControllerDesc, afterTables.characterControllerDesc, ES.TableColumnsPatcher<Common.Game.CharacterControllerDesc>.diff[2]);
+    tablePacker.ProcessPatch<Common.Game.CharacterControllerDesc>(11, beforeTables.characterControllerDesc, afterTables.characterControllerDesc, ES.TableColumnsPatcher<Common.Game.CharacterControllerDesc>.diff[3]);
+    tablePacker.ProcessPatch<Common.Game.CharacterControllerDesc>(11, beforeTables.characterControllerDesc, afterTables.characterControllerDesc, ES.TableColumnsPatcher<Common.Game.CharacterControllerDesc>.diff[4]);
+    tablePacker.ProcessPatch<Common.Game.CharacterControllerDesc>(11, beforeTables.characterControllerDesc, afterTables.characterControllerDesc, ES.TableColumnsPatcher<Common.Game.CharacterControllerDesc>.diff[5]);
+    tablePacker.ProcessPatch<Common.Game.CharacterControllerDesc>(11, beforeTables.characterControllerDesc, afterTables.characterControllerDesc, ES.TableColumnsPatcher<Common.Game.CharacterControllerDesc>.diff[6]);
+    tablePacker.ProcessPatch<Common.Game.CharacterControllerDesc>(11, beforeTables.characterControllerDesc, afterTables.characterControllerDesc, ES.TableColumnsPatcher<Common.Game.CharacterControllerDesc>.diff[7]);
+    tablePacker.ProcessPatch<Common.Game.CharacterControllerDesc>(11, beforeTables.characterControllerDesc, afterTables.characterControllerDesc, ES.TableColumnsPatcher<Common.Game.CharacterControllerDesc>.diff[8]);
+    tablePacker.ProcessPatch<Common.Game.CharacterControllerDesc>(11, beforeTables.characterControllerDesc, afterTables.characterControllerDesc, ES.TableColumnsPatcher<Common.Game.CharacterControllerDesc>.diff[9]);
+    tablePacker.ProcessPatch<Common.Game.CharacterControllerDesc>(11, beforeTables.characterControllerDesc, afterTables.characterControllerDesc, ES.TableColumnsPatcher<Common.Game.CharacterControllerDesc>.diff[10]);
     _sizeAttribute.bits = 64;
 
     tablePacker.ProcessPatch<Common.Game.CharacterSheet>(12, beforeTables.characterSheet, afterTables.characterSheet, ES.TableColumnsPatcher<Common.Game.CharacterSheet>.diff[0]);
@@ -550,4 +559,3 @@ public static partial class ILGenerated
     tablePacker.ProcessPatch<Common.Game.Zombie>(58, beforeTables.zombie, afterTables.zombie, ES.TableColumnsPatcher<Common.Game.Zombie>.diff[3]);
   }
 }
-} }

@@ -1,8 +1,6 @@
 using Common.Game;
 using Common;
 using ES;
-using Ext;
-using Common.Math;
 
 #pragma warning disable 109
 

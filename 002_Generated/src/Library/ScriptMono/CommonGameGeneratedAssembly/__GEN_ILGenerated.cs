@@ -1,13 +1,8 @@
 using System.Runtime.CompilerServices;
-using Fabric;
 using Common;
 using ES;
-using Common.Internal;
-using Fabric.Internal;
-using ES.Internal;
 using BEPUutilities;
 
-[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto,CharSet=System.Runtime.InteropServices.CharSet.Auto)]
 public static partial class ILGenerated{
 	public static void DoDiff(TablePacker packer, int writerStart, TableSet<CardTables> tsOld, TableSet<CardTables> tsNew)
 	{

@@ -129,6 +129,16 @@ public static partial class ILGenerated
 		packer.ProcessPatch<CharacterController>( 10, source.characterController, destination.characterController, TableColumnsPatcher<CharacterController>.apply[17] );
 		size.bits = 64;
 		packer.ProcessPatch<CharacterControllerDesc>( 11, source.characterControllerDesc, destination.characterControllerDesc, TableColumnsPatcher<CharacterControllerDesc>.apply[0] );
+		packer.ProcessPatch<CharacterControllerDesc>( 11, source.characterControllerDesc, destination.characterControllerDesc, TableColumnsPatcher<CharacterControllerDesc>.apply[1] );
+		packer.ProcessPatch<CharacterControllerDesc>( 11, source.characterControllerDesc, destination.characterControllerDesc, TableColumnsPatcher<CharacterControllerDesc>.apply[2] );
+		packer.ProcessPatch<CharacterControllerDesc>( 11, source.characterControllerDesc, destination.characterControllerDesc, TableColumnsPatcher<CharacterControllerDesc>.apply[3] );
+		packer.ProcessPatch<CharacterControllerDesc>( 11, source.characterControllerDesc, destination.characterControllerDesc, TableColumnsPatcher<CharacterControllerDesc>.apply[4] );
+		packer.ProcessPatch<CharacterControllerDesc>( 11, source.characterControllerDesc, destination.characterControllerDesc, TableColumnsPatcher<CharacterControllerDesc>.apply[5] );
+		packer.ProcessPatch<CharacterControllerDesc>( 11, source.characterControllerDesc, destination.characterControllerDesc, TableColumnsPatcher<CharacterControllerDesc>.apply[6] );
+		packer.ProcessPatch<CharacterControllerDesc>( 11, source.characterControllerDesc, destination.characterControllerDesc, TableColumnsPatcher<CharacterControllerDesc>.apply[7] );
+		packer.ProcessPatch<CharacterControllerDesc>( 11, source.characterControllerDesc, destination.characterControllerDesc, TableColumnsPatcher<CharacterControllerDesc>.apply[8] );
+		packer.ProcessPatch<CharacterControllerDesc>( 11, source.characterControllerDesc, destination.characterControllerDesc, TableColumnsPatcher<CharacterControllerDesc>.apply[9] );
+		packer.ProcessPatch<CharacterControllerDesc>( 11, source.characterControllerDesc, destination.characterControllerDesc, TableColumnsPatcher<CharacterControllerDesc>.apply[10] );
 		size.bits = 64;
 		packer.ProcessPatch<CharacterSheet>( 12, source.characterSheet, destination.characterSheet, TableColumnsPatcher<CharacterSheet>.apply[0] );
 		size.bits = 1;

@@ -159,12 +159,12 @@ public static partial class ILGenerated
         a.position = b.UnpackVector3(1, 8, 23);
     }
 
-    public static void DoCPack(ref Beacon a, BitPacker b)
+    public static void DoCPack(ref Common.Game.Beacon a, BitPacker b)
     {
         b.PackUInt64(a.owner, 64);
     }
 
-    public static void DoCUnpack(ref Beacon a, BitPacker b)
+    public static void DoCUnpack(ref Common.Game.Beacon a, BitPacker b)
     {
         a.owner = b.UnpackUInt64(64);
     }
@@ -437,14 +437,14 @@ public static partial class ILGenerated
         a.state = (GrenadeState.State)b.UnpackUInt32(2);
     }
 
-    public static void DoCPack(ref Grenade a, BitPacker b)
+    public static void DoCPack(ref Common.Game.Grenade a, BitPacker b)
     {
         b.PackUInt64(a.itemId, 64);
         b.PackUInt64(a.owner, 64);
         b.PackUInt64(a.ownerClient, 64);
     }
 
-    public static void DoCUnpack(ref Grenade a, BitPacker b)
+    public static void DoCUnpack(ref Common.Game.Grenade a, BitPacker b)
     {
         a.itemId = b.UnpackUInt64(64);
         a.owner = b.UnpackUInt64(64);
@@ -505,13 +505,13 @@ public static partial class ILGenerated
         a.position = b.UnpackVector3(1, 8, 23);
     }
 
-    public static void DoCPack(ref Mine a, BitPacker b)
+    public static void DoCPack(ref Common.Game.Mine a, BitPacker b)
     {
         b.PackUInt64(a.owner, 64);
         b.PackVector3(a.position, 1, 4, 7);
     }
 
-    public static void DoCUnpack(ref Mine a, BitPacker b)
+    public static void DoCUnpack(ref Common.Game.Mine a, BitPacker b)
     {
         a.owner = b.UnpackUInt64(64);
         a.position = b.UnpackVector3(1, 4, 7);

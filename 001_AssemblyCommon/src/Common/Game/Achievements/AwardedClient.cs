@@ -1,0 +1,7 @@
+namespace Common.Game
+{
+    public struct AwardedClient: ES.IComponent
+    {
+        public ulong client;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Common.Game
+{
+    public struct CommonKillCount: ES.IComponent
+    {
+        public int kills;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Common.Game
+{
+    public struct Kill: ES.IComponent
+    {
+        public int index;
+        public ulong victimPrimaryWeapon;
+    }
+}

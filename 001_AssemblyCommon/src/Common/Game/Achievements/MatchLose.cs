@@ -1,0 +1,7 @@
+namespace Common.Game
+{
+    public struct MatchLose: ES.IComponent
+    {
+        public int reward;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Common.Game
+{
+    public struct MatchWin: ES.IComponent
+    {
+        public int reward;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Common.Game
+{
+    public struct Suicide: ES.IComponent
+    {
+        public ulong suicider;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Common.Game
+{
+    public struct AllowRespawn: ES.IComponent
+    {
+        [Size(24)]
+        public int afterTime;
+        [Size(24)]
+        public int autoRespawnTime;
+    }
+}

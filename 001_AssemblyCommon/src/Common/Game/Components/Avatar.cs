@@ -1,0 +1,9 @@
+namespace Common.Game
+{
+    public struct Avatar: ES.IComponent
+    {
+        [ES.Constraints.Refer("client")]
+        public ulong client;
+        public ulong team;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Common.Game
+{
+    public struct Beacon: ES.IComponent
+    {
+        [ES.Constraints.Refer("avatar")]
+        public ulong owner;
+    }
+}

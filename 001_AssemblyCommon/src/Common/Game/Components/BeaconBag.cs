@@ -1,0 +1,7 @@
+namespace Common.Game
+{
+    public struct BeaconBag: ES.IComponent
+    {
+        public int amount;
+    }
+}

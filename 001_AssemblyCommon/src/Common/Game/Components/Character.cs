@@ -1,0 +1,6 @@
+namespace Common.Game
+{
+    public struct Character: ES.IComponent
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Common.Game
+{
+    public struct CharacterSheet: ES.IComponent
+    {
+        public ulong card;
+    }
+}

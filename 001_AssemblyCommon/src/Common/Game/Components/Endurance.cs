@@ -1,0 +1,7 @@
+namespace Common.Game
+{
+    public struct Endurance: ES.IComponent
+    {
+        public float endurance;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Common.Game
+{
+    public struct EquipAvatarLoadout: ES.IComponent
+    {
+        public ulong avatar;
+    }
+}

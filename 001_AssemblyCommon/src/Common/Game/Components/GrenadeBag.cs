@@ -1,0 +1,7 @@
+namespace Common.Game
+{
+    public struct GrenadeBag: ES.IComponent
+    {
+        public int amount;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Common.Game
+{
+    public struct Hands: ES.IComponent
+    {
+        [Size(24)]
+        public int changeTime;
+        [Size(2)]
+        public int state;
+    }
+}

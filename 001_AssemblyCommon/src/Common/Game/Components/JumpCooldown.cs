@@ -1,0 +1,7 @@
+namespace Common.Game
+{
+    public struct JumpCooldown: ES.IComponent
+    {
+        public float power;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Common.Game
+{
+    public struct KickMessage: ES.IComponent
+    {
+        public int time;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Common.Game
+{
+    public struct LastHeadShotTime: ES.IComponent
+    {
+        [Size(24)]
+        public int time;
+    }
+}

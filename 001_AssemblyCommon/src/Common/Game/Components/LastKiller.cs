@@ -1,0 +1,7 @@
+namespace Common.Game
+{
+    public struct LastKiller: ES.IComponent
+    {
+        public ulong killer;
+    }
+}

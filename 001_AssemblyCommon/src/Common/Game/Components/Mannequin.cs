@@ -1,0 +1,7 @@
+namespace Common.Game
+{
+    public struct Mannequin: ES.IComponent
+    {
+        public ulong mannequinDesc;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Common.Game
+{
+    public struct MegaCardParameter: ES.IComponent
+    {
+        public float value;
+    }
+}

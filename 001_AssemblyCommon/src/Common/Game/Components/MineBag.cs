@@ -1,0 +1,7 @@
+namespace Common.Game
+{
+    public struct MineBag: ES.IComponent
+    {
+        public int amount;
+    }
+}

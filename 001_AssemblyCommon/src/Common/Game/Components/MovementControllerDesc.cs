@@ -1,0 +1,8 @@
+namespace Common.Game
+{
+    public struct MovementControllerDesc: ES.IComponent
+    {
+        public float bigAngle;
+        public float rotationalSpeed;
+    }
+}

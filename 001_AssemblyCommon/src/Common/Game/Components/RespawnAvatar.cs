@@ -1,0 +1,7 @@
+namespace Common.Game
+{
+    public struct RespawnAvatar: ES.IComponent
+    {
+        public ulong avatarID;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Common.Game
+{
+    public struct ShootCooldown: ES.IComponent
+    {
+        public float value;
+    }
+}

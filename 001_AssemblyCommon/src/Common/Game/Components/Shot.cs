@@ -1,0 +1,8 @@
+namespace Common.Game
+{
+    public struct Shot: ES.IComponent
+    {
+        public ulong shooter;
+        public int tick;
+    }
+}

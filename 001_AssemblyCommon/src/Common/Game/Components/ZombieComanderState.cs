@@ -1,0 +1,8 @@
+namespace Common.Game
+{
+    public struct ZombieComanderState: ES.IComponent
+    {
+        [Size(24)]
+        public int spawnTime;
+    }
+}

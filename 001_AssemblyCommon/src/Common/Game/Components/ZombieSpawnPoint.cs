@@ -1,0 +1,9 @@
+namespace Common.Game
+{
+    public struct ZombieSpawnPoint: ES.IComponent
+    {
+        public enum SpawnType
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Common.Game
+{
+    public enum MatchMode
+    {
+        INACTIVE,
+        WAITINGFORPLAYERS,
+        COUNTDOWN,
+        ACTIVE,
+        RESULTS
+    }
+}

@@ -1,0 +1,7 @@
+namespace Common.Game
+{
+    public struct Team: ES.IComponent
+    {
+        public int mask;
+    }
+}

@@ -1,0 +1,6 @@
+namespace Common.Game
+{
+    public class NavAgentTables : ES.TableSet<NavAgentTables>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Common.Game.Physics
+{
+    public struct CapsuleShape: ES.IComponent
+    {
+        public float halfHeight;
+        public float radius;
+    }
+}

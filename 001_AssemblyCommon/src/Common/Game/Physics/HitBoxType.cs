@@ -1,0 +1,11 @@
+namespace Common.Game.Physics
+{
+    public enum HitBoxType
+    {
+        None,
+        Torso,
+        Head,
+        Arms,
+        Legs
+    }
+}

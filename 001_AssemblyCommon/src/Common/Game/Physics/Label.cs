@@ -1,0 +1,7 @@
+namespace Common.Game.Physics
+{
+    public struct Label: ES.IComponent
+    {
+        public string text;
+    }
+}

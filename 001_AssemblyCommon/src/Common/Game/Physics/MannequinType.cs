@@ -1,0 +1,6 @@
+namespace Common.Game.Physics
+{
+    public enum MannequinType
+    {
+    }
+}

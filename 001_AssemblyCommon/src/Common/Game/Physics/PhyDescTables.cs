@@ -1,0 +1,6 @@
+namespace Common.Game
+{
+    public class PhyDescTables : ES.TableSet<PhyDescTables>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Common.Game.Physics
+{
+    public struct Shape: ES.IComponent
+    {
+        public ulong material;
+    }
+}

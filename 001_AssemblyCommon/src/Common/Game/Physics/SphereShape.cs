@@ -1,0 +1,7 @@
+namespace Common.Game.Physics
+{
+    public struct SphereShape: ES.IComponent
+    {
+        public float radius;
+    }
+}
