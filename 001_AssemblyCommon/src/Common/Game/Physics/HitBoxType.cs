@@ -2,7 +2,6 @@ namespace Common.Game.Physics
 {
     public enum HitBoxType
     {
-        None,
         Torso,
         Head,
         Arms,
