@@ -8,7 +8,7 @@ using GameClient;
 using UnityEngine;
 using Xunit;
 
-namespace Tests.Client
+namespace Tests.ClientJobs
 {
     // Job: the start. The first scene's GameConfig loads the client's settings from Resources, confirms the
     // version with the content server and loads scene Main.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-namespace Tests.Client
+namespace Tests.ClientJobs
 {
     [CollectionDefinition("Unity", DisableParallelization = true)]
     public class UnityCollection

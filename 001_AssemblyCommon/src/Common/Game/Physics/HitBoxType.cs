@@ -1,0 +1,10 @@
+namespace Common.Game.Physics
+{
+    public enum HitBoxType
+    {
+        Torso,
+        Head,
+        Arms,
+        Legs
+    }
+}
