@@ -122,6 +122,11 @@ namespace Common.Lobby.Protocol
 			[DontPack]
 			public ItemTables itemTables;
 
+			public override void PackAdditionalData(BitPacker packer)
+			{
+				TableSetPacker.PackFull(itemTables, packer);
+			}
+
 			public override void UnpackAdditionalData(BitPacker packer)
 			{
 				itemTables = new ItemTables();
@@ -135,6 +140,11 @@ namespace Common.Lobby.Protocol
 		{
 			[DontPack]
 			public CardTables cardTables;
+
+			public override void PackAdditionalData(BitPacker packer)
+			{
+				TableSetPacker.PackFull(cardTables, packer);
+			}
 
 			public override void UnpackAdditionalData(BitPacker packer)
 			{

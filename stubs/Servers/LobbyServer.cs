@@ -1,0 +1,98 @@
+// Stand-in for the game's lobby server: accepts the clients' TCP connections on loopback and serves each one with a
+// LobbySession. The message packers of AssemblyCommon are generated at run time here (C2L.Init(true), L2C.Init(true)).
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Common;
+using Common.Lobby.Protocol;
+
+namespace Servers
+{
+	public class LobbyServer
+	{
+		readonly TcpListener listener;
+		readonly List<TcpClient> clients = new List<TcpClient>();
+		public readonly Accounts accounts;
+		public readonly Catalogue catalogue;
+
+		static LobbyServer()
+		{
+			ILUtilities.Initer.Init();
+			foreach (var tableSet in new[] { typeof(ItemTables), typeof(CardTables), typeof(UserTables) })
+			{
+				foreach (var field in tableSet.GetFields())
+				{
+					if (typeof(ES.ITable).IsAssignableFrom(field.FieldType))
+						typeof(ComponentPacker<>).MakeGenericType(field.FieldType.GetGenericArguments()[0]).GetMethod("Init").Invoke(null, null);
+				}
+			}
+			C2L.Init(true);
+			L2C.Init(true);
+		}
+
+		public LobbyServer(int port)
+		{
+			listener = new TcpListener(IPAddress.Loopback, port);
+			catalogue = new Catalogue();
+			accounts = new Accounts(catalogue);
+		}
+
+		public int Port
+		{
+			get { return ((IPEndPoint)listener.LocalEndpoint).Port; }
+		}
+
+		public void Start()
+		{
+			listener.Start();
+			new Thread(Accept) { IsBackground = true, Name = "lobby" }.Start();
+		}
+
+		public void Stop()
+		{
+			listener.Stop();
+			lock (clients)
+			{
+				foreach (var client in clients)
+					client.Close();
+				clients.Clear();
+			}
+		}
+
+		void Accept()
+		{
+			while (true)
+			{
+				TcpClient client;
+				try
+				{
+					client = listener.AcceptTcpClient();
+				}
+				catch (SocketException)
+				{
+					return;
+				}
+				catch (ObjectDisposedException)
+				{
+					return;
+				}
+				lock (clients)
+				{
+					clients.Add(client);
+				}
+				var session = new LobbySession(this, client.GetStream());
+				new Thread(() =>
+				{
+					session.Run();
+					lock (clients)
+					{
+						clients.Remove(client);
+					}
+					client.Close();
+				}) { IsBackground = true, Name = "lobby session" }.Start();
+			}
+		}
+	}
+}
