@@ -19,17 +19,23 @@ namespace Servers
 
 		static LobbyServer()
 		{
-			ILUtilities.Initer.Init();
-			foreach (var tableSet in new[] { typeof(ItemTables), typeof(CardTables), typeof(UserTables) })
-			{
-				foreach (var field in tableSet.GetFields())
-				{
-					if (typeof(ES.ITable).IsAssignableFrom(field.FieldType))
-						typeof(ComponentPacker<>).MakeGenericType(field.FieldType.GetGenericArguments()[0]).GetMethod("Init").Invoke(null, null);
-				}
-			}
+			Init<ItemTables>();
+			Init<CardTables>();
+			Init<UserTables>();
 			C2L.Init(true);
 			L2C.Init(true);
+		}
+
+		// the actions of a table set and the packers of its components, as ILUtilities.Initer.Init makes them
+		static void Init<T>() where T : ES.TableSet<T>, new()
+		{
+			ES.TableSet<T>.InitResetAction();
+			ES.TableSet<T>.InitClearAction();
+			ES.TableSet<T>.InitCopyAction();
+			ES.TableSet<T>.InitMergeAction();
+			ES.TableSetPackerFunctions<T>.InitPackerFunctions();
+			foreach (var field in ES.TableSetPackerFunctions<T>.GetTableFields())
+				typeof(ComponentPacker<>).MakeGenericType(field.FieldType.GetGenericArguments()[0]).GetMethod("Init").Invoke(null, null);
 		}
 
 		public LobbyServer(int port)
