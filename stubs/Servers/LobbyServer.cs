@@ -59,6 +59,12 @@ namespace Servers
 		public void Stop()
 		{
 			listener.Stop();
+			CloseSessions();
+		}
+
+		// drops every client connection; the listener and the accounts stay
+		public void CloseSessions()
+		{
 			lock (clients)
 			{
 				foreach (var client in clients)
