@@ -1,8 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using System.Threading;
 using GameClient;
 using UnityEngine;
@@ -18,7 +15,9 @@ namespace Tests.ClientJobs
         [Fact]
         public void FirstSceneLoadsSettingsAndMain()
         {
-            int port = FreePort();
+            var content = new global::Servers.ContentServer(0);
+            content.Start();
+            int port = content.Port;
             var resources = Path.Combine(Path.GetTempPath(), "client-resources-" + port);
             Directory.CreateDirectory(resources);
             string shipped = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -26,12 +25,8 @@ namespace Tests.ClientJobs
                 File.ReadAllText(Path.Combine(shipped, "Config.xml")).Replace("http://localhost:8080/", "http://127.0.0.1:" + port + "/"));
             File.Copy(Path.Combine(shipped, "Version.txt"), Path.Combine(resources, "Version.txt"), true);
 
-            using (var content = new HttpListener())
+            try
             {
-                content.Prefixes.Add("http://127.0.0.1:" + port + "/");
-                content.Start();
-                content.BeginGetContext(ServeVersion, content);
-
                 Engine.Reset();
                 Engine.ResourcesPath = resources;
                 Host.Scenes.Register();
@@ -45,28 +40,13 @@ namespace Tests.ClientJobs
                     Thread.Sleep(10);
                 }
                 Assert.NotNull(GameObject.Find("Main"));
-                Assert.Equal("1.0.0", GameConfig.contentVersionText);
+                Assert.Equal(File.ReadAllText(Path.Combine(shipped, "Version.txt")), GameConfig.contentVersionText);
+            }
+            finally
+            {
+                content.Stop();
             }
             Engine.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
-        }
-
-        private static void ServeVersion(IAsyncResult ar)
-        {
-            var listener = (HttpListener)ar.AsyncState;
-            var context = listener.EndGetContext(ar);
-            byte[] body = Encoding.UTF8.GetBytes(context.Request.Url.AbsolutePath == "/Version.txt" ? "1.0.0" : "");
-            context.Response.StatusCode = body.Length > 0 ? 200 : 404;
-            context.Response.OutputStream.Write(body, 0, body.Length);
-            context.Response.Close();
-        }
-
-        private static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
         }
     }
 }
