@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests.ClientJobs
 {
-    [CollectionDefinition("Unity", DisableParallelization = true)]
+    [CollectionDefinition("Unity")]
     public class UnityCollection
     {
     }
