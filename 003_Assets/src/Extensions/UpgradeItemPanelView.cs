@@ -5,14 +5,9 @@ namespace GameClient.UI.MainMenu.Views.Arsenal
     using Common;
     using Common.Debug;
 
-    using EducationTask;
 
-    using BestHTTP.Extensions;
 
-    using GameClient.ConfigurationsData;
     using GameClient.Network;
-    using GameClient.Utils;
-    using GameClient.ApplicationCore;
     using GameClient.UI.MainMenu.Controllers.Arsenal;
     using GameClient.UI.MainMenu.Models.ArsenalWindow;
 

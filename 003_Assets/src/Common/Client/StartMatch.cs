@@ -1,5 +1,4 @@
 using System.Collections;
-using Lime;
 using UnityEngine;
 
 namespace GameClient.UI.HUD

@@ -1,14 +1,11 @@
 using GameClient.Network;
-using GameClient.Utils;
-using GameClient.Data;
 using GameClient.UI.MainMenu.Models;
 using GameClient.UI.MainMenu.Models.ArsenalWindow;
 using GameClient.UI.MainMenu.Views;
 using Common;
 using Common.Debug;
-using Common.Lobby.Protocol.L2C;
+using static Common.Lobby.Protocol.L2C;
 using UnityEngine;
-using GameClient.UI.MainMenu.Notifications;
 using GameClient.Audio;
 using GameClient.UI.MainMenu.Views.Arsenal;
 using GameClient.Managers;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GameClient.Network;
-using GameClient.Utils;
-using GameClient.Data;
 using GameClient.UI.MainMenu;
 using ES;
 using GameClient.UI.MainMenu.Models;
@@ -12,10 +10,9 @@ using Common;
 using Common.Debug;
 using UnityEngine.Purchasing;
 using UnityEngine;
-using GameClient.UI.MainMenu.Notifications;
 using GameClient.Audio;
 using GameClient.Managers;
-using Common.Lobby.Protocol.L2C;
+using static Common.Lobby.Protocol.L2C;
 
 namespace GameClient.UI.MainMenu.Controllers
 {

@@ -1,6 +1,4 @@
 using Common.Game;
-using Common.Game.Weapons;
-using GameClient.Controls;
 using GameClient.Managers;
 using GameClient.Managers.Game;
 using GameClient.Map;

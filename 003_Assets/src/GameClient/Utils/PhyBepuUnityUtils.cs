@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BEPUutilities;
-using TcpClientImplementation;
 using UnityEngine;
 using Vector3 = BEPUutilities.Vector3;
 using Quaternion = BEPUutilities.Quaternion;

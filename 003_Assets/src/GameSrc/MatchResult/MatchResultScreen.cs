@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Common;
 using GameClient.Audio;
-using GameClient.Graphics;
 using GameClient.Managers;
 using GameClient.UI.MainMenu;
 using UnityEngine;

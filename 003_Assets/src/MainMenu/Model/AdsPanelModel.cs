@@ -1,7 +1,6 @@
 using System.Linq;
 using Common.Debug;
 using GameClient.Managers;
-using GameClient.Model;
 using GameClient.Network;
 namespace GameClient.UI.MainMenu.Models
 {

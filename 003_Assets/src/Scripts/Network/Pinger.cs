@@ -3,9 +3,9 @@ using System.Diagnostics;
 using System.Linq;
 using System.Net;
 using Common.Debug;
-using Common.Game.Protocol.GS2C;
-using Common.Lobby.Protocol.C2L;
-using Common.Lobby.Protocol.L2C;
+using static Common.Game.Protocol.GS2C;
+using static Common.Lobby.Protocol.C2L;
+using static Common.Lobby.Protocol.L2C;
 using UnityEngine;
 
 namespace GameClient.Network

@@ -2,7 +2,6 @@ using BEPUutilities;
 
 using Common;
 using Common.Game.Input;
-using Common.Meta;
 
 using UnityEngine;
 using UnityEngine.UI;

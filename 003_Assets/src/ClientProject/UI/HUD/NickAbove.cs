@@ -1,7 +1,6 @@
 using Common;
 using Common.Debug;
 using Common.Game;
-using GameClient.AuxilliaryClasses;
 using GameClient.Managers;
 using GameClient.Managers.Game;
 using GameClient.Player;

@@ -1,5 +1,4 @@
 using ES;
-using Lime;
 using Common;
 using Common.Game;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using ES;
-using Lime;
 using UnityEngine;
 using UnityEngine.UI;
 using Common;

@@ -5,7 +5,6 @@ using Common.Debug;
 using GameClient.Analytics;
 using GameClient.UI.MainMenu;
 using JetBrains.Annotations;
-using MatchLogic;
 using UnityEngine;
 using UnityEngine.UI;
 

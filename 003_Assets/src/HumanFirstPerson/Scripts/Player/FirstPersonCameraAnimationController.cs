@@ -1,10 +1,9 @@
-using GameClient.Cam;
 using Common;
 using ES;
 using GameClient.Resources;
 using UnityEngine;
 using Common.Game;
-using Geom = Common.Geom;
+using Geom = GameClient.Geom;
 using static Common.CharacterState;
 
 namespace GameClient.Player

@@ -1,13 +1,12 @@
 using System;
 using System.Linq;
-using Common.Lobby.Protocol.L2C;
+using static Common.Lobby.Protocol.L2C;
 using GameClient.Analytics;
 using GameClient.Network;
 using GameClient.UI.MainMenu.Models.ExtractableItemsWindow;
 using GameClient.UI.MainMenu.Views;
 using GameClient.UI.MainMenu.Views.Arsenal;
 using GameClient.UI.MainMenu.Views.ExtractableItems;
-using ListItemCell;
 using Common;
 using Common.Lobby;
 

@@ -1,9 +1,7 @@
 using System;
-using Assets.Scripts.Client.Network;
 using Common.Debug;
 using GameClient.Analytics;
 using GameClient.Audio;
-using GameClient.Debug;
 using GameClient.Network;
 using GameClient.UI.MainMenu.Controllers;
 using GameClient.UI.MainMenu.Models;

@@ -3,7 +3,6 @@ namespace GameClient
 	using UnityEngine;
 
 
-	using GameClient.Weapons;
 	using GameClient.Managers.Game;
 
 	class TracerManager : MonoBehaviour

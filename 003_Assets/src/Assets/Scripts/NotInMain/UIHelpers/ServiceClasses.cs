@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using GameClient.UI.MainMenu;
-using CommonItems;
 
 namespace GameClient.UI.MainMenu
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Scripting;
 using UnityEngine.UI;
 using Common.Game;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ClientCommon;
 using Common.Debug;
 using GameClient.Managers;
 using UnityEngine;

@@ -3,9 +3,8 @@ using Common.Debug;
 using GameClient.Audio;
 using GameClient.Managers;
 using GameClient.Network;
-using GameClient.UI.Loader;
 using GameClient.UI.MainMenu;
-using GameConfig;
+using static GameClient.GameConfig;
 using UnityEngine;
 using SceneManager = GameClient.Managers.SceneManager;
 

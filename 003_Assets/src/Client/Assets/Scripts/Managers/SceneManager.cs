@@ -1,30 +1,15 @@
-using Common.Abilities;
 using Common;
-using Common.Damage;
 using Common.Debug;
-using Common.Fragmentation;
-using Common.Equipment;
 using Common.Game;
-using Common.Physics;
-using CommonGame;
 using ES;
 using GameClient.Analytics;
-using GameClient.DataManagement;
-using GameClient.Game;
-using GameClient.Game.Data;
-using GameClient.Game.Effects;
 using GameClient.Inventory.Loaders;
 using GameClient.Network;
-using GameClient.Projectiles;
 using GameClient.Resources;
-using GameClient.Resources.Storages;
 using GameClient.Storage;
-using GameClient.Storage.Networking;
-using GameClient.Storage.Networking.Storages;
-using GameClient.Storage.Storages.Inventory;
 using GameClient.UI;
 using GameClient.UI.MainMenu;
-using GameConfig;
+using static GameClient.GameConfig;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -34,7 +19,6 @@ using ResourceManager = GameClient.Resources.ResourceManager;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using GameClient.Audio;
-using GameClient.Settings;
 namespace GameClient.Managers
 {
 	public sealed class SceneManager : MonoBehaviour

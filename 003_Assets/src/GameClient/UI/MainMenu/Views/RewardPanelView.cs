@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Common.Lobby.Protocol.L2C;
+using static Common.Lobby.Protocol.L2C;
 using GameClient.Audio;
 using GameClient.Managers;
 using UnityEngine;

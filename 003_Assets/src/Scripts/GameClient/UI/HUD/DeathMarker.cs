@@ -1,9 +1,7 @@
 using Common;
-using Common.Achievements;
 using GameClient.Managers.Game;
 using GameClient.Player;
 using GameClient.Resources;
-using GameClient.UI.Popups;
 using UnityEngine;
 using UnityEngine.UI;
 

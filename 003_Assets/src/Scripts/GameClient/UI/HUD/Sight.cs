@@ -3,7 +3,6 @@ using Common.Game;
 using GameClient.Managers.Game;
 using GameClient.Player;
 using GameClient.Resources;
-using GameClient.UI.Popups;
 using UnityEngine;
 using UnityEngine.UI;
 

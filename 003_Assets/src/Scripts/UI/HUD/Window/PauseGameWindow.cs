@@ -1,4 +1,3 @@
-using GameClient.MainMenu;
 using GameClient.UI.MainMenu;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Experimental.Director;
 using UnityEngine.UI;
 
 using System;
@@ -7,9 +6,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Common;
-using Common.BalanceSettingModels.ChestGenerator.Service.Messages;
-using Common.Lobby.Protocol.C2L;
-using Common.Lobby.Protocol.L2C;
+using static Common.Lobby.Protocol.C2L;
+using static Common.Lobby.Protocol.L2C;
 
 namespace GameClient.UI.MainMenu
 {

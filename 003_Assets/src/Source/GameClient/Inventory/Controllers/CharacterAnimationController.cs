@@ -11,7 +11,6 @@ using Common.Debug;
 
 using GameClient.Inventory.Loaders;
 
-using GameClient.Items;
 
 using GameClient.Player;
 

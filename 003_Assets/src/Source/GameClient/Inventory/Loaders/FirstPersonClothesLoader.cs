@@ -6,7 +6,6 @@ using Common.Game;
 
 using GameClient.Player;
 
-using GameClient.Items;
 
 namespace GameClient.Inventory.Loaders
 {

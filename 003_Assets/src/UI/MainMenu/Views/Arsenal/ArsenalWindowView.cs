@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Common.Game.Chests;
-using Common.Lobby.Protocol.L2C;
-using GameClient.UI.Common;
+using static Common.Lobby.Protocol.L2C;
 using UnityEngine;
 using UnityEngine.UI;
 using GameClient.UI.MainMenu.Models.ArsenalWindow;

@@ -6,7 +6,6 @@ using GameClient.Managers;
 using GameClient.Managers.Game;
 using GameClient.Player;
 using GameClient.UI.HUD;
-using GameClient.Utils;
 
 namespace GameClient.Pools {
   public class AvatarPool {

@@ -6,7 +6,6 @@ using GameClient.Player;
 using GameClient.Inventory;
 using GameClient.Inventory.Loaders;
 using GameClient.Audio;
-using GameConfig;
 using GameClient.Resources;
 
 

@@ -1,7 +1,6 @@
 using Common;
 using Common.Game;
 using UnityEngine;
-using UnityStandardAssets.ImageEffects;
 
 namespace GameClient.Player.HUD
 {

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Client.Network;
 using Common;
-using Common.Lobby.Protocol.L2C;
+using static Common.Lobby.Protocol.L2C;
 using GameClient;
 using GameClient.Analytics;
 using GameClient.Network;
-using GameClient.SimpleJSON;
 using GameClient.UI.MainMenu;
 using GameClient.UI.MainMenu.Controllers.Arsenal;
 using GameClient.UI.MainMenu.Models.ArsenalWindow;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Common.Lobby.Protocol.L2C;
+using static Common.Lobby.Protocol.L2C;
 using GameClient.Analytics;
 using GameClient.Network;
 using GameClient.UI.MainMenu;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ES;
-using ES.Loopback;
 using Common.Game;
 using GameClient.UI.HUD;
 using DamageMarker = GameClient.UI.HUD.DamageMarker;

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using ES;
-using ES.Loopback;
 using Common;
 using GameClient.Resources;
-using Spatial = Common.TransformSystem.Spatial;
 
 namespace GameClient.Managers.Game
 {

@@ -1,8 +1,6 @@
 using System;
 using Common;
-using Common.TransformSystem;
 using ES;
-using ES.Loopback;
 using Common.Game;
 using GameClient.Player;
 using GameClient.UI.HUD;

@@ -7,9 +7,8 @@ using GameClient.Network;
 using GameClient.UI.MainMenu.Models;
 using GameClient.UI.MainMenu.Views;
 using ES;
-using Common.Lobby.Protocol.L2C;
+using static Common.Lobby.Protocol.L2C;
 using Common.Debug;
-using GameClient.Model;
 
 namespace GameClient.UI.MainMenu.Controllers
 {

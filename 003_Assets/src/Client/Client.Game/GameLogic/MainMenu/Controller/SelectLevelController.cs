@@ -4,7 +4,6 @@ using GameClient.UI.MainMenu.Models;
 using Common.Debug;
 using GameClient.Network;
 using GameClient.Managers;
-using Common.Server;
 using GameClient.Analytics;
 using GameClient.Audio;
 

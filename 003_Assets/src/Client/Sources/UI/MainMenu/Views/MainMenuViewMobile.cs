@@ -1,7 +1,6 @@
 using Common;
 using GameClient.UI.MainMenu.Models;
 using GameClient.UI.MainMenu.Views.Arsenal;
-using GameClient.UI.MainMenu.Views.Popups;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

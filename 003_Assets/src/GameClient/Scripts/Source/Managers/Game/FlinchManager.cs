@@ -1,12 +1,10 @@
 using Common.Game;
 using ES;
 using GameClient.Analytics;
-using GameClient.Data;
 using GameClient.Network;
 using Common;
 using GameClient.UI;
-using Common.Lobby.Protocol.C2L;
-using GameClient.Diagnostics;
+using static Common.Lobby.Protocol.C2L;
 using UnityEngine;
 
 namespace GameClient.Managers.Game

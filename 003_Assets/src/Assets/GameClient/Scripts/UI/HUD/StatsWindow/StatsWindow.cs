@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using ES;
-using GameClient.MainMenu;
 using GameClient.UI.MainMenu;
 
 namespace GameClient.UI.HUD {

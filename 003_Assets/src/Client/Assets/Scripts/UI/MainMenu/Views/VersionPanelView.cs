@@ -1,10 +1,9 @@
 using System;
 using GameClient.Resources;
 using System.Xml;
-using GameConfig;
+using static GameClient.GameConfig;
 using UnityEngine;
 using UnityEngine.UI;
-using GameConfig.Configuration;
 using Common.Debug;
 
 namespace GameClient.UI.MainMenu.Views

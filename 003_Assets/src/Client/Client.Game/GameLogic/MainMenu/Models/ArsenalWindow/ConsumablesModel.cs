@@ -40,7 +40,7 @@ namespace GameClient.UI.MainMenu.Models.ArsenalWindow
                     allItems = new List<EquipItemInfo>();                   
                     foreach (EquipItemInfo i in ItemsManager.Instance.EquipItems)
                     {
-                        if (i.ItemCategory != Common.ItemCategory.Consumables)
+                        if (i.ItemCategory != ItemCategory.Consumables)
                             continue;
                             allItems.Add(i);
                     }
@@ -65,7 +65,7 @@ namespace GameClient.UI.MainMenu.Models.ArsenalWindow
 
             foreach (var i in LobbyNet.instance.CurrentProfile.EquipItemPossessions)
             {
-                if (i.ItemCategory == Common.ItemCategory.Consumables)
+                if (i.ItemCategory == ItemCategory.Consumables)
                    possesed.Add(i);
                 possesed.Sort((item1, item2) => { return item1.Id.CompareTo(item2.Id); });
 
@@ -75,7 +75,7 @@ namespace GameClient.UI.MainMenu.Models.ArsenalWindow
 
             foreach (EquipItemInfo i in ItemsManager.Instance.EquipItems)
             {
-                if (i.ItemCategory != Common.ItemCategory.Consumables)
+                if (i.ItemCategory != ItemCategory.Consumables)
                     continue;
                 allItems.Add(i);
             }

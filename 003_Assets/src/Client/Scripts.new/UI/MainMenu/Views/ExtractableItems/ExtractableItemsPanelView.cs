@@ -2,7 +2,6 @@ using GameClient.UI.MainMenu.Controllers;
 using GameClient.UI.MainMenu.Models.ExtractableItemsWindow;
 using UnityEngine;
 using UnityEngine.UI;
-using Aim.Portable.UI;
 using System.Collections;
 using System;
 using System.Timers;

@@ -1,8 +1,7 @@
 using Common;
-using Common.Lobby.Protocol.L2C;
+using static Common.Lobby.Protocol.L2C;
 using UnityEngine;
 using UnityEngine.UI;
-using Aim.Portable.UI;
 using System;
 
 namespace GameClient.UI.MainMenu.Views.ExtractableItems

@@ -1,6 +1,6 @@
 using Common;
-using Common.Lobby.Protocol.C2L;
-using Common.Lobby.Protocol.L2C;
+using static Common.Lobby.Protocol.C2L;
+using static Common.Lobby.Protocol.L2C;
 
 using UnityEngine;
 

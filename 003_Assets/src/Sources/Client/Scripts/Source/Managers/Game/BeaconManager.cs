@@ -1,16 +1,13 @@
 using Common.Game;
 using ES;
 using GameClient.Analytics;
-using GameClient.Data;
 using GameClient.Network;
 using Common;
 using GameClient.UI;
-using Common.Lobby.Protocol.C2L;
-using GameClient.Diagnostics;
+using static Common.Lobby.Protocol.C2L;
 using UnityEngine;
 using GameClient.Managers;
 using GameClient.UI.MainMenu;
-using LobbyProfile = GameClient.Network.LobbyProfile;
 
 namespace GameClient.Managers.Game
 {

@@ -1,7 +1,6 @@
 using GameClient.Network;
 using GameClient.UI.MainMenu.Models.ArsenalWindow;
-using GameClient.UI.MainMenu.Views.Arsenal.WeaponDisplay;
-using GameClient.UI.MainMenu.Views.BankView;
+using static GameClient.UI.MainMenu.Views.BankView;
 
 namespace GameClient.UI.MainMenu.Controllers.Arsenal
 {

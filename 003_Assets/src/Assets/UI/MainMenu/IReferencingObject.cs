@@ -1,0 +1,7 @@
+namespace GameClient.UI.MainMenu
+{
+    public interface IReferencingObject
+    {
+        void InitReferences();
+    }
+}

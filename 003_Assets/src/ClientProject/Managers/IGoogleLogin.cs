@@ -1,0 +1,7 @@
+namespace GameClient.Managers
+{
+  public interface IGoogleLogin
+  {
+    void RequestAuthCode(LoginManager loginManager);
+  }
+}

@@ -1,0 +1,6 @@
+namespace GameClient.UI.MainMenu.Views.Arsenal
+{
+    public interface IItemsListView
+    {
+    }
+}

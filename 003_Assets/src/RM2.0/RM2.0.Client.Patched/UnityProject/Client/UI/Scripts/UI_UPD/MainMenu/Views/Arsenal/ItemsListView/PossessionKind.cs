@@ -1,0 +1,8 @@
+namespace GameClient.UI.MainMenu.Views.Arsenal
+{
+    public enum PossessionKind
+    {
+        Normal,
+        Lease
+    }
+}

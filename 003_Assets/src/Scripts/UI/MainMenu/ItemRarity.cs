@@ -1,0 +1,6 @@
+namespace GameClient.UI.MainMenu
+{
+    public enum ItemRarity
+    {
+    }
+}
