@@ -8,6 +8,8 @@ namespace BestHTTP
 {
     public delegate void OnRequestFinishedDelegate(HTTPRequest originalRequest, HTTPResponse response);
 
+    public delegate void OnDownloadProgressDelegate(HTTPRequest originalRequest, int downloaded, int downloadLength);
+
     public enum HTTPMethods : byte
     {
         Get,
@@ -30,6 +32,8 @@ namespace BestHTTP
         TimedOut
     }
 
+    // With UseStreaming the callback runs for every StreamFragmentSize bytes received and once more at the end
+    // (HTTPResponse.IsStreamingFinished), as BestHTTP streams.
     public sealed class HTTPRequest : IDisposable
     {
         private readonly List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
@@ -54,6 +58,16 @@ namespace BestHTTP
         public HTTPResponse Response { get; internal set; }
         public Exception Exception { get; internal set; }
         public byte[] RawData { get; set; }
+        public bool UseStreaming { get; set; }
+        public int StreamFragmentSize { get; set; } = 4 * 1024;
+        public int Priority { get; set; }
+        public OnDownloadProgressDelegate OnProgress;
+        public Action<HTTPRequest> OnStartLoading;
+
+        public void SetRangeHeader(int firstBytePos)
+        {
+            AddHeader("Range", "bytes=" + firstBytePos + "-");
+        }
 
         public void AddHeader(string name, string value)
         {
@@ -68,6 +82,9 @@ namespace BestHTTP
 
         public void Abort()
         {
+            if (State != HTTPRequestStates.Processing)
+                return;
+            State = HTTPRequestStates.Aborted;
             if (cancel != null)
                 cancel.Cancel();
         }

@@ -1,4 +1,5 @@
 // Stand-in for BestHTTP's HTTPResponse: status, headers and the whole body.
+using System.Collections.Generic;
 using System.Text;
 
 namespace BestHTTP
@@ -10,6 +11,17 @@ namespace BestHTTP
             StatusCode = statusCode;
             Message = message;
             Data = data;
+        }
+
+        internal List<byte[]> fragments;
+
+        public bool IsStreamingFinished { get; internal set; }
+
+        public List<byte[]> GetStreamedFragments()
+        {
+            var result = fragments;
+            fragments = null;
+            return result;
         }
 
         public int StatusCode { get; private set; }

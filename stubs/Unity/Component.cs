@@ -61,6 +61,25 @@ namespace UnityEngine
             return owner.GetComponentInChildren<T>(includeInactive);
         }
 
+        public T GetComponentInParent<T>()
+        {
+            for (var t = transform; t != null; t = t.parent)
+            {
+                var c = t.gameObject.GetComponent<T>();
+                if (c != null)
+                    return c;
+            }
+            return default(T);
+        }
+
+        public Component GetComponent(string type)
+        {
+            foreach (var c in owner.components)
+                if (c.GetType().Name == type && !c.destroyed)
+                    return c;
+            return null;
+        }
+
         public T[] GetComponentsInChildren<T>()
         {
             return owner.GetComponentsInChildren<T>();

@@ -139,6 +139,11 @@ namespace UnityEngine
             return default(T);
         }
 
+        public T GetComponentInParent<T>()
+        {
+            return ownTransform.GetComponentInParent<T>();
+        }
+
         public T[] GetComponentsInChildren<T>()
         {
             return GetComponentsInChildren<T>(false);

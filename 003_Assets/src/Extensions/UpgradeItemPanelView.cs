@@ -261,7 +261,7 @@ namespace GameClient.UI.MainMenu.Views.Arsenal
 
             if (!item.Stats.ContainsKey(1))
             {
-                ClientMonitor.logger.Error(LogTags.DEBUG_MENU_ARSENAL, "Item " + item.Id + " doesn't contains stats for level 1");
+                ClientMonitor.logger.Error(LogTag.DEBUG_MENU_ARSENAL, "Item " + item.Id + " doesn't contains stats for level 1");
             }
             else
             {
@@ -336,7 +336,7 @@ namespace GameClient.UI.MainMenu.Views.Arsenal
 
             if (!item.Stats.ContainsKey(1))
             {
-                ClientMonitor.logger.Error(LogTags.DEBUG_MENU_ARSENAL, "Item " + item.Id + " doesn't contains stats for level 1");
+                ClientMonitor.logger.Error(LogTag.DEBUG_MENU_ARSENAL, "Item " + item.Id + " doesn't contains stats for level 1");
             }
             else
             {
@@ -361,7 +361,7 @@ namespace GameClient.UI.MainMenu.Views.Arsenal
 
             if (!item.Stats.ContainsKey(1))
             {
-                ClientMonitor.logger.Error(LogTags.DEBUG_MENU_ARSENAL, "Item " + item + " hasn't stats for level 1");
+                ClientMonitor.logger.Error(LogTag.DEBUG_MENU_ARSENAL, "Item " + item + " hasn't stats for level 1");
             }
             else
             {
@@ -432,7 +432,7 @@ namespace GameClient.UI.MainMenu.Views.Arsenal
             this.buyButtonObject.Disable();
             this.nameLabel.text = LocalizationManager.instance.GetLocalizedValue(item.Name);
             this.itemStatsView.ShowStats(item.CurrentStats, item.Slot);
-            this.recipeView.DisableRecipe(item.Slot == EquipmentSlot.Mask);
+            this.recipeView.DisableRecipe(item.Slot == EquipmentSlot.Helmet);
             this.itemStatsView.HideStatsDelta();
 
             bool itemIsEquipped = item.Equals(MainMenuApplication.Instance.Model.ArsenalPanelModel.ClothesPanelModel.EquippedItems[item.Slot]);

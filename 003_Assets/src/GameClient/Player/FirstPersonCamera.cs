@@ -65,7 +65,7 @@ namespace GameClient.Player
         {
             OnDestroy();
 
-            var animationPrefab = Resources.Load<GameObject>("Prefabs/CameraAnimation");
+            var animationPrefab = UnityEngine.Resources.Load<GameObject>("Prefabs/CameraAnimation");
             CameraAnimationObject = Instantiate(animationPrefab);
             CameraAnimationObject.name = "Camera Animation";
             

@@ -39,7 +39,7 @@ namespace GameClient.Player
         {
             base.Reset();
 
-            var animationPrefab = Resources.Load<GameObject>("Prefabs/CameraAnimation"); 
+            var animationPrefab = UnityEngine.Resources.Load<GameObject>("Prefabs/CameraAnimation"); 
             CameraWithWeaponAnimationObject = Instantiate(animationPrefab);
             CameraWithWeaponAnimationObject.name = "Camera With Weapon Animation";
 
@@ -99,7 +99,7 @@ namespace GameClient.Player
             Quaternion viewKickRot = Quaternion.identity;
             Transformation t = new Transformation();
 
-            if (gameMatch.displayTables.transformation.TryGetCopy(gameMatch.localAvatarID, out t))
+            if (gameMatch.displayTables.transformation.TryGetCopy(gameMatch.localAvatarID, ref t))
             {
                 var heightSpeed = gameMatch.gamestate.tables.characterSheetParams.GetCopy(gameMatch.localAvatarID).avatarHeightChangeSpeed;
                 var targetAvatarHeight = gameMatch.gamestate.tables.characterSheetParams.GetCopy(gameMatch.localAvatarID).avatarHeight;
@@ -110,7 +110,7 @@ namespace GameClient.Player
                 transform.position = Vector3.Lerp(transform.position, pos, CameraMoveSpeed * Time.deltaTime);
 
                 GunKickState gks = new GunKickState();
-                if (gameMatch.gamestate.tables.gunKickState.TryGetCopy(gameMatch.localAvatarID, out gks))
+                if (gameMatch.gamestate.tables.gunKickState.TryGetCopy(gameMatch.localAvatarID, ref gks))
                 {
                     gunKickRot = Geom.ToUnity(gks.rotation);
                     viewKickRot = Geom.ToUnity(gameMatch.gamestate.tables.viewKickState.GetCopy(gameMatch.localAvatarID).rotation);
@@ -134,7 +134,7 @@ namespace GameClient.Player
             if (gameMatch.replayMode)
             {
                 Look look = new Look();
-                if (gameMatch.gamestate.tables.look.TryGetCopy(gameMatch.localAvatarID, out look))
+                if (gameMatch.gamestate.tables.look.TryGetCopy(gameMatch.localAvatarID, ref look))
                 {
                     var eulers = look.dir.ToEuler();
                     pitchRot = Quaternion.Euler(eulers.X, 0, 0);

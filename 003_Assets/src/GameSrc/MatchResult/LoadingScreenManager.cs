@@ -34,7 +34,7 @@ namespace GameClient.Managers
             {
                 instance = this;
             }
-            canvasPrefab = Resources.Load<GameObject>("Prefabs/UI/LoadingScreens/LoadingScreensCanvas");
+            canvasPrefab = UnityEngine.Resources.Load<GameObject>("Prefabs/UI/LoadingScreens/LoadingScreensCanvas");
         }
 
         public void Update()

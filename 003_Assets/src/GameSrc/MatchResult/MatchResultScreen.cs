@@ -117,7 +117,7 @@ namespace GameClient.UI {
 
 		private void Awake()
 		{
-            matchResultsObject = Instantiate(Resources.Load<GameObject>("Prefabs/UI/MatchResultCanvas"));
+            matchResultsObject = Instantiate(UnityEngine.Resources.Load<GameObject>("Prefabs/UI/MatchResultCanvas"));
             teamObject = matchResultsObject.transform.Find("Team").gameObject;
             playerObject = matchResultsObject.transform.Find("Player").gameObject;
 
@@ -241,7 +241,7 @@ namespace GameClient.UI {
         {
             Vector3 screenPoint = cam.WorldToScreenPoint(position);
 
-            GameObject nickNameRes = Resources.Load<GameObject>("Prefabs/UI/HUD/NickName");
+            GameObject nickNameRes = UnityEngine.Resources.Load<GameObject>("Prefabs/UI/HUD/NickName");
 
             GameObject go = Instantiate(nickNameRes);
 
@@ -257,7 +257,7 @@ namespace GameClient.UI {
         private void ShowMatchAward()
         {
             var awardItemsParent = playerObject.transform.Find("Scroll View/Viewport/Content/MatchAward");
-            var itemResource = Resources.Load<GameObject>("Prefabs/UI/MainMenu/CraftMaterial");
+            var itemResource = UnityEngine.Resources.Load<GameObject>("Prefabs/UI/MainMenu/CraftMaterial");
             var carftItemsParent = awardItemsParent.FindChildComponent<Transform>("AwardInfo*/Items");
             awardItemsParent.FindChild("AwardInfo*").gameObject.SetActive(true);
             awardItemsParent.FindChild("Preloader*").gameObject.SetActive(false);

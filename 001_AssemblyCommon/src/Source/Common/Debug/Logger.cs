@@ -135,7 +135,7 @@ namespace Common.Debug
             return string.Format("{{id:{0}, message:\"{1}\", tag:{2}, level:{3}, entity:{4}, time:{5}, timeStamp:\"{6}\", threadId:{7}, stackTrace:\"{8}\"}},",
                 records[idx].id,
                 Utility.CleanForJSON(records[idx].message),
-                (int)records[idx].tag,
+                (long)records[idx].tag,
                 (int)records[idx].level,
                 records[idx].entity,
                 records[idx].time,
@@ -166,7 +166,7 @@ namespace Common.Debug
             sb.Append("tag_values:{\n");
             foreach(LogTag t in Enum.GetValues(typeof(LogTag)))
             {
-                sb.AppendFormat("{0}:'{1}',", (int)t, t);
+                sb.AppendFormat("{0}:'{1}',", (long)t, t);
             }
             sb.Append("},\n");
             sb.Append("level_values:{\n");

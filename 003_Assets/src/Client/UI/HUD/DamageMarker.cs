@@ -26,7 +26,7 @@ namespace GameClient.UI.HUD
 
 		public static DamageMarker AddDamageMarker()
 		{
-			GameObject markerPrefab = Resources.Load<GameObject>("Prefabs/UI/HUD/DamageMarker");
+			GameObject markerPrefab = UnityEngine.Resources.Load<GameObject>("Prefabs/UI/HUD/DamageMarker");
 			if (markerPrefab == null)
 			{
 				Debug.LogError("Could not load damage marker! Resource path: \"Prefabs/UI/HUD/DamageMarker\"");

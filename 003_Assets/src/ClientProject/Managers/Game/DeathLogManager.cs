@@ -110,7 +110,7 @@ namespace GameClient.Managers.Game
 
           MultiKillHandle multiKillHandle = new MultiKillHandle();
 
-          handlers.multiKill.TryGetCopy(clientID, out multiKillHandle);
+          handlers.multiKill.TryGetCopy(clientID, ref multiKillHandle);
           if (multiKillHandle.kills < liveScore.kills && liveScore.kills >= 3)
           {
             UI.HUD.DeathLog.AddMultikill(account.login, liveScore.kills, clientID == GameMatch.instance.localClientID,

@@ -50,7 +50,7 @@ namespace GameClient.UI.HUD
 					markerPrefabPath += "RemotePlayerEnemyMarker";
 					break;
 			}
-			GameObject markerPrefab = Resources.Load<GameObject>(markerPrefabPath);
+			GameObject markerPrefab = UnityEngine.Resources.Load<GameObject>(markerPrefabPath);
 			if (markerPrefab == null)
 			{
 				string errorMsg = "Could not load mini map marker! Resource path: \"" + markerPrefabPath + "\"";

@@ -180,7 +180,7 @@ namespace GameClient.UI.HUD
 				{
 					direction /= magnitude;
 					RaycastHit hit;
-					if (Physics.Raycast(playerCamera.transform.position, direction, out hit,
+					if (UnityEngine.Physics.Raycast(playerCamera.transform.position, direction, out hit,
 						1000, ((int)PhysicsLayers.RigidbodiesOfPlayers | (int)PhysicsLayers.Ground)))
 					{
 						AvatarDescription avatarDescription = hit.collider.gameObject.GetComponent<AvatarDescription>();

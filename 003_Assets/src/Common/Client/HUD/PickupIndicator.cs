@@ -48,7 +48,7 @@ namespace GameClient.UI.HUD
 				ulong localTeam = 0;
 
 				Common.Game.Avatar localAvatar = new Common.Game.Avatar();
-				if (ts.avatar.TryGetCopy(GameMatch.instance.localAvatarID, out localAvatar))
+				if (ts.avatar.TryGetCopy(GameMatch.instance.localAvatarID, ref localAvatar))
 				{
 					localTeam = localAvatar.team;
 				}
@@ -66,7 +66,7 @@ namespace GameClient.UI.HUD
 					if (drop.team == localTeam || drop.team == 0)
 					{
 						var localTransformData = new Transformation();
-						if (GameMatch.instance.gamestate.tables.transformation.TryGetCopy(GameMatch.instance.localAvatarID, out localTransformData))
+						if (GameMatch.instance.gamestate.tables.transformation.TryGetCopy(GameMatch.instance.localAvatarID, ref localTransformData))
 						{
 							var a = localTransformData.position;
 							a.Y = 0;

@@ -117,7 +117,7 @@ namespace GameClient.Audio
             var dir = src.gameObject.transform.position - Instance.listenerObj.transform.position;
             RaycastHit hit;
             var ray = new Ray(Instance.listenerObj.transform.position, dir);
-            var result = Physics.Raycast(ray, out hit, dir.magnitude - 0.1f, 1);
+            var result = UnityEngine.Physics.Raycast(ray, out hit, dir.magnitude - 0.1f, 1);
             dist = hit.distance;
             return result;
         }

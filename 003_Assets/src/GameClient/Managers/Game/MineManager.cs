@@ -25,7 +25,7 @@ namespace GameClient.Managers.Game
         {
             name = "MineManager";
             updateMines = MakeProcessorUpdateMines(queryExecutor);
-            minePrefab = Resources.Load("Prefabs/Mine/Mine") as GameObject;
+            minePrefab = UnityEngine.Resources.Load("Prefabs/Mine/Mine") as GameObject;
         }
 
         public override void FrameUpdate()

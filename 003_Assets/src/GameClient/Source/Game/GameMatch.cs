@@ -645,7 +645,7 @@ namespace GameClient
                         localInput.hitBoxType = HitBoxType.Torso;
                         localInput.hitMannequinID = 0;
                         RaycastHit hit;
-                        if(Physics.Raycast(GetManager<AvatarManager>().LocalAvatarCamera.transform.position, gamestate.tables.barrelDirection.GetCopy(localAvatarID).gunDirection.ToUnity(), out hit, 1000, 1 << 12)) {
+                        if(UnityEngine.Physics.Raycast(GetManager<AvatarManager>().LocalAvatarCamera.transform.position, gamestate.tables.barrelDirection.GetCopy(localAvatarID).gunDirection.ToUnity(), out hit, 1000, 1 << 12)) {
                             string objName = hit.collider.gameObject.name.ToLower();
                             if (objName.EndsWith("head"))
                                 localInput.hitBoxType = HitBoxType.Head;

@@ -143,7 +143,7 @@ namespace GameClient
                 return false;
 
             var mineTeam = GameMatch.instance.gamestate.tables.client.GetCopy(GameMatch.instance.localClientID).team;
-            var colliders = Physics.OverlapSphere(cameraTransform.position, 1, 1 << GameLayers.AvatarFPLayer);
+            var colliders = UnityEngine.Physics.OverlapSphere(cameraTransform.position, 1, 1 << GameLayers.AvatarFPLayer);
             if (colliders != null && colliders.Length > 0)
             {
                 foreach (var collider in colliders)
@@ -183,7 +183,7 @@ namespace GameClient
                         (eqItem.slot & EquipSlotType.Grenade) == EquipSlotType.Grenade);
             
                 GrenadeBag grenadeBag = new GrenadeBag();
-                if (GameMatch.instance.gamestate.tables.grenadeBag.TryGetCopy(item, out grenadeBag))
+                if (GameMatch.instance.gamestate.tables.grenadeBag.TryGetCopy(item, ref grenadeBag))
                 {
                     return grenadeBag.amount > 0;
                 }    
@@ -212,13 +212,13 @@ namespace GameClient
 	        {
 	            var distance = 1000f;
 	            CharacterSheetParams CharacterSheetParams;
-	            if (GameMatch.instance.gamestate.tables.characterSheetParams.TryGetCopy(GameMatch.instance.localAvatarID,out CharacterSheetParams))
+	            if (GameMatch.instance.gamestate.tables.characterSheetParams.TryGetCopy(GameMatch.instance.localAvatarID,ref CharacterSheetParams))
 	            {
 	                distance = CharacterSheetParams.weaponMaxDistance;
 	            }
 
 	            RaycastHit hit;
-	            if (Physics.Raycast(new Ray(camera.transform.position, camera.transform.forward), out hit, distance, (1 << GameLayers.DefaultLayer) | (1 << GameLayers.AvatarFPLayer)))
+	            if (UnityEngine.Physics.Raycast(new Ray(camera.transform.position, camera.transform.forward), out hit, distance, (1 << GameLayers.DefaultLayer) | (1 << GameLayers.AvatarFPLayer)))
 	            {
 	                if (hit.collider.gameObject.layer == GameLayers.AvatarFPLayer)
 	                {
@@ -227,10 +227,10 @@ namespace GameClient
 	                        return true;
 
 	                    Common.Game.Avatar f;
-	                    if (GameMatch.instance.gamestate.tables.avatar.TryGetCopy(avatar.id, out f))
+	                    if (GameMatch.instance.gamestate.tables.avatar.TryGetCopy(avatar.id, ref f))
 	                    {
 	                        Client myclient;
-	                        if (GameMatch.instance.gamestate.tables.client.TryGetCopy(GameMatch.instance.localClientID, out myclient) && f.team != myclient.team)
+	                        if (GameMatch.instance.gamestate.tables.client.TryGetCopy(GameMatch.instance.localClientID, ref myclient) && f.team != myclient.team)
 	                        {
 	                            return true;
 	                        }
@@ -257,7 +257,7 @@ namespace GameClient
             }
 
             var mineTeam = GameMatch.instance.gamestate.tables.client.GetCopy(GameMatch.instance.localClientID).team;
-            var colliders = Physics.OverlapSphere(shootPoint.position, 0.2f, (1 << GameLayers.AvatarFPLayer));
+            var colliders = UnityEngine.Physics.OverlapSphere(shootPoint.position, 0.2f, (1 << GameLayers.AvatarFPLayer));
             if (colliders != null && colliders.Length > 0)
             {
                 foreach (var collider in colliders)
@@ -282,7 +282,7 @@ namespace GameClient
                 }           
             }
 
-            RaycastHit[] hits = Physics.RaycastAll(new Ray(shootPoint.position, shootPoint.forward), 1000f, 1 << GameLayers.DefaultLayer | 1 << GameLayers.AvatarFPLayer);
+            RaycastHit[] hits = UnityEngine.Physics.RaycastAll(new Ray(shootPoint.position, shootPoint.forward), 1000f, 1 << GameLayers.DefaultLayer | 1 << GameLayers.AvatarFPLayer);
             Array.Sort(hits, (a, b) =>
             {
                     return a.distance > b.distance ? 1 : a.distance< b.distance ? -1 : 0;
@@ -432,21 +432,21 @@ namespace GameClient
         private bool IsVisible(Vector3 myPos, Vector3 hisPos)
         {
             RaycastHit hit;
-            if (Physics.Linecast(myPos, hisPos, out hit, 1 << GameLayers.DefaultLayer | 1 << 12))
+            if (UnityEngine.Physics.Linecast(myPos, hisPos, out hit, 1 << GameLayers.DefaultLayer | 1 << 12))
             {
                 if (hit.collider.gameObject.layer == 12)
                     return true;
             }
             
             hisPos.y += 0.4f;
-            if (Physics.Linecast(myPos, hisPos, out hit, 1 << GameLayers.DefaultLayer | 1 << 12))
+            if (UnityEngine.Physics.Linecast(myPos, hisPos, out hit, 1 << GameLayers.DefaultLayer | 1 << 12))
             {
                 if (hit.collider.gameObject.layer == 12)
                     return true;
             }
 
             hisPos.y -= 0.8f;
-            if (Physics.Linecast(myPos, hisPos, out hit, 1 << GameLayers.DefaultLayer | 1 << 12))
+            if (UnityEngine.Physics.Linecast(myPos, hisPos, out hit, 1 << GameLayers.DefaultLayer | 1 << 12))
             {
                 if (hit.collider.gameObject.layer == 12)
                     return true;
@@ -455,7 +455,7 @@ namespace GameClient
             hisPos.y += 0.4f;
             hisPos.x += 0.1f;
             hisPos.z += 0.1f;
-            if (Physics.Linecast(myPos, hisPos, out hit, 1 << GameLayers.DefaultLayer | 1 << 12))
+            if (UnityEngine.Physics.Linecast(myPos, hisPos, out hit, 1 << GameLayers.DefaultLayer | 1 << 12))
             {
                 if (hit.collider.gameObject.layer == 12)
                     return true;
@@ -463,7 +463,7 @@ namespace GameClient
 
             hisPos.x -= 0.2f;
             hisPos.z -= 0.2f;
-            if (Physics.Linecast(myPos, hisPos, out hit, 1 << GameLayers.DefaultLayer | 1 << 12))
+            if (UnityEngine.Physics.Linecast(myPos, hisPos, out hit, 1 << GameLayers.DefaultLayer | 1 << 12))
             {
                 if (hit.collider.gameObject.layer == 12)
                     return true;

@@ -26,7 +26,7 @@ namespace GameClient.UI.MainMenu
         private Func<ulong, List<RandomItemPossession>> getBundleUnitContentByBundleQuery;
 
         [HideInInspector]
-        public readonly EquipmentSlot clothesSlots = EquipmentSlot.Body | EquipmentSlot.Head | EquipmentSlot.Hand;
+        public readonly EquipmentSlot clothesSlots = EquipmentSlot.BodyGear | EquipmentSlot.Helmet | EquipmentSlot.Pants;
         [HideInInspector]
         public readonly EquipmentSlot weaponSlots = EquipmentSlot.PrimaryWeapon | EquipmentSlot.SecondaryWeapon;
 
@@ -317,7 +317,7 @@ namespace GameClient.UI.MainMenu
                         if (equipInfo.ItemCategory == ItemCategory.Armor)
                         {
                             Common.ClothesDisplayStats clothesDisplayStats = new Common.ClothesDisplayStats();
-                            bool ok = LobbyNet.instance.Items.clothesDisplayStats.TryGetCopy(equipInfo.Id, out clothesDisplayStats);
+                            bool ok = LobbyNet.instance.Items.clothesDisplayStats.TryGetCopy(equipInfo.Id, ref clothesDisplayStats);
                             if (ok)
                                 equipInfo.Stats[1] = new EquipItemStats(clothesDisplayStats.characteristic1,
                                                                                             clothesDisplayStats.characteristic2,
@@ -447,10 +447,10 @@ namespace GameClient.UI.MainMenu
                                         resourceType = ResourceType.Clothes;
                                         itemCategoty = ItemCategory.Armor;
                                     }
-                                    else if ((itemInfo.slotMask & (EquipmentSlot.Belt
-                                        | EquipmentSlot.Grenade
-                                        | EquipmentSlot.Ammo
-                                        | EquipmentSlot.Health)) != 0)
+                                    else if ((itemInfo.slotMask & (EquipmentSlot.ActiveConsumable0
+                                        | EquipmentSlot.ActiveConsumable1
+                                        | EquipmentSlot.PassiveConsumable0
+                                        | EquipmentSlot.PassiveConsumable1)) != 0)
                                     {
                                         resourceType = ResourceType.Consumables;
                                         itemCategoty = ItemCategory.Consumables;
@@ -590,7 +590,7 @@ namespace GameClient.UI.MainMenu
         public Item GetItemById(ulong itemId)
         {
             Item result = new Item();
-            LobbyNet.instance.Items.item.TryGetCopy(itemId, out result);
+            LobbyNet.instance.Items.item.TryGetCopy(itemId, ref result);
             return result;
         }
 
@@ -709,14 +709,14 @@ namespace GameClient.UI.MainMenu
         public Extract TryGetExtractByItemId(ulong itemId)
         {
             Extract extract = new Extract();
-            LobbyNet.instance.Items.extract.TryGetCopy(itemId, out extract);
+            LobbyNet.instance.Items.extract.TryGetCopy(itemId, ref extract);
             return extract;
         }
 
         public string GetBundleNameById(ulong bundleId)
         {
             Bundle bundle = new Bundle();
-            LobbyNet.instance.Items.bundle.TryGetCopy(bundleId, out bundle);
+            LobbyNet.instance.Items.bundle.TryGetCopy(bundleId, ref bundle);
             return bundle.name;
         }
 

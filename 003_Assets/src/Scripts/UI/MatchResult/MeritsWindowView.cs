@@ -27,7 +27,7 @@ namespace GameClient.UI.MatchResult
         void Awake()
         {
             this.anim = this.GetComponent<Animation>();
-            this.achievementTemplate = Resources.Load<GameObject>("Prefabs/UI/HUD/AchievementTemplate");
+            this.achievementTemplate = UnityEngine.Resources.Load<GameObject>("Prefabs/UI/HUD/AchievementTemplate");
             this.achievementsContainer = this.transform.FindChildComponent<Transform>("ScrollView*/Merits*/Achievements*");
             
 			Dictionary<MatchResultModel.PlayerStatistics.Achievement, AchievementInfo> d = new Dictionary<MatchResultModel.PlayerStatistics.Achievement, AchievementInfo>();
@@ -172,7 +172,7 @@ namespace GameClient.UI.MatchResult
                 : this()
             {
                 this.Text = text;
-                this.Image = Resources.Load<Sprite>(ACHIEVEMENT_ICON_RESOURCES_FOLDER_PATH + spriteName);
+                this.Image = UnityEngine.Resources.Load<Sprite>(ACHIEVEMENT_ICON_RESOURCES_FOLDER_PATH + spriteName);
                 this.Color = color;
             }
             public string Text { get; private set; }

@@ -30,7 +30,7 @@ namespace GameClient.UI.MatchResult
             }
 
             PlayerNickNamesContainer = transform.FindChild("PlayerNickNamesContainer*").GetComponent<Transform>();
-            nickNamePrefab = Resources.Load<GameObject>("Prefabs/UI/HUD/NickName");
+            nickNamePrefab = UnityEngine.Resources.Load<GameObject>("Prefabs/UI/HUD/NickName");
             
         }
 
@@ -75,7 +75,7 @@ namespace GameClient.UI.MatchResult
                                 string changeName = null;
                                 switch (item.slot)
                                 {
-                                    case EquipmentSlot.Chest:
+                                    case EquipmentSlot.BodyGear:
                                         changeName = "mcset_tribalwarrior_torso";
                                         break;
                                     case EquipmentSlot.Pants:

@@ -54,7 +54,7 @@ namespace GameClient.Player
             var camDirection = ( deathPosition - cameraTarget ).normalized;
             var camRay = new Ray( deathPos, camDirection );
             RaycastHit hitInfo;
-            if ( Physics.Raycast( camRay, out hitInfo, cameraDistance ) )
+            if ( UnityEngine.Physics.Raycast( camRay, out hitInfo, cameraDistance ) )
             {
                 targetPosition = hitInfo.point;
             }

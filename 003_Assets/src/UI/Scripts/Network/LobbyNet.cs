@@ -141,13 +141,13 @@ namespace GameClient.Network
 			
 			var authorization = new Common.Lobby.Protocol.C2L.Authorization();
 			if (loginManager.DbgUserId != 0) {
-				authorization.authorizationType = Common.Lobby.Protocol.C2L.Authorization.AuthorizationType.Regular;
+				authorization.authorizationType = Common.Lobby.Protocol.C2L.Authorization.AuthorizationType.Internal;
 				authorization.id = loginManager.DbgUserId.ToString();
 				authorization.passwordHash = string.Empty;
 				ClientMonitor.logger.Log(LogTag.Network, "Login ", loginManager.DbgUserId);
 			}
 			else {
-				authorization.authorizationType = Common.Lobby.Protocol.C2L.Authorization.AuthorizationType.VKontakte;
+				authorization.authorizationType = Common.Lobby.Protocol.C2L.Authorization.AuthorizationType.Vk;
 				authorization.id = loginManager.VKUserID;
 				authorization.passwordHash = loginManager.VKAuthKey;
 			}
@@ -223,7 +223,7 @@ namespace GameClient.Network
 					SetErrorCallback(restoreLobbyClient);
                     
                     restoreLobbyClient.SetHandler<Lobby.Protocol.L2C.RestoreSessionResult>((byte) Common.Lobby.Protocol.L2C.MessageKind.RestoreSessionResult, result => {
-						if (result.result == Lobby.Protocol.L2C.TransactionResult.Result.Failed) {
+						if (result.result == Lobby.Protocol.L2C.TransactionResult.Result.Failure) {
 							restoreLobbyClient.Close();
 							restoreLobbyClient = null;
 							RestoreConnectionAuthFailed = true;

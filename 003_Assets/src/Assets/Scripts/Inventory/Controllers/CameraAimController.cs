@@ -49,7 +49,7 @@ namespace GameClient.Inventory.Controllers
             }
 
             KnifeState knifeState;
-            if (gameState.tables.knifeState.TryGetCopy(localAvatarID, out knifeState))
+            if (gameState.tables.knifeState.TryGetCopy(localAvatarID, ref knifeState))
             {
                 if (knifeState.state == KnifeState.State.Attacking)
                 {

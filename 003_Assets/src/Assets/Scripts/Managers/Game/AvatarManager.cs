@@ -424,8 +424,8 @@ namespace GameClient.Managers.Game
                             }
                             if (avatarManager.itemInfoForPool.TryGetValue(avatarId, out var itemInfo))
                             {
-                                if (equippedItem.slot == EquipmentSlot.Primary ||
-                                    equippedItem.slot == EquipmentSlot.Secondary)
+                                if (equippedItem.slot == EquipmentSlot.PrimaryWeapon ||
+                                    equippedItem.slot == EquipmentSlot.SecondaryWeapon)
                                 {
                                     itemInfo.weapons.Add(
                                         new KeyValuePair<ulong, string>(
@@ -434,9 +434,9 @@ namespace GameClient.Managers.Game
                                         )
                                     );
                                 }
-                                else if (equippedItem.slot == EquipmentSlot.Hat ||
-                                         equippedItem.slot == EquipmentSlot.Legs ||
-                                         equippedItem.slot == EquipmentSlot.Torso)
+                                else if (equippedItem.slot == EquipmentSlot.Helmet ||
+                                         equippedItem.slot == EquipmentSlot.Pants ||
+                                         equippedItem.slot == EquipmentSlot.BodyGear)
                                 {
                                     itemInfo.clothes.Add(item.name);
                                 }
@@ -445,7 +445,7 @@ namespace GameClient.Managers.Game
                             if (avatarId != gameMatch.localAvatarID) return;
 
                             var currentWeapon = tables.currentWeapon.GetCopy(avatarId).weapon;
-                            if (equippedItem.slot == EquipmentSlot.Primary)
+                            if (equippedItem.slot == EquipmentSlot.PrimaryWeapon)
                             {
                                 if (firstPersonPrimaryWeaponDescription.id != itemId)
                                 {
@@ -479,7 +479,7 @@ namespace GameClient.Managers.Game
                                         firstPersonPrimaryWeaponDescription.weaponLoader;
                                 }
                             }
-                            else if (equippedItem.slot == EquipmentSlot.Secondary)
+                            else if (equippedItem.slot == EquipmentSlot.SecondaryWeapon)
                             {
                                 if (firstPersonSecondaryWeaponDescription.id != itemId)
                                 {

@@ -77,7 +77,7 @@ namespace GameClient.Managers.Game
 
                 ulong localTeam = 0;
                 Common.Game.Avatar avatar;
-                if (GameMatch.instance.gamestate.tables.avatar.TryGetCopy(GameMatch.instance.localAvatarID, out avatar))
+                if (GameMatch.instance.gamestate.tables.avatar.TryGetCopy(GameMatch.instance.localAvatarID, ref avatar))
                 {
                     localTeam = avatar.team;
                 }

@@ -23,7 +23,7 @@ namespace GameClient.UI.MatchResult
             okButton = transform.FindChildComponent<Button>("LevelUpReward*/GetRewardButton*");
             malevichButton = GetComponent<Button>();
 
-            rewardItemPrefab = Resources.Load<GameObject>("Prefabs/UI/MainMenu/RewardItem");
+            rewardItemPrefab = UnityEngine.Resources.Load<GameObject>("Prefabs/UI/MainMenu/RewardItem");
 
             BindInteractiveComponents();
         }

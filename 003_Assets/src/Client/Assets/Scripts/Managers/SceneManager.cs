@@ -177,7 +177,7 @@ namespace GameClient.Managers
 				case SceneManager.SceneType.MainMenu:
 					SceneManager.State = SceneManager.LoadingState.Loading;
 					ClientMonitor.logger.Log(LogTag.SCENE, "activating loading screen to main menu ...", 0UL);
-					LoadingScreenManager.instance.ActivateLoadingScreen((!SceneManager.isFirstStart) ? LoadingScreenManager.LoadingScreenType.FromBattleToMainMenu : LoadingScreenManager.LoadingScreenType.FirstStart, delegate
+					LoadingScreenManager.instance.ActivateLoadingScreen((!SceneManager.isFirstStart) ? LoadingScreenManager.LoadingScreenType.ToMainMenu : LoadingScreenManager.LoadingScreenType.ToMainMenuFirstStart, delegate
 					{
 						ClientMonitor.logger.Log(LogTag.SCENE, "... loading screen is activated", 0UL);
 						if (SceneManager.isFirstStart)
@@ -284,7 +284,7 @@ namespace GameClient.Managers
 					break;
 				case SceneManager.SceneType.MatchResult:
 					SceneManager.State = SceneManager.LoadingState.Loading;
-					LoadingScreenManager.instance.ActivateLoadingScreen(LoadingScreenManager.LoadingScreenType.FromBattleToMatchResult, delegate
+					LoadingScreenManager.instance.ActivateLoadingScreen(LoadingScreenManager.LoadingScreenType.ToMatchResultScreen, delegate
 					{
 						AudioManager.LockAudioListener(true);
 						ResourceManager.LoadScene(sceneName, new Action<string, string>(OnSceneLoaded), 2);
@@ -470,7 +470,7 @@ namespace GameClient.Managers
 					{
 						return;
 					}
-					if (equipped.slot == EquipmentSlot.Primary || equipped.slot == EquipmentSlot.Secondary)
+					if (equipped.slot == EquipmentSlot.PrimaryWeapon || equipped.slot == EquipmentSlot.SecondaryWeapon)
 					{
 						GameObject weaponObject = new GameObject("Loading weapon " + item.name);
 						weaponObject.transform.position = new Vector3(10000f, 0f, 0f);
@@ -533,7 +533,7 @@ namespace GameClient.Managers
 					{
 						return;
 					}
-					if (equipped.slot == EquipmentSlot.Body || equipped.slot == EquipmentSlot.Head || equipped.slot == EquipmentSlot.Legs)
+					if (equipped.slot == EquipmentSlot.BodyGear || equipped.slot == EquipmentSlot.Helmet || equipped.slot == EquipmentSlot.Pants)
 					{
 						GameObject clothesObject = SceneManager.LoadClothes(item.name);
 						clothesObject.transform.position = new Vector3(10000f, 0f, 0f);

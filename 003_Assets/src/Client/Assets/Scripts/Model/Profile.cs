@@ -183,7 +183,7 @@ namespace GameClient.UI.MainMenu
         public ulong GetSubscriptionStatus()
         {
             CurrentSubscriptionStatus status = new CurrentSubscriptionStatus();
-            LobbyNet.instance.Users.currentSubscriptionStatus.TryGetCopy(UserId, out status);
+            LobbyNet.instance.Users.currentSubscriptionStatus.TryGetCopy(UserId, ref status);
 
 
             if ((status.expireTime - (DateTime.Now - MainMenuModel.ClientServerTimeDiff)) > TimeSpan.Zero)
@@ -290,7 +290,7 @@ namespace GameClient.UI.MainMenu
         private int GetPossessionLevel(ulong possessionId)
         {
             PossessionUpgrade upgrade = new PossessionUpgrade();
-            LobbyNet.instance.Users.possessionUpgrade.TryGetCopy(possessionId, out upgrade);
+            LobbyNet.instance.Users.possessionUpgrade.TryGetCopy(possessionId, ref upgrade);
             return upgrade.level;
         }
 
@@ -343,7 +343,7 @@ namespace GameClient.UI.MainMenu
         private int GetItemsAmount(ulong itemId)
         {
             Common.Possession poss = new Common.Possession();
-            LobbyNet.instance.Users.possession.TryCopyFirst(pos => pos.item == itemId, out poss);
+            LobbyNet.instance.Users.possession.TryCopyFirst(pos => pos.item == itemId, ref poss);
             return poss.amount;
         }
     }

@@ -48,7 +48,7 @@ namespace GameClient.UI.MainMenu.Views
 
 			getCustomAwardButton = transform.FindChildComponent<Button>("CustomReward*/GetCustomRewardButton*");
 
-			itemPrefab = Resources.Load<GameObject>("Prefabs/UI/MainMenu/RewardItem");
+			itemPrefab = UnityEngine.Resources.Load<GameObject>("Prefabs/UI/MainMenu/RewardItem");
 			
 			battleRewardGrid = transform.FindChildComponent<Transform>("BattleReward*/ItemsScrollRect*/ItemsGrid*");
 			customRewardGrid = transform.FindChildComponent<Transform>("CustomReward*/ItemsScrollView*/ItemsGrid*");

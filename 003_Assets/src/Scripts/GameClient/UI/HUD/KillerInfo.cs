@@ -48,23 +48,23 @@ namespace GameClient.UI.HUD
               self.WeaponName = ItemsManager.Instance.GetItemById(equippedItem.item).name;
               return;
             }
-            if (equippedItem.slot == EquipmentSlot.Hat)
+            if (equippedItem.slot == EquipmentSlot.Helmet)
             {
               self.CapName = ItemsManager.Instance.GetItemById(equippedItem.item).name;
               return;
             }
-            if (equippedItem.slot == EquipmentSlot.Body)
+            if (equippedItem.slot == EquipmentSlot.BodyGear)
             {
               self.JacketName = ItemsManager.Instance.GetItemById(equippedItem.item).name;
               return;
             }
-            if (equippedItem.slot == EquipmentSlot.Legs)
+            if (equippedItem.slot == EquipmentSlot.Pants)
             {
               self.PantsName = ItemsManager.Instance.GetItemById(equippedItem.item).name;
             }
           });
         Account localPlayerAccount;
-        if (!gs.profiles.account.TryGetCopy(logEntry.killerUserId, out localPlayerAccount))
+        if (!gs.profiles.account.TryGetCopy(logEntry.killerUserId, ref localPlayerAccount))
           return;
         self.KillerName = localPlayerAccount.login;
       };

@@ -101,12 +101,12 @@ namespace GameClient.UI.HUD
 
         float weaponMaxDistance = float.MaxValue;
         CharacterSheetParams characterSheetParams;
-        if (GameMatch.instance.gamestate.tables.characterSheetParams.TryGetCopy(GameMatch.instance.localAvatarID, out characterSheetParams))
+        if (GameMatch.instance.gamestate.tables.characterSheetParams.TryGetCopy(GameMatch.instance.localAvatarID, ref characterSheetParams))
         {
           weaponMaxDistance = characterSheetParams.weaponMaxDistance;
         }
         RaycastHit hit;
-        if (Physics.Raycast(camTransform.position, camTransform.forward, out hit, 1000, 1 << 0 | 1 << 12))
+        if (UnityEngine.Physics.Raycast(camTransform.position, camTransform.forward, out hit, 1000, 1 << 0 | 1 << 12))
         {
           if (hit.collider.gameObject.layer == 12)
           {
@@ -140,10 +140,10 @@ namespace GameClient.UI.HUD
         }
 
         SpreadState spreadState;
-        GameMatch.instance.gamestate.tables.spreadState.TryGetCopy(GameMatch.instance.localAvatarID, out spreadState);
+        GameMatch.instance.gamestate.tables.spreadState.TryGetCopy(GameMatch.instance.localAvatarID, ref spreadState);
 
         CharacterSheetParams characterSheetParams1;
-        if (GameMatch.instance.gamestate.tables.characterSheetParams.TryGetCopy(GameMatch.instance.localAvatarID, out characterSheetParams1))
+        if (GameMatch.instance.gamestate.tables.characterSheetParams.TryGetCopy(GameMatch.instance.localAvatarID, ref characterSheetParams1))
         {
           bool showCircle = characterSheetParams1.bulletsPerShot > 1;
 

@@ -36,7 +36,7 @@ namespace GameClient.UI.MainMenu.Views.Arsenal
 
 			static ClothesButton()
 			{
-				GrayscaleMaterial = Resources.Load<Material>("Materials/Grayscale");
+				GrayscaleMaterial = UnityEngine.Resources.Load<Material>("Materials/Grayscale");
 				if(GrayscaleMaterial == null)
 				{
 					throw new System.NullReferenceException("Grayscale material doesn't found in \"Materials/Grayscale\"");

@@ -27,7 +27,7 @@ namespace GameClient.Player {
     public void Update() {
       var match = GameMatch.instance;
       var state = new Common.CharacterState();
-      if (!match.gamestate.tables.characterState.TryGetCopy(AvatarId, out state))
+      if (!match.gamestate.tables.characterState.TryGetCopy(AvatarId, ref state))
         return; // player may not yet exist in gamestate
 
       float targetH=0.0f, targetV=0.0f;
@@ -70,7 +70,7 @@ namespace GameClient.Player {
         RaycastHit hit;
         var ray = new Ray(transform.position + new Vector3(0.0f, 0.3f, 0.0f), Vector3.down);
         var sound = "";
-        if (Physics.Raycast(ray, out hit, 1.0f) && hit.collider.sharedMaterial != null) {
+        if (UnityEngine.Physics.Raycast(ray, out hit, 1.0f) && hit.collider.sharedMaterial != null) {
           sound = hit.collider.sharedMaterial.name;
           left = !left;
           Audio.AudioManager.PlayStepSoundEffect(transform.position, sound, left, GameMatch.instance.localAvatarID == AvatarId);

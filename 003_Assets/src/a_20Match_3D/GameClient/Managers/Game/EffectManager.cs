@@ -78,14 +78,14 @@ namespace GameClient.Managers.Game
 
             public bool Advance()
             {
-                velocity += Physics.gravity * Time.deltaTime;
+                velocity += UnityEngine.Physics.gravity * Time.deltaTime;
                 Vector3 deltaPosition = velocity * Time.deltaTime;
                 float distance = deltaPosition.magnitude;
                 if (distance > 0)
                 {
                     var ray = new Ray(position, deltaPosition / distance);
                     RaycastHit hit;
-                    if (Physics.Raycast(ray, out hit, distance, 1 << (int)Layer.Default))
+                    if (UnityEngine.Physics.Raycast(ray, out hit, distance, 1 << (int)Layer.Default))
                         return true;
                 }
 
@@ -422,7 +422,7 @@ namespace GameClient.Managers.Game
                         Common.Game.Damage.DamageType.Grenade) ? 0.9f : 1000.0f;
 
             // static and dynamic colliders
-            if (!Physics.Raycast(new Ray(origin, direction), out hit, distance,
+            if (!UnityEngine.Physics.Raycast(new Ray(origin, direction), out hit, distance,
                  (1 << LayerMask.NameToLayer("World") | (1 << LayerMask.NameToLayer("Default"))))) return;
 
             // get material type from hit surface

@@ -196,7 +196,7 @@ namespace GameClient.Managers.Game
 				var c = AvatarManager.LocalAvatarCamera;
 
 				RaycastHit hit;
-				if (c != null && Physics.Raycast(c.transform.position, c.transform.forward, out hit, 20f, 1 | 1 << 11))
+				if (c != null && UnityEngine.Physics.Raycast(c.transform.position, c.transform.forward, out hit, 20f, 1 | 1 << 11))
 				{
 					var avDesc = hit.collider.gameObject.GetComponent<AvatarDescription>();
 					if (avDesc != null)

@@ -87,32 +87,32 @@ namespace GameClient.UI.MainMenu.Views
             EquipmentSlot currentSlot = EquipmentSlot.None;
             try
             {
-                currentSlot = EquipmentSlot.WeaponPrimary;
-                var leaseItemInfo = leaseItemsList.TryFindItem(currentLoadout.Content[EquipmentSlot.WeaponPrimary].Id);
+                currentSlot = EquipmentSlot.PrimaryWeapon;
+                var leaseItemInfo = leaseItemsList.TryFindItem(currentLoadout.Content[EquipmentSlot.PrimaryWeapon].Id);
                 if (leaseItemInfo != null)
                 {
                     UpdateSlotPreview(new LeaseEquipItemPossession(leaseItemInfo));
                 }
                 else
                 {
-                    UpdateSlotPreview(currentLoadout.Content[EquipmentSlot.WeaponPrimary]);
+                    UpdateSlotPreview(currentLoadout.Content[EquipmentSlot.PrimaryWeapon]);
                 }
                 
-                currentSlot = EquipmentSlot.Head;
-                UpdateSlotPreview(currentLoadout.Content[EquipmentSlot.Head]);
+                currentSlot = EquipmentSlot.Helmet;
+                UpdateSlotPreview(currentLoadout.Content[EquipmentSlot.Helmet]);
 
-                currentSlot = EquipmentSlot.Body;
-                UpdateSlotPreview(currentLoadout.Content[EquipmentSlot.Body]);
+                currentSlot = EquipmentSlot.BodyGear;
+                UpdateSlotPreview(currentLoadout.Content[EquipmentSlot.BodyGear]);
 
-                currentSlot = EquipmentSlot.Legs;
-                UpdateSlotPreview(currentLoadout.Content[EquipmentSlot.Legs]);
+                currentSlot = EquipmentSlot.Pants;
+                UpdateSlotPreview(currentLoadout.Content[EquipmentSlot.Pants]);
 
-                currentSlot = EquipmentSlot.Consumable;
-                UpdateSlotPreview(currentLoadout.Content[EquipmentSlot.Consumable]);
+                currentSlot = EquipmentSlot.ActiveConsumable0;
+                UpdateSlotPreview(currentLoadout.Content[EquipmentSlot.ActiveConsumable0]);
             }
             catch (KeyNotFoundException)
             {
-                if (currentSlot != EquipmentSlot.Consumable)
+                if (currentSlot != EquipmentSlot.ActiveConsumable0)
                 {
                     ClientMonitor.logger.Warning(LogTag.Client, "User does't have equipped item in slot: " + currentSlot);
                     Debug.LogError("User does't have equipped item in slot: " + currentSlot);
@@ -127,21 +127,21 @@ namespace GameClient.UI.MainMenu.Views
             primaryWeaponLevelLabel = currentTransform.FindChildComponent<Text>("Weapon*/Level*");
             weaponHealthLabel = currentTransform.FindChildComponent<Text>("Weapon*/RepairImage*/Text*");
 
-            icons.Add(EquipmentSlot.WeaponPrimary, currentTransform.FindChildComponent<DownloadableIcon>("Weapon*/WeaponImgFill*/WeaponImg*"));
-            icons.Add(EquipmentSlot.Head, currentTransform.FindChildComponent<DownloadableIcon>("Head*/WeaponImgFill*/WeaponImg*"));
-            icons.Add(EquipmentSlot.Body, currentTransform.FindChildComponent<DownloadableIcon>("Body*/WeaponImgFill*/WeaponImg*"));
-            icons.Add(EquipmentSlot.Legs, currentTransform.FindChildComponent<DownloadableIcon>("Legs*/WeaponImgFill*/WeaponImg*"));
-            icons.Add(EquipmentSlot.Consumable, currentTransform.FindChildComponent<DownloadableIcon>("Consumables*/WeaponImgFill*/WeaponImg*"));
+            icons.Add(EquipmentSlot.PrimaryWeapon, currentTransform.FindChildComponent<DownloadableIcon>("Weapon*/WeaponImgFill*/WeaponImg*"));
+            icons.Add(EquipmentSlot.Helmet, currentTransform.FindChildComponent<DownloadableIcon>("Head*/WeaponImgFill*/WeaponImg*"));
+            icons.Add(EquipmentSlot.BodyGear, currentTransform.FindChildComponent<DownloadableIcon>("Body*/WeaponImgFill*/WeaponImg*"));
+            icons.Add(EquipmentSlot.Pants, currentTransform.FindChildComponent<DownloadableIcon>("Legs*/WeaponImgFill*/WeaponImg*"));
+            icons.Add(EquipmentSlot.ActiveConsumable0, currentTransform.FindChildComponent<DownloadableIcon>("Consumables*/WeaponImgFill*/WeaponImg*"));
 
-            onClickHandlers.Add(EquipmentSlot.WeaponPrimary, 
+            onClickHandlers.Add(EquipmentSlot.PrimaryWeapon, 
                 currentTransform.FindChildComponent<SelectableItemHandler>("Weapon*"));
-            onClickHandlers.Add(EquipmentSlot.Head, 
+            onClickHandlers.Add(EquipmentSlot.Helmet, 
                 currentTransform.FindChildComponent<SelectableItemHandler>("Head*"));
-            onClickHandlers.Add(EquipmentSlot.Body, 
+            onClickHandlers.Add(EquipmentSlot.BodyGear, 
                 currentTransform.FindChildComponent<SelectableItemHandler>("Body*")); 
-            onClickHandlers.Add(EquipmentSlot.Legs, 
+            onClickHandlers.Add(EquipmentSlot.Pants, 
                 currentTransform.FindChildComponent<SelectableItemHandler>("Legs*")); 
-            onClickHandlers.Add(EquipmentSlot.Consumable, 
+            onClickHandlers.Add(EquipmentSlot.ActiveConsumable0, 
                 currentTransform.FindChildComponent<SelectableItemHandler>("Consumables*"));
 
             repairImage = currentTransform.FindChildComponent<Image>("Weapon*/RepairImage*");
@@ -167,9 +167,9 @@ namespace GameClient.UI.MainMenu.Views
             icons[item.Slot].DownloadIcon(item);
             switch (item.Slot)
             {
-                case EquipmentSlot.Head:
-                case EquipmentSlot.Body:
-                case EquipmentSlot.Legs:
+                case EquipmentSlot.Helmet:
+                case EquipmentSlot.BodyGear:
+                case EquipmentSlot.Pants:
                     onClickHandlers[item.Slot].OnPointerDownCallback = () =>
                     {
                         MainMenuApplication.Instance.View.ArsenalView.OpenCategory(item.ItemCategory);
@@ -177,7 +177,7 @@ namespace GameClient.UI.MainMenu.Views
                     };
                     break;
 
-                case EquipmentSlot.Consumable:
+                case EquipmentSlot.ActiveConsumable0:
                     onClickHandlers[item.Slot].OnPointerDownCallback = () =>
                     {
                         MainMenuApplication.Instance.View.ArsenalView.OpenCategory(item.ItemCategory);
@@ -185,7 +185,7 @@ namespace GameClient.UI.MainMenu.Views
                     };
                     break;
 
-                case EquipmentSlot.WeaponPrimary:
+                case EquipmentSlot.PrimaryWeapon:
                     leasedItem = null;
                     repairImage.enabled = true;
                     clockImage.enabled = false;
@@ -216,7 +216,7 @@ namespace GameClient.UI.MainMenu.Views
         public void UpdateSlotPreview(LeaseEquipItemPossession item)
         {
             icons[item.Slot].DownloadIcon(item);
-            if (item.Slot == EquipmentSlot.WeaponPrimary)
+            if (item.Slot == EquipmentSlot.PrimaryWeapon)
             {
                 leasedItem = item;
                 isLeaseOver = false;

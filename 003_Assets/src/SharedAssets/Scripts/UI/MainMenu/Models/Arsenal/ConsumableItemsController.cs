@@ -30,7 +30,7 @@ namespace GameClient.UI.MainMenu.Controllers.Arsenal
 
 			lockView.Enable(LocalizationManager.instance.GetLocalizedValue("WaitMessageOnEquipClick"), 1.0f);
 
-			LobbyNet.instance.CurrentProfile.RequiestUnequip(EquipmentSlot.Consumable, () => {
+			LobbyNet.instance.CurrentProfile.RequiestUnequip(EquipmentSlot.ActiveConsumable0, () => {
 				lockView.Disable();
 				MainMenuApplication.Instance.View.ArsenalView.ConsumablesListView.ShowItemUnequipped (item);
 			});

@@ -25,7 +25,7 @@ namespace GameClient.Managers.Game
 		{
 			name = "BeaconManager";
 			updateBeacons = MakeProcessorUpdateBeacons( queryExecutor);
-			beaconPrefab = Resources.Load("Prefabs/Beacon/Beacon") as GameObject;
+			beaconPrefab = UnityEngine.Resources.Load("Prefabs/Beacon/Beacon") as GameObject;
 		   
 		}
 

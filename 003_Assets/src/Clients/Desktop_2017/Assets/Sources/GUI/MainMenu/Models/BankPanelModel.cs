@@ -37,7 +37,7 @@ namespace GameClient.UI.MainMenu.Models
 		{
 			Possession possession = new Possession();
 			ulong possId = LobbyNet.instance.Users.possession.First(pos => pos.item == itemId);
-			LobbyNet.instance.Users.possession.TryGetCopy(possId, out possession);
+			LobbyNet.instance.Users.possession.TryGetCopy(possId, ref possession);
 			return possession.amount;
 		}
 
@@ -47,11 +47,11 @@ namespace GameClient.UI.MainMenu.Models
 			foreach (ulong subId in subsIds)
 			{
 				BundleSubscriptionStatusContent subsContent = new BundleSubscriptionStatusContent();
-				LobbyNet.instance.Items.bundleSubscriptionStatusContent.TryGetCopy(subId, out subsContent);
+				LobbyNet.instance.Items.bundleSubscriptionStatusContent.TryGetCopy(subId, ref subsContent);
 				if (subsContent.status == (ulong)SubscriptionStatus.Active)
 				{
 					Bundle premiumBundle = new Bundle();
-					LobbyNet.instance.Items.bundle.TryGetCopy(subId, out premiumBundle);
+					LobbyNet.instance.Items.bundle.TryGetCopy(subId, ref premiumBundle);
 					PremiumProductPriceInfo premItem = new PremiumProductPriceInfo();
 					premItem.Duration = new TimeSpan(0, 0, subsContent.duration);
 					premItem.BundleName = premiumBundle.name;

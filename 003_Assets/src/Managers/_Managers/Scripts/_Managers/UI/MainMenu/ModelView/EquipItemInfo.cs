@@ -35,18 +35,18 @@ namespace GameClient.UI.MainMenu
 
             switch (Slot)
             {
-                case EquipmentSlot.Primary:
+                case EquipmentSlot.PrimaryWeapon:
                     ResourceType = ResourceType.Weapon;
                     ItemCategory = ItemCategory.PrimaryWeapon;
                     break;
-                case EquipmentSlot.Secondary:
+                case EquipmentSlot.SecondaryWeapon:
                     ResourceType = ResourceType.Weapon;
                     ItemCategory = ItemCategory.SecondaryWeapon;
                     break;
-                case EquipmentSlot.Slot5:
-                case EquipmentSlot.Slot6:
-                case EquipmentSlot.Slot7:
-                case EquipmentSlot.Slot8:
+                case EquipmentSlot.ActiveConsumable0:
+                case EquipmentSlot.ActiveConsumable1:
+                case EquipmentSlot.PassiveConsumable0:
+                case EquipmentSlot.PassiveConsumable1:
                     ResourceType = ResourceType.Consumables;
                     ItemCategory = ItemCategory.Consumables;
                     break;
@@ -70,7 +70,7 @@ namespace GameClient.UI.MainMenu
                     var wornCardId = LobbyNet.instance.Cards.card.First(card => card.name == "weapon_worn");
 
                     ModifierValue value;
-                    if (LobbyNet.instance.Cards.modifierValue.TryCopyFirst(card => card.card == wornCardId, out value))
+                    if (LobbyNet.instance.Cards.modifierValue.TryCopyFirst(card => card.card == wornCardId, ref value))
                     {
                         wornDamageReduce = (int)((1 - value.value) * 100);
                     }
@@ -89,7 +89,7 @@ namespace GameClient.UI.MainMenu
                     var brokenCardId = LobbyNet.instance.Cards.card.First(card => card.name == "weapon_broken");
 
                     ModifierValue value;
-                    if (LobbyNet.instance.Cards.modifierValue.TryCopyFirst(card => card.card == brokenCardId, out value))
+                    if (LobbyNet.instance.Cards.modifierValue.TryCopyFirst(card => card.card == brokenCardId, ref value))
                     {
                         brokenDamageReduce = (int)((1 - value.value) * 100);
                     }
@@ -111,7 +111,7 @@ namespace GameClient.UI.MainMenu
                 if (repairCost == 0)
                 {
                     RepairItem repair;
-                    if (LobbyNet.instance.Items.repairItem.TryGetCopy(Id, out repair))
+                    if (LobbyNet.instance.Items.repairItem.TryGetCopy(Id, ref repair))
                     {
                         repairCost = repair.repairCost;
                     }

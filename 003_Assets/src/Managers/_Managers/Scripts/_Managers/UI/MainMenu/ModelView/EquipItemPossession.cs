@@ -134,7 +134,7 @@ namespace GameClient.UI.MainMenu
             get
             {
                 PossessionHealth health;
-                if (LobbyNet.instance.Users.possessionHealth.TryGetCopy(PossessionId, out health))
+                if (LobbyNet.instance.Users.possessionHealth.TryGetCopy(PossessionId, ref health))
                 {
                     return health.health;
                 }
@@ -173,7 +173,7 @@ namespace GameClient.UI.MainMenu
             {
                 Possession possession;
 
-                LobbyNet.instance.Users.possession.TryCopyFirst(pos => pos.item == Id, out possession);
+                LobbyNet.instance.Users.possession.TryCopyFirst(pos => pos.item == Id, ref possession);
 
                 return possession.expireTime.Subtract(DateTime.Now.Subtract(MainMenuModel.ClientServerTimeDiff));
             }

@@ -37,7 +37,7 @@ namespace GameClient.UI.MainMenu.Views.Arsenal
 
             var props = statsType.GetProperties();
 
-            SetStatsImages(slot == Common.EquipmentSlot.Mainhand);
+            SetStatsImages(slot == Common.EquipmentSlot.PrimaryWeapon);
 
             foreach (var pr in props)
             {

@@ -175,7 +175,7 @@ namespace GameClient.UI.MainMenu.Views.Arsenal
 
         private void BindGameObjects()
         {
-            itemPrefab = Resources.Load<GameObject>("Prefabs/UI/MainMenu/ConsumableTab");
+            itemPrefab = UnityEngine.Resources.Load<GameObject>("Prefabs/UI/MainMenu/ConsumableTab");
             grid = transform.FindChildComponent<Transform>("Grid*");
             contentScrollRect = GetComponent<ScrollRect>();
             poolParentTransform = transform.FindChildComponent<Transform>("PrefabsPool*");

@@ -610,7 +610,7 @@ namespace GameClient.UI.MainMenu.Views.Arsenal
 
                 static WeaponButton()
                 {
-                    GrayScaleMaterial = Resources.Load<Material>("Materials/Grayscale");
+                    GrayScaleMaterial = UnityEngine.Resources.Load<Material>("Materials/Grayscale");
                 }
 
                 public WeaponButton(Transform buttonTransform)

@@ -1,0 +1,7 @@
+namespace GameClient.Inventory.Weapons
+{
+    public enum WeaponModType
+    {
+        Mod
+    }
+}
