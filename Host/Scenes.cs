@@ -32,11 +32,21 @@ namespace Host
                 AddScript(main, "GameClient.Managers.Game.MiniMapManager");
                 AddScript(main, "GameClient.Managers.LoadingScreenManager");
                 AddScript(main, "GameClient.Managers.AwardManager");
+                AddScript(main, "GameClient.Audio.AudioClipStore");
                 AddScript(main, "GameClient.Audio.MusicBox");
                 AddScript(main, "LocalizationManager");
                 AddScript(main, "GameClient.Managers.UserSettingsManager");
                 AddScript(main, "GameClient.Network.Pinger");
                 AddScript(main, "GameClient.Menu.DbgSelectPlayer");
+            });
+
+            // Сцена MainMenu (загружается SceneManager'ом поверх Main): корень главного меню, его вид и аниматор панелей.
+            Engine.RegisterScene("MainMenu", () =>
+            {
+                var menu = new GameObject("MainMenu");
+                menu.AddComponent<Animator>();
+                AddScript(menu, "GameClient.UI.MainMenu.Views.MainMenuView");
+                AddScript(menu, "GameClient.UI.MainMenu.MainMenuApplication");
             });
         }
 

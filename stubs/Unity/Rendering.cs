@@ -222,10 +222,8 @@ namespace UnityEngine
     public static class Graphics
     {
         public static void Blit(Texture source, RenderTexture dest) { }
-        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
-        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
-        public static void Blit(Texture source, Material mat) { }
-        public static void Blit(Texture source, Material mat, int pass) { }
+        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1) { }
+        public static void Blit(Texture source, Material mat, int pass = -1) { }
         public static void SetRenderTarget(RenderBuffer colorBuffer, RenderBuffer depthBuffer) { }
         public static void SetRenderTarget(RenderTexture rt) { }
         public static void DrawTexture(Rect screenRect, Texture texture) { }

@@ -298,7 +298,7 @@ namespace GameClient.UI.MainMenu.Views.Arsenal
             }
             else
             {
-                this.recipeView.DisableRecipe();
+                this.recipeView.DisableRecipe(false);
                 this.itemStatsView.HideStatsDelta();
             }
 
@@ -370,7 +370,7 @@ namespace GameClient.UI.MainMenu.Views.Arsenal
 
             this.repairInfoObject.Disable();
             this.fixButton.Disable();
-            this.recipeView.DisableRecipe();
+            this.recipeView.DisableRecipe(false);
 
             bool isWeaponEquipped = item.Id == MainMenuApplication.Instance.Model.ArsenalPanelModel.WeaponsListModel.EquippedWeapon.Id;
 
@@ -518,7 +518,7 @@ namespace GameClient.UI.MainMenu.Views.Arsenal
             this.repairInfoObject.Disable();
             this.fixButton.Disable();
             this.levelLabel.text = "";
-            this.recipeView.DisableRecipe();
+            this.recipeView.DisableRecipe(false);
 
             if (this.equipButton.gameObject.activeSelf)
             {

@@ -12,5 +12,8 @@ namespace Common
         [ES.Constraints.Unique]
         [Size(256)]
         public String           name;
+
+        // id статуса действующей подписки (премиума)
+        public const ulong      Active = 2;
     }
 }

@@ -20,7 +20,12 @@ namespace GameClient.Resources {
             DontDropOnSceneChangeAndDontSave = ResourceLoader.Flags.DontDropOnSceneChange | ResourceLoader.Flags.DontSave,
             DontCache = 1 << 3,
             DontSaveAndDontCache = ResourceLoader.Flags.DontSave | ResourceLoader.Flags.DontCache,
-            DontDropOnSceneChangeDontCacheAndDontSave = ResourceLoader.Flags.DontDropOnSceneChange | ResourceLoader.Flags.DontSave | ResourceLoader.Flags.DontCache
+            DontDropOnSceneChangeDontCacheAndDontSave = ResourceLoader.Flags.DontDropOnSceneChange | ResourceLoader.Flags.DontSave | ResourceLoader.Flags.DontCache,
+            // флаги вызывающих, которые загрузчик не различает
+            UI = 1 << 4,
+            Cache = 1 << 5,
+            DontExtractAssets = 1 << 6,
+            Expirable = 1 << 7
         }
         
         public enum State

@@ -211,7 +211,7 @@ namespace GameClient
 	        if (camera != null)
 	        {
 	            var distance = 1000f;
-	            CharacterSheetParams CharacterSheetParams;
+	            CharacterSheetParams CharacterSheetParams = new CharacterSheetParams();
 	            if (GameMatch.instance.gamestate.tables.characterSheetParams.TryGetCopy(GameMatch.instance.localAvatarID,ref CharacterSheetParams))
 	            {
 	                distance = CharacterSheetParams.weaponMaxDistance;
@@ -226,10 +226,10 @@ namespace GameClient
 	                    if (avatar == null)
 	                        return true;
 
-	                    Common.Game.Avatar f;
+	                    Common.Game.Avatar f = new Common.Game.Avatar();
 	                    if (GameMatch.instance.gamestate.tables.avatar.TryGetCopy(avatar.id, ref f))
 	                    {
-	                        Client myclient;
+	                        Client myclient = new Client();
 	                        if (GameMatch.instance.gamestate.tables.client.TryGetCopy(GameMatch.instance.localClientID, ref myclient) && f.team != myclient.team)
 	                        {
 	                            return true;

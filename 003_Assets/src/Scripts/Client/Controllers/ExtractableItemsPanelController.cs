@@ -70,7 +70,7 @@ namespace GameClient.UI.MainMenu.Controllers
                 DateTime.Now.Subtract(MainMenuModel.ClientServerTimeDiff));
 
             string chestName = ItemsManager.Instance.GetItemById(extractorInfo.Extractor.extract).name;
-            var userLevelItemId = LobbyNet.instance.Items.item.First(i => i.name == "player level").id;
+            var userLevelItemId = LobbyNet.instance.Items.item.First(i => i.name == "player level");
             var freeTime = Functions.GetExtractFreeTime(LobbyNet.instance.Users,
                 LobbyNet.instance.CurrentProfile.UserId,
                 userLevelItemId);

@@ -181,7 +181,7 @@ namespace GameClient.UI.MainMenu
                             else if (materialId == SoftCurrencyId)
                                 softCurrency = priceContent.amount;
                             else
-                                materialRequirements.Add(new MaterialAmount(new CraftMaterial(materialId, material.name), (float)priceContent.amount));
+                                materialRequirements.Add(new MaterialAmount(new CraftMaterial(materialId, material.name), (int)priceContent.amount));
                         }
                     }
                     );
@@ -600,7 +600,7 @@ namespace GameClient.UI.MainMenu
             BundleUpgrade bundleUpgrade = new BundleUpgrade();
             if (LobbyNet.instance.Items.bundleUpgrade.TryCopyFirst(
                 (BundleUpgrade bundleUp) => { return bundleUp.bundle == bundle; },
-                out bundleUpgrade))
+                ref bundleUpgrade))
             {
                 level = bundleUpgrade.level;
             }
@@ -699,7 +699,7 @@ namespace GameClient.UI.MainMenu
             EquipRequirement equipRequirement = new EquipRequirement();
             if (LobbyNet.instance.Items.equipRequirement.TryCopyFirst(
                 (EquipRequirement requirement) => { return requirement.item == itemId && requirement.requirement == LevelId; },
-                out equipRequirement))
+                ref equipRequirement))
             {
                 amount = equipRequirement.amount;
             }
@@ -766,7 +766,7 @@ namespace GameClient.UI.MainMenu
                     {
                         var material = GetItemById(priceContent.currency);
                         var craftMaterial = new CraftMaterial(priceContent.currency, material.name);
-                        materialRequirements.Add(new MaterialAmount(craftMaterial, (float) priceContent.amount));
+                        materialRequirements.Add(new MaterialAmount(craftMaterial, (int) priceContent.amount));
                     }
                     else if (priceContent.currency == HardCurrencyId)
                         hardCurrency = priceContent.amount;

@@ -99,7 +99,7 @@ namespace GameClient.UI.MainMenu
         {
             UserInfoModel userModel = MainMenuApplication.Instance.Model.UserInfoModel;
             WeaponListModel weaponListModel = MainMenuApplication.Instance.Model.ArsenalPanelModel.WeaponsListModel;
-            Recipe usersGroup =  weaponListModel.UsersArsenalGroup;
+            var usersGroup =  weaponListModel.UsersArsenalGroup;
             int requiredUpgradePoints = weaponListModel.UpgradePointsRequirement;
             if (requiredUpgradePoints != 0 && userModel.UpgradePoints >= requiredUpgradePoints)
             {

@@ -48,7 +48,7 @@ namespace GameClient.Inventory.Controllers
                 return;
             }
 
-            KnifeState knifeState;
+            KnifeState knifeState = new KnifeState();
             if (gameState.tables.knifeState.TryGetCopy(localAvatarID, ref knifeState))
             {
                 if (knifeState.state == KnifeState.State.Attacking)

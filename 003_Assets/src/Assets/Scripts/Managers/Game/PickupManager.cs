@@ -76,7 +76,7 @@ namespace GameClient.Managers.Game
                 }
 
                 ulong localTeam = 0;
-                Common.Game.Avatar avatar;
+                Common.Game.Avatar avatar = new Common.Game.Avatar();
                 if (GameMatch.instance.gamestate.tables.avatar.TryGetCopy(GameMatch.instance.localAvatarID, ref avatar))
                 {
                     localTeam = avatar.team;

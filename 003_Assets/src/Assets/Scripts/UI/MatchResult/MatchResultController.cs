@@ -30,11 +30,11 @@ namespace GameClient.UI.MatchResult {
         }
 
         private void ShowWinLoseWindow() {
-            view.WinLoseWindowView.Show(of: MatchResultModel.Win);
+            view.WinLoseWindowView.Show(isWin: MatchResultModel.Win);
             
             view.SetMalevichButtonCallback(() => {
                 MatchResultApplication.Instance.StopAllCoroutines();
-                view.WinLoseWindowView.ShowInstantly(of: MatchResultModel.Win);
+                view.WinLoseWindowView.ShowInstantly(isWin: MatchResultModel.Win);
                 view.TeamResultsWindowView.ShowInstantly();
                 view.SetMalevichButtonCallback(HideWinLoseWindow);
             });
@@ -124,8 +124,8 @@ namespace GameClient.UI.MatchResult {
 
                         
                         
-                        int slots = LobbyNet.instance.CurrentProfile.ExtractorPossessionsSlots;
-                        int extractsCount = LobbyNet.instance.CurrentProfile.QueryExtractorsInfo;
+                        var slots = LobbyNet.instance.CurrentProfile.ExtractorPossessionsSlots;
+                        var extractsCount = LobbyNet.instance.CurrentProfile.QueryExtractorsInfo;
 
                         view.ChestWindowView.Show(item, extract.duration, model.CheckForFreeExtractor());
                         model.isChestReceived = true;
@@ -142,8 +142,8 @@ namespace GameClient.UI.MatchResult {
 
                         if (extract.bundle != 0) {
                         
-                            int slots = LobbyNet.instance.CurrentProfile.ExtractorPossessionsSlots;
-                            int extractsCount = LobbyNet.instance.CurrentProfile.QueryExtractorsInfo;
+                            var slots = LobbyNet.instance.CurrentProfile.ExtractorPossessionsSlots;
+                            var extractsCount = LobbyNet.instance.CurrentProfile.QueryExtractorsInfo;
 
                             view.ChestWindowView.FillChestWindow(item, extract.duration, model.CheckForFreeExtractor());
                             

@@ -33,17 +33,17 @@ namespace GameClient.UI.MainMenu
                 .Join<UserTables>()
                .Components(
                     (UserTables ts) => ts.equipped)
-               .Join(
+               .Join<UserTables>(
                     (UserTables ts) => ts.equipped,
                     (Equipped c) => c.loadout)
                .Components(
                     (UserTables ts) => ts.loadout)
-               .Join(
+               .Join<UserTables>(
                     (UserTables ts) => ts.loadout,
                     (Loadout c) => c.account)
                .Components(
                     (UserTables ts) => ts.account)
-               .JoinTo1(
+               .JoinTo1<UserTables>(
                     (UserTables ts) => ts.equipped,
                     (Equipped c) => c.possession)
                .Components(

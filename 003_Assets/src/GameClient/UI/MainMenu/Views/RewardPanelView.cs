@@ -203,7 +203,7 @@ namespace GameClient.UI.MainMenu.Views
 			foreach (ItemAmount itemAmount in buyBundles.ItemAmount)
 			{
 				itemPossession =  new ItemPossession(
-					ItemsManager.Instance.GetItemInfoById(itemAmount.item), itemAmount.amount);
+					ItemsManager.Instance.GetItemInfoById(itemAmount.item), itemAmount.amount, 0);
 				AddItemCustomReward(itemPossession);
 			}
 
@@ -223,7 +223,7 @@ namespace GameClient.UI.MainMenu.Views
 			foreach (ItemAmount itemAmount in buyBundles.ItemAmount)
 			{
 				itemPossession =  new ItemPossession(
-					ItemsManager.Instance.GetItemInfoById(itemAmount.item), itemAmount.amount);
+					ItemsManager.Instance.GetItemInfoById(itemAmount.item), itemAmount.amount, 0);
 				AddItemCustomReward(itemPossession);
 			}
 

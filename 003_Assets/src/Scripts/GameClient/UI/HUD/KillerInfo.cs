@@ -63,7 +63,7 @@ namespace GameClient.UI.HUD
               self.PantsName = ItemsManager.Instance.GetItemById(equippedItem.item).name;
             }
           });
-        Account localPlayerAccount;
+        Account localPlayerAccount = new Account();
         if (!gs.profiles.account.TryGetCopy(logEntry.killerUserId, ref localPlayerAccount))
           return;
         self.KillerName = localPlayerAccount.login;

@@ -100,7 +100,7 @@ namespace GameClient.UI.HUD
         Transform camTransform = avatarManager.LocalAvatarCameraWithWeaponCamera.CameraRootObject.transform;
 
         float weaponMaxDistance = float.MaxValue;
-        CharacterSheetParams characterSheetParams;
+        CharacterSheetParams characterSheetParams = new CharacterSheetParams();
         if (GameMatch.instance.gamestate.tables.characterSheetParams.TryGetCopy(GameMatch.instance.localAvatarID, ref characterSheetParams))
         {
           weaponMaxDistance = characterSheetParams.weaponMaxDistance;
@@ -139,10 +139,10 @@ namespace GameClient.UI.HUD
           SetColor(Color.white);
         }
 
-        SpreadState spreadState;
+        SpreadState spreadState = new SpreadState();
         GameMatch.instance.gamestate.tables.spreadState.TryGetCopy(GameMatch.instance.localAvatarID, ref spreadState);
 
-        CharacterSheetParams characterSheetParams1;
+        CharacterSheetParams characterSheetParams1 = new CharacterSheetParams();
         if (GameMatch.instance.gamestate.tables.characterSheetParams.TryGetCopy(GameMatch.instance.localAvatarID, ref characterSheetParams1))
         {
           bool showCircle = characterSheetParams1.bulletsPerShot > 1;

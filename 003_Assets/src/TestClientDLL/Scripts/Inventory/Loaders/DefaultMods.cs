@@ -16,10 +16,10 @@ namespace GameClient.Inventory.Loaders
         {
             defaultMods = new Dictionary<string, Mod[]>();
 
-            defaultMods.Add("dragunov", new Mod[] { new Mod { name = "sight_dragunov", slot = Common.WeaponModifierSlot.Top }, new Mod { name = "barell_dragunov", slot = Common.WeaponModifierSlot.BarellAttach } });
-            defaultMods.Add("m24", new Mod[] { new Mod { name = "sight_m24", slot = Common.WeaponModifierSlot.Top } });
-            defaultMods.Add("famas", new Mod[] { new Mod { name = "sight_famas", slot = Common.WeaponModifierSlot.Top } });
-            defaultMods.Add("m90", new Mod[] { new Mod { name = "sight_m90", slot = Common.WeaponModifierSlot.Top } });
+            defaultMods.Add("dragunov", new Mod[] { new Mod { name = "sight_dragunov", slot = Common.WeaponModifierSlot.Scope }, new Mod { name = "barell_dragunov", slot = Common.WeaponModifierSlot.Silencer } });
+            defaultMods.Add("m24", new Mod[] { new Mod { name = "sight_m24", slot = Common.WeaponModifierSlot.Scope } });
+            defaultMods.Add("famas", new Mod[] { new Mod { name = "sight_famas", slot = Common.WeaponModifierSlot.Scope } });
+            defaultMods.Add("m90", new Mod[] { new Mod { name = "sight_m90", slot = Common.WeaponModifierSlot.Scope } });
         }
     }
 

@@ -30,13 +30,13 @@ namespace GameClient.UI.MainMenu
             aspectRatioFitter = gameObject.GetComponent<AspectRatioFitter>();
             if (aspectRatioFitter == null)
             {
-                Logger.LogError("There is no AspectRatioFitter component attached");
+                Debug.LogError("There is no AspectRatioFitter component attached");
             }
 
             image = gameObject.GetComponent<RawImage>();
             if (image == null)
             {
-                Logger.LogError("There is no RawImage component attached");
+                Debug.LogError("There is no RawImage component attached");
             }
 
             image.color = new Color32(255, 255, 255, 0);

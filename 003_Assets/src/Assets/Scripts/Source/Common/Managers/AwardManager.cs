@@ -98,7 +98,7 @@ namespace GameClient.Managers
                     var itemInfo = ItemsManager.Instance.GetItemInfoById(cont.item);
                     if (itemInfo != null)
                     {
-                        LevelUpAwards[levelRequirement + 1].Add(new ItemPossession(itemInfo, cont.amount));
+                        LevelUpAwards[levelRequirement + 1].Add(new ItemPossession(itemInfo, cont.amount, 0));
                     }
                 }
             }

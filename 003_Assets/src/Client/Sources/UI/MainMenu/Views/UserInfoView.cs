@@ -103,7 +103,7 @@ namespace GameClient.UI.MainMenu.Views
             var pictureUrl = LobbyNet.instance.CurrentProfile.VkProfilePictureUrl;
             if (!String.IsNullOrEmpty(pictureUrl))
             {
-                avatarImageSubscription = ResourceManager.LoadTexture(pictureUrl,
+                avatarImageSubscription = ResourceManager.LoadTexture(pictureUrl, ResourceLoader.Flags.None,
                                                                       callback: (url, loadedTexture) => {
                                                                          avatarImage.texture = loadedTexture;
                                                                          avatarImage.enabled = true;

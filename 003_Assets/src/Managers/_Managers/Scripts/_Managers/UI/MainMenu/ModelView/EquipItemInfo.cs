@@ -69,7 +69,7 @@ namespace GameClient.UI.MainMenu
                 {
                     var wornCardId = LobbyNet.instance.Cards.card.First(card => card.name == "weapon_worn");
 
-                    ModifierValue value;
+                    ModifierValue value = new ModifierValue();
                     if (LobbyNet.instance.Cards.modifierValue.TryCopyFirst(card => card.card == wornCardId, ref value))
                     {
                         wornDamageReduce = (int)((1 - value.value) * 100);
@@ -88,7 +88,7 @@ namespace GameClient.UI.MainMenu
                 {
                     var brokenCardId = LobbyNet.instance.Cards.card.First(card => card.name == "weapon_broken");
 
-                    ModifierValue value;
+                    ModifierValue value = new ModifierValue();
                     if (LobbyNet.instance.Cards.modifierValue.TryCopyFirst(card => card.card == brokenCardId, ref value))
                     {
                         brokenDamageReduce = (int)((1 - value.value) * 100);
@@ -110,7 +110,7 @@ namespace GameClient.UI.MainMenu
             {
                 if (repairCost == 0)
                 {
-                    RepairItem repair;
+                    RepairItem repair = new RepairItem();
                     if (LobbyNet.instance.Items.repairItem.TryGetCopy(Id, ref repair))
                     {
                         repairCost = repair.repairCost;

@@ -133,7 +133,7 @@ namespace GameClient.UI.MainMenu
         {
             get
             {
-                PossessionHealth health;
+                PossessionHealth health = new PossessionHealth();
                 if (LobbyNet.instance.Users.possessionHealth.TryGetCopy(PossessionId, ref health))
                 {
                     return health.health;
@@ -171,7 +171,7 @@ namespace GameClient.UI.MainMenu
         {
             get
             {
-                Possession possession;
+                Possession possession = new Possession();
 
                 LobbyNet.instance.Users.possession.TryCopyFirst(pos => pos.item == Id, ref possession);
 

@@ -106,7 +106,7 @@ namespace GameClient.UI.MainMenu.Views.Arsenal
             }
             else
             {
-                ClientMonitor.logger.Warning(LogTag.WINDOW_ARSENAL, "Requirements for arsenal group with id " + arsenalGroupId + "doesn't exist");
+                ClientMonitor.logger.Warning(Common.Debug.LogTag.WINDOW_ARSENAL, "Requirements for arsenal group with id " + arsenalGroupId + "doesn't exist");
             }
         }
 
