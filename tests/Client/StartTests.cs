@@ -48,5 +48,20 @@ namespace Tests.ClientJobs
             }
             Engine.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
         }
+
+        // The localization that the client ships loads through Resources; ClientMonitor is made first, as Singleton makes it.
+        [Fact]
+        public void LocalizationManagerLoadsTheShippedTexts()
+        {
+            Engine.Reset();
+            new ClientMonitor();
+            var go = new GameObject("Main");
+            var localization = go.AddComponent<LocalizationManager>();
+            Assert.Same(localization, LocalizationManager.instance);
+            Assert.Equal("Buy", localization.GetLocalizedValue("Buy"));
+            Assert.Equal("You have 3", string.Format(localization.GetLocalizedValue("YouHaveX"), 3));
+            Assert.NotEmpty(localization.loadingScreenAdvicesTexsts);
+            Engine.Reset();
+        }
     }
 }
