@@ -93,5 +93,33 @@ namespace Tests.ClientJobs
             Assert.True(kept != null);
             Assert.True(dropped == null);
         }
+
+        [Fact]
+        public void ViewsFindChildrenAndUiFiresEvents()
+        {
+            Engine.Reset();
+            var root = new GameObject("MainMenu");
+            var panel = new GameObject("ArsenalWindowPanel (1)");
+            panel.transform.SetParent(root.transform, false);
+            var weapons = new GameObject("Weapons");
+            weapons.transform.SetParent(panel.transform, false);
+            var first = weapons.AddComponent<UnityEngine.UI.Toggle>();
+            var group = weapons.AddComponent<UnityEngine.UI.ToggleGroup>();
+            Assert.Same(weapons.transform, root.transform.Find("ArsenalWindow*/Weapons*"));
+            Assert.Null(root.transform.Find("Bank*"));
+
+            var copy = Object.Instantiate(panel);
+            var second = copy.transform.Find("Weapons").GetComponent<UnityEngine.UI.Toggle>();
+            Assert.NotSame(first, second);
+            var changes = new List<string>();
+            first.onValueChanged.AddListener(on => changes.Add("first " + on));
+            second.onValueChanged.AddListener(on => changes.Add("second " + on));
+            first.group = group;
+            second.group = group;
+            first.isOn = true;
+            second.isOn = true;
+            Assert.False(first.isOn);
+            Assert.Equal(new[] { "first True", "first False", "second True" }, changes);
+        }
     }
 }
