@@ -19,11 +19,16 @@ namespace Servers
 
 		static LobbyServer()
 		{
-			Init<ItemTables>();
-			Init<CardTables>();
-			Init<UserTables>();
-			C2L.Init(true);
-			L2C.Init(true);
+			// in a process that also holds 002 (the tests), its pregenerated packers are bound instead of emitted ones
+			bool generateIL = Type.GetType("ILGenerated, CommonGameGeneratedAssembly") == null;
+			if (generateIL)
+			{
+				Init<ItemTables>();
+				Init<CardTables>();
+				Init<UserTables>();
+			}
+			C2L.Init(generateIL);
+			L2C.Init(generateIL);
 		}
 
 		// the actions of a table set and the packers of its components, as ILUtilities.Initer.Init makes them

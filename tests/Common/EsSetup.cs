@@ -14,6 +14,12 @@ namespace Tests.Common
 				if (done)
 					return;
 				ES.Interpolator.Init();
+				// with 002 loaded (as in the client), table sets and packers bind lazily to its ILGenerated
+				if (System.Type.GetType("ILGenerated, CommonGameGeneratedAssembly") != null)
+				{
+					done = true;
+					return;
+				}
 				ILUtilities.Initer.Init();
 				foreach (var type in typeof(ItemTables).Assembly.GetTypes())
 				{
