@@ -43,6 +43,12 @@ namespace Servers
 			return user;
 		}
 
+		// a new row id of the users' tables
+		public ulong NewId()
+		{
+			return ++lastId;
+		}
+
 		public long RestoreSessionKey(ulong userId)
 		{
 			long key;
@@ -66,6 +72,8 @@ namespace Servers
 				user.possession.Add(possession, new Possession { account = userId, item = defaults.data[i].item, amount = defaults.data[i].amount, expireTime = new DateTime(9999, 1, 1) });
 				if (catalogue.items.weapon.Exists(defaults.data[i].item))
 					user.possessionHealth.Add(possession, new PossessionHealth { health = PossessionHealthInfo.MAX_HEALTH });
+				if (item.slotMask != EquipmentSlot.None)
+					user.possessionUpgrade.Add(possession, new PossessionUpgrade { level = 1 });
 				if (defaults.data[i].equip)
 					user.equipped.Add(++lastId, new Equipped { loadout = loadout, possession = possession, slot = item.slotMask });
 			}

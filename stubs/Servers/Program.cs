@@ -1,5 +1,6 @@
 // Stand-in for the game's servers: the lobby server (TCP) and the content server (HTTP) on loopback, at the addresses
-// of the client's settings. Arguments: [lobby port] [content port] (default 4000 and 8080).
+// of the client's settings. Arguments: [lobby port] [content port] [game server port] (default 4000, 8080 and 4001: the
+// game server that the lobby sends players to, on loopback).
 using System;
 using System.Threading;
 
@@ -11,12 +12,13 @@ namespace Servers
 		{
 			int lobbyPort = args.Length > 0 ? int.Parse(args[0]) : Common.Lobby.Config.UserPort;
 			int contentPort = args.Length > 1 ? int.Parse(args[1]) : ContentServer.DefaultPort;
+			int gameServerPort = args.Length > 2 ? int.Parse(args[2]) : LobbyServer.DefaultGameServerPort;
 
-			var lobby = new LobbyServer(lobbyPort);
+			var lobby = new LobbyServer(lobbyPort, gameServerPort);
 			lobby.Start();
 			var content = new ContentServer(contentPort);
 			content.Start();
-			Console.WriteLine("Lobby on 127.0.0.1:" + lobby.Port + ", content on http://127.0.0.1:" + content.Port + "/ from " + content.Root);
+			Console.WriteLine("Lobby on 127.0.0.1:" + lobby.Port + " (game server 127.0.0.1:" + gameServerPort + "), content on http://127.0.0.1:" + content.Port + "/ from " + content.Root);
 
 			var stop = new ManualResetEvent(false);
 			Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
