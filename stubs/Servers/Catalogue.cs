@@ -1,9 +1,8 @@
 // Stand-in for the item and card catalogue that the game's lobby server loads from its database: a small plain
 // catalogue built in memory (currencies, experience and levels, upgrade points and arsenal groups, a few weapons and
 // clothes with their shop bundles, prices, upgrades and repair costs, a leasable weapon, a consumable, materials,
-// extractor slots and a chest that extracts, a chest pack of the store, the premium subscription, the match awards
+// extractor slots and a chest that extracts, chest packs of the store, the premium subscription, the match awards
 // and kill rewards, the default item set of new players, the leagues with their awards, the weapon state cards).
-using System;
 using Common;
 
 namespace Servers
@@ -69,6 +68,10 @@ namespace Servers
 			AddBundle("carbon", carbon, 1, softCurrency, 40);
 			AddBundle("extractor_2", extractors[1], 1, hardCurrency, 20);
 
+			// carbon from two steel and credits (the client's material upgrade)
+			var carbonFromSteel = AddBundle("carbon_from_steel", carbon, 1, softCurrency, 10);
+			AddPrice(carbonFromSteel, steel, 2, items.price.First(p => p.bundle == carbonFromSteel));
+
 			// the ak74 takes the second arsenal group
 			var ak74Bundle = AddBundle("ak74", ak74, 1, hardCurrency, 50);
 			items.bundleRequirement.Add(++lastId, new BundleRequirement { bundle = ak74Bundle, item = arsenalGroup, amount = 2 });
@@ -105,9 +108,20 @@ namespace Servers
 			items.extract.Add(chest, new Extract { duration = 3600, bundle = chestPack });
 			AddBundle("chest_small_extract", chest, 1, softCurrency, 300);
 
-			// the premium subscription: a week for 100 gold
+			// the arsenal chest of the store: a weapon of its pool that the player lacks, one in four at the second level
+			var arsenalChest = AddBundle("chest_arsenal", 0, 0, hardCurrency, 40);
+			items.bundleCategoryMembership.Add(++lastId, new BundleCategoryMembership { bundle = arsenalChest, category = items.bundleCategory.First() });
+			items.bundleItemPoolAmount.Add(arsenalChest, new BundleItemPoolAmount { amount = 1 });
+			items.bundleItemPool.Add(++lastId, new BundleItemPool { bundle = arsenalChest, itemName = "mp5", amount = 3 });
+			items.bundleItemPool.Add(++lastId, new BundleItemPool { bundle = arsenalChest, itemName = "ak74", amount = 1 });
+			items.bundleItemPool.Add(++lastId, new BundleItemPool { bundle = arsenalChest, itemName = "glock", amount = 2 });
+			items.bundleItemLevelPool.Add(++lastId, new BundleItemLevelPool { bundle = arsenalChest, level = 1, amount = 3 });
+			items.bundleItemLevelPool.Add(++lastId, new BundleItemLevelPool { bundle = arsenalChest, level = 2, amount = 1 });
+
+			// the premium subscription: a week for 100 gold or 5000 credits
 			items.subscriptionStatus.Add(PremiumStatus, new SubscriptionStatus { name = "premium" });
 			var premium = AddBundle("premium_week", 0, 0, hardCurrency, 100);
+			AddPrice(premium, softCurrency, 5000);
 			items.bundleSubscriptionStatusContent.Add(premium, new BundleSubscriptionStatusContent { status = PremiumStatus, duration = 7 * 24 * 3600 });
 			items.subscriptionStatusAwardMultiplier.Add(++lastId, new SubscriptionStatusAwardMultiplier { status = PremiumStatus, item = experience, multiplier = 1.5f });
 			items.subscriptionStatusAwardMultiplier.Add(++lastId, new SubscriptionStatusAwardMultiplier { status = PremiumStatus, item = softCurrency, multiplier = 1.5f });

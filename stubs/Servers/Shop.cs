@@ -89,7 +89,8 @@ namespace Servers
 		}
 
 		// a bundle given amount times: its content into possessions (chests with an extract into free extractors, leases
-		// for their time), its upgrade, rating and subscription, and its units drawn; an award counts the subscription's multipliers
+		// for their time), its upgrade, rating and subscription, its units and its item pool drawn; an award counts the
+		// subscription's multipliers
 		public void Grant(ulong userId, UserTables user, ulong bundle, float amount, bool award, List<L2C.ItemAmount> received)
 		{
 			for (int i = 0; i < items.bundleContent.count; i++)
@@ -135,6 +136,11 @@ namespace Servers
 				for (int i = 0; i < items.bundleUnit.count; i++)
 					if (items.bundleUnit.data[i].bundle == bundle)
 						DrawUnit(userId, user, items.bundleUnit.ids[i], items.bundleUnit.data[i].minimumCount, received);
+
+			BundleItemPoolAmount pool = new BundleItemPoolAmount();
+			if (items.bundleItemPoolAmount.TryGetCopy(bundle, ref pool))
+				for (int n = 0; n < (int)Math.Round(pool.amount * amount); n++)
+					DrawFromPool(userId, user, bundle, n, received);
 		}
 
 		// a chest with an extract put into a free extractor slot of the user; 0 when none is free
@@ -173,6 +179,64 @@ namespace Servers
 			}
 		}
 
+		// the n-th item of the bundle's pool: drawn by the pool's weights among the items the user may have more of, new
+		// equipment at the bundle's guaranteed level (for its first draws) or at a level drawn by the level pool's weights
+		void DrawFromPool(ulong userId, UserTables user, ulong bundle, int n, List<L2C.ItemAmount> received)
+		{
+			var pool = new List<KeyValuePair<ulong, int>>();
+			for (int i = 0; i < items.bundleItemPool.count; i++)
+			{
+				var entry = items.bundleItemPool.data[i];
+				var item = entry.bundle == bundle ? PoolItem(user, entry) : 0;
+				if (item != 0)
+					pool.Add(new KeyValuePair<ulong, int>(item, entry.amount));
+			}
+			if (pool.Count == 0)
+				return;
+			var drawn = Draw(pool);
+
+			int level = 0;
+			for (int i = 0; i < items.bundleGuaranteedItemLevel.count && level == 0; i++)
+			{
+				var guaranteed = items.bundleGuaranteedItemLevel.data[i];
+				if (guaranteed.bundle == bundle && (n -= guaranteed.amount) < 0)
+					level = guaranteed.level;
+			}
+			var levels = new List<KeyValuePair<ulong, int>>();
+			for (int i = 0; i < items.bundleItemLevelPool.count; i++)
+				if (items.bundleItemLevelPool.data[i].bundle == bundle)
+					levels.Add(new KeyValuePair<ulong, int>((ulong)items.bundleItemLevelPool.data[i].level, items.bundleItemLevelPool.data[i].amount));
+			if (level == 0 && levels.Count != 0)
+				level = (int)Draw(levels);
+
+			bool isNew = user.possession.First(p => p.item == drawn) == 0;
+			Add(userId, user, drawn, 1, 0);
+			var possession = user.possession.First(p => p.item == drawn);
+			if (isNew && level > 1 && user.possessionUpgrade.Exists(possession))
+				user.possessionUpgrade.AddReplace(possession, new PossessionUpgrade { level = level });
+			Received(received, drawn, 1);
+		}
+
+		// the item a pool's entry names, 0 when the user may not have more of it
+		ulong PoolItem(UserTables user, BundleItemPool entry)
+		{
+			var item = items.item.First(it => it.name == entry.itemName);
+			return item != 0 && Amount(user, item) < items.item.GetCopy(item).possessionLimit ? item : 0;
+		}
+
+		// a key drawn by its weight
+		ulong Draw(List<KeyValuePair<ulong, int>> weighted)
+		{
+			int total = 0;
+			foreach (var entry in weighted)
+				total += entry.Value;
+			int drawn = random.Next(total);
+			foreach (var entry in weighted)
+				if ((drawn -= entry.Value) < 0)
+					return entry.Key;
+			return weighted[weighted.Count - 1].Key;
+		}
+
 		// the bundle's requirements: amounts of the user's items, and upgrade levels of its possessions
 		bool MeetsRequirements(UserTables user, ulong bundle)
 		{
@@ -208,7 +272,8 @@ namespace Servers
 			}
 		}
 
-		// the bundle's content fits: within the items' possession limits (a lease only onto a lease), chests within free extractors
+		// the bundle's content fits: within the items' possession limits (a lease only onto a lease), chests within free
+		// extractors, a pool with an item the user may have more of
 		bool Fits(UserTables user, ulong bundle, int amount)
 		{
 			int chests = 0;
@@ -231,6 +296,8 @@ namespace Servers
 				else if (possession.amount + (long)content.amount * amount > item.possessionLimit)
 					return false;
 			}
+			if (items.bundleItemPoolAmount.Exists(bundle) && !items.bundleItemPool.Any(e => e.bundle == bundle && PoolItem(user, e) != 0))
+				return false;
 			return chests <= FreeExtractorSlots(user).Count;
 		}
 
