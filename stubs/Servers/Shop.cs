@@ -103,13 +103,16 @@ namespace Servers
 					continue;
 				if (items.extract.Exists(content.item))
 				{
-					for (int k = 0; k < count; k++)
-						if (PlaceExtract(userId, user, content.item) == 0)
-							break;
+					int placed = 0;
+					while (placed < count && PlaceExtract(userId, user, content.item) != 0)
+						placed++;
+					Received(received, content.item, placed);
 				}
 				else
-					Add(userId, user, content.item, count, content.leaseDuration);
-				Received(received, content.item, count);
+				{
+					int added = Add(userId, user, content.item, count, content.leaseDuration);
+					Received(received, content.item, content.leaseDuration != 0 ? count : added);
+				}
 			}
 
 			for (int i = 0; i < items.bundleUpgrade.count; i++)
@@ -210,11 +213,10 @@ namespace Servers
 				level = (int)Draw(levels);
 
 			bool isNew = user.possession.First(p => p.item == drawn) == 0;
-			Add(userId, user, drawn, 1, 0);
+			Received(received, drawn, Add(userId, user, drawn, 1, 0));
 			var possession = user.possession.First(p => p.item == drawn);
 			if (isNew && level > 1 && user.possessionUpgrade.Exists(possession))
 				user.possessionUpgrade.AddReplace(possession, new PossessionUpgrade { level = level });
-			Received(received, drawn, 1);
 		}
 
 		// the item a pool's entry names, 0 when the user may not have more of it
@@ -322,13 +324,14 @@ namespace Servers
 		}
 
 		// an amount of an item added to (or taken from) the user's possession, within the item's limit; a new weapon comes
-		// whole, new equipment at its first level; a lease runs for its seconds more; a possession taken to nothing goes
-		void Add(ulong userId, UserTables user, ulong itemId, int amount, int leaseSeconds)
+		// whole, new equipment at its first level; a lease (new, or onto a lease) runs for its seconds more; a possession
+		// taken to nothing goes. The amount added
+		int Add(ulong userId, UserTables user, ulong itemId, int amount, int leaseSeconds)
 		{
 			Item item = new Item();
 			items.item.TryGetCopy(itemId, ref item);
 			var id = user.possession.First(p => p.item == itemId);
-			Possession possession = new Possession { account = userId, item = itemId, expireTime = Forever };
+			Possession possession = new Possession { account = userId, item = itemId, expireTime = Forever, lease = leaseSeconds != 0 ? LeaseKind.Lease : LeaseKind.Permanent };
 			if (id == 0)
 			{
 				id = accounts.NewId();
@@ -340,22 +343,20 @@ namespace Servers
 			else
 				possession = user.possession.GetCopy(id);
 
-			if (leaseSeconds != 0)
-			{
-				var from = possession.lease == LeaseKind.Lease && possession.expireTime > DateTime.Now ? possession.expireTime : DateTime.Now;
-				possession.lease = LeaseKind.Lease;
-				possession.expireTime = from.AddSeconds(leaseSeconds);
-			}
+			if (leaseSeconds != 0 && possession.lease == LeaseKind.Lease)
+				possession.expireTime = (possession.expireTime > DateTime.Now && possession.expireTime != Forever ? possession.expireTime : DateTime.Now).AddSeconds(leaseSeconds);
+			int before = possession.amount;
 			possession.amount = (int)Math.Min(item.possessionLimit, (long)possession.amount + amount);
 			if (possession.amount > 0)
-			{
 				user.possession.AddReplace(id, possession);
-				return;
+			else
+			{
+				user.possession.Delete(id);
+				user.possessionHealth.Delete(id);
+				user.possessionUpgrade.Delete(id);
+				user.equipped.RemoveAll(e => e.possession == id);
 			}
-			user.possession.Delete(id);
-			user.possessionHealth.Delete(id);
-			user.possessionUpgrade.Delete(id);
-			user.equipped.RemoveAll(e => e.possession == id);
+			return possession.amount - before;
 		}
 
 		// the rating's score, and the league it falls into
