@@ -111,7 +111,8 @@ namespace Servers
 		// for the game server, at the end of a match: the player's award for the result and the kills (weapon item ->
 		// kills) as the catalogue says: the victory or defeat award bundle, the kill award bundle for the kills counted
 		// within each weapon's kill reward limit and by its multiplier, and on a victory the league's award chest put into a
-		// free extractor; the award is pushed to the player's session as L2C.MatchAward. False when the player was not in that match.
+		// free extractor; the weapons of the loadout wear (Shop.Wear). The award is pushed to the player's session as
+		// L2C.MatchAward. False when the player was not in that match.
 		public bool MatchEnded(ulong userId, ulong matchId, bool victory, IDictionary<ulong, int> kills)
 		{
 			lock (battles)
@@ -127,7 +128,7 @@ namespace Servers
 				var awards = new List<L2C.MatchAward.AwardInfo>();
 				awards.Add(new L2C.MatchAward.AwardInfo { bundle = victory ? catalogue.victoryAward : catalogue.defeatAward, amount = 1 });
 				float killAmount = 0;
-				foreach (var weaponKills in kills)
+				foreach (var weaponKills in kills ?? new Dictionary<ulong, int>())
 				{
 					var reward = new KillReward { rewardLimit = 10, rewardMultiplier = 1 };
 					catalogue.items.killReward.TryGetCopy(weaponKills.Key, ref reward);
@@ -142,6 +143,7 @@ namespace Servers
 					leagueAwardActiveExtractor = shop.PlaceExtract(userId, user, leagueAward.extract);
 				foreach (var award in awards)
 					shop.Grant(userId, user, award.bundle, award.amount, true, null);
+				shop.Wear(user);
 
 				LobbySession session;
 				lock (sessions)

@@ -13,6 +13,8 @@ namespace Servers
 	{
 		// the points of a bundle unit (the client's ItemsManager shows a unit's content with the same 100)
 		const int UnitPoints = 100;
+		// the wear of a weapon in a match when its item has no RepairItem (the default of RepairItem.fragility)
+		const int DefaultFragility = 2;
 		static readonly DateTime Forever = new DateTime(9999, 1, 1);
 
 		readonly Catalogue catalogue;
@@ -65,6 +67,22 @@ namespace Servers
 			Add(userId, user, catalogue.softCurrency, -cost, 0);
 			user.possessionHealth.AddReplace(possessionId, new PossessionHealth { health = PossessionHealthInfo.MAX_HEALTH });
 			return true;
+		}
+
+		// a match played: the weapons of the user's first loadout wear by their fragility
+		public void Wear(UserTables user)
+		{
+			var loadout = user.loadout.First();
+			for (int i = 0; i < user.equipped.count; i++)
+			{
+				var possession = user.equipped.data[i].possession;
+				PossessionHealth health = new PossessionHealth();
+				if (user.equipped.data[i].loadout != loadout || !user.possessionHealth.TryGetCopy(possession, ref health))
+					continue;
+				var repair = new RepairItem { fragility = DefaultFragility };
+				items.repairItem.TryGetCopy(user.possession.GetCopy(possession).item, ref repair);
+				user.possessionHealth.AddReplace(possession, new PossessionHealth { health = Math.Max(0, health.health - repair.fragility) });
+			}
 		}
 
 		// the chest of an extractor opened: free once its time, less the level's free time, has come, else forcibly for
