@@ -1,4 +1,4 @@
-// Stand-in for the client's Unity scenes (not in the repository): what each scene holds where the code needs it to start.
+// Stand-in for the client's Unity scenes and prefabs (not in the repository): what they hold where the code needs it to start.
 // As in a saved Unity scene, scripts are named; a script that is not in Assembly-CSharp is reported missing, as Unity does.
 using System;
 using UnityEngine;
@@ -11,6 +11,14 @@ namespace Host
 
         public static void Register()
         {
+            // Экран загрузки: LoadingScreenManager проявляет его через CanvasGroup и только потом продолжает вход.
+            Engine.RegisterPrefab("Prefabs/UI/LoadingScreens/LoadingScreensCanvas", canvas =>
+            {
+                canvas.AddComponent<RectTransform>();
+                canvas.AddComponent<Canvas>();
+                canvas.AddComponent<CanvasGroup>();
+            });
+
             // Первая сцена: GameConfig читает настройки, проверяет версию и загружает сцену Main.
             Engine.RegisterScene(First, () =>
             {

@@ -18,6 +18,8 @@ namespace UnityEngine
         private static readonly List<InvokeRecord> invokes = new List<InvokeRecord>();
         private static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
         private static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+        private static readonly Dictionary<string, Action<GameObject>> prefabs = new Dictionary<string, Action<GameObject>>();
+        private static readonly Dictionary<string, GameObject> loadedPrefabs = new Dictionary<string, GameObject>();
         private static readonly List<SceneLoad> sceneLoads = new List<SceneLoad>();
         private static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
         private static readonly Dictionary<Coroutine, float> resumeAt = new Dictionary<Coroutine, float>();
@@ -50,6 +52,27 @@ namespace UnityEngine
             scenes[sceneName] = build;
         }
 
+        // Что держит префаб из Resources (путь без расширения), там где коду это нужно; остальные префабы пустые.
+        public static void RegisterPrefab(string path, Action<GameObject> build)
+        {
+            prefabs[path] = build;
+            loadedPrefabs.Remove(path);
+        }
+
+        internal static GameObject LoadPrefab(string path)
+        {
+            GameObject prefab;
+            if (loadedPrefabs.TryGetValue(path, out prefab))
+                return prefab;
+            Action<GameObject> build;
+            if (!prefabs.TryGetValue(path, out build))
+                return null;
+            prefab = new GameObject(System.IO.Path.GetFileName(path), true);
+            build(prefab);
+            loadedPrefabs[path] = prefab;
+            return prefab;
+        }
+
         // Загрузка первой сцены при старте (как у Unity: сразу, до первого кадра).
         public static void LoadFirstScene(string sceneName)
         {
@@ -67,6 +90,8 @@ namespace UnityEngine
             invokes.Clear();
             destroys.Clear();
             scenes.Clear();
+            prefabs.Clear();
+            loadedPrefabs.Clear();
             sceneLoads.Clear();
             resumeAt.Clear();
             ActiveSceneName = "";

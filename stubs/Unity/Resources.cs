@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.Resources: text assets are the files under Engine.ResourcesPath
-// (path without extension, as in Unity); there is no art here, so other assets load as blank objects.
+// (path without extension, as in Unity); prefabs hold what the host registered for them (Engine.RegisterPrefab);
+// there is no art here, so other assets load as blank objects.
 using System;
 using System.IO;
 
@@ -26,6 +27,11 @@ namespace UnityEngine
                 return new TextAsset(Path.GetFileName(path), File.ReadAllBytes(file));
             if (typeof(TextAsset).IsAssignableFrom(systemTypeInstance))
                 return null;
+            var prefab = Engine.LoadPrefab(path);
+            if (prefab != null && (systemTypeInstance == typeof(GameObject) || systemTypeInstance == typeof(Object)))
+                return prefab;
+            if (prefab != null && typeof(Component).IsAssignableFrom(systemTypeInstance))
+                return prefab.GetComponent(systemTypeInstance);
             return Blank(Path.GetFileName(path), systemTypeInstance);
         }
 

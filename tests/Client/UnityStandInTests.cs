@@ -121,5 +121,19 @@ namespace Tests.ClientJobs
             Assert.False(first.isOn);
             Assert.Equal(new[] { "first True", "first False", "second True" }, changes);
         }
+
+        [Fact]
+        public void PrefabsHoldWhatTheHostRegistered()
+        {
+            Engine.Reset();
+            Host.Scenes.Register();
+            var prefab = UnityEngine.Resources.Load<GameObject>("Prefabs/UI/LoadingScreens/LoadingScreensCanvas");
+            var canvas = Object.Instantiate(prefab);
+            Assert.NotSame(prefab, canvas);
+            Assert.NotNull(canvas.GetComponent<CanvasGroup>());
+            Assert.Null(UnityEngine.Resources.Load<GameObject>("Prefabs/UI/LoadingScreens/Start").GetComponent<CanvasGroup>());
+            Assert.Null(UnityEngine.Resources.Load<TextAsset>("NoSuchText"));
+            Engine.Reset();
+        }
     }
 }
