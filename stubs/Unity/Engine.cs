@@ -229,6 +229,19 @@ namespace UnityEngine
                     WakeHierarchy(child.gameObject);
         }
 
+        internal static void DisableHierarchy(GameObject go)
+        {
+            foreach (var c in go.components.ToArray())
+            {
+                var b = c as MonoBehaviour;
+                if (b != null && b.awoken && b.enabled)
+                    CallMessage(b, "OnDisable");
+            }
+            foreach (Transform child in go.transform)
+                if (child.gameObject.activeSelf)
+                    DisableHierarchy(child.gameObject);
+        }
+
         internal static void EnabledChanged(Behaviour behaviour, bool enabled)
         {
             var b = behaviour as MonoBehaviour;

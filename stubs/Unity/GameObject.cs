@@ -74,8 +74,10 @@ namespace UnityEngine
         {
             if (active == value)
                 return;
+            if (!value && activeInHierarchy && !isAsset)
+                Engine.DisableHierarchy(this);
             active = value;
-            if (value && activeInHierarchy)
+            if (value && activeInHierarchy && !isAsset)
                 Engine.WakeHierarchy(this);
         }
 

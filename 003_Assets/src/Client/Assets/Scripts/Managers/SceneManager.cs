@@ -202,6 +202,7 @@ namespace GameClient.Managers
 										{
 											LobbyNet.instance.RequestItemsAndCards(delegate
 											{
+												ItemsManager.Instance.Reload();
 												ClientMonitor.logger.Log(LogTag.SCENE, "... items requested", 0UL);
 												ClientMonitor.logger.Log(LogTag.SCENE, "starting loading scene ...", 0UL);
 												ResourceManager.LoadScene(sceneName, new Action<string, string>(OnSceneLoaded), 2);
