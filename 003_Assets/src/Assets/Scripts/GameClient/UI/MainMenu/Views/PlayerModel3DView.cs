@@ -67,7 +67,7 @@ namespace GameClient.UI.MainMenu.Views
                 foreach (EquipmentSlot  type in System.Enum.GetValues(typeof(EquipmentSlot)))
                 {
                     if (type != EquipmentSlot.None && playerLoadout.Content.ContainsKey(type) 
-                                                   && playerLoadout.Content[type] != null && (UI.ItemsManager.Instance.clothesSlots & type) == type)
+                                                   && playerLoadout.Content[type] != null && (ItemsManager.Instance.clothesSlots & type) == type)
                     {
                         equipedSlots[type] = new ModelSlot(playerLoadout.Content[type], playerModel, CheckInitialization);
                     }
@@ -82,7 +82,7 @@ namespace GameClient.UI.MainMenu.Views
             foreach (EquipmentSlot type in System.Enum.GetValues(typeof(EquipmentSlot)))
             {
                 if (type != EquipmentSlot.None && playerLoadout.Content.ContainsKey(type) 
-                                               && playerLoadout.Content[type] != null && (type & UI.ItemsManager.Instance.clothesSlots) == type)
+                                               && playerLoadout.Content[type] != null && (type & ItemsManager.Instance.clothesSlots) == type)
                 {
                     if(equipedSlots[type].loader.ItemName != playerLoadout.Content[type].Name)
                     {
@@ -95,8 +95,8 @@ namespace GameClient.UI.MainMenu.Views
 
         private IEnumerator WaitForEquipItemsLoaded(System.Action onInitComplete)
         {
-            while (UI.ItemsManager.Instance.EquipItems == null ||
-              UI.ItemsManager.Instance.EquipItems.Count == 0)
+            while (ItemsManager.Instance.EquipItems == null ||
+              ItemsManager.Instance.EquipItems.Count == 0)
             {
                 yield return null;
             }
