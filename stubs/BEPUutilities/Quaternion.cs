@@ -17,6 +17,23 @@ namespace BEPUutilities
             W = w;
         }
 
+        public static void Transform(ref Vector3 v, ref Quaternion rotation, out Vector3 result)
+        {
+            // v + 2w(q x v) + 2q x (q x v)
+            float tx = 2 * (rotation.Y * v.Z - rotation.Z * v.Y);
+            float ty = 2 * (rotation.Z * v.X - rotation.X * v.Z);
+            float tz = 2 * (rotation.X * v.Y - rotation.Y * v.X);
+            result = new Vector3(
+                v.X + rotation.W * tx + (rotation.Y * tz - rotation.Z * ty),
+                v.Y + rotation.W * ty + (rotation.Z * tx - rotation.X * tz),
+                v.Z + rotation.W * tz + (rotation.X * ty - rotation.Y * tx));
+        }
+
+        public static void Conjugate(ref Quaternion quaternion, out Quaternion result)
+        {
+            result = new Quaternion(-quaternion.X, -quaternion.Y, -quaternion.Z, quaternion.W);
+        }
+
         public static bool operator ==(Quaternion a, Quaternion b)
         {
             return a.X == b.X && a.Y == b.Y && a.Z == b.Z && a.W == b.W;

@@ -40,6 +40,11 @@ namespace UnityEngine
             Write(LogType.Error, message, Environment.StackTrace);
         }
 
+        public static void LogError(object message, Object context)
+        {
+            LogError(message);
+        }
+
         public static void LogErrorFormat(string format, params object[] args)
         {
             LogError(string.Format(format, args));

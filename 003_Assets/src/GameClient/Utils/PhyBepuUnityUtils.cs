@@ -48,7 +48,7 @@ namespace Common.Game.Physics
                 {
                     if (isMoveCollision)
                     {
-                        Debug.LogError("Sphere collider is not supported in move physics!" +
+                        UnityEngine.Debug.LogError("Sphere collider is not supported in move physics!" +
                             " Use Box or Terrain!", collider.gameObject);
                         throw new Exception("Sphere collider is not supported in move physics!" +
                             " Use Box or Terrain!");
@@ -72,7 +72,7 @@ namespace Common.Game.Physics
                 {
                     if (isMoveCollision)
                     {
-                        Debug.LogError("Capsule collider is not supported in move physics!" +
+                        UnityEngine.Debug.LogError("Capsule collider is not supported in move physics!" +
                             " Use Box or Terrain!", collider.gameObject);
                         throw new Exception("Capsule collider is not supported in move physics!" +
                             " Use Box or Terrain!");
@@ -96,7 +96,7 @@ namespace Common.Game.Physics
                 {
                     if (isMoveCollision)
                     {
-                        Debug.LogError("Mesh collider is not supported in move physics!" +
+                        UnityEngine.Debug.LogError("Mesh collider is not supported in move physics!" +
                             " Use Box or Terrain!", collider.gameObject);
                         throw new Exception("Mesh collider is not supported in move physics!" +
                             " Use Box or Terrain!");

@@ -1,0 +1,11 @@
+namespace Common.Game.Physics
+{
+    public enum BepuEntityType
+    {
+        Box,
+        Sphere,
+        Capsule,
+        StaticMesh,
+        Terrain
+    }
+}
