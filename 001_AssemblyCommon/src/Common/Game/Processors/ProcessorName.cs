@@ -1,0 +1,10 @@
+namespace Common.Game
+{
+    // имена процессоров тика, в порядке их выполнения
+    public enum ProcessorName
+    {
+        PROCESSOR_ADD_INPUT_COMMANDS,
+        PRODUCE_CHARACTER_INPUT_ACTIONS,
+        GetCharacterControllerVars,
+    }
+}
