@@ -5,6 +5,7 @@ namespace Common.Game
     {
         PROCESSOR_ADD_INPUT_COMMANDS,
         PRODUCE_CHARACTER_INPUT_ACTIONS,
+        PROCESSOR_MOVE_CHARACTER_CONTROLLERS,
         GetCharacterControllerVars,
     }
 }
