@@ -90,7 +90,7 @@ namespace GameClient
             result.y = v.Y;
         }
 
-        public static UnityEngine.Vector3 ToUnity(BEPUutilities.Vector3 v)
+        public static UnityEngine.Vector3 ToUnity(this BEPUutilities.Vector3 v)
         {
             return new UnityEngine.Vector3(v.X, v.Y, v.Z);
         }
@@ -113,7 +113,7 @@ namespace GameClient
             result.w = v.W;
         }
 
-        public static UnityEngine.Quaternion ToUnity(BEPUutilities.Quaternion q)
+        public static UnityEngine.Quaternion ToUnity(this BEPUutilities.Quaternion q)
         {
             return new UnityEngine.Quaternion(q.X, q.Y, q.Z, q.W);
         }
