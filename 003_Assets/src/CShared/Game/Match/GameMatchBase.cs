@@ -68,6 +68,8 @@ namespace GameClient
 		public ILogger Log;
 		public QueryExecutor queryExecutor = new QueryExecutor(null);
 		public Processors<GameState> processors;
+		public PhyBoss phyBoss;
+		public PhyBepuScene phyScene;
 		public AutoServer.Server www;
 		public TablePacker tablePacker;
 		public IdTables helperIdList = new IdTables();
