@@ -172,7 +172,7 @@ namespace GameClient.UI {
 			if (timeBeforeStartMatch > 0) {
 				nextMatchText.text = "Поиск следующего боя: " + (int)(timeBeforeStartMatch + 1f);
 			} 
-			else if (SceneManager.State == SceneManager.SceneState.Player) {
+			else if (SceneManager.State == SceneManager.LoadingState.Idle) {
 				SceneManager.PlayNextMatch();
 			}
 
