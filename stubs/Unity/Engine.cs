@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's player loop (no such type in Unity): the host program registers what its scenes
 // hold, loads the first scene and calls Frame() once per frame. Frame runs what Unity runs in a frame, in its order:
-// scene loads, Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, OnGUI, end-of-frame coroutines, Destroy.
+// scene loads, Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, camera rendering (OnPreRender, OnRenderImage,
+// OnPostRender of the cameras' scripts; no picture), OnGUI, end-of-frame coroutines, Destroy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -132,6 +133,11 @@ namespace UnityEngine
             foreach (var b in behaviours.ToArray())
                 if (b.started && Alive(b))
                     CallMessage(b, "LateUpdate");
+            foreach (var go in objects.ToArray())
+                if (go.activeInHierarchy)
+                    foreach (var c in go.components.ToArray())
+                        if (c is Camera && ((Camera)c).enabled)
+                            RenderCamera((Camera)c);
             foreach (var b in behaviours.ToArray())
                 if (b.started && Alive(b))
                     CallMessage(b, "OnGUI");
@@ -144,6 +150,30 @@ namespace UnityEngine
                     Object.DestroyImmediate(d.Key);
                 }
             }
+        }
+
+        // Кадр камеры: OnPreRender, OnRenderImage (по цепочке скриптов) и OnPostRender её скриптов; картинки нет.
+        private static void RenderCamera(Camera camera)
+        {
+            var scripts = new List<MonoBehaviour>();
+            foreach (var c in camera.gameObject.components)
+                if (c is MonoBehaviour && ((MonoBehaviour)c).started && Alive((MonoBehaviour)c))
+                    scripts.Add((MonoBehaviour)c);
+            foreach (var b in scripts)
+                CallMessage(b, "OnPreRender");
+            var source = new RenderTexture(camera.pixelWidth, camera.pixelHeight, 24);
+            foreach (var b in scripts)
+            {
+                var m = b.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (m == null || !Alive(b))
+                    continue;
+                var destination = camera.targetTexture ?? new RenderTexture(camera.pixelWidth, camera.pixelHeight, 24);
+                Call(b, m, new object[] { source, destination });
+                source = destination;
+            }
+            foreach (var b in scripts)
+                if (Alive(b))
+                    CallMessage(b, "OnPostRender");
         }
 
         internal static IEnumerable<GameObject> Objects()

@@ -1,0 +1,8 @@
+namespace PostEffects
+{
+    public enum Quality
+    {
+        Mobile,
+        Standard
+    }
+}
