@@ -111,6 +111,11 @@ namespace UnityEngine
             return null;
         }
 
+        public Component GetComponent(string type)
+        {
+            return transform.GetComponent(type);
+        }
+
         public T[] GetComponents<T>()
         {
             var list = new List<T>();

@@ -4,6 +4,7 @@ using GameClient.Resources;
 using UnityEngine;
 using Common.Game;
 using Geom = GameClient.Geom;
+using Weapon = Common.Game.Weapon;
 using static Common.CharacterState;
 
 namespace GameClient.Player

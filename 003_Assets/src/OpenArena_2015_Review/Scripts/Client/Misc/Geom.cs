@@ -131,6 +131,11 @@ namespace GameClient
             ToUnity(m,out result);
             return result;
         }
+        public static BEPUutilities.Vector3 ToEuler(this BEPUutilities.Vector3 dir)
+        {
+            var eulers = UnityEngine.Quaternion.LookRotation(ToUnity(dir)).eulerAngles;
+            return new BEPUutilities.Vector3(eulers.x, eulers.y, eulers.z);
+        }
         public static void ToUnity(BEPUutilities.Matrix m, out UnityEngine.Matrix4x4 result)
         {
             result.m00 = m.M11;

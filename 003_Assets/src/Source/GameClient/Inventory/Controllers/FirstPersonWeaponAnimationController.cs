@@ -9,6 +9,7 @@ using Common;
 using Common.Game;
 
 using GameClient.Inventory.Loaders;
+using GameClient.Player;
 
 
 namespace GameClient.Inventory.Controllers

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace GameClient
+{
+    /// <summary>
+    /// Метка: объект переносится вместе со скиннутой моделью (SkinnedMeshTools.AddSkinnedMeshTo).
+    /// </summary>
+    public class AddWithSkinnedMesh : MonoBehaviour
+    {
+    }
+}
