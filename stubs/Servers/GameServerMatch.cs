@@ -73,6 +73,9 @@ namespace Servers
 				historyTime[i] = -1;
 			}
 			tables.gameEntity.nextID = 1;
+			tablePacker.columnPatcher.users = profiles;
+			tablePacker.columnPatcher.items = lobby.catalogue.items;
+			tablePacker.columnPatcher.cards = lobby.catalogue.cards;
 			matchState.matchSettings.Add(1, new MatchSettings { matchDuration = duration, mimimumAvatarsToStart = 1 });
 			matchState.matchState.Add(1, new MatchState { matchMode = MatchMode.ACTIVE });
 			matchState.team.Add(1, new Team { mask = 1 });

@@ -194,6 +194,7 @@ namespace GameClient
 			localUserID = net.UserID;
 			gamestate = NewGameState();
 			tablePacker = new TablePacker();
+			tablePacker.columnPatcher.users = gamestate.profiles;
 			for (int i = 0; i < MaxHistoryCount; i++)
 				history[i] = new History { time = -1, tables = new GameStateTables() };
 			for (int i = 0; i < MaxCommandsCount; i++)
@@ -483,7 +484,8 @@ namespace GameClient
 				avatarStateHistory[localTime & MaxCommandsMask] = new SavedAvatarState { time = localTime, transformation = t };
 		}
 
-		// свой тик: время вперёд на тик, но не дальше lead от состояния сервера
+		// свой тик: время вперёд на тик (и догоняя сервер - до lead от его состояния, не больше 4 тиков), но не дальше
+		// половины буфера команд от состояния сервера
 		void Tick()
 		{
 			if (localTime - lastReceivedTime >= netLeadTime + MaxCommandsCount / 2)
@@ -491,10 +493,19 @@ namespace GameClient
 				idleTickCount++;
 				return;
 			}
-			localTime++;
-			observedTime = lastReceivedTime;
+			int ticks = 0;
+			do
+			{
+				localTime++;
+				observedTime = lastReceivedTime;
+				RunTick();
+				ticks++;
+			}
+			while (localTime < lastReceivedTime + netLeadTime && ticks < 4);
+			if (ticks > 1)
+				podkrutka += ticks - 1;
+			debugShowTicksPerFrame = ticks;
 			debugShowLead = localTime - lastReceivedTime;
-			RunTick();
 		}
 
 		// последние команды, ещё не принятые сервером
@@ -562,7 +573,7 @@ namespace GameClient
 			packetsRecvLost = packetsSentByServer == 0 ? 0 : Math.Max(0, 1 - (float)packetsReceivedFromServer / packetsSentByServer);
 			isPacketLoss = packetsSentLost > 0.1f || packetsRecvLost > 0.1f;
 			isHighPing = localTime - lastReceivedTime > netLeadTime + netLerpTime;
-			debugShowTicksPerFrame = debugShowRawTicksPerFrame = 1;
+			debugShowRawTicksPerFrame = debugShowTicksPerFrame;
 		}
 
 		public bool IsFinished()
