@@ -1,5 +1,6 @@
 // Stand-in for BEPUphysics.Entities.Prefabs.Box of the BEPUphysics v1 engine (not served by the registries here):
-// a box of width (x), height (y) and length (z) around its position, turned by its orientation; rays hit its faces.
+// a box of width (x), height (y) and length (z) around its position, turned by its orientation; rays from outside hit
+// its faces.
 using System;
 using BEPUutilities;
 
@@ -69,6 +70,8 @@ namespace BEPUphysics.Entities.Prefabs
                 if (tMin > tMax)
                     return false;
             }
+            if (axis < 0)
+                return false;
 
             var normal = new Vector3(axis == 0 ? sign : 0, axis == 1 ? sign : 0, axis == 2 ? sign : 0);
             Quaternion.Transform(ref normal, ref orientation, out hit.Normal);

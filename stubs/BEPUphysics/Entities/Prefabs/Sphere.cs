@@ -1,5 +1,5 @@
 // Stand-in for BEPUphysics.Entities.Prefabs.Sphere of the BEPUphysics v1 engine (not served by the registries here):
-// a sphere around its position; rays hit its surface.
+// a sphere around its position; rays from outside hit its surface.
 using System;
 using BEPUutilities;
 
@@ -29,10 +29,10 @@ namespace BEPUphysics.Entities.Prefabs
             float b = m.X * d.X + m.Y * d.Y + m.Z * d.Z;
             float c = m.X * m.X + m.Y * m.Y + m.Z * m.Z - Radius * Radius;
             float discriminant = b * b - a * c;
-            if (a == 0 || discriminant < 0)
+            if (a == 0 || c <= 0 || discriminant < 0)
                 return false;
-            float t = Math.Max(0, (-b - (float)Math.Sqrt(discriminant)) / a);
-            if (t > maximumLength || (-b + (float)Math.Sqrt(discriminant)) / a < 0)
+            float t = (-b - (float)Math.Sqrt(discriminant)) / a;
+            if (t < 0 || t > maximumLength)
                 return false;
 
             hit.T = t;
