@@ -4,6 +4,5 @@ namespace BEPUphysics
 {
     public interface ISpaceObject
     {
-        object Tag { get; set; }
     }
 }

@@ -9,7 +9,6 @@ namespace BEPUphysics.BroadPhaseEntries
         public readonly Vector3[] Vertices;
         public readonly int[] Indices;
         public AffineTransform WorldTransform;
-        public object Tag { get; set; }
 
         public StaticMesh(Vector3[] vertices, int[] indices, AffineTransform worldTransform)
         {

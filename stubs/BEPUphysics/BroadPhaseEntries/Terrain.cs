@@ -8,7 +8,6 @@ namespace BEPUphysics.BroadPhaseEntries
     {
         public readonly float[,] Heights;
         public AffineTransform WorldTransform;
-        public object Tag { get; set; }
 
         public Terrain(float[,] heights, AffineTransform worldTransform)
         {

@@ -10,7 +10,6 @@ namespace BEPUphysics.Character
     {
         public readonly Cylinder Body;
         public readonly SupportFinder SupportFinder;
-        public object Tag { get; set; }
 
         public CharacterController(Vector3 position = new Vector3(), float height = 1.7f, float radius = 0.6f, float mass = 10f)
         {

@@ -12,7 +12,6 @@ namespace BEPUphysics.Entities
         public Vector3 LinearVelocity { get; set; }
         public float Mass { get; private set; }
         public bool IsDynamic { get { return Mass > 0; } }
-        public object Tag { get; set; }
 
         internal bool HasSupport;
         internal abstract float HalfHeight { get; }
