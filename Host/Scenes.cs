@@ -2,6 +2,7 @@
 // As in a saved Unity scene, scripts are named; a script that is not in Assembly-CSharp is reported missing, as Unity does.
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -32,6 +33,7 @@ namespace Host
                 var main = new GameObject("Main");
                 AddScript(main, "GameClient.Singleton");
                 AddScript(main, "GameClient.Managers.LoginManager");
+                AddScript(main, "GameClient.Resources.ResourceManager");
                 AddScript(main, "GameClient.UI.MainMenu.ItemsManager");
                 AddScript(main, "GameClient.Managers.SceneManager");
                 AddScript(main, "GameClient.Audio.AudioManager");
@@ -45,7 +47,6 @@ namespace Host
                 AddScript(main, "LocalizationManager");
                 AddScript(main, "GameClient.Managers.UserSettingsManager");
                 AddScript(main, "GameClient.Network.Pinger");
-                AddScript(main, "GameClient.Menu.DbgSelectPlayer");
             });
 
             // Сцена MainMenu (загружается SceneManager'ом поверх Main): корень главного меню, его вид и аниматор панелей.
@@ -55,6 +56,17 @@ namespace Host
                 menu.AddComponent<Animator>();
                 AddScript(menu, "GameClient.UI.MainMenu.Views.MainMenuView");
                 AddScript(menu, "GameClient.UI.MainMenu.MainMenuApplication");
+
+                // Отладочный выбор игрока (меню уже есть, профиль получен): свой холст с CanvasGroup и кнопкой-образцом "Button" (из неё он делает "Refresh").
+                var dbg = new GameObject("DbgSelectPlayer");
+                dbg.AddComponent<CanvasGroup>();
+                var button = new GameObject("Button");
+                button.transform.SetParent(dbg.transform, false);
+                button.AddComponent<Button>();
+                var text = new GameObject("Text");
+                text.transform.SetParent(button.transform, false);
+                text.AddComponent<Text>();
+                AddScript(dbg, "GameClient.Menu.DbgSelectPlayer");
             });
         }
 

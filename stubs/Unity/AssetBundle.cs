@@ -46,6 +46,9 @@ namespace UnityEngine
 
         public Object LoadAsset(string name, Type type)
         {
+            // Как бандл Asset Exporter'а: список "ContentName" называет его единственный (пустой) ассет.
+            if (name == "ContentName" && type == typeof(TextAsset))
+                return new TextAsset(name, System.Text.Encoding.UTF8.GetBytes("blank"));
             return Resources.Blank(name, type);
         }
 
