@@ -68,7 +68,7 @@ namespace GameClient.Managers.Game
         var gsTs = gameMatch.gamestate.tables;
         var uTs = gameMatch.gamestate.profiles;
 
-        gameMatch.gamestate.comparer.Compare(handlers.deathLog, gsTs.deathLog);
+        gameMatch.gamestate.comparer.Compare(handlers.deathLog, gsTs.deathLog, false);
 	      queryAddLog.Exec(cTs, (ulong addId, ref CompareComponent add) =>
 	      {
 	        UI.HUD.DeathLog.Add(addId);
@@ -82,7 +82,7 @@ namespace GameClient.Managers.Game
 	        });
 	      }
 
-	      gameMatch.gamestate.comparer.Compare(handlers.clientLog, gsTs.client);
+	      gameMatch.gamestate.comparer.Compare(handlers.clientLog, gsTs.client, false);
         queryAddClient.Exec(cTs, gsTs, uTs, (ulong addId, ref CompareComponent add, ulong clientId, ref Client client,
 	          ulong userId, ref Account user) =>
         {

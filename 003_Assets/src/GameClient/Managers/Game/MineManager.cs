@@ -52,7 +52,7 @@ namespace GameClient.Managers.Game
                 if (GameMatch.instance.localClientID == 0) return;
                 var gamestate = GameMatch.instance.gamestate;
 
-                gamestate.comparer.Compare(handles.mine, gamestate.tables.mine);
+                gamestate.comparer.Compare(handles.mine, gamestate.tables.mine, false);
 
                 if (gamestate.comparer.tables.added.Count > 0)
                 {

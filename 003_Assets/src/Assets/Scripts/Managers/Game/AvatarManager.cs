@@ -671,7 +671,7 @@ namespace GameClient.Managers.Game
             {
                 gameMatch.gamestate.comparer.Compare<CorpseHandle, Common.Game.Corpse>(
                     handles.corpseTable,
-                    gameMatch.gamestate.tables.corpse
+                    gameMatch.gamestate.tables.corpse, false
                 );
                 if (!gameMatch.gamestate.comparer.tables.deleted.Empty())
                 {
@@ -926,7 +926,7 @@ namespace GameClient.Managers.Game
             {
                 gameMatch.gamestate.comparer.Compare<AvatarDescriptionHandle, Avatar>(
                     handles.avatarTable,
-                    gameMatch.gamestate.tables.avatar
+                    gameMatch.gamestate.tables.avatar, false
                 );
                 if (!gameMatch.gamestate.comparer.tables.deleted.Empty())
                 {

@@ -70,12 +70,12 @@ namespace GameClient.Managers.Game
 
                 var gameState = GameMatch.instance.gamestate;
 
-                gameState.comparer.Compare(handles.grenade, gameState.tables.grenade, all: false);
+                gameState.comparer.Compare(handles.grenade, gameState.tables.grenade, diffKept: false);
 
                 ulong localTeam = gameState.tables.client.GetCopy(GameMatch.instance.localClientID).team;
 
-                query.Exec(comparerTables: gameState.comparer.tables, otherTables: gameState.tables,
-                    p: delegate(ulong addedID, ref CompareComponent compareComponent, ulong grenadeID,
+                query.Exec(ts1: gameState.comparer.tables, ts2: gameState.tables,
+                    f: delegate(ulong addedID, ref CompareComponent compareComponent, ulong grenadeID,
                         ref Transformation transform)
                     {
                         GameObject grenadeGameObject = null;
@@ -84,8 +84,8 @@ namespace GameClient.Managers.Game
                     });
 
                 var deleter = handles.GetDeferredDeleter(handles.grenade);
-                queryClear.Exec(comparerTables: gameState.comparer.tables, otherTables: handles,
-                    p: delegate(ulong deletedID, ref CompareComponent compareComponent, ulong grenadeID,
+                queryClear.Exec(ts1: gameState.comparer.tables, ts2: handles,
+                    f: delegate(ulong deletedID, ref CompareComponent compareComponent, ulong grenadeID,
                         ref GrenadeHandle grenadeHandle)
                     {
                         deleter.Delete(deletedID);
@@ -94,8 +94,8 @@ namespace GameClient.Managers.Game
 
                 deleter.Commit();
 
-                queryAll.Exec(tables: handles, otherTables: gameState.tables,
-                    p: delegate(ulong grenadeID, ref GrenadeHandle grenadeHandle, ulong transformID,
+                queryAll.Exec(ts1: handles, ts2: gameState.tables,
+                    f: delegate(ulong grenadeID, ref GrenadeHandle grenadeHandle, ulong transformID,
                         ref Transformation transform, ref BodyVelocity bodyVelocity)
                     {
                         grenadeHandle.gameObject.transform.position = Geom.ToUnity(transform.position);

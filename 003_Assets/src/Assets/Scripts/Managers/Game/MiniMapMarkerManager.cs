@@ -77,7 +77,7 @@ namespace GameClient.Managers.Game
                     return;
 
                 GameState gamestate = gameMatch.gamestate;
-                gamestate.comparer.Compare(handlers.hTable, gamestate.tables.avatar);
+                gamestate.comparer.Compare(handlers.hTable, gamestate.tables.avatar, false);
 
                 if (gamestate.comparer.tables.added.Empty() == false)
                 {

@@ -118,7 +118,7 @@ namespace GameClient.Managers.Game
             {
                 var gs = gameMatch.gamestate;
 
-                gs.comparer.Compare(handles.zombie, gs.tables.zombie);
+                gs.comparer.Compare(handles.zombie, gs.tables.zombie, false);
 
                 if (!gs.comparer.tables.added.Empty())
                 {
@@ -167,7 +167,7 @@ namespace GameClient.Managers.Game
                     handles.Commit();
                 }
 
-                gs.comparer.Compare(handles.corpse, gs.tables.corpse);
+                gs.comparer.Compare(handles.corpse, gs.tables.corpse, false);
                 if (!gs.comparer.tables.deleted.Empty())
                 {
                     var deleter = handles.GetDeferredDeleter(handles.corpse);

@@ -79,7 +79,7 @@ namespace GameClient.Managers.Game
 
 				prevLocalAvatar = gameMatch.localAvatarID;
 
-				gameMatch.gamestate.comparer.Compare(handlers.hTable, gameMatch.gamestate.tables.damageMarker);
+				gameMatch.gamestate.comparer.Compare(handlers.hTable, gameMatch.gamestate.tables.damageMarker, false);
 
 				if (!gameMatch.gamestate.comparer.tables.added.Empty())
 				{

@@ -78,7 +78,7 @@ namespace GameClient.Managers.Game
                     return;
 				}
 
-				gameMatch.gamestate.comparer.Compare(handles.flinchTable, gameMatch.gamestate.tables.flinch);
+				gameMatch.gamestate.comparer.Compare(handles.flinchTable, gameMatch.gamestate.tables.flinch, false);
 
 				Common.Game.Transformation pt = default(Common.Game.Transformation);
 				if(!gameMatch.gamestate.comparer.tables.added.Empty() && 

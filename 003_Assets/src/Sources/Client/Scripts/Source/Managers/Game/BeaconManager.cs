@@ -51,7 +51,7 @@ namespace GameClient.Managers.Game
 				.Join<CompareTables>()
 					.Components<CompareComponent>(ts => ts.added)
 				.Join<GameStateTables>()
-					.Components<Transformation, Beacon>(ts => ts.transformation, ts => ts.beacon)
+					.Components<Transformation, Common.Game.Beacon>(ts => ts.transformation, ts => ts.beacon)
 				.Join<GameStateTables>(ts => ts.beacon, c => c.owner)
 					.Components<CharacterSheetParams, Common.Game.Avatar>(ts => ts.characterSheetParams, ts => ts.avatar)
 				.Prepare(queryExecutor);
@@ -70,13 +70,13 @@ namespace GameClient.Managers.Game
 				if (GameMatch.instance.localClientID == 0)
 					return;
 				var gs = GameMatch.instance.gamestate;
-				gs.comparer.Compare(handles.beacon, gs.tables.beacon);
+				gs.comparer.Compare(handles.beacon, gs.tables.beacon, false);
 
 				ulong team = gs.tables.client.GetCopy(GameMatch.instance.localClientID).team;
 
 				query.Exec(gs.comparer.tables, gs.tables, gs.tables,
 					(ulong addedID, ref CompareComponent compareComponent,
-						ulong beaconID, ref Transformation transform, ref Beacon beacon,
+						ulong beaconID, ref Transformation transform, ref Common.Game.Beacon beacon,
 						ulong avatarID, ref CharacterSheetParams charSheetParams, ref Common.Game.Avatar avatar) =>
 				{
 					GameObject go = null;

@@ -1,0 +1,9 @@
+namespace GameClient.Managers.Game
+{
+    public partial class AvatarManager
+    {
+        public struct MarkerHandle : ES.IComponent
+        {
+        }
+    }
+}

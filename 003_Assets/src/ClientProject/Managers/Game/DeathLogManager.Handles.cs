@@ -1,0 +1,15 @@
+using ES;
+
+namespace GameClient.Managers.Game
+{
+  public partial class DeathLogManager
+  {
+    struct DeathLogHandle : IComponent
+    {
+    }
+
+    struct ClientLogHandle : IComponent
+    {
+    }
+  }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace GameClient.Player
+{
+    /// <summary>
+    /// Эффект камеры в режиме повтора.
+    /// </summary>
+    public class ReplayEffect : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using ES;
+
+namespace GameClient.Managers.Game
+{
+	public partial class FlinchManager
+	{
+		struct FlinchHandle : IComponent
+		{
+		}
+	}
+}

@@ -1,0 +1,13 @@
+namespace GameClient.Managers.Game
+{
+    public partial class EffectManager
+    {
+        struct WeaponShotEffectHandle : ES.IComponent
+        {
+        }
+
+        struct WeaponHitEffectHandle : ES.IComponent
+        {
+        }
+    }
+}
