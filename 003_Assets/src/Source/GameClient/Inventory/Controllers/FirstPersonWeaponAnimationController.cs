@@ -102,7 +102,7 @@ namespace GameClient.Inventory.Controllers
         const float FastTransitionDuration = .05f;
         
         /// <summary>
-        /// Helper class. Store copy of character's board and weapon components.
+        /// Helper class. Store copy of character's board.
         /// </summary>
         class State
         {

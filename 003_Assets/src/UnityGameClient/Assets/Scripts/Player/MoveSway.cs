@@ -34,7 +34,7 @@ namespace GameClient.Player {
       if (state.move == Common.CharacterState.Move.Run) {
         targetH = RunHAmplitude;
         targetV = RunVAmplitude;
-        if (prevState == null || prevState?.move != state.move) {
+        if (prevState == null || prevState.Value.move != state.move) {
           fineTunePhase = 2*Mathf.PI * freq * t + fineTunePhase;
           freq = RunFrequency;
           fineTunePhase = fineTunePhase - 2*Mathf.PI * freq * t;
@@ -43,7 +43,7 @@ namespace GameClient.Player {
         if (state.body == Common.CharacterState.Body.Stand) {
           targetH = WalkHAmplitude;
           targetV = WalkVAmplitude;
-          if (prevState == null || prevState?.move != state.move) {
+          if (prevState == null || prevState.Value.move != state.move) {
             fineTunePhase = 2*Mathf.PI * freq * t + fineTunePhase;
             freq = WalkFrequency;
             fineTunePhase = fineTunePhase - 2*Mathf.PI * freq * t;
