@@ -1,4 +1,6 @@
 // Stand-in for Unity's AssetBundle: a downloaded bundle loads; its assets are blank objects named as asked (there is no art here).
+// A bundle whose body is not empty describes what its blank object holds, a line per object: "path: Type, Type"
+// ("." is the object itself, other paths are children, types by name), where the code needs parts of a real asset.
 using System;
 
 namespace UnityEngine
@@ -7,15 +9,17 @@ namespace UnityEngine
     {
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary)
         {
-            var request = new AssetBundleCreateRequest { assetBundle = new AssetBundle() };
+            var request = new AssetBundleCreateRequest { assetBundle = LoadFromMemory(binary) };
             request.finished = true;
             return request;
         }
 
         public static AssetBundle LoadFromMemory(byte[] binary)
         {
-            return new AssetBundle();
+            return new AssetBundle { description = binary == null ? "" : System.Text.Encoding.UTF8.GetString(binary) };
         }
+
+        private string description = "";
 
         public AssetBundleRequest LoadAssetAsync(string name)
         {
@@ -49,7 +53,61 @@ namespace UnityEngine
             // Как бандл Asset Exporter'а: список "ContentName" называет его единственный (пустой) ассет.
             if (name == "ContentName" && type == typeof(TextAsset))
                 return new TextAsset(name, System.Text.Encoding.UTF8.GetBytes("blank"));
+            if (description.Trim().Length > 0 && (type == typeof(GameObject) || type == typeof(Object)))
+                return Describe(name);
             return Resources.Blank(name, type);
+        }
+
+        private GameObject Describe(string name)
+        {
+            var root = new GameObject(name, true);
+            foreach (var line in description.Split('\n'))
+            {
+                int colon = line.IndexOf(':');
+                if (colon < 0)
+                    continue;
+                var go = root;
+                foreach (var part in line.Substring(0, colon).Trim().Split('/'))
+                {
+                    if (part == "." || part.Length == 0)
+                        continue;
+                    var child = go.transform.Find(part);
+                    if (child == null)
+                    {
+                        child = new GameObject(part, true).transform;
+                        child.SetParent(go.transform, false);
+                    }
+                    go = child.gameObject;
+                }
+                foreach (var typeName in line.Substring(colon + 1).Split(','))
+                {
+                    var type = FindType(typeName.Trim());
+                    if (type == null)
+                    {
+                        if (typeName.Trim().Length > 0)
+                            Debug.LogError("AssetBundle: no component type " + typeName.Trim());
+                        continue;
+                    }
+                    var component = go.AddComponent(type);
+                    // Пустые сетка и материал: у рендерера модели они есть всегда.
+                    if (component is SkinnedMeshRenderer)
+                        ((SkinnedMeshRenderer)component).sharedMesh = new Mesh { name = go.name };
+                    if (component is Renderer)
+                        ((Renderer)component).sharedMaterial = new Material(Shader.Find("Standard")) { name = go.name };
+                }
+            }
+            return root;
+        }
+
+        private static Type FindType(string name)
+        {
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                var type = assembly.GetType(name);
+                if (type != null)
+                    return type;
+            }
+            return null;
         }
 
         public Object[] LoadAllAssets()
