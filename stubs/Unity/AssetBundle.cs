@@ -1,6 +1,7 @@
 // Stand-in for Unity's AssetBundle: a downloaded bundle loads; its assets are blank objects named as asked (there is no art here).
 // A bundle whose body is not empty describes what its blank object holds, a line per object: "path: Type, Type"
-// ("." is the object itself, other paths are children, types by name), where the code needs parts of a real asset.
+// ("." is the object itself, other paths are children, types by name), where the code needs parts of a real asset;
+// a body that is only a type name makes the asset a blank object of that type (a sound: UnityEngine.AudioClip).
 using System;
 
 namespace UnityEngine
@@ -54,7 +55,11 @@ namespace UnityEngine
             if (name == "ContentName" && type == typeof(TextAsset))
                 return new TextAsset(name, System.Text.Encoding.UTF8.GetBytes("blank"));
             if (description.Trim().Length > 0 && (type == typeof(GameObject) || type == typeof(Object)))
-                return Describe(name);
+            {
+                // Одна строка без двоеточия называет тип ассета (звук, текстура, ...), а не состав объекта.
+                var assetType = description.IndexOf(':') < 0 ? FindType(description.Trim()) : null;
+                return assetType != null ? Resources.Blank(name, assetType) : Describe(name);
+            }
             return Resources.Blank(name, type);
         }
 
