@@ -27,7 +27,7 @@ namespace Tests.ClientJobs
         }
 
         [Fact]
-        public void MenuPreloadsWeaponsAndClothesAndPlaysMusic()
+        public void BattleLoadPreloadsWeaponsAndClothesAndMenuPlaysMusic()
         {
             var lobby = new global::Servers.LobbyServer(0, 0);
             lobby.Start();
