@@ -5,6 +5,7 @@ using UnityEngine;
 
 using ES;
 
+using Common;
 using Common.Game;
 
 using GameClient.Inventory.Loaders;
@@ -17,6 +18,16 @@ namespace GameClient.Inventory.Controllers
     /// </summary>
     public class FirstPersonWeaponAnimationController : WeaponAnimationController
     {
+        // State of character's board
+        private class State
+        {
+            public CharacterState.Move move;
+            public CharacterState.Aim aim;
+            public CharacterState.Ground ground;
+            public Reloading reloading;
+            public ChangingWeapon changingWeapon;
+        }
+
         #region Queries
 
         private static Func<State> getCharacterState;

@@ -6,14 +6,13 @@ using Common.Game.Input;
 using GameClient;
 using Xunit;
 
-namespace Tests.ClientJobs
+namespace Tests.MatchJobs
 {
 	// Job: the match. GameMatchBase and Net against the game server stand-in on a free loopback port: the state arrives
 	// in fragments and is applied, the avatar is spawned on the respawn command, the commands' look, movement, fire
 	// and reload reach the server's state and come back, and at the match settings' end MatchResult arrives and the
 	// lobby has ended the battle. The worker's physics and lobby parts are left out here: the match is driven by a
 	// GameMatchBase with the worker's command processor.
-	[Collection("Unity")]
 	public class MatchTests
 	{
 		class Match : GameMatchBase

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+namespace PostEffects
+{
+    [System.Serializable]
+    public class Silhouette : PostEffect
+    {
+        public Color color = Color.white;
+
+        public override void CreateResources()
+        {
+            if (material)
+                return;
+            Shader shader = Shader.Find("Hidden/Silhouette");
+            material = new Material(shader);
+            material.hideFlags = HideFlags.HideAndDontSave;
+        }
+        public override void DestroyResources()
+        {
+            if (material)
+            {
+                Object.DestroyImmediate(material);
+            }
+        }
+
+        public void Render(RenderTexture source, RenderTexture destination, RenderBuffer depthBuffer)
+        {
+            CheckResources();
+
+            material.SetColor("_Color", color);
+
+            Graphics.Blit(source, destination, material, pass: 0);
+        }
+    }
+}
