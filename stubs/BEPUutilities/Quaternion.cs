@@ -34,6 +34,18 @@ namespace BEPUutilities
             result = new Quaternion(-quaternion.X, -quaternion.Y, -quaternion.Z, quaternion.W);
         }
 
+        // a / b: the rotation a after undoing b (a * conjugate of unit b)
+        public static Quaternion operator /(Quaternion a, Quaternion b)
+        {
+            Quaternion c;
+            Conjugate(ref b, out c);
+            return new Quaternion(
+                a.W * c.X + a.X * c.W + a.Y * c.Z - a.Z * c.Y,
+                a.W * c.Y - a.X * c.Z + a.Y * c.W + a.Z * c.X,
+                a.W * c.Z + a.X * c.Y - a.Y * c.X + a.Z * c.W,
+                a.W * c.W - a.X * c.X - a.Y * c.Y - a.Z * c.Z);
+        }
+
         public static bool operator ==(Quaternion a, Quaternion b)
         {
             return a.X == b.X && a.Y == b.Y && a.Z == b.Z && a.W == b.W;
