@@ -129,5 +129,38 @@ namespace Tests.MatchJobs
 				net.Kill();
 			}
 		}
+
+		// Job: a match the server does not have for this session (a wrong key, or a match over) answers Hello with
+		// MatchDoesNotExist, which the worker takes as its cue to reconnect.
+		[Fact]
+		public void AWrongSessionGetsMatchDoesNotExist()
+		{
+			Protocol.Init(false);
+			Protocol.LoadProtocolVersion();
+			var lobby = new global::Servers.LobbyServer(0, 0);
+			var server = new global::Servers.GameServer(lobby, 0, 3);
+			server.Start();
+			var monitor = new MatchMonitor();
+			var net = new Net { log = monitor.Log };
+			try
+			{
+				bool isNew;
+				lobby.accounts.Login(78, out isNew);
+				var battle = lobby.ToBattle(78, 0, null);
+				net.Start();
+				net.SetServer("127.0.0.1:" + server.Port, battle.sessionKey + 1, 78, battle.matchId);
+
+				var match = new Match(net, monitor);
+				match.StartMatch();
+				Assert.True(Run(match, () => match.doesNotExist, 60));
+				Assert.Equal(0ul, match.localClientID);
+				Assert.Null(server.GetMatch(battle.matchId));
+			}
+			finally
+			{
+				server.Stop();
+				net.Kill();
+			}
+		}
 	}
 }
