@@ -16,7 +16,7 @@ namespace ES
             tables = new CompareTables();
         }
 
-        public void Compare<C1, C2>(Table<C1> t1, Table<C2> t2, bool diffKept) where C1 : IComponent where C2 : IComponent
+        public void Compare<C1, C2>(Table<C1> t1, Table<C2> t2, bool diffKept = false) where C1 : IComponent where C2 : IComponent
         {
             tables.Clear();
             int i1 = 0;

@@ -10,6 +10,11 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
+        public static Scene GetActiveScene()
+        {
+            return new Scene { name = Engine.ActiveSceneName };
+        }
+
         public static void LoadScene(string sceneName)
         {
             LoadScene(sceneName, LoadSceneMode.Single);

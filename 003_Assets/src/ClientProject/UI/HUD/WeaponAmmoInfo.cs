@@ -53,7 +53,7 @@ namespace GameClient.UI.HUD.WeaponAmmo
 						currentGamestateTables, currentGamestateTables,
 						(ulong tmpId, ref ES.EmptyIdComponent tmp,
 						  ulong currentWeaponId, ref CurrentWeapon currentWeapon,
-						  ulong ammoId, ref WeaponAmmo ammo) =>
+						  ulong ammoId, ref Common.Game.WeaponAmmo ammo) =>
 						{
 							self.UpdateAmmoText(ammo.ammoInClip);
 							found = true;

@@ -29,7 +29,7 @@ namespace GameClient.Player
         {
             var query = new ES.Query().
                         Join<GameStateTables>().
-                        Components<Weapon, Reloading>(ts => ts.weapon, c => c.owner == GameMatch.instance.localAvatarID, ts => ts.reloading).
+                        Components<Common.Game.Weapon, Reloading>(ts => ts.weapon, c => c.owner == GameMatch.instance.localAvatarID, ts => ts.reloading).
                         Join<GameStateTables>(ts => ts.weapon, c => c.owner).
                         Components<CharacterState, BodyVelocity, Hands>(ts => ts.characterState, ts => ts.bodyVelocity, ts => ts.hands).
                         Prepare(queryExecutor);
@@ -37,7 +37,7 @@ namespace GameClient.Player
             {
                 var ts = GameMatch.instance.gamestate.tables;
                 var localAvatarID = GameMatch.instance.localAvatarID;
-                query.Exec(ts, ts, (ulong weaponId, ref Weapon weapon, ref Reloading reloading,
+                query.Exec(ts, ts, (ulong weaponId, ref Common.Game.Weapon weapon, ref Reloading reloading,
                                     ulong characterId, ref CharacterState characterState, ref BodyVelocity bodyVelocity, ref Hands hands) =>
                 {
                     var linearVelocity = Geom.ToUnity(bodyVelocity.linearVelocity);

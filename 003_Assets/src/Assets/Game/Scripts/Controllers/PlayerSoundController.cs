@@ -62,17 +62,17 @@ namespace GameClient.Player
 			if (lastChatStateTime < avatarDescription.lastCharStateTick)
 			{
 				//play jump sound
-				if (prevCharState.ground == CharacterState.Ground.OnGround &&
-					avatarDescription.charState.ground == CharacterState.Ground.InAir &&
-					avatarDescription.charState.whyInAir == CharacterState.AirReason.Jumping)
+				if (prevCharState.ground == CharacterState.Ground.Ground &&
+					avatarDescription.charState.ground == CharacterState.Ground.Air &&
+					avatarDescription.charState.whyInAir == CharacterState.AirReason.BecauseJumped)
 				{
 					jumpSound.AudioHandle.Play();
 				}
 
 				//play landing sound
-				if (prevCharState.ground == CharacterState.Ground.OnLadder || prevCharState.ground == CharacterState.Ground.InAir)
+				if (prevCharState.ground == CharacterState.Ground.Landing || prevCharState.ground == CharacterState.Ground.Air)
 				{
-					if (avatarDescription.charState.ground == CharacterState.Ground.OnGround)
+					if (avatarDescription.charState.ground == CharacterState.Ground.Ground)
 					{
 						landingSound.AudioHandle.Play();
 					}

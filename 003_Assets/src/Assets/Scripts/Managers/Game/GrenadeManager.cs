@@ -70,12 +70,12 @@ namespace GameClient.Managers.Game
 
                 var gameState = GameMatch.instance.gamestate;
 
-                gameState.comparer.Compare(handles.grenade, gameState.tables.grenade, all: false);
+                gameState.comparer.Compare(handles.grenade, gameState.tables.grenade, false);
 
                 ulong localTeam = gameState.tables.client.GetCopy(GameMatch.instance.localClientID).team;
 
-                query.Exec(comparerTables: gameState.comparer.tables, otherTables: gameState.tables,
-                    p: delegate(ulong addedID, ref CompareComponent compareComponent, ulong grenadeID,
+                query.Exec(gameState.comparer.tables, gameState.tables,
+                    delegate(ulong addedID, ref CompareComponent compareComponent, ulong grenadeID,
                         ref Transformation transform)
                     {
                         GameObject grenadeGameObject = null;
@@ -84,8 +84,8 @@ namespace GameClient.Managers.Game
                     });
 
                 var deleter = handles.GetDeferredDeleter(handles.grenade);
-                queryClear.Exec(comparerTables: gameState.comparer.tables, otherTables: handles,
-                    p: delegate(ulong deletedID, ref CompareComponent compareComponent, ulong grenadeID,
+                queryClear.Exec(gameState.comparer.tables, handles,
+                    delegate(ulong deletedID, ref CompareComponent compareComponent, ulong grenadeID,
                         ref GrenadeHandle grenadeHandle)
                     {
                         deleter.Delete(deletedID);
@@ -94,8 +94,8 @@ namespace GameClient.Managers.Game
 
                 deleter.Commit();
 
-                queryAll.Exec(tables: handles, otherTables: gameState.tables,
-                    p: delegate(ulong grenadeID, ref GrenadeHandle grenadeHandle, ulong transformID,
+                queryAll.Exec(handles, gameState.tables,
+                    delegate(ulong grenadeID, ref GrenadeHandle grenadeHandle, ulong transformID,
                         ref Transformation transform, ref BodyVelocity bodyVelocity)
                     {
                         grenadeHandle.gameObject.transform.position = Geom.ToUnity(transform.position);

@@ -84,13 +84,13 @@ namespace GameClient.Managers.Game
 
                 GameState gameState = GameMatch.instance.gamestate;
 
-                gameState.comparer.Compare(handles.pickup, gameState.tables.drop, all: false);
+                gameState.comparer.Compare(handles.pickup, gameState.tables.drop, false);
 
                 if (gameState.comparer.tables.added.Count > 0)
                 {
                     ulong localTeamID = gameState.tables.client.GetCopy(GameMatch.instance.localClientID).team;
-                    query.Exec(comparerTables: gameState.comparer.tables, otherTables: gameState.tables,
-                        p: delegate(ulong addedID, ref CompareComponent compareComponent, ulong dropID,
+                    query.Exec(gameState.comparer.tables, gameState.tables,
+                        delegate(ulong addedID, ref CompareComponent compareComponent, ulong dropID,
                             ref Drop drop, ref Transformation transform)
                         {
                             if (drop.team != localTeam && drop.team != 0)
@@ -116,8 +116,8 @@ namespace GameClient.Managers.Game
                 {
                     DeferredDeleter deleter = handles.GetDeferredDeleter(handles.pickup);
 
-                    queryClear.Exec(comparerTables: gameState.comparer.tables, otherTables: handles,
-                        p: delegate(ulong deletedID, ref CompareComponent compareComponent, ulong mineID,
+                    queryClear.Exec(gameState.comparer.tables, handles,
+                        delegate(ulong deletedID, ref CompareComponent compareComponent, ulong mineID,
                             ref PickupHandle pickupHandle)
                         {
                             deleter.Delete(deletedID);

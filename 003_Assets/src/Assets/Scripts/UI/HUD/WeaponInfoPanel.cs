@@ -66,7 +66,7 @@ namespace GameClient.UI.HUD
             .Join<GameStateTables>()
             .Components<CurrentWeapon>(ts => ts.currentWeapon)
             .Join<GameStateTables>(ts => ts.currentWeapon, c => c.weapon)
-            .Components<WeaponAmmo, EquippedItem>(ts => ts.weaponAmmo, ts => ts.equippedItem)
+            .Components<Common.Game.WeaponAmmo, EquippedItem>(ts => ts.weaponAmmo, ts => ts.equippedItem)
             .JoinTo1<IdTables>()
             .Components<EmptyIdComponent>(ts => ts.ids)
             .Prepare(gameMatchQueryExecutor);
@@ -84,7 +84,7 @@ namespace GameClient.UI.HUD
                 (ulong avatarID,
                     ref CurrentWeapon currentWeapon,
                     ulong equippedItemId,
-                    ref WeaponAmmo ammo,
+                    ref Common.Game.WeaponAmmo ammo,
                     ref EquippedItem equippedItem, 
                     ulong tmpId,
                     ref EmptyIdComponent tmp) =>

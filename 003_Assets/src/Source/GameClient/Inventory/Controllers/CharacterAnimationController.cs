@@ -165,10 +165,10 @@ namespace GameClient.Inventory.Controllers
         private void UpdateAnimator(State currentState)
         {
             // Jump and Falling
-            if (currentState.ground == CharacterState.Ground.InAir)
+            if (currentState.ground == CharacterState.Ground.Air)
             {
-                skinAnimationLoader.Animator.SetBool("IsJump", currentState.airReason == CharacterState.AirReason.Jump);
-                skinAnimationLoader.Animator.SetBool("IsFalling", currentState.airReason == CharacterState.AirReason.Fall);
+                skinAnimationLoader.Animator.SetBool("IsJump", currentState.airReason == CharacterState.AirReason.BecauseJumped);
+                skinAnimationLoader.Animator.SetBool("IsFalling", currentState.airReason == CharacterState.AirReason.BecauseFell);
             }
             else
             {
@@ -188,7 +188,7 @@ namespace GameClient.Inventory.Controllers
             SetSpeed(inputDir);
 
             //stance 
-            skinAnimationLoader.Animator.SetBool("isCrouch", currentState.body == CharacterState.Body.Crouching);
+            skinAnimationLoader.Animator.SetBool("isCrouch", currentState.body == CharacterState.Body.Crouch);
 
             // Horizontal aim
             avatarDescription.currentRotation = Quaternion.RotateTowards(avatarDescription.currentRotation, avatarDescription.targetRotation, RotationSpeed * Math.Min(Time.deltaTime, 1f));

@@ -195,18 +195,18 @@ namespace GameClient.Inventory.Controllers
         private void PlayMoveAnimation(State currentState)
         {
             var animator = weaponLoader.Animator;
-            var aiming = currentState.aim == CharacterState.Aim.Aiming;
+            var aiming = currentState.aim == CharacterState.Aim.Aim;
             var walk = aiming ? AnimatorHashes.WalkInAim : AnimatorHashes.Walk;
             var idle = aiming ? AnimatorHashes.IdleInAim : AnimatorHashes.Idle;
             switch (currentState.move)
             {
-                case CharacterState.Move.Casual:
-                    Utility.CrossFadeAnimationOnce(animator, currentState.ground == CharacterState.Ground.InAir ? idle : walk, TransitionDuration, weaponLoader.BaseLayerIndex);
+                case CharacterState.Move.Walk:
+                    Utility.CrossFadeAnimationOnce(animator, currentState.ground == CharacterState.Ground.Air ? idle : walk, TransitionDuration, weaponLoader.BaseLayerIndex);
                     break;
-                case CharacterState.Move.Fast:
+                case CharacterState.Move.Run:
                     Utility.CrossFadeAnimationOnce(animator, AnimatorHashes.Run, TransitionDuration, weaponLoader.BaseLayerIndex);
                     break;
-                case CharacterState.Move.None:
+                case CharacterState.Move.Stop:
                     Utility.CrossFadeAnimationOnce(animator, idle, TransitionDuration, weaponLoader.BaseLayerIndex);
                     break;
             }
@@ -355,7 +355,7 @@ namespace GameClient.Inventory.Controllers
                 return;
 
             //crossfading between shot animation could lag on heavy load. we don't need it
-            weaponLoader.Animator.CrossFade(oldState.aim == CharacterState.Aim.Aiming ? AnimatorHashes.ShotInAim : AnimatorHashes.Shot, 0.0f, weaponLoader.ShotLayerIndex, 0.0f);
+            weaponLoader.Animator.CrossFade(oldState.aim == CharacterState.Aim.Aim ? AnimatorHashes.ShotInAim : AnimatorHashes.Shot, 0.0f, weaponLoader.ShotLayerIndex, 0.0f);
         }
 
         /// <summary>

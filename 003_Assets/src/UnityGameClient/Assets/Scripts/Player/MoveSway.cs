@@ -22,7 +22,7 @@ namespace GameClient.Player {
     private float vAmp = 0.0f;
     private bool left = false;
     public float prevCos = 0.0f;
-    private Common.CharacterState prevState;
+    private Common.CharacterState? prevState;
 
     public void Update() {
       var match = GameMatch.instance;
@@ -31,24 +31,24 @@ namespace GameClient.Player {
         return; // player may not yet exist in gamestate
 
       float targetH=0.0f, targetV=0.0f;
-      if (state.move == Common.CharacterState.Move.RUN) {
+      if (state.move == Common.CharacterState.Move.Run) {
         targetH = RunHAmplitude;
         targetV = RunVAmplitude;
-        if (prevState == null || prevState.move != state.move) {
+        if (prevState == null || prevState?.move != state.move) {
           fineTunePhase = 2*Mathf.PI * freq * t + fineTunePhase;
           freq = RunFrequency;
           fineTunePhase = fineTunePhase - 2*Mathf.PI * freq * t;
         }
-      } else if (state.move == Common.CharacterState.Move.WALK) {
-        if (state.body == Common.CharacterState.Body.STAND) {
+      } else if (state.move == Common.CharacterState.Move.Walk) {
+        if (state.body == Common.CharacterState.Body.Stand) {
           targetH = WalkHAmplitude;
           targetV = WalkVAmplitude;
-          if (prevState == null || prevState.move != state.move) {
+          if (prevState == null || prevState?.move != state.move) {
             fineTunePhase = 2*Mathf.PI * freq * t + fineTunePhase;
             freq = WalkFrequency;
             fineTunePhase = fineTunePhase - 2*Mathf.PI * freq * t;
           }
-        } else if (state.body == Common.CharacterState.Body.SQUAT) {
+        } else if (state.body == Common.CharacterState.Body.Crouch) {
           targetH = 0.0f;
           targetV = 0.0f;
         }

@@ -67,7 +67,7 @@ namespace GameClient.Managers.Game
 				.Join<CompareTables>()
 				.Components<CompareComponent>(ts => ts.added)
 				.Join<GameStateTables>()
-				.Components<Avatar>(ts => ts.avatar)
+				.Components<Common.Game.Avatar>(ts => ts.avatar)
 				.Join<GameStateTables>(ts => ts.avatar, c => c.client)
 				.Components<Client>(ts => ts.client)
 				.Join<UserTables>(ts => ts.client, c => c.user)
@@ -126,7 +126,7 @@ namespace GameClient.Managers.Game
 				if (!state.comparer.tables.added.Empty())
 				{
 					queryAdd.Exec(state.comparer.tables, state.tables, state.tables, state.profiles,
-						(ulong addId, ref CompareComponent add, ulong avatarId, ref Avatar avatar, ulong clientId, ref Client client, ulong userId, ref Account user) =>
+						(ulong addId, ref CompareComponent add, ulong avatarId, ref Common.Game.Avatar avatar, ulong clientId, ref Client client, ulong userId, ref Account user) =>
 						{
 							if (gameMatch.localAvatarID != addId)
 							{

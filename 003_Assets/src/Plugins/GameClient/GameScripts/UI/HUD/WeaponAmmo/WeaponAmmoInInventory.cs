@@ -35,7 +35,7 @@ namespace GameClient.UI.HUD.WeaponAmmo
 
                 preparedQuery.Exec(GameMatch.instance.helperIdList, gameState, gameState, 
                     (ulong tmpId, ref EmptyIdComponent tmp, ulong currentWeaponId, ref CurrentWeapon currentWeapon, 
-                        ulong ammoId, ref WeaponAmmo ammo) =>
+                        ulong ammoId, ref Common.Game.WeaponAmmo ammo) =>
                     {
                         self.UpdateAmmoText(ammo.ammoInInventory);
                         found = true;

@@ -51,7 +51,7 @@ namespace GameClient.Managers.Game
 				.Join<CompareTables>()
 					.Components<CompareComponent>(ts => ts.added)
 				.Join<GameStateTables>()
-					.Components<Transformation, Beacon>(ts => ts.transformation, ts => ts.beacon)
+					.Components<Transformation, Common.Game.Beacon>(ts => ts.transformation, ts => ts.beacon)
 				.Join<GameStateTables>(ts => ts.beacon, c => c.owner)
 					.Components<CharacterSheetParams, Common.Game.Avatar>(ts => ts.characterSheetParams, ts => ts.avatar)
 				.Prepare(queryExecutor);
@@ -76,7 +76,7 @@ namespace GameClient.Managers.Game
 
 				query.Exec(gs.comparer.tables, gs.tables, gs.tables,
 					(ulong addedID, ref CompareComponent compareComponent,
-						ulong beaconID, ref Transformation transform, ref Beacon beacon,
+						ulong beaconID, ref Transformation transform, ref Common.Game.Beacon beacon,
 						ulong avatarID, ref CharacterSheetParams charSheetParams, ref Common.Game.Avatar avatar) =>
 				{
 					GameObject go = null;

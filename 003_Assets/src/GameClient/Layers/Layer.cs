@@ -1,0 +1,9 @@
+namespace GameClient
+{
+	// слои объектов сцены
+	public enum Layer
+	{
+		Default = 0,
+		CullShadows = 8,
+	}
+}
