@@ -285,7 +285,7 @@ namespace GameClient.Audio
             }
         }
 
-        public void AppendClip(SingleAudioHandle handle, float delay)
+        public void AppendClip(SingleAudioHandle handle, float delay = 0)
         {
             ChainItem newItem = new ChainItem { handle = handle, delay = totalDuration + delay };
             if(newItem.handle.Clip != null)

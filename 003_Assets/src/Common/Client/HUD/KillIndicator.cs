@@ -27,14 +27,14 @@ namespace GameClient.UI.HUD
 		{
 			var queryKiller = new ES.Query()
 				.Join<GameStateTables>()
-				.Components<DeathLog>(ts => ts.deathLog, (DeathLog c) => (c.killerClientId == GameMatch.instance.localClientID && c.dmgType != Damage.DamageType.Propagation))
+				.Components<Common.Game.DeathLog>(ts => ts.deathLog, (Common.Game.DeathLog c) => (c.killerClientId == GameMatch.instance.localClientID && c.dmgType != Damage.DamageType.Propagation))
 				.Prepare(queryExecutor);
 
 			return (self) =>
 				{
 					var ts = GameMatch.instance.gamestate.tables;
 
-					queryKiller.Exec(ts, (ulong deathlogId, ref DeathLog deathLog) =>
+					queryKiller.Exec(ts, (ulong deathlogId, ref Common.Game.DeathLog deathLog) =>
 					{
 						if (deathlogId > self.lastIndicatorId)
 						{

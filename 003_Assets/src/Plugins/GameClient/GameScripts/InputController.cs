@@ -180,7 +180,7 @@ namespace GameClient
                 var item = GameMatch.instance.gamestate.tables.equippedItem.First(
                     eqItem =>
                         eqItem.avatar == GameMatch.instance.localAvatarID &&
-                        (eqItem.slot & EquipSlotType.Grenade) == EquipSlotType.Grenade);
+                        (eqItem.slot & EquipmentSlot.ActiveConsumable0) == EquipmentSlot.ActiveConsumable0);
             
                 GrenadeBag grenadeBag = new GrenadeBag();
                 if (GameMatch.instance.gamestate.tables.grenadeBag.TryGetCopy(item, ref grenadeBag))

@@ -49,8 +49,11 @@ namespace GameClient.Managers.Game
         private Action processClientCharState;
         private Action<GameMatch, WeaponDescription, ulong> weaponModLoadAction;
 
+        public static AvatarManager Instance { get; private set; }
+
         public AvatarManager(GameMatch gameMatch, ES.QueryExecutor queryExecutor) : base(gameMatch)
         {
+            Instance = this;
             name = "AvatarManager";
             addAvatars = MakeProcessorAddAvatars(queryExecutor);
             updateAvatars = MakeProcessorUpdateAvatars(queryExecutor);

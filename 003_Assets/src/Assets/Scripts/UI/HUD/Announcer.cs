@@ -97,7 +97,7 @@ namespace GameClient.UI.HUD
             }
 
             MatchState matchState = new MatchState();
-            if (!GameMatch.instance.gamestate.matchState.matchState.TryGetCopy(1, ref matchState) || matchState.matchMode != MatchMode.Deathmatch)
+            if (!GameMatch.instance.gamestate.matchState.matchState.TryGetCopy(1, ref matchState) || matchState.matchMode != MatchMode.ACTIVE)
             {
                 return;
             }

@@ -188,7 +188,7 @@ namespace GameClient.Managers.Game
             int zombieModelIndex = UnityEngine.Random.Range(0, AdditionalZombieModelNames.Length);
             var skinName = AdditionalZombieModelNames[zombieModelIndex];
             var path = ResourceUtility.GetAbsolutePathForResource(GameConfig.ConfigStorage.resourceUrl, skinName, ResourceType.Skin, ResourceFormat.Model);
-            var loader = ResourceManager.LoadAssets(path);
+            var loader = ResourceManager.LoadAssets(path, ResourceLoader.Flags.None);
             if (loader == null)
             {
                 return skinName;

@@ -185,7 +185,7 @@ namespace GameClient.UI.HUD {
                 if (!gameState.matchState.matchState.TryGetCopy(1UL, ref matchState)) {
                     return;
                 }
-                if (matchState.matchMode == Common.Game.MatchMode.deathmatch) {
+                if (matchState.matchMode == Common.Game.MatchMode.ACTIVE) {
                     int time = matchState.matchModeSwitchTime - GameMatch.instance.gamestate.Time;
                     int ticksForSecond = time / 30;
                     self.timeLeftLabel.text = string.Format("{0:00}:{1:00}", ticksForSecond / 60, ticksForSecond % 60);
