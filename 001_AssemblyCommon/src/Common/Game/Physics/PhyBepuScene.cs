@@ -15,7 +15,7 @@ namespace Common.Game.Physics
     public class PhyBepuScene
     {
         // длительность тика матча (30 Гц)
-        public const float TimeStep = 1f / 30f;
+        const float TimeStep = 1f / 30f;
 
         public ILogger logger;
 
