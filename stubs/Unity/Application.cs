@@ -89,5 +89,11 @@ namespace UnityEngine
             if (handler != null)
                 handler(condition, stackTrace, type);
         }
+
+        // новый запуск (Engine.Reset) начинается без подписчиков, как новый сеанс игры
+        internal static void ResetLog()
+        {
+            logMessageReceived = null;
+        }
     }
 }

@@ -96,6 +96,7 @@ namespace UnityEngine
             resumeAt.Clear();
             ActiveSceneName = "";
             QuitRequested = false;
+            Application.ResetLog();
             Time.Reset();
         }
 

@@ -44,6 +44,7 @@ namespace Tests.ClientJobs
             }
             finally
             {
+                Engine.Reset();
                 content.Stop();
             }
             Engine.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");

@@ -15,11 +15,12 @@ namespace GameClient
 		// proxyPort - порт прокси autoserverProxy из конфига; прокси здесь нет, сервер слушает свой порт сам.
 		public AutoServer.Server InitServer(string name, int port, int proxyPort)
 		{
+			// без ReuseAddress: в .NET на Linux он делит порт с чужим сервером (SO_REUSEPORT), а занятый порт должен дать следующий
 			server = AutoServer.Server.NewServer(name, Application.streamingAssetsPath + "/autoserver", port, (string query, Action handler) =>
 			{
 				lock (requests)
 					requests.Enqueue(handler);
-			});
+			}, false);
 			return server;
 		}
 
