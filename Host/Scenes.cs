@@ -46,7 +46,6 @@ namespace Host
                 AddScript(main, "GameClient.Audio.MusicBox");
                 AddScript(main, "LocalizationManager");
                 AddScript(main, "GameClient.Managers.UserSettingsManager");
-                AddScript(main, "GameClient.Network.Pinger");
             });
 
             // Сцена MainMenu (загружается SceneManager'ом поверх Main): корень главного меню, его вид и аниматор панелей.
@@ -56,6 +55,8 @@ namespace Host
                 menu.AddComponent<Animator>();
                 AddScript(menu, "GameClient.UI.MainMenu.Views.MainMenuView");
                 AddScript(menu, "GameClient.UI.MainMenu.MainMenuApplication");
+                // Pinger просит у лобби игровые серверы в Start: лобби уже подключено
+                AddScript(menu, "GameClient.Network.Pinger");
 
                 // Отладочный выбор игрока (меню уже есть, профиль получен): свой холст с CanvasGroup и кнопкой-образцом "Button" (из неё он делает "Refresh").
                 var dbg = new GameObject("DbgSelectPlayer");

@@ -1,0 +1,168 @@
+using System;
+using System.Linq;
+using Common;
+using GameClient.Network;
+using GameClient.Storage;
+using GameClient.UI.MainMenu;
+using Xunit;
+
+namespace Tests.ClientJobs
+{
+    // Issue 5: the main menu's jobs on the started client. The menu scene's views are not written, so each job is run at
+    // the deepest level without them: its model, or the LobbyNet call of its controller and the model refresh that follows.
+    public partial class StartedClientTests
+    {
+        MainMenuModel Model
+        {
+            get { return MainMenuApplication.Instance.Model; }
+        }
+
+        EquipItemInfo Item(string name)
+        {
+            return ItemsManager.Instance.EquipItems.First(i => i.Name == name);
+        }
+
+        bool Purchase(ulong price, int amount = 1)
+        {
+            bool? ok = null;
+            LobbyNet.instance.RequestPurchase(price, r => ok = true, () => ok = false, amount);
+            client.Run(() => ok != null, 5);
+            return ok == true;
+        }
+
+        void Await(Action<Action> call)
+        {
+            bool done = false;
+            call(() => done = true);
+            Assert.True(client.Run(() => done, 5));
+        }
+
+        // Job: user info (currencies, level, rating from the profile).
+        [Fact]
+        public void UserInfoShowsTheProfile()
+        {
+            Model.UserInfoModel.RefreshUserInfo();
+            Assert.Equal(LobbyNet.instance.CurrentProfile.SoftCurrency, Model.UserInfoModel.SoftCurrency);
+            Assert.Equal(LobbyNet.instance.CurrentProfile.HardCurrency, Model.UserInfoModel.HardCurrency);
+            Assert.Equal(1, Model.UserInfoModel.UserLevel);
+        }
+
+        // Job: browse the arsenal: every weapon of the catalogue, the possessed ones with their level and the equipped one.
+        [Fact]
+        public void ArsenalListsWeaponsAndThePossessedOnes()
+        {
+            var weapons = Model.ArsenalPanelModel.WeaponsListModel;
+            weapons.UpdatePossessedWeapons();
+            Assert.Contains(weapons.AllWeapons, w => w.Name == "ak74");
+            Assert.Equal(1, weapons.FindItemInPossessed(Item("mp5").Id).Level);
+            Assert.Equal(Item("mp5").Id, weapons.EquippedWeapon.Id);
+        }
+
+        // Job: upgrade a weapon: its materials bought, then the upgrade recipe.
+        [Fact]
+        public void WeaponUpgradeRaisesItsLevel()
+        {
+            var weapons = Model.ArsenalPanelModel.WeaponsListModel;
+            var mp5 = weapons.FindItemInPossessed(Item("mp5").Id);
+            foreach (var material in mp5.Recipe.MaterialRequirements)
+                Assert.True(Purchase(material.Price.PriceId, material.Amount));
+            Assert.True(Purchase(mp5.Recipe.PriceId));
+            weapons.UpdatePossessedWeapons();
+            Assert.Equal(2, weapons.FindItemInPossessed(Item("mp5").Id).Level);
+        }
+
+        // Job: buy and equip clothes.
+        [Fact]
+        public void ClothesBoughtAndEquipped()
+        {
+            var clothes = Model.ArsenalPanelModel.ClothesPanelModel;
+            Assert.True(Purchase(Item("helmet_light").CraftRecipe.PriceId));
+            clothes.OnUserInfoRefresh();
+            var helmet = clothes.FindItemInPossessed(Item("helmet_light").Id);
+            Await(done => LobbyNet.instance.CurrentProfile.RequiestEquip(helmet, done));
+            clothes.OnUserInfoRefresh();
+            Assert.Equal(helmet.PossessionId, clothes.EquippedItems[EquipmentSlot.Helmet].PossessionId);
+        }
+
+        // Job: buy, equip and unequip a consumable.
+        [Fact]
+        public void ConsumableBoughtEquippedAndUnequipped()
+        {
+            var consumables = Model.ArsenalPanelModel.ConsumablesModel;
+            var grenade = consumables.AllItems.First(i => i.Name == "grenade_rgd5");
+            Assert.True(Purchase(grenade.CraftRecipe.PriceId));
+            consumables.RefreshUserInfo();
+            var possession = consumables.FindItemInPossessed(grenade.Id);
+            Assert.Equal(3, possession.Amount);
+            Await(done => LobbyNet.instance.CurrentProfile.RequiestEquip(possession, done));
+            consumables.RefreshUserInfo();
+            var slot = consumables.EquippedItems.Single(e => e.Value.PossessionId == possession.PossessionId).Key;
+            Await(done => LobbyNet.instance.CurrentProfile.RequiestUnequip(slot, done));
+            consumables.RefreshUserInfo();
+            Assert.DoesNotContain(consumables.EquippedItems, e => e.Value != null && e.Value.PossessionId == possession.PossessionId);
+        }
+
+        // Job: buy a chest: its content is received into the possessions.
+        [Fact]
+        public void ChestBoughtGivesItsContent()
+        {
+            var chest = ItemsManager.Instance.ChestItems.First(c => c.Recipe.HardCurrency > 0);
+            ulong[] received = null;
+            LobbyNet.instance.RequestPurchase(chest.Recipe.PriceId, r => received = r.ItemAmount.Select(a => a.item).ToArray(), null);
+            Assert.True(client.Run(() => received != null, 5));
+            Assert.NotEmpty(received);
+            ulong user = client.UserId;
+            Assert.All(received, item => Assert.True(LobbyNet.instance.Users.possession.Any(p => p.account == user && p.item == item)));
+        }
+
+        // Job: buy an extractor slot.
+        [Fact]
+        public void ExtractorSlotBought()
+        {
+            var extractors = Model.ExtractableItemsPanelModel;
+            Assert.False(extractors.IsExtractorPossessed(1));
+            Assert.True(Purchase(extractors.GetExtractorOpenConditionInfo(1).priceId));
+            Assert.True(extractors.IsExtractorPossessed(1));
+        }
+
+        // Job: bank currency purchase: the billing stand-in pays nothing, so no currency arrives.
+        [Fact]
+        public void BankPurchaseIsNotPaid()
+        {
+            int hard = LobbyNet.instance.CurrentProfile.HardCurrency;
+            MainMenuApplication.Instance.Controller.BankController.OnCurrencyBuyButtonClick(LobbyNet.instance.Items.productGoogle.First());
+            client.Run(() => false, 0.5);
+            Assert.Equal(hard, LobbyNet.instance.CurrentProfile.HardCurrency);
+        }
+
+        // Job: watch an ad: the award is the "ad_reward" bundle, and the ad stand-in has no ad to show.
+        [Fact]
+        public void AdHasNothingToShow()
+        {
+            Assert.True(Model.AdsPanelModel.AwardAmount > 0);
+            Assert.False(UnityEngine.Advertisements.Advertisement.IsReady("rewardedVideo"));
+        }
+
+        // Job: settings: volumes and mutes kept in PlayerPreferences.
+        [Fact]
+        public void SettingsKeptInPlayerPreferences()
+        {
+            GameClient.Managers.UserSettingsManager.Instance.SetMusicVolume(0.25f);
+            GameClient.Managers.UserSettingsManager.Instance.SoundsVolumeMute = true;
+            Assert.Equal(0.25f, PlayerPreferences.SettingsMusicVolume);
+            Assert.True(PlayerPreferences.SettingsMuteSoundsVolume);
+        }
+
+        // Job: to battle: the lobby confirms the map and gives the game server of the match.
+        [Fact]
+        public void ToBattleGetsTheMapAndTheGameServer()
+        {
+            string map = null;
+            LobbyNet.instance.Play("", m => map = m, () => map = "");
+            Assert.True(client.Run(() => map != null, 5));
+            Assert.Equal(global::Servers.LobbyServer.DefaultMap, map);
+            Assert.NotEqual(0ul, LobbyNet.instance.CurrentMatchId);
+            Assert.Equal(LobbyNet.instance.CurrentMatchId, Common.Game.Net.instance.MatchID);
+        }
+    }
+}

@@ -1,0 +1,74 @@
+using System;
+using System.IO;
+using System.Threading;
+using GameClient.Managers;
+using GameClient.Network;
+using GameClient.UI.MainMenu;
+using UnityEngine;
+
+namespace Tests.ClientJobs
+{
+    // The client started as the README starts it (scenes of Host, frame loop of the Unity stand-in) against the lobby and
+    // content stand-ins on free loopback ports: settings, lobby, debug login, profile, items and cards, main menu scene.
+    public class StartedClient : IDisposable
+    {
+        public readonly global::Servers.LobbyServer lobby = new global::Servers.LobbyServer(0, FreeUdpPort());
+        public readonly global::Servers.GameServer gameServer;
+        public readonly global::Servers.ContentServer content = new global::Servers.ContentServer(0);
+        readonly string shipped = Path.Combine(AppContext.BaseDirectory, "Resources");
+
+        public StartedClient()
+        {
+            lobby.Start();
+            content.Start();
+            gameServer = new global::Servers.GameServer(lobby, lobby.gameServerPort);
+            gameServer.Start();
+            var resources = Path.Combine(Path.GetTempPath(), "client-resources-" + lobby.Port);
+            foreach (var file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+            {
+                var copy = Path.Combine(resources, Path.GetRelativePath(shipped, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy, true);
+            }
+            File.WriteAllText(Path.Combine(resources, "Config.xml"), File.ReadAllText(Path.Combine(shipped, "Config.xml"))
+                .Replace("http://localhost:8080/", "http://127.0.0.1:" + content.Port + "/").Replace(">4000<", ">" + lobby.Port + "<"));
+
+            Engine.Reset();
+            Engine.ResourcesPath = resources;
+            Host.Scenes.Register();
+            Engine.LoadFirstScene(Host.Scenes.First);
+            Run(() => MainMenuApplication.Instance != null && ItemsManager.Instance.EquipItems != null && SceneManager.State == SceneManager.LoadingState.Idle, 20);
+        }
+
+        public bool Run(Func<bool> until, double seconds)
+        {
+            var end = DateTime.Now.AddSeconds(seconds);
+            while (!until() && DateTime.Now < end)
+            {
+                Engine.Frame();
+                Thread.Sleep(2);
+            }
+            return until();
+        }
+
+        static int FreeUdpPort()
+        {
+            using (var udp = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 0)))
+                return ((System.Net.IPEndPoint)udp.Client.LocalEndPoint).Port;
+        }
+
+        public ulong UserId
+        {
+            get { return LobbyNet.instance.CurrentProfile.UserId; }
+        }
+
+        public void Dispose()
+        {
+            Engine.Reset();
+            Engine.ResourcesPath = shipped;
+            lobby.Stop();
+            content.Stop();
+            gameServer.Stop();
+        }
+    }
+}

@@ -1,0 +1,78 @@
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Common;
+using GameClient;
+using GameClient.Managers;
+using GameClient.Network;
+using GameClient.UI.MainMenu;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.ClientJobs
+{
+    // Issue 4: the jobs of the start, on one started client.
+    [Collection("Unity")]
+    public partial class StartedClientTests : IClassFixture<StartedClient>
+    {
+        readonly StartedClient client;
+
+        public StartedClientTests(StartedClient client)
+        {
+            this.client = client;
+        }
+
+        // Job: settings, lobby, debug login, profile, items and cards, ItemsManager.Reload, main menu scene.
+        [Fact]
+        public void StartLogsInAndLoadsTheMainMenu()
+        {
+            Assert.NotEqual(0ul, client.UserId);
+            Assert.Equal(LoginManager.instance.DbgUserId, client.UserId);
+            Assert.True(LobbyNet.instance.Users.account.Exists(client.UserId));
+            Assert.True(LobbyNet.instance.Items.item.Count > 0);
+            Assert.True(LobbyNet.instance.Cards.card.Count > 0);
+            Assert.Contains(ItemsManager.Instance.EquipItems, i => i.Name == "mp5");
+            Assert.Equal(SceneManager.SceneType.MainMenu, SceneManager.CurrentSceneType);
+            Assert.NotNull(GameObject.Find("MainMenu"));
+            Assert.True(LobbyNet.instance.Connected());
+        }
+
+        // Job: the debug web server shows the lobby tables of LobbyNet and the table editor edits them.
+        [Fact]
+        public void DebugServerShowsAndEditsTheLobbyTables()
+        {
+            var www = Singleton.instance.www;
+            using (var http = new HttpClient())
+            {
+                Func<string, string, string> post = (path, body) =>
+                {
+                    Task<string> reply = http.PostAsync("http://127.0.0.1:" + www.Port + path, new StringContent(body))
+                        .ContinueWith(t => t.Result.Content.ReadAsStringAsync().Result);
+                    client.Run(() => reply.IsCompleted, 5);
+                    return reply.Result;
+                };
+                ulong account = client.UserId;
+                Assert.Contains("{id:" + account + ",", post("/users/data/", ""));
+                Assert.Contains("\"mp5\"", post("/items/data/", ""));
+                Assert.Contains("card:[", post("/cards/data/", ""));
+
+                post("/users/update/", "account\nlogin\n" + account + "\nedited");
+                Assert.Equal("edited", LobbyNet.instance.Users.account.GetCopy(account).login);
+            }
+        }
+
+        // Job: after the lobby drops the connection, LoginManager restores the session.
+        [Fact]
+        public void LoginManagerRestoresTheSessionAfterTheLobbyDrops()
+        {
+            client.lobby.CloseSessions();
+            Assert.True(client.Run(() => !LobbyNet.instance.Connected(), 5));
+            Assert.True(client.Run(() => LobbyNet.instance.Connected() && !LobbyNet.instance.ConnectionRestoreInProgress, 10));
+            Assert.False(LobbyNet.instance.RestoreConnectionAuthFailed);
+            bool profile = false;
+            LobbyNet.instance.RequestProfile(() => profile = true);
+            Assert.True(client.Run(() => profile, 5));
+        }
+    }
+}
