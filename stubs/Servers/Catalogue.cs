@@ -10,7 +10,7 @@ namespace Servers
 	public class Catalogue
 	{
 		// the premium status: the client's BankPanelModel looks its bundles up as (ulong)SubscriptionStatus.Active
-		public const ulong PremiumStatus = 1;
+		public const ulong PremiumStatus = SubscriptionStatus.Active;
 
 		public readonly ItemTables items = new ItemTables();
 		public readonly CardTables cards = new CardTables();

@@ -164,5 +164,83 @@ namespace Tests.ClientJobs
             Assert.NotEqual(0ul, LobbyNet.instance.CurrentMatchId);
             Assert.Equal(LobbyNet.instance.CurrentMatchId, Common.Game.Net.instance.MatchID);
         }
+
+        // Job: open an arsenal group with hard currency.
+        [Fact]
+        public void ArsenalGroupOpened()
+        {
+            var weapons = Model.ArsenalPanelModel.WeaponsListModel;
+            client.Grant("ad_reward", 6);
+            int group = weapons.UsersArsenalGroup;
+            Assert.True(Purchase(weapons.GroupBuyPriceId));
+            Assert.Equal(group + 1, weapons.UsersArsenalGroup);
+        }
+
+        // Job: buy a weapon of an opened group and equip it.
+        [Fact]
+        public void WeaponBoughtAndEquipped()
+        {
+            var weapons = Model.ArsenalPanelModel.WeaponsListModel;
+            client.Grant("ad_reward", 20);
+            if (weapons.UsersArsenalGroup < Item("ak74").ArsenalGroup)
+                Assert.True(Purchase(weapons.GroupBuyPriceId));
+            Assert.True(Purchase(Item("ak74").CraftRecipe.PriceId));
+            weapons.UpdatePossessedWeapons();
+            var ak74 = weapons.FindItemInPossessed(Item("ak74").Id);
+            Await(done => LobbyNet.instance.CurrentProfile.RequiestEquip(ak74, done));
+            weapons.UpdatePossessedWeapons();
+            Assert.Equal(ak74.PossessionId, weapons.EquippedWeapon.PossessionId);
+        }
+
+        // Job: lease a weapon: it is possessed for the lease's time.
+        [Fact]
+        public void WeaponLeasedForItsTime()
+        {
+            var leases = Model.ArsenalPanelModel.LeaseItemsListModel;
+            client.Grant("ad_reward", 2);
+            var svd = leases.AllItems.First(i => i.Name == "svd");
+            var day = svd.LeaseRecipes.First(r => r.Duration == TimeSpan.FromDays(1));
+            Assert.True(Purchase(day.PriceId));
+            leases.OnUserInfoRefresh();
+            var lease = leases.FindItemInPossessed(svd.Id);
+            Assert.InRange(lease.TimeLeft, TimeSpan.FromHours(23), TimeSpan.FromDays(1));
+        }
+
+        // Job: upgrade a material: two of the worse one and credits make one of the better.
+        [Fact]
+        public void MaterialUpgraded()
+        {
+            var store = Model.ArsenalPanelModel.StorePanelModel;
+            var carbon = ItemsManager.Instance.CraftMaterials.First(m => m.Name == "carbon");
+            client.Grant("steel_pack", 1);
+            store.OnUserInfoRefresh();
+            var before = store.FindMaterialPossession(carbon.Id);
+            Assert.True(Purchase(carbon.CraftRecipe.PriceId));
+            store.OnUserInfoRefresh();
+            Assert.Equal((before == null ? 0 : before.Amount) + 1, store.FindMaterialPossession(carbon.Id).Amount);
+        }
+
+        // Job: take extracted content: a chest put into an extractor, opened early for hard currency.
+        [Fact]
+        public void ExtractedContentTaken()
+        {
+            client.Grant("ad_reward", 2);
+            client.Grant("chest_small_extract", 1);
+            var extractor = LobbyNet.instance.CurrentProfile.QueryExtractor(0);
+            Common.Lobby.Protocol.L2C.TakeExtractedContentResult taken = null;
+            LobbyNet.instance.TakeExtractedContent(extractor.Id, r => taken = r, () => { }, true);
+            Assert.True(client.Run(() => taken != null, 5));
+            Assert.NotEmpty(taken.ItemAmount);
+        }
+
+        // Job: premium subscription bought with hard currency.
+        [Fact]
+        public void PremiumSubscribed()
+        {
+            client.Grant("ad_reward", 20);
+            var week = Model.BankPanelModel.PremiumProductPriceInfo.First();
+            Assert.True(Purchase(week.HardCurrencyPriceId));
+            Assert.InRange(Model.PremiumPanelModel.GetPremiumTimeLeft(), week.Duration - TimeSpan.FromMinutes(1), week.Duration);
+        }
     }
 }

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using GameClient.Managers;
 using GameClient.Network;
@@ -49,6 +51,17 @@ namespace Tests.ClientJobs
                 Thread.Sleep(2);
             }
             return until();
+        }
+
+        // the lobby stand-in gives the user a bundle of its catalogue, as it does for a watched ad ("ad_reward") or a
+        // paid bank purchase, which the ad and billing stand-ins never make; then the client fetches its profile
+        public void Grant(string bundle, int times)
+        {
+            lock (lobby.accounts)
+                lobby.shop.Grant(UserId, lobby.accounts.Get(UserId), lobby.catalogue.items.bundle.First(b => b.name == bundle), times, false, new List<Common.Lobby.Protocol.L2C.ItemAmount>());
+            bool done = false;
+            LobbyNet.instance.RequestProfile(() => done = true);
+            Run(() => done, 5);
         }
 
         static int FreeUdpPort()
