@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Common;
+using GameClient.Managers;
 using GameClient.Network;
 using GameClient.Storage;
 using GameClient.UI.MainMenu;
@@ -44,7 +45,7 @@ namespace Tests.ClientJobs
             Model.UserInfoModel.RefreshUserInfo();
             Assert.Equal(LobbyNet.instance.CurrentProfile.SoftCurrency, Model.UserInfoModel.SoftCurrency);
             Assert.Equal(LobbyNet.instance.CurrentProfile.HardCurrency, Model.UserInfoModel.HardCurrency);
-            Assert.Equal(1, Model.UserInfoModel.UserLevel);
+            Assert.Equal(LobbyNet.instance.CurrentProfile.Level, Model.UserInfoModel.UserLevel);
         }
 
         // Job: browse the arsenal: every weapon of the catalogue, the possessed ones with their level and the equipped one.
@@ -241,6 +242,43 @@ namespace Tests.ClientJobs
             var week = Model.BankPanelModel.PremiumProductPriceInfo.First();
             Assert.True(Purchase(week.HardCurrencyPriceId));
             Assert.InRange(Model.PremiumPanelModel.GetPremiumTimeLeft(), week.Duration - TimeSpan.FromMinutes(1), week.Duration);
+        }
+
+        // Job: repair a weapon worn in a match. The game server ends the match; here the test ends it, and the lobby
+        // pushes MatchAward, on which the client fetches its profile.
+        [Fact]
+        public void WeaponWornInAMatchRepaired()
+        {
+            string map = null;
+            LobbyNet.instance.Play("", m => map = m, () => map = "");
+            Assert.True(client.Run(() => map != null, 5));
+            Assert.True(client.lobby.MatchEnded(client.UserId, LobbyNet.instance.CurrentMatchId, true, null));
+            var weapons = Model.ArsenalPanelModel.WeaponsListModel;
+            Func<EquipItemPossession> weapon = () => { weapons.UpdatePossessedWeapons(); return weapons.EquippedWeapon; };
+            Assert.True(client.Run(() => weapon().Health < 100, 5));
+            Assert.Contains(LobbyNet.instance.CurrentMatchId, AwardManager.Instance.NotShownMatchAward.Keys);
+
+            bool? repaired = null;
+            LobbyNet.instance.RequestRepairPossession(weapon().PossessionId, ok => repaired = ok);
+            Assert.True(client.Run(() => repaired != null, 5));
+            Assert.True(repaired);
+            Await(done => LobbyNet.instance.RequestProfile(done));
+            Assert.Equal(100, weapon().Health);
+        }
+
+        // Job: level up: enough experience buys the next level's price, which gives the level and its award.
+        [Fact]
+        public void LevelUpAwarded()
+        {
+            int level = Model.UserInfoModel.UserLevel;
+            while (Model.UserInfoModel.Experience < AwardManager.Instance.LevelUpRequirements[level + 1])
+                client.Grant("match_victory", 1);
+            Assert.True(Model.UserInfoModel.Experience >= AwardManager.Instance.LevelUpRequirements[level + 1]);
+            ulong[] received = null;
+            LobbyNet.instance.RequestPurchase(AwardManager.Instance.LevelUpPrices[level + 1], r => received = r.ItemAmount.Select(a => a.item).ToArray(), null);
+            Assert.True(client.Run(() => received != null, 5));
+            Assert.Equal(level + 1, Model.UserInfoModel.UserLevel);
+            Assert.Contains(received, item => item != ItemsManager.Instance.LevelId);
         }
     }
 }
