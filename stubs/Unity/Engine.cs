@@ -97,6 +97,7 @@ namespace UnityEngine
             resumeAt.Clear();
             ActiveSceneName = "";
             QuitRequested = false;
+            Application.ResetLog();
             Time.Reset();
         }
 

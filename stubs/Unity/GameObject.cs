@@ -113,7 +113,10 @@ namespace UnityEngine
 
         public Component GetComponent(string type)
         {
-            return transform.GetComponent(type);
+            foreach (var c in components)
+                if (c.GetType().Name == type && !c.destroyed)
+                    return c;
+            return null;
         }
 
         public T[] GetComponents<T>()

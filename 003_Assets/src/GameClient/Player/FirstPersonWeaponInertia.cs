@@ -2,27 +2,25 @@ using UnityEngine;
 
 namespace GameClient.Player
 {
-    /// <summary>
-    /// Инерция оружия: оружие догоняет поворот камеры вокруг точки InertiaPivotOffset.
-    /// </summary>
-    public class FirstPersonWeaponInertia : MonoBehaviour
-    {
-        public Vector3 InertiaPivotOffset = new Vector3(0, 0, -0.3f);
-        public float FollowSpeed = 20f;
+	/// <summary>
+	/// Weapon inertia: the weapon lags behind the camera's turns around its pivot and catches up.
+	/// </summary>
+	public class FirstPersonWeaponInertia : MonoBehaviour
+	{
+		public Vector3 InertiaPivotOffset = new Vector3(0, 0, 0.3f);
+		public float FollowSpeed = 12f;
+		public float MaxAngle = 5f;
 
-        private Quaternion lastRotation;
+		private Quaternion lastParentRotation = Quaternion.identity;
 
-        private void Start()
-        {
-            lastRotation = transform.parent != null ? transform.parent.rotation : Quaternion.identity;
-        }
-
-        private void LateUpdate()
-        {
-            if (transform.parent == null)
-                return;
-            lastRotation = Quaternion.Slerp(lastRotation, transform.parent.rotation, FollowSpeed * Time.deltaTime);
-            transform.localRotation = Quaternion.Inverse(transform.parent.rotation) * lastRotation;
-        }
-    }
+		void LateUpdate()
+		{
+			var parent = transform.parent;
+			if (parent == null)
+				return;
+			var lag = Quaternion.Inverse(parent.rotation) * lastParentRotation;
+			transform.localRotation = Quaternion.RotateTowards(Quaternion.identity, lag, MaxAngle);
+			lastParentRotation = Quaternion.Slerp(lastParentRotation, parent.rotation, FollowSpeed * Time.deltaTime);
+		}
+	}
 }

@@ -1,15 +1,15 @@
-using ES;
-
 namespace GameClient.Managers.Game
 {
-  public partial class DeathLogManager
-  {
-    struct DeathLogHandle : IComponent
-    {
-    }
+	public partial class DeathLogManager
+	{
+		// запись лога смертей, показанная в логе
+		public struct DeathLogHandle : ES.IComponent
+		{
+		}
 
-    struct ClientLogHandle : IComponent
-    {
-    }
-  }
+		// клиент, о подключении которого сказано в логе
+		public struct ClientLogHandle : ES.IComponent
+		{
+		}
+	}
 }

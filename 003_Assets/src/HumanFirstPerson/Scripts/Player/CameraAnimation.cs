@@ -2,11 +2,11 @@ using UnityEngine;
 
 namespace GameClient.Player
 {
-    /// <summary>
-    /// Анимация камеры в загружаемом ресурсе.
-    /// </summary>
-    public class CameraAnimation : MonoBehaviour
-    {
-        public AnimationClip animationClip;
-    }
+	/// <summary>
+	/// The camera animation clip a camera animation asset holds.
+	/// </summary>
+	public class CameraAnimation : MonoBehaviour
+	{
+		public AnimationClip animationClip;
+	}
 }

@@ -19,6 +19,16 @@ namespace GameClient.Inventory.Controllers
     /// </summary>
     public class FirstPersonWeaponAnimationController : WeaponAnimationController
     {
+        // State of character's board
+        private class State
+        {
+            public CharacterState.Move move;
+            public CharacterState.Aim aim;
+            public CharacterState.Ground ground;
+            public Reloading reloading;
+            public ChangingWeapon changingWeapon;
+        }
+
         #region Queries
 
         private static Func<State> getCharacterState;
@@ -101,18 +111,6 @@ namespace GameClient.Inventory.Controllers
         const float TransitionDuration = .25f;
         const float FastTransitionDuration = .05f;
         
-        /// <summary>
-        /// Helper class. Store copy of character's board.
-        /// </summary>
-        class State
-        {
-            public CharacterState.Move move;
-            public CharacterState.Aim aim;
-            public CharacterState.Ground ground;
-            public Reloading reloading;
-            public ChangingWeapon changingWeapon;
-        }
-
         // State of character's board
         private State oldState;
         private void Update()
@@ -278,7 +276,7 @@ namespace GameClient.Inventory.Controllers
                         weaponLoader.oneByOneStartReloadEvent.AudioHandle.Play();
                     break;
                 case Reloading.State.Reload:
-                    UpdateAnimation("Reload", timeLeft, currentState.reloading.cycle);
+                    UpdateAnimation("Reload", timeLeft);
                     if (weaponLoader.oneByOneCycleHandle != null)
                         weaponLoader.oneByOneCycleHandle.Play();
                     weaponLoader.Animator.SetBool("ReloadOneByOne", true);
@@ -379,7 +377,7 @@ namespace GameClient.Inventory.Controllers
             var rate = tables.aiming.GetCopy(avatarID);
             float value = Mathf.Sin(Mathf.PI/2 * rate.normalizedTime);
 
-            var weaponDescription = GetComponents<WeaponDescription>().FirstOrDefault(w => w.weaponLoader == weaponLoader);
+            var weaponDescription = GetComponents<Player.WeaponDescription>().FirstOrDefault(w => w.weaponLoader == weaponLoader);
             if (weaponDescription == null)
                 return;
 

@@ -2,10 +2,10 @@ using UnityEngine;
 
 namespace GameClient
 {
-    /// <summary>
-    /// Метка: объект переносится вместе со скиннутой моделью (SkinnedMeshTools.AddSkinnedMeshTo).
-    /// </summary>
-    public class AddWithSkinnedMesh : MonoBehaviour
-    {
-    }
+	/// <summary>
+	/// Marks an object that goes along with the skinned mesh it is under (SkinnedMeshTools).
+	/// </summary>
+	public class AddWithSkinnedMesh : MonoBehaviour
+	{
+	}
 }

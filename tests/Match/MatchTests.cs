@@ -6,14 +6,13 @@ using Common.Game.Input;
 using GameClient;
 using Xunit;
 
-namespace Tests.ClientJobs
+namespace Tests.MatchJobs
 {
 	// Job: the match. GameMatchBase and Net against the game server stand-in on a free loopback port: the state arrives
 	// in fragments and is applied, the avatar is spawned on the respawn command, the commands' look, movement, fire
 	// and reload reach the server's state and come back, and at the match settings' end MatchResult arrives and the
 	// lobby has ended the battle. The worker's physics and lobby parts are left out here: the match is driven by a
 	// GameMatchBase with the worker's command processor.
-	[Collection("Unity")]
 	public class MatchTests
 	{
 		class Match : GameMatchBase
@@ -123,6 +122,39 @@ namespace Tests.ClientJobs
 				Assert.True(Run(match, () => match.IsFinished(), 200));
 				Assert.False(lobby.InBattle(77, battle.matchId, battle.sessionKey));
 				Assert.False(match.timeout);
+			}
+			finally
+			{
+				server.Stop();
+				net.Kill();
+			}
+		}
+
+		// Job: a match the server does not have for this session (a wrong key, or a match over) answers Hello with
+		// MatchDoesNotExist, which the worker takes as its cue to reconnect.
+		[Fact]
+		public void AWrongSessionGetsMatchDoesNotExist()
+		{
+			Protocol.Init(false);
+			Protocol.LoadProtocolVersion();
+			var lobby = new global::Servers.LobbyServer(0, 0);
+			var server = new global::Servers.GameServer(lobby, 0, 3);
+			server.Start();
+			var monitor = new MatchMonitor();
+			var net = new Net { log = monitor.Log };
+			try
+			{
+				bool isNew;
+				lobby.accounts.Login(78, out isNew);
+				var battle = lobby.ToBattle(78, 0, null);
+				net.Start();
+				net.SetServer("127.0.0.1:" + server.Port, battle.sessionKey + 1, 78, battle.matchId);
+
+				var match = new Match(net, monitor);
+				match.StartMatch();
+				Assert.True(Run(match, () => match.doesNotExist, 60));
+				Assert.Equal(0ul, match.localClientID);
+				Assert.Null(server.GetMatch(battle.matchId));
 			}
 			finally
 			{

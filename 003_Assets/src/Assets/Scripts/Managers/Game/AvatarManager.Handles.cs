@@ -1,9 +1,0 @@
-namespace GameClient.Managers.Game
-{
-    public partial class AvatarManager
-    {
-        public struct MarkerHandle : ES.IComponent
-        {
-        }
-    }
-}
