@@ -97,5 +97,68 @@ namespace Tests.MatchJobs
 				net.Kill();
 			}
 		}
+			// Job: server timeout and reconnect. A game server that stops answering puts the worker into gsTimeout (GameMatch.Sync
+		// then loads the main menu); a match the server does not have for the session sets the worker's matchId to 0
+		// (GameMatch.Sync then plays the next match through LobbyNet).
+		[Fact]
+		public void WorkerTimesOutAndAsksForReconnect()
+		{
+			Protocol.Init(false);
+			Protocol.LoadProtocolVersion();
+			var content = new global::Servers.ContentServer(0);
+			content.Start();
+			var lobby = new global::Servers.LobbyServer(0, 0);
+			var server = new global::Servers.GameServer(lobby, 0, 60);
+			server.Start();
+			var monitor = new MatchMonitor();
+			var net = new Net { log = monitor.Log };
+			Thread thread = null;
+			GameMatchWorker worker = null;
+			try
+			{
+				byte[] scene;
+				using (var http = new HttpClient())
+					scene = http.GetByteArrayAsync("http://127.0.0.1:" + content.Port + "/content_android/scenes/mobile_factory_v1/mobile_factory_v1.bepu").Result;
+
+				bool isNew;
+				lobby.accounts.Login(80, out isNew);
+				var battle = lobby.ToBattle(80, 0, null);
+				new LobbyNet();
+				LobbyNet.instance.CurrentMatchId = battle.matchId;
+				var analytics = typeof(GameMatchWorker).Assembly.GetType("GameClient.Analytics.ClientAnalytics");
+				analytics.GetField("instance").SetValue(null, Activator.CreateInstance(analytics, monitor.Log));
+				net.Start();
+
+				// a session the server does not know: MatchDoesNotExist, matchId 0
+				net.SetServer("127.0.0.1:" + server.Port, battle.sessionKey + 1, 80, battle.matchId);
+				SceneManager.ScenePhysics = scene;
+				worker = new GameMatchWorker(net, monitor);
+				worker.Start();
+				thread = new Thread(worker.ProcessMatch);
+				thread.Start();
+				Assert.True(Until(worker, () => worker.matchId == 0, 5000));
+
+				// the reconnect as GameMatch.Sync makes it, with the lobby's session: the state arrives; then the server goes
+				net.SetServer("127.0.0.1:" + server.Port, battle.sessionKey, 80, battle.matchId);
+				lock (worker.LockObject)
+				{
+					worker.matchId = LobbyNet.instance.CurrentMatchId;
+					worker.forceRestart = true;
+				}
+				Assert.True(Until(worker, () => worker.localClientID != 0, 5000));
+				server.Stop();
+				Assert.True(Until(worker, () => worker.gsTimeout, GameMatchBase.GSTimeoutMs + 5000));
+			}
+			finally
+			{
+				if (worker != null)
+					worker.forceStop = true;
+				if (thread != null)
+					thread.Join();
+				server.Stop();
+				content.Stop();
+				net.Kill();
+			}
+		}
 	}
 }
