@@ -34,6 +34,23 @@ namespace BEPUutilities
             result = new Quaternion(-quaternion.X, -quaternion.Y, -quaternion.Z, quaternion.W);
         }
 
+        public static Quaternion operator *(Quaternion a, Quaternion b)
+        {
+            return new Quaternion(
+                a.W * b.X + a.X * b.W + a.Y * b.Z - a.Z * b.Y,
+                a.W * b.Y - a.X * b.Z + a.Y * b.W + a.Z * b.X,
+                a.W * b.Z + a.X * b.Y - a.Y * b.X + a.Z * b.W,
+                a.W * b.W - a.X * b.X - a.Y * b.Y - a.Z * b.Z);
+        }
+
+        // a / b: the rotation that turns b into a (a * b⁻¹, for unit quaternions)
+        public static Quaternion operator /(Quaternion a, Quaternion b)
+        {
+            Quaternion inverse;
+            Conjugate(ref b, out inverse);
+            return a * inverse;
+        }
+
         public static bool operator ==(Quaternion a, Quaternion b)
         {
             return a.X == b.X && a.Y == b.Y && a.Z == b.Z && a.W == b.W;

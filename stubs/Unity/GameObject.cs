@@ -111,6 +111,14 @@ namespace UnityEngine
             return null;
         }
 
+        public Component GetComponent(string type)
+        {
+            foreach (var c in components)
+                if (c.GetType().Name == type && !c.destroyed)
+                    return c;
+            return null;
+        }
+
         public T[] GetComponents<T>()
         {
             var list = new List<T>();

@@ -15,6 +15,7 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float fixedTime { get; private set; }
         public static int frameCount { get; private set; }
+        public static int renderedFrameCount { get { return frameCount; } }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float maximumDeltaTime { get; set; } = 0.3333333f;

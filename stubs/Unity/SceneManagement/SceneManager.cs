@@ -8,8 +8,18 @@ namespace UnityEngine.SceneManagement
         Additive
     }
 
+    public struct Scene
+    {
+        public string name;
+    }
+
     public static class SceneManager
     {
+        public static Scene GetActiveScene()
+        {
+            return new Scene { name = Engine.ActiveSceneName };
+        }
+
         public static void LoadScene(string sceneName)
         {
             LoadScene(sceneName, LoadSceneMode.Single);

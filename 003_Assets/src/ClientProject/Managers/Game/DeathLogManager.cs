@@ -101,7 +101,8 @@ namespace GameClient.Managers.Game
 	        });
         }
 
-        if (!gsTs.client.TryGetCopy(GameMatch.instance.localClientID, out Client localClient))
+        Client localClient = new Client();
+        if (!gsTs.client.TryGetCopy(GameMatch.instance.localClientID, ref localClient))
           return;
 
         queryMultiKill.Exec(gameMatch.gamestate.matchState, gsTs, uTs, (ulong scoreID, ref ClientScore liveScore, ulong clientID, ref Client client,

@@ -181,7 +181,7 @@ namespace GameClient
             PickupIndicator.Init(queryExecutor);
             ReloadIndicator.Init(queryExecutor);
             EnduranceIndicator.Init(queryExecutor);
-            HitIndicator.Init(queryExecutor);
+            UI.HUD.HitIndicator.Init(queryExecutor);
             KillIndicator.Init(queryExecutor);
             WeaponAmmoInClip.Init(queryExecutor);
             WeaponAmmoInInventory.Init(queryExecutor);

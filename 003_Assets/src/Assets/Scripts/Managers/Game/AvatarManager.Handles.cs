@@ -2,6 +2,11 @@ namespace GameClient.Managers.Game
 {
     public partial class AvatarManager
     {
+        public static AvatarManager Instance
+        {
+            get { return GameMatch.instance.GetManager<AvatarManager>(); }
+        }
+
         public struct MarkerHandle : ES.IComponent
         {
         }

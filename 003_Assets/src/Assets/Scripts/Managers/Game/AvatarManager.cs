@@ -768,7 +768,7 @@ namespace GameClient.Managers.Game
                 {
                     QteController qteController = avatarDescription.gameObject.GetComponent<QteController>();
 
-                    if (qteController != null && qteController.CurrentQteState != QteController.QteState.Idle)
+                    if (qteController != null && qteController.CurrentQteState != QteController.QteState.Inactive)
                     {
                         firstPersonPlayerSoundController.PlayDeathSound();
                         

@@ -91,7 +91,7 @@ namespace GameClient.Managers.Game
                             markerType = MiniMapMarker.MarkerType.LocalPlayer;
                         else
                         {
-                            AvatarDescription attachableAvatar = avatarManager.GetAvatarDescription(addId);
+                            Player.AvatarDescription attachableAvatar = avatarManager.GetAvatarDescription(addId);
                             ulong avatarTeam = gameMatch.gamestate.tables.client.GetCopy(attachableAvatar.clientID).team;
                             markerType = localTeam == avatarTeam ? MiniMapMarker.MarkerType.RemotePlayerFriend : MiniMapMarker.MarkerType.RemotePlayerEnemy;
                         }

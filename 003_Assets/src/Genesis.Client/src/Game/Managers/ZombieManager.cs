@@ -188,7 +188,7 @@ namespace GameClient.Managers.Game
             int zombieModelIndex = UnityEngine.Random.Range(0, AdditionalZombieModelNames.Length);
             var skinName = AdditionalZombieModelNames[zombieModelIndex];
             var path = ResourceUtility.GetAbsolutePathForResource(GameConfig.ConfigStorage.resourceUrl, skinName, ResourceType.Skin, ResourceFormat.Model);
-            var loader = ResourceManager.LoadAssets(path);
+            var loader = ResourceManager.LoadAssets(path, ResourceLoader.Flags.None);
             if (loader == null)
             {
                 return skinName;
@@ -274,18 +274,18 @@ namespace GameClient.Managers.Game
 
             var zombieAttackClip = AudioClipStore.Add("zombie_qte_attack", ResourceType.General, 6);
             var zombieQteLoop = new ChainAudioHandle();
-            zombieQteLoop.AppendClip(new SingleAudioHandle(zombieAttackClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)));
-            zombieQteLoop.AppendClip(new SingleAudioHandle(zombieAttackClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)));
-            zombieQteLoop.AppendClip(new SingleAudioHandle(zombieAttackClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)));
-            zombieQteLoop.AppendClip(new SingleAudioHandle(zombieAttackClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)));
+            zombieQteLoop.AppendClip(new SingleAudioHandle(zombieAttackClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)), 0);
+            zombieQteLoop.AppendClip(new SingleAudioHandle(zombieAttackClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)), 0);
+            zombieQteLoop.AppendClip(new SingleAudioHandle(zombieAttackClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)), 0);
+            zombieQteLoop.AppendClip(new SingleAudioHandle(zombieAttackClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)), 0);
             AudioEvent3DParent.Create(zombieQteLoop, zombie);
 
             var zombieEatClip = AudioClipStore.Add("zombie_qte_eat", ResourceType.General, 5);
             var zombieQteEat = new ChainAudioHandle();
-            zombieQteEat.AppendClip(new SingleAudioHandle(zombieEatClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)));
-            zombieQteEat.AppendClip(new SingleAudioHandle(zombieEatClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)));
-            zombieQteEat.AppendClip(new SingleAudioHandle(zombieEatClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)));
-            zombieQteEat.AppendClip(new SingleAudioHandle(zombieEatClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)));
+            zombieQteEat.AppendClip(new SingleAudioHandle(zombieEatClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)), 0);
+            zombieQteEat.AppendClip(new SingleAudioHandle(zombieEatClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)), 0);
+            zombieQteEat.AppendClip(new SingleAudioHandle(zombieEatClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)), 0);
+            zombieQteEat.AppendClip(new SingleAudioHandle(zombieEatClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)), 0);
             AudioEvent3DParent.Create(zombieQteEat, zombie);
 
             var knifeQteHitSound = new ChainAudioHandle();

@@ -76,7 +76,7 @@ namespace GameClient.Inventory.Controllers
                                    move = chs.move,
                                    ground = chs.ground,
                                    airReason = chs.whyInAir,
-                                   lookDir = look.dir.ToUnity(),
+                                   lookDir = Quaternion.LookRotation(look.dir.ToUnity()),
                                    velocity = bodyVelocity.linearVelocity.ToUnity(),
                                    isQte = tables.qteFight.Exists(characterId),
                                    isQteWin =tables.qteResult.Exists(characterId),

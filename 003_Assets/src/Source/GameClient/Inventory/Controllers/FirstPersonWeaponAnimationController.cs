@@ -277,7 +277,7 @@ namespace GameClient.Inventory.Controllers
                         weaponLoader.oneByOneStartReloadEvent.AudioHandle.Play();
                     break;
                 case Reloading.State.Reload:
-                    UpdateAnimation("Reload", timeLeft, currentState.reloading.cycle);
+                    UpdateAnimation("Reload", timeLeft);
                     if (weaponLoader.oneByOneCycleHandle != null)
                         weaponLoader.oneByOneCycleHandle.Play();
                     weaponLoader.Animator.SetBool("ReloadOneByOne", true);
@@ -378,7 +378,7 @@ namespace GameClient.Inventory.Controllers
             var rate = tables.aiming.GetCopy(avatarID);
             float value = Mathf.Sin(Mathf.PI/2 * rate.normalizedTime);
 
-            var weaponDescription = GetComponents<WeaponDescription>().FirstOrDefault(w => w.weaponLoader == weaponLoader);
+            var weaponDescription = GetComponents<Player.WeaponDescription>().FirstOrDefault(w => w.weaponLoader == weaponLoader);
             if (weaponDescription == null)
                 return;
 

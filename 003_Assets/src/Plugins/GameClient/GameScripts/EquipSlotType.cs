@@ -1,0 +1,9 @@
+using Common;
+
+namespace GameClient
+{
+    public static class EquipSlotType
+    {
+        public const EquipmentSlot Grenade = EquipmentSlot.ActiveConsumable0;
+    }
+}

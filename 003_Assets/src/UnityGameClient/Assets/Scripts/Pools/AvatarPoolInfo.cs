@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace GameClient.Pools {
+  public class AvatarPoolInfo : MonoBehaviour {
+    public AvatarPool.AvatarItem avatarPoolItem;
+  }
+}
