@@ -257,8 +257,8 @@ namespace ES
 				{
 					MethodInfo mi = t.GetMethod("DoClearTableSet", new Type[] { typeof(TSelf) });
 					if (mi == null)
-						throw new Exception("Cannot find reset action");
-					clearAction = (Action<TSelf>)Delegate.CreateDelegate(typeof(Action<TSelf>), mi);
+						InitClearAction();
+					else clearAction = (Action<TSelf>)Delegate.CreateDelegate(typeof(Action<TSelf>), mi);
 				}
 			}
 
@@ -276,8 +276,8 @@ namespace ES
 				{
 					MethodInfo mi = t.GetMethod("DoResetTableSet", new Type[] { typeof(TSelf) });
 					if (mi == null)
-						throw new Exception("Cannot find reset action");
-					resetAction = (Action<TSelf>)Delegate.CreateDelegate(typeof(Action<TSelf>), mi);
+						InitResetAction();
+					else resetAction = (Action<TSelf>)Delegate.CreateDelegate(typeof(Action<TSelf>), mi);
 				}
 			}
 
@@ -295,8 +295,8 @@ namespace ES
 				{
 					MethodInfo mi = t.GetMethod("DoCopyTableSet", new Type[] { typeof(TSelf), typeof(TSelf) });
 					if (mi == null)
-						throw new Exception("Cannot find reset action");
-					copyAction = (Action<TSelf, TSelf>)Delegate.CreateDelegate(typeof(Action<TSelf, TSelf>), mi);
+						InitCopyAction();
+					else copyAction = (Action<TSelf, TSelf>)Delegate.CreateDelegate(typeof(Action<TSelf, TSelf>), mi);
 				}
 			}
 
@@ -315,8 +315,8 @@ namespace ES
 				{
 					MethodInfo mi = t.GetMethod("DoMergeTableSet", new Type[] { typeof(TSelf), typeof(TSelf) });
 					if (mi == null)
-						throw new Exception("Cannot find merge action");
-					mergeAction = (Action<TSelf, TSelf>)Delegate.CreateDelegate(typeof(Action<TSelf, TSelf>), mi);
+						InitMergeAction();
+					else mergeAction = (Action<TSelf, TSelf>)Delegate.CreateDelegate(typeof(Action<TSelf, TSelf>), mi);
 				}
 			}
 
