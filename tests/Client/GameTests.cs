@@ -82,5 +82,52 @@ namespace Tests.ClientJobs
             Assert.Equal("20", hud.transform.Find("ArmorText").GetComponent<Text>().text);
             Assert.Equal(0.4f, hud.transform.Find("ArmorImage").GetComponent<Image>().fillAmount);
         }
+
+        [Fact]
+        public void DeathLogShowsWhoKilledWhomAsTheStateLogsIt()
+        {
+            var match = NewMatch();
+            match.gamestate.profiles.account.Add(5, new Account { login = "alice" });
+            match.gamestate.profiles.account.Add(6, new Account { login = "bob" });
+            var log = new GameObject("DeathLog");
+            var content = new GameObject("Content");
+            content.transform.SetParent(log.transform);
+            for (int i = 0; i < 3; i++)
+            {
+                var line = new GameObject("Line" + i);
+                line.AddComponent<RectTransform>();
+                line.transform.SetParent(content.transform);
+                foreach (var child in new[] { "Killer", "Victim" })
+                    new GameObject(child).AddComponent<Text>().transform.SetParent(line.transform);
+                line.AddComponent<DeathLogEntry>();
+            }
+            log.AddComponent<GameClient.UI.HUD.DeathLog>();
+            var manager = new DeathLogManager(match, new QueryExecutor(null));
+
+            match.gamestate.tables.deathLog.Add(20, new Common.Game.DeathLog { killerUserId = 5, victimUserId = 6 });
+            manager.FrameUpdate();
+
+            var lines = content.GetComponentsInChildren<DeathLogEntry>();
+            Assert.Contains(lines, l => l.killer == "alice" && l.victim == "bob"
+                && l.transform.Find("Killer").GetComponent<Text>().text == "alice");
+        }
+
+        [Fact]
+        public void AmmoInClipShowsTheCurrentWeaponsAmmo()
+        {
+            var match = NewMatch();
+            var tables = match.gamestate.tables;
+            tables.currentWeapon.Add(AvatarId, new CurrentWeapon { weapon = 30 });
+            tables.weaponAmmo.Add(30, new Common.Game.WeaponAmmo { ammoInClip = 17, ammoInInventory = 60 });
+            GameClient.UI.HUD.WeaponAmmo.WeaponAmmoInClip.Init(new QueryExecutor(null));
+            var text = new GameObject("AmmoInClip").AddComponent<Text>();
+            text.gameObject.AddComponent<GameClient.UI.HUD.WeaponAmmo.WeaponAmmoInClip>();
+            Engine.Frame();
+            Assert.Equal("17", text.text);
+
+            tables.currentWeapon.Delete(AvatarId);
+            Engine.Frame();
+            Assert.Equal("---", text.text);
+        }
     }
 }
