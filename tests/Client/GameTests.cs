@@ -129,5 +129,29 @@ namespace Tests.ClientJobs
             Engine.Frame();
             Assert.Equal("---", text.text);
         }
+
+        [Fact]
+        public void MatchInfoShowsTheTeamsScoresAndTheTimeLeft()
+        {
+            var match = NewMatch();
+            var matchState = match.gamestate.matchState;
+            matchState.teamScore.Add(1, new TeamScore { score = 7 });
+            matchState.teamScore.Add(2, new TeamScore { score = 3 });
+            match.lastReceivedTime = 300;
+            matchState.matchState.Add(1, new MatchState { matchMode = MatchMode.ACTIVE, matchModeSwitchTime = 300 + 75 * 30 });
+
+            var hud = new GameObject("MatchInfo");
+            hud.AddComponent<CanvasGroup>();
+            foreach (var child in new[] { "MatchInfoText", "Time", "StartMatchText", "Team1", "Team2" })
+                new GameObject(child).AddComponent<Text>().transform.SetParent(hud.transform);
+            foreach (var team in new[] { "Team1", "Team2" })
+                new GameObject("Text").AddComponent<Text>().transform.SetParent(hud.transform.Find(team));
+            hud.AddComponent<MatchInfo>();
+            Engine.Frame();
+
+            Assert.Equal("7", hud.transform.Find("Team1/Text").GetComponent<Text>().text);
+            Assert.Equal("3", hud.transform.Find("Team2/Text").GetComponent<Text>().text);
+            Assert.Equal("01:15", hud.transform.Find("Time").GetComponent<Text>().text);
+        }
     }
 }
