@@ -3,23 +3,30 @@ using UnityEngine;
 
 namespace GameClient
 {
-    /// <summary>
-    /// Следы попаданий и крови на поверхностях.
-    /// </summary>
-    public class DecalRenderer
-    {
-        public float bloodSpread = 0.3f;
-        public float initialBloodSpread = 0.05f;
-        public float bloodInitialSpeed = 3.0f;
+	/// <summary>
+	/// Bullet hole decals of the match (the oldest goes when there are too many) and the blood spray settings.
+	/// </summary>
+	public class DecalRenderer
+	{
+		public struct Decal
+		{
+			public Vector3 point;
+			public Vector3 normal;
+		}
 
-        private const int MaxDecals = 256;
-        private readonly Queue<Ray> decals = new Queue<Ray>();
+		public const int MaxDecals = 100;
 
-        public void AddDecal(Vector3 point, Vector3 normal)
-        {
-            if (decals.Count == MaxDecals)
-                decals.Dequeue();
-            decals.Enqueue(new Ray(point, normal));
-        }
-    }
+		public float bloodSpread = 0.3f;
+		public float initialBloodSpread = 0.05f;
+		public float bloodInitialSpeed = 3f;
+
+		public readonly Queue<Decal> decals = new Queue<Decal>();
+
+		public void AddDecal(Vector3 point, Vector3 normal)
+		{
+			if (decals.Count >= MaxDecals)
+				decals.Dequeue();
+			decals.Enqueue(new Decal { point = point + normal * 0.01f, normal = normal });
+		}
+	}
 }

@@ -5,6 +5,8 @@ namespace PostEffects
     [System.Serializable]
     public class Silhouette : PostEffect
     {
+        public Color color = Color.white;
+
         public override void CreateResources()
         {
             if (material)
@@ -19,6 +21,15 @@ namespace PostEffects
             {
                 Object.DestroyImmediate(material);
             }
+        }
+
+        public void Render(RenderTexture source, RenderTexture destination, RenderBuffer depthBuffer)
+        {
+            CheckResources();
+
+            material.SetColor("_Color", color);
+
+            Graphics.Blit(source, destination, material, pass: 0);
         }
     }
 }

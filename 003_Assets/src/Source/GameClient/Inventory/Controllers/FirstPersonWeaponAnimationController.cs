@@ -18,6 +18,16 @@ namespace GameClient.Inventory.Controllers
     /// </summary>
     public class FirstPersonWeaponAnimationController : WeaponAnimationController
     {
+        // State of character's board
+        private class State
+        {
+            public CharacterState.Move move;
+            public CharacterState.Aim aim;
+            public CharacterState.Ground ground;
+            public Reloading reloading;
+            public ChangingWeapon changingWeapon;
+        }
+
         #region Queries
 
         private static Func<State> getCharacterState;
@@ -100,18 +110,6 @@ namespace GameClient.Inventory.Controllers
         const float TransitionDuration = .25f;
         const float FastTransitionDuration = .05f;
         
-        /// <summary>
-        /// Helper class. Store copy of character's board.
-        /// </summary>
-        class State
-        {
-            public CharacterState.Move move;
-            public CharacterState.Aim aim;
-            public CharacterState.Ground ground;
-            public Reloading reloading;
-            public ChangingWeapon changingWeapon;
-        }
-
         // State of character's board
         private State oldState;
         private void Update()

@@ -6,9 +6,5 @@ namespace GameClient.Managers.Game
         {
             get { return GameMatch.instance.GetManager<AvatarManager>(); }
         }
-
-        public struct MarkerHandle : ES.IComponent
-        {
-        }
     }
 }
