@@ -12,14 +12,19 @@ using Xunit;
 namespace Tests.ClientJobs
 {
     // Jobs: the in-match managers and HUD read the game state. A GameMatch without its worker thread holds a game state
-    // that the test fills the way the applied server state fills it; the managers' FrameUpdate and the HUD's Update run
-    // as GameMatch.Update and the frame loop run them.
+    // that receives the server's tables whole through the project's packers, as GameMatchBase applies a full state; the
+    // managers' FrameUpdate and the HUD's Update run as GameMatch.Update and the frame loop run them.
     [Collection("Unity")]
     public class GameTests
     {
         const ulong ClientId = 1, AvatarId = 2;
 
-        static GameMatch NewMatch()
+        // the server's side of the state
+        readonly GameStateTables server = new GameStateTables();
+        readonly MatchStateTables serverMatchState = new MatchStateTables();
+        readonly UserTables serverProfiles = new UserTables();
+
+        GameMatch NewMatch()
         {
             Engine.Reset();
             var match = new GameMatch(new Net());
@@ -28,11 +33,25 @@ namespace Tests.ClientJobs
                 new AchievementTables(), null);
             match.localClientID = ClientId;
             match.localAvatarID = AvatarId;
-            var tables = match.gamestate.tables;
-            tables.client.Add(ClientId, new Client { team = 1 });
-            tables.avatar.Add(AvatarId, new Common.Game.Avatar { client = ClientId, team = 1 });
-            tables.characterSheetParams.Add(AvatarId, new CharacterSheetParams());
+            server.client.Add(ClientId, new Client { team = 1 });
+            server.avatar.Add(AvatarId, new Common.Game.Avatar { client = ClientId, team = 1 });
             return match;
+        }
+
+        static void Receive<T>(T sent, T received) where T : TableSet<T>, new()
+        {
+            var data = new byte[1 << 16];
+            TableSetPacker.PackFull(sent, new BitPacker(data));
+            TableSetPacker.UnpackFull(received, new BitPacker(data));
+        }
+
+        void Receive(GameMatch match)
+        {
+            Receive(server, match.gamestate.tables);
+            Receive(serverMatchState, match.gamestate.matchState);
+            Receive(serverProfiles, match.gamestate.profiles);
+            // the character sheet is not sent: the client works it out from the avatar's cards
+            match.gamestate.tables.characterSheetParams.AddReplace(AvatarId, new CharacterSheetParams());
         }
 
         static ulong[] Shown<T>() where T : GameClient.Character
@@ -44,19 +63,20 @@ namespace Tests.ClientJobs
         public void MineManagerShowsTheMinesOfTheStateAndDropsThemWhenTheyGo()
         {
             var match = NewMatch();
-            var tables = match.gamestate.tables;
             var mines = new MineManager(match, new QueryExecutor(null));
 
-            tables.mine.Add(10, new Common.Game.Mine { owner = AvatarId });
-            tables.transformation.Add(10, new Transformation());
-            tables.mine.Add(11, new Common.Game.Mine { owner = AvatarId });
-            tables.transformation.Add(11, new Transformation());
+            server.mine.Add(10, new Common.Game.Mine { owner = AvatarId });
+            server.transformation.Add(10, new Transformation());
+            server.mine.Add(11, new Common.Game.Mine { owner = AvatarId });
+            server.transformation.Add(11, new Transformation());
+            Receive(match);
             mines.FrameUpdate();
             Engine.Frame();
             Assert.Equal(new ulong[] { 10, 11 }, Shown<GameClient.Character>());
 
-            tables.mine.Delete(10);
-            tables.transformation.Delete(10);
+            server.mine.Delete(10);
+            server.transformation.Delete(10);
+            Receive(match);
             mines.FrameUpdate();
             Engine.Frame();
             Assert.Equal(new ulong[] { 11 }, Shown<GameClient.Character>());
@@ -66,7 +86,8 @@ namespace Tests.ClientJobs
         public void HealthWindowShowsTheLocalAvatarsHealthAndArmour()
         {
             var match = NewMatch();
-            match.gamestate.tables.health.Add(AvatarId, new Health { hp = 75, maxHp = 100, ap = 20, maxAp = 50 });
+            server.health.Add(AvatarId, new Health { hp = 75, maxHp = 100, ap = 20, maxAp = 50 });
+            Receive(match);
             HealthWindow.Init(new QueryExecutor(null));
 
             var hud = new GameObject("Health");
@@ -87,8 +108,8 @@ namespace Tests.ClientJobs
         public void DeathLogShowsWhoKilledWhomAsTheStateLogsIt()
         {
             var match = NewMatch();
-            match.gamestate.profiles.account.Add(5, new Account { login = "alice" });
-            match.gamestate.profiles.account.Add(6, new Account { login = "bob" });
+            serverProfiles.account.Add(5, new Account { login = "alice", avatarUrl = "" });
+            serverProfiles.account.Add(6, new Account { login = "bob", avatarUrl = "" });
             var log = new GameObject("DeathLog");
             var content = new GameObject("Content");
             content.transform.SetParent(log.transform);
@@ -104,7 +125,8 @@ namespace Tests.ClientJobs
             log.AddComponent<GameClient.UI.HUD.DeathLog>();
             var manager = new DeathLogManager(match, new QueryExecutor(null));
 
-            match.gamestate.tables.deathLog.Add(20, new Common.Game.DeathLog { killerUserId = 5, victimUserId = 6 });
+            server.deathLog.Add(20, new Common.Game.DeathLog { killerUserId = 5, victimUserId = 6 });
+            Receive(match);
             manager.FrameUpdate();
 
             var lines = content.GetComponentsInChildren<DeathLogEntry>();
@@ -116,16 +138,17 @@ namespace Tests.ClientJobs
         public void AmmoInClipShowsTheCurrentWeaponsAmmo()
         {
             var match = NewMatch();
-            var tables = match.gamestate.tables;
-            tables.currentWeapon.Add(AvatarId, new CurrentWeapon { weapon = 30 });
-            tables.weaponAmmo.Add(30, new Common.Game.WeaponAmmo { ammoInClip = 17, ammoInInventory = 60 });
+            server.currentWeapon.Add(AvatarId, new CurrentWeapon { weapon = 30 });
+            server.weaponAmmo.Add(30, new Common.Game.WeaponAmmo { ammoInClip = 17, ammoInInventory = 60 });
+            Receive(match);
             GameClient.UI.HUD.WeaponAmmo.WeaponAmmoInClip.Init(new QueryExecutor(null));
             var text = new GameObject("AmmoInClip").AddComponent<Text>();
             text.gameObject.AddComponent<GameClient.UI.HUD.WeaponAmmo.WeaponAmmoInClip>();
             Engine.Frame();
             Assert.Equal("17", text.text);
 
-            tables.currentWeapon.Delete(AvatarId);
+            server.currentWeapon.Delete(AvatarId);
+            Receive(match);
             Engine.Frame();
             Assert.Equal("---", text.text);
         }
@@ -134,11 +157,12 @@ namespace Tests.ClientJobs
         public void MatchInfoShowsTheTeamsScoresAndTheTimeLeft()
         {
             var match = NewMatch();
-            var matchState = match.gamestate.matchState;
+            var matchState = serverMatchState;
             matchState.teamScore.Add(1, new TeamScore { score = 7 });
             matchState.teamScore.Add(2, new TeamScore { score = 3 });
             match.lastReceivedTime = 300;
             matchState.matchState.Add(1, new MatchState { matchMode = MatchMode.ACTIVE, matchModeSwitchTime = 300 + 75 * 30 });
+            Receive(match);
 
             var hud = new GameObject("MatchInfo");
             hud.AddComponent<CanvasGroup>();
