@@ -177,5 +177,25 @@ namespace Tests.ClientJobs
             Assert.Equal("3", hud.transform.Find("Team2/Text").GetComponent<Text>().text);
             Assert.Equal("01:15", hud.transform.Find("Time").GetComponent<Text>().text);
         }
+
+        [Fact]
+        public void KillIndicatorFlashesOnTheLocalPlayersKillsOnly()
+        {
+            var match = NewMatch();
+            KillIndicator.Init(new QueryExecutor(null));
+            var hud = new GameObject("KillIndicator");
+            var canvasGroup = hud.AddComponent<CanvasGroup>();
+            hud.AddComponent<KillIndicator>();
+
+            server.deathLog.Add(20, new Common.Game.DeathLog { killerClientId = 4, dmgType = Damage.DamageType.Grenade });
+            Receive(match);
+            Engine.Frame();
+            Assert.Equal(0f, canvasGroup.alpha);
+
+            server.deathLog.Add(21, new Common.Game.DeathLog { killerClientId = ClientId, dmgType = Damage.DamageType.Grenade });
+            Receive(match);
+            Engine.Frame();
+            Assert.True(canvasGroup.alpha > 0.5f);
+        }
     }
 }
