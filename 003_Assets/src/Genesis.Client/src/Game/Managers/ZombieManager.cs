@@ -274,18 +274,18 @@ namespace GameClient.Managers.Game
 
             var zombieAttackClip = AudioClipStore.Add("zombie_qte_attack", ResourceType.General, 6);
             var zombieQteLoop = new ChainAudioHandle();
-            zombieQteLoop.AppendClip(new SingleAudioHandle(zombieAttackClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)));
-            zombieQteLoop.AppendClip(new SingleAudioHandle(zombieAttackClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)));
-            zombieQteLoop.AppendClip(new SingleAudioHandle(zombieAttackClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)));
-            zombieQteLoop.AppendClip(new SingleAudioHandle(zombieAttackClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)));
+            zombieQteLoop.AppendClip(new SingleAudioHandle(zombieAttackClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)), 0);
+            zombieQteLoop.AppendClip(new SingleAudioHandle(zombieAttackClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)), 0);
+            zombieQteLoop.AppendClip(new SingleAudioHandle(zombieAttackClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)), 0);
+            zombieQteLoop.AppendClip(new SingleAudioHandle(zombieAttackClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)), 0);
             AudioEvent3DParent.Create(zombieQteLoop, zombie);
 
             var zombieEatClip = AudioClipStore.Add("zombie_qte_eat", ResourceType.General, 5);
             var zombieQteEat = new ChainAudioHandle();
-            zombieQteEat.AppendClip(new SingleAudioHandle(zombieEatClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)));
-            zombieQteEat.AppendClip(new SingleAudioHandle(zombieEatClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)));
-            zombieQteEat.AppendClip(new SingleAudioHandle(zombieEatClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)));
-            zombieQteEat.AppendClip(new SingleAudioHandle(zombieEatClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)));
+            zombieQteEat.AppendClip(new SingleAudioHandle(zombieEatClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)), 0);
+            zombieQteEat.AppendClip(new SingleAudioHandle(zombieEatClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)), 0);
+            zombieQteEat.AppendClip(new SingleAudioHandle(zombieEatClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)), 0);
+            zombieQteEat.AppendClip(new SingleAudioHandle(zombieEatClip, MixerGroupManager.GetGroup(MixerGroupManager.Group.ZombieQte)), 0);
             AudioEvent3DParent.Create(zombieQteEat, zombie);
 
             var knifeQteHitSound = new ChainAudioHandle();
