@@ -158,6 +158,8 @@ namespace Tests.ClientJobs
         [Fact]
         public void ToBattleGetsTheMapAndTheGameServer()
         {
+            // the game servers that Pinger asked for at the menu's start have arrived (replies come in order)
+            Await(done => LobbyNet.instance.RequestProfile(done));
             string map = null;
             LobbyNet.instance.Play("", m => map = m, () => map = "");
             Assert.True(client.Run(() => map != null, 5));
