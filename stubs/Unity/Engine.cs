@@ -26,6 +26,8 @@ namespace UnityEngine
 
         internal static string ActiveSceneName = "";
         private static string buildingScene;
+        // Объекты, созданные, пока строится префаб (его дети), — часть префаба, а не сцены.
+        internal static bool buildingPrefab;
 
         // Папка с текстовыми ресурсами (Resources.Load); по умолчанию Resources рядом с программой.
         public static string ResourcesPath = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -68,7 +70,9 @@ namespace UnityEngine
             if (!prefabs.TryGetValue(path, out build))
                 return null;
             prefab = new GameObject(System.IO.Path.GetFileName(path), true);
+            buildingPrefab = true;
             build(prefab);
+            buildingPrefab = false;
             loadedPrefabs[path] = prefab;
             return prefab;
         }

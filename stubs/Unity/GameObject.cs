@@ -31,12 +31,12 @@ namespace UnityEngine
         internal GameObject(string name, bool asset)
         {
             this.name = name;
-            isAsset = asset;
+            isAsset = asset || Engine.buildingPrefab;
             scene = Engine.ActiveSceneName;
             ownTransform = new Transform();
             ownTransform.Attach(this);
             components.Add(ownTransform);
-            if (!asset)
+            if (!isAsset)
                 Engine.Register(this);
         }
 

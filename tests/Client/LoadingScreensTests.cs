@@ -1,0 +1,117 @@
+using System.Collections.Generic;
+using GameClient;
+using GameClient.Managers;
+using GameClient.Network;
+using GameClient.UI.LoadingScreens;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using SceneManager = GameClient.Managers.SceneManager;
+
+namespace Tests.ClientJobs
+{
+    // Job: the loading screens. SceneManager.LoadScene picks the kind for LoadingScreenManager: the first start shows
+    // the Start screen at once, a battle fades the ToBattle screen in, the main menu and the match result the Start
+    // screen; each screen sets its ProgressBar from the loading. The prefabs are not written: the test registers what
+    // they hold (the Start prefab holds ToMainMenu; ToMatchResult.Create loads the same prefab).
+    [Collection("Unity")]
+    public class LoadingScreensTests
+    {
+        [Fact]
+        public void FirstStartBattleAndMainMenuShowTheirScreens()
+        {
+            using (var client = new ClientRun())
+            {
+                FirstStart();
+                ClientRun.ListGameServers();
+
+                // в бой: экран ToBattle проявляется, с названием карты и прогрессом загрузки
+                LobbyNet.instance.Play("mobile_factory_v1", map => SceneManager.LoadScene(map, SceneManager.SceneType.Game), () => { });
+                Assert.True(ClientRun.Frames(() => Object.FindObjectOfType<ToBattle>() != null, 600));
+                var toBattle = Object.FindObjectOfType<ToBattle>();
+                Assert.True(Canvas<ToBattle>().alpha < 1);
+                Assert.True(ClientRun.Frames(() => BarText(toBattle).EndsWith("%"), 300));
+                Assert.Contains(LocalizationManager.instance.GetLocalizedValue("mobile_factory_v1"),
+                    toBattle.transform.Find("Title").GetComponent<Text>().text);
+
+                // в главное меню: экран Start проявляется
+                SceneManager.LoadScene(GameConfig.ConfigStorage.mainMenuSceneName, SceneManager.SceneType.MainMenu);
+                Assert.Equal(0f, Canvas<ToMainMenu>().alpha);
+                Assert.True(ClientRun.Frames(() => Canvas<ToMainMenu>().alpha > 0 && BarText(Object.FindObjectOfType<ToMainMenu>()).EndsWith("%"), 300));
+            }
+        }
+
+        [Fact]
+        public void MatchResultShowsTheStartScreen()
+        {
+            using (var client = new ClientRun())
+            {
+                FirstStart();
+
+                SceneManager.LoadScene("match_result", SceneManager.SceneType.MatchResult);
+                Assert.Equal(0f, Canvas<ToMainMenu>().alpha);
+                Assert.True(ClientRun.Frames(() => Canvas<ToMainMenu>().alpha > 0 && BarText(Object.FindObjectOfType<ToMainMenu>()).EndsWith("%"), 300));
+            }
+        }
+
+        // Первый старт: экран сразу виден, прогресс сцены меню доходит до конца (потом, пока экран гаснет, грузится сцена боя).
+        static void FirstStart()
+        {
+            RegisterScreens();
+            Engine.LoadFirstScene(Host.Scenes.First);
+            Assert.True(ClientRun.Frames(() => Object.FindObjectOfType<ToMainMenu>() != null, 1000));
+            Assert.Equal(1f, Canvas<ToMainMenu>().alpha);
+            var seen = new List<string>();
+            Assert.True(ClientRun.Frames(() =>
+            {
+                var screen = Object.FindObjectOfType<ToMainMenu>();
+                if (screen != null)
+                    seen.Add(BarText(screen));
+                return SceneManager.State == SceneManager.LoadingState.Idle;
+            }, 3000));
+            Assert.Contains("100%", seen);
+        }
+
+        // Что держат префабы экранов загрузки: полоску прогресса (Progress и Text), у ToBattle ещё заголовок Title.
+        public static void RegisterScreens()
+        {
+            Engine.RegisterPrefab("Prefabs/UI/LoadingScreens/Start", screen =>
+            {
+                ProgressBarOf(screen);
+                screen.AddComponent<ToMainMenu>();
+            });
+            Engine.RegisterPrefab("Prefabs/UI/LoadingScreens/ToBattle", screen =>
+            {
+                ProgressBarOf(screen);
+                Child(screen, "Title").AddComponent<Text>();
+                screen.AddComponent<ToBattle>();
+            });
+        }
+
+        static void ProgressBarOf(GameObject screen)
+        {
+            var bar = Child(screen, "ProgressBar");
+            bar.AddComponent<RectTransform>();
+            Child(bar, "Progress").AddComponent<RectTransform>();
+            Child(bar, "Text").AddComponent<Text>();
+            bar.AddComponent<ProgressBar>();
+        }
+
+        public static GameObject Child(GameObject parent, string name)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+
+        static CanvasGroup Canvas<T>() where T : Component
+        {
+            return Object.FindObjectOfType<T>().transform.parent.GetComponent<CanvasGroup>();
+        }
+
+        static string BarText(Component screen)
+        {
+            return screen == null ? "" : screen.transform.Find("ProgressBar/Text").GetComponent<Text>().text ?? "";
+        }
+    }
+}
