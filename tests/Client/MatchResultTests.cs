@@ -135,7 +135,7 @@ namespace Tests.ClientJobs
                 award.AddComponent<AwardWindowView>();
 
                 var chest = Make(canvas, "ChestWindow", typeof(Animation), typeof(CanvasGroup));
-                Make(chest, "RewardItem/ImageFill/Image", typeof(Image), typeof(DownloadableIcon));
+                Make(chest, "RewardItem/ImageFill/Image", typeof(RawImage), typeof(AspectRatioFitter), typeof(DownloadableIcon));
                 Make(chest, "TextBlock/NameText", typeof(Text));
                 Make(chest, "GetRewardButton", typeof(Button));
                 Make(chest, "GetRewardButton/Text", typeof(Text));
