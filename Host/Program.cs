@@ -46,6 +46,8 @@ namespace Host
                     Thread.Sleep(TimeSpan.FromSeconds(rest));
             }
             UnityEngine.Debug.Log("Stopped after " + frames + " frames");
+            // as Unity does on quit: every object is destroyed (Singleton's OnDestroy closes the debug server and the net)
+            Engine.Reset();
             return 0;
         }
     }
