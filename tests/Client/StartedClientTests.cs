@@ -49,7 +49,7 @@ namespace Tests.ClientJobs
                 {
                     Task<string> reply = http.PostAsync("http://127.0.0.1:" + www.Port + path, new StringContent(body))
                         .ContinueWith(t => t.Result.Content.ReadAsStringAsync().Result);
-                    client.Run(() => reply.IsCompleted, 5);
+                    Assert.True(client.Run(() => reply.IsCompleted, 30));
                     return reply.Result;
                 };
                 ulong account = client.UserId;
