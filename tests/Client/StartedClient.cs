@@ -35,6 +35,9 @@ namespace Tests.ClientJobs
             File.WriteAllText(Path.Combine(resources, "Config.xml"), File.ReadAllText(Path.Combine(shipped, "Config.xml"))
                 .Replace("http://localhost:8080/", "http://127.0.0.1:" + content.Port + "/").Replace(">4000<", ">" + lobby.Port + "<"));
 
+            // as a new process, whatever test of the collection ran before: a first start, no lobby yet (as ClientRun does)
+            LobbyNet.instance = null;
+            typeof(SceneManager).GetField("isFirstStart", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
             Engine.Reset();
             Engine.ResourcesPath = resources;
             Host.Scenes.Register();

@@ -1,0 +1,34 @@
+using GameClient;
+using GameClient.Network;
+using UnityEngine;
+using Xunit;
+using SceneManager = GameClient.Managers.SceneManager;
+
+namespace Tests.ClientJobs
+{
+    // Job: to battle. LobbyNet.Play gets the map, SceneManager.LoadScene(map, Game) loads the scene, its physics and the
+    // weapon and clothes loaders (SceneManager.WaitResources), and Singleton.SceneWasLoaded creates GameMatchWrapper.
+    // The ToBattle screen's prefab is not written: registered as in LoadingScreensTests.
+    [Collection("Unity")]
+    public class ToBattleTests
+    {
+        [Fact]
+        public void PlayLoadsTheMapAndCreatesTheMatch()
+        {
+            using (var client = new ClientRun())
+            {
+                LoadingScreensTests.RegisterScreens();
+                client.StartToMainMenu();
+                ClientRun.ListGameServers();
+
+                LobbyNet.instance.Play("mobile_factory_v1", map => SceneManager.LoadScene(map, SceneManager.SceneType.Game), () => { });
+                Assert.True(ClientRun.Frames(() => GameObject.Find("__GAME_MATCH__") != null && GameMatch.instance != null, 1500));
+                Assert.NotNull(GameObject.Find("__GAME_MATCH__").GetComponent<GameMatchWrapper>());
+
+                // the match ends before the client stops (GameMatch.Kill needs the Singleton's Net)
+                Object.Destroy(GameObject.Find("__GAME_MATCH__"));
+                Assert.True(ClientRun.Frames(() => GameObject.Find("__GAME_MATCH__") == null, 100));
+            }
+        }
+    }
+}
