@@ -20,55 +20,55 @@ namespace Tests.ClientJobs
         [Fact]
         public void FirstStartBattleAndMainMenuShowTheirScreens()
         {
-            using (var client = new ClientRun())
+            using (var client = new StartedClient(false))
             {
-                FirstStart();
-                ClientRun.ListGameServers();
+                FirstStart(client);
+                client.ListGameServers();
 
                 // в бой: экран ToBattle проявляется, с названием карты и прогрессом загрузки
                 LobbyNet.instance.Play("mobile_factory_v1", map => SceneManager.LoadScene(map, SceneManager.SceneType.Game), () => { });
-                Assert.True(ClientRun.Frames(() => Object.FindObjectOfType<ToBattle>() != null, 600));
+                Assert.True(client.Run(() => Object.FindObjectOfType<ToBattle>() != null, 12));
                 var toBattle = Object.FindObjectOfType<ToBattle>();
                 Assert.True(Canvas<ToBattle>().alpha < 1);
-                Assert.True(ClientRun.Frames(() => BarText(toBattle).EndsWith("%"), 300));
+                Assert.True(client.Run(() => BarText(toBattle).EndsWith("%"), 6));
                 Assert.Contains(LocalizationManager.instance.GetLocalizedValue("mobile_factory_v1"),
                     toBattle.transform.Find("Title").GetComponent<Text>().text);
 
                 // в главное меню: экран Start проявляется
                 SceneManager.LoadScene(GameConfig.ConfigStorage.mainMenuSceneName, SceneManager.SceneType.MainMenu);
                 Assert.Equal(0f, Canvas<ToMainMenu>().alpha);
-                Assert.True(ClientRun.Frames(() => Canvas<ToMainMenu>().alpha > 0 && BarText(Object.FindObjectOfType<ToMainMenu>()).EndsWith("%"), 300));
+                Assert.True(client.Run(() => Canvas<ToMainMenu>().alpha > 0 && BarText(Object.FindObjectOfType<ToMainMenu>()).EndsWith("%"), 6));
             }
         }
 
         [Fact]
         public void MatchResultShowsTheStartScreen()
         {
-            using (var client = new ClientRun())
+            using (var client = new StartedClient(false))
             {
-                FirstStart();
+                FirstStart(client);
 
                 SceneManager.LoadScene("match_result", SceneManager.SceneType.MatchResult);
                 Assert.Equal(0f, Canvas<ToMainMenu>().alpha);
-                Assert.True(ClientRun.Frames(() => Canvas<ToMainMenu>().alpha > 0 && BarText(Object.FindObjectOfType<ToMainMenu>()).EndsWith("%"), 300));
+                Assert.True(client.Run(() => Canvas<ToMainMenu>().alpha > 0 && BarText(Object.FindObjectOfType<ToMainMenu>()).EndsWith("%"), 6));
             }
         }
 
         // Первый старт: экран сразу виден, прогресс сцены меню доходит до конца (потом, пока экран гаснет, грузится сцена боя).
-        static void FirstStart()
+        static void FirstStart(StartedClient client)
         {
             RegisterScreens();
             Engine.LoadFirstScene(Host.Scenes.First);
-            Assert.True(ClientRun.Frames(() => Object.FindObjectOfType<ToMainMenu>() != null, 1000));
+            Assert.True(client.Run(() => Object.FindObjectOfType<ToMainMenu>() != null, 20));
             Assert.Equal(1f, Canvas<ToMainMenu>().alpha);
             var seen = new List<string>();
-            Assert.True(ClientRun.Frames(() =>
+            Assert.True(client.Run(() =>
             {
                 var screen = Object.FindObjectOfType<ToMainMenu>();
                 if (screen != null)
                     seen.Add(BarText(screen));
                 return SceneManager.State == SceneManager.LoadingState.Idle;
-            }, 3000));
+            }, 60));
             Assert.Contains("100%", seen);
         }
 

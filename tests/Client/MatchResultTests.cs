@@ -25,20 +25,20 @@ namespace Tests.ClientJobs
         [Fact]
         public void WindowsShowTheAwardAndTheNextMatchStarts()
         {
-            using (var client = new ClientRun())
+            using (var client = new StartedClient(false))
             {
                 var matchId = MatchEnded(client);
                 var canvas = ToMatchResult();
 
                 var model = MatchResultApplication.Instance.Model;
-                Assert.True(ClientRun.Frames(() => model.CurrentWindow == MatchResultModel.MatchResultState.Award, 900));
+                Assert.True(client.Run(() => model.CurrentWindow == MatchResultModel.MatchResultState.Award, 18));
                 Assert.Equal(100, model.XpReceivedCount);
                 Assert.Equal("100", Find<Text>(canvas, "AwardWindow/AwardInfo/XPReceivedObj/value").text);
                 Assert.True(Find<Transform>(canvas, "AwardWindow/AwardInfo").gameObject.activeSelf);
 
                 Find<Button>(canvas, "InteractiveObjectsPanel/ToBattleButton").onClick.Invoke();
                 Assert.NotNull(Object.FindObjectOfType<ToBattle>());
-                Assert.True(ClientRun.Frames(() => LobbyNet.instance.CurrentMatchId != 0 && LobbyNet.instance.CurrentMatchId != matchId, 600));
+                Assert.True(client.Run(() => LobbyNet.instance.CurrentMatchId != 0 && LobbyNet.instance.CurrentMatchId != matchId, 12));
                 Assert.Equal(LobbyNet.instance.CurrentMatchId, AwardManager.Instance.LastMatchId);
             }
         }
@@ -46,12 +46,12 @@ namespace Tests.ClientJobs
         [Fact]
         public void ToMainMenuButtonGoesBackToTheMenu()
         {
-            using (var client = new ClientRun())
+            using (var client = new StartedClient(false))
             {
                 MatchEnded(client);
                 var canvas = ToMatchResult();
 
-                Assert.True(ClientRun.Frames(() => MatchResultApplication.Instance.Model.CurrentWindow == MatchResultModel.MatchResultState.TeamResults, 200));
+                Assert.True(client.Run(() => MatchResultApplication.Instance.Model.CurrentWindow == MatchResultModel.MatchResultState.TeamResults, 4));
                 Find<Button>(canvas, "InteractiveObjectsPanel/ToMainMenuButton").onClick.Invoke();
                 Assert.Equal(SceneManager.SceneType.MainMenu, SceneManager.CurrentSceneType);
                 Assert.Equal(SceneManager.LoadingState.Loading, SceneManager.State);
@@ -60,17 +60,17 @@ namespace Tests.ClientJobs
         }
 
         // Клиент в главном меню, бой через лобби, конец боя у лобби: награда дошла до AwardManager.
-        static ulong MatchEnded(ClientRun client)
+        static ulong MatchEnded(StartedClient client)
         {
             LoadingScreensTests.RegisterScreens();
             RegisterMatchResultCanvas();
             client.StartToMainMenu();
-            ClientRun.ListGameServers();
+            client.ListGameServers();
             LobbyNet.instance.Play("mobile_factory_v1", map => { }, () => { });
-            Assert.True(ClientRun.Frames(() => LobbyNet.instance.CurrentMatchId != 0, 600));
+            Assert.True(client.Run(() => LobbyNet.instance.CurrentMatchId != 0, 12));
             var matchId = LobbyNet.instance.CurrentMatchId;
             Assert.True(client.lobby.MatchEnded(LobbyNet.instance.CurrentProfile.UserId, matchId, true, new Dictionary<ulong, int>()));
-            Assert.True(ClientRun.Frames(() => AwardManager.Instance.NotShownMatchAward.ContainsKey(matchId), 600));
+            Assert.True(client.Run(() => AwardManager.Instance.NotShownMatchAward.ContainsKey(matchId), 12));
             return matchId;
         }
 

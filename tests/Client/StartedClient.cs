@@ -19,7 +19,13 @@ namespace Tests.ClientJobs
         public readonly global::Servers.ContentServer content = new global::Servers.ContentServer(0);
         readonly string shipped = Path.Combine(AppContext.BaseDirectory, "Resources");
 
-        public StartedClient()
+        public StartedClient() : this(true)
+        {
+        }
+
+        // start = false: the servers and the settings only, for a test that registers what it needs first; then
+        // StartToMainMenu or Engine.LoadFirstScene starts the client
+        internal StartedClient(bool start)
         {
             lobby.Start();
             content.Start();
@@ -41,8 +47,22 @@ namespace Tests.ClientJobs
             Engine.Reset();
             Engine.ResourcesPath = resources;
             Host.Scenes.Register();
+            if (start)
+                StartToMainMenu();
+        }
+
+        public void StartToMainMenu()
+        {
             Engine.LoadFirstScene(Host.Scenes.First);
-            Run(() => MainMenuApplication.Instance != null && ItemsManager.Instance.EquipItems != null && SceneManager.State == SceneManager.LoadingState.Idle, 20);
+            Run(() => MainMenuApplication.Instance != null && ItemsManager.Instance.EquipItems != null && SceneManager.State == SceneManager.LoadingState.Idle, 60);
+        }
+
+        // Список игровых серверов для Pinger (LobbyNet.Play добавляет их пинги): Pinger просит его в своём Start, и ответ
+        // теряется, если вход закрыл то соединение с лобби раньше; здесь он просится после входа, как просил бы Pinger.
+        public void ListGameServers()
+        {
+            LobbyNet.instance.GetGameServers();
+            Run(() => false, 0.5);
         }
 
         public bool Run(Func<bool> until, double seconds)

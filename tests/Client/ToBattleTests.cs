@@ -15,21 +15,21 @@ namespace Tests.ClientJobs
         [Fact]
         public void PlayLoadsTheMapAndCreatesTheMatch()
         {
-            using (var client = new ClientRun())
+            using (var client = new StartedClient(false))
             {
                 LoadingScreensTests.RegisterScreens();
                 client.StartToMainMenu();
-                ClientRun.ListGameServers();
+                client.ListGameServers();
 
                 LobbyNet.instance.Play("mobile_factory_v1", map => SceneManager.LoadScene(map, SceneManager.SceneType.Game), () => { });
-                Assert.True(ClientRun.Frames(() => GameObject.Find("__GAME_MATCH__") != null && GameMatch.instance != null, 1500));
+                Assert.True(client.Run(() => GameObject.Find("__GAME_MATCH__") != null && GameMatch.instance != null, 30));
                 Assert.NotNull(GameObject.Find("__GAME_MATCH__").GetComponent<GameMatchWrapper>());
                 // the equipped weapons and clothes were loaded for the battle (issue 8, job 1)
                 Assert.Equal((1f, 1f), (SceneManager.LoadingWeaponsProgress(), SceneManager.LoadingClothesProgress()));
 
                 // the match ends before the client stops (GameMatch.Kill needs the Singleton's Net)
                 Object.Destroy(GameObject.Find("__GAME_MATCH__"));
-                Assert.True(ClientRun.Frames(() => GameObject.Find("__GAME_MATCH__") == null, 100));
+                Assert.True(client.Run(() => GameObject.Find("__GAME_MATCH__") == null, 2));
             }
         }
     }
