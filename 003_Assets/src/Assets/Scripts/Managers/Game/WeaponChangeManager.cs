@@ -4,7 +4,9 @@ using ES;
 
 namespace GameClient.Managers.Game
 {
-	// смена оружия аватаров: замечает начало и конец смены (таблица changingWeapon) и пишет их в лог матча
+	// смена оружия аватаров: в руках видно текущее оружие (таблица currentWeapon), остальное оружие аватара скрыто;
+	// у своего аватара — оружие от первого лица (AvatarManager.SetLocalAvatarCurrentWeapon). Начало и конец смены
+	// (таблица changingWeapon) пишутся в лог матча
 	public class WeaponChangeManager : Manager
 	{
 		private class Handles : TableSet<Handles>
@@ -40,6 +42,27 @@ namespace GameClient.Managers.Game
 			{
 				handles.changingWeapon.Delete(deleted.ids[i]);
 				GameMatch.Log.Trace(LogTag.GAME, "weapon change ended", deleted.ids[i]);
+			}
+
+			var avatarManager = gameMatch.GetAvatarManager();
+			var currentWeapon = gamestate.tables.currentWeapon;
+			var equippedItem = default(EquippedItem);
+			for (int i = 0; i < currentWeapon.count; i++)
+			{
+				var avatarId = currentWeapon.ids[i];
+				if (!gamestate.tables.equippedItem.TryGetCopy(currentWeapon.data[i].weapon, ref equippedItem))
+					continue;
+				var item = equippedItem.item;
+				if (avatarId == gameMatch.localAvatarID)
+				{
+					avatarManager.SetLocalAvatarCurrentWeapon(item, false);
+					continue;
+				}
+				var avatarDescription = avatarManager.GetAvatarDescription(avatarId);
+				if (avatarDescription == null)
+					continue;
+				foreach (var weaponDescription in avatarDescription.weaponDescriptions)
+					weaponDescription.WeaponEnabled = weaponDescription.id == item;
 			}
 		}
 	}
