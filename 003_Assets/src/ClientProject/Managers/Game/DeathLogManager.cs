@@ -73,6 +73,12 @@ namespace GameClient.Managers.Game
 	      {
 	        UI.HUD.DeathLog.Add(addId);
 	        handlers.deathLog.Add(addId);
+	        var logEntry = gsTs.deathLog.GetCopy(addId);
+	        if (logEntry.victimClientId == gameMatch.localClientID)
+	        {
+	          gameMatch.GetAvatarManager().SetKillerId(logEntry.killerAvatarId);
+	          UI.HUD.KillMessage.ShowKillMessage(new UI.HUD.KillerInfo(gameMatch.gamestate, logEntry));
+	        }
 	      });
 	      if (!cTs.deleted.Empty())
 	      {
