@@ -86,8 +86,18 @@ namespace UnityEngine
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
             var handler = logMessageReceived;
-            if (handler != null)
+            if (handler == null)
+                return;
+            // как у Unity: исключение подписчика остаётся в движке и не доходит до того, кто пишет в лог
+            try
+            {
                 handler(condition, stackTrace, type);
+            }
+            catch (Exception e)
+            {
+                lock (Console.Out)
+                    Console.WriteLine("Exception in log callback: " + e);
+            }
         }
 
         // новый запуск (Engine.Reset) начинается без подписчиков, как новый сеанс игры

@@ -1,4 +1,5 @@
-// Stand-in for Unity's audio: sources, listener, clips and mixers keep their settings and play nothing.
+// Stand-in for Unity's audio: sources, listener, clips and mixers keep their settings and play nothing; a source is
+// playing from Play (with a clip) until Stop.
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -36,14 +37,14 @@ namespace UnityEngine
         public float time { get; set; }
         public AudioRolloffMode rolloffMode { get; set; }
         public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
-        public bool isPlaying { get { return false; } }
+        public bool isPlaying { get; private set; }
 
-        public void Play() { }
-        public void Play(ulong delay) { }
-        public void PlayDelayed(float delay) { }
+        public void Play() { isPlaying = clip != null; }
+        public void Play(ulong delay) { Play(); }
+        public void PlayDelayed(float delay) { Play(); }
         public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
-        public void Stop() { }
+        public void Stop() { isPlaying = false; }
         public void Pause() { }
         public void UnPause() { }
     }
