@@ -134,7 +134,7 @@ namespace Tests.ClientJobs
             server.bodyVelocity.Add(AvatarId, new BodyVelocity { linearVelocity = new BEPUutilities.Vector3(0, 0, 3) });
             server.knifeState.Add(AvatarId, new KnifeState());
             ReceivedState.Receive(server, match.gamestate.tables);
-            client.Run(() => false, 0.1);
+            Engine.Frame();
             var animator = skinLoader.Animator;
             Assert.True(animator.GetBool("IsJump") && animator.GetBool("isCrouch") && animator.GetBool("IsMoving"));
             Assert.True(animator.GetFloat("Vertical") > 0);
