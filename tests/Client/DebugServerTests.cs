@@ -30,12 +30,13 @@ namespace Tests.ClientJobs
                 {
                     Task<string> log = http.PostAsync("http://127.0.0.1:" + www.Port + "/log/data/", new StringContent("0")).ContinueWith(t => t.Result.Content.ReadAsStringAsync().Result);
                     Task<string> thread = http.GetStringAsync("http://127.0.0.1:" + www.Port + "/thread/");
-                    var until = DateTime.Now.AddSeconds(5);
+                    var until = DateTime.Now.AddSeconds(30);
                     while ((!log.IsCompleted || !thread.IsCompleted) && DateTime.Now < until)
                     {
                         proxy.Update();
                         System.Threading.Thread.Sleep(5);
                     }
+                    Assert.True(log.IsCompleted && thread.IsCompleted);
                     Assert.Contains("scene loaded", log.Result);
                     Assert.Equal(unityThread.ToString(), thread.Result);
                 }

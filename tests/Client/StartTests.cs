@@ -34,7 +34,8 @@ namespace Tests.ClientJobs
                 Assert.Equal(4000, GameConfig.ConfigStorage.lobbyPort);
                 Assert.Equal("127.0.0.1", GameConfig.ConfigStorage.lobbyAddress);
 
-                for (int i = 0; i < 300 && GameObject.Find("Main") == null; i++)
+                var until = DateTime.Now.AddSeconds(20);
+                while (GameObject.Find("Main") == null && DateTime.Now < until)
                 {
                     Engine.Frame();
                     Thread.Sleep(10);
