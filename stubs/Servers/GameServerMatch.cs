@@ -3,8 +3,9 @@
 // (look from yaw and pitch, a step along the look for the movement buttons, a shot off the clip on Fire1, a reload from
 // the inventory on Reload), and what the client needs sent in fragments while its acknowledged versions are behind:
 // profiles, physics description, items, cards, match state and the state of every tick (whole, or the difference from
-// the last state the client acknowledged). At the end of the match settings' duration it reports the players' results
-// to the lobby (LobbyServer.MatchEnded) and sends MatchResult with their possessions' health after the match.
+// the last state the client acknowledged). The match is active until the end of the match settings' duration (the match
+// state's switch time); then it reports the players' results to the lobby (LobbyServer.MatchEnded), takes the avatars
+// off the field and sends MatchResult with their possessions' health after the match.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -77,13 +78,14 @@ namespace Servers
 			tablePacker.columnPatcher.items = lobby.catalogue.items;
 			tablePacker.columnPatcher.cards = lobby.catalogue.cards;
 			matchState.matchSettings.Add(1, new MatchSettings { matchDuration = duration, mimimumAvatarsToStart = 1 });
-			matchState.matchState.Add(1, new MatchState { matchMode = MatchMode.ACTIVE });
+			endTime = (int)(duration * 1000 / GameServer.TickMs);
+			matchState.matchState.Add(1, new MatchState { matchMode = MatchMode.ACTIVE, matchModeSwitchTime = endTime });
 			matchState.team.Add(1, new Team { mask = 1 });
 			matchState.teamScore.Add(1, new TeamScore());
 			matchState.teamScore.Add(2, new TeamScore());
 			matchState.Version = 2;
 			physics.Version = 2;
-			endTime = (int)(duration * 1000 / GameServer.TickMs);
+
 		}
 
 		public void Receive(IPEndPoint address, ulong userId, ulong sessionKey, object message, byte[] buffer, int offset, int length)
@@ -151,12 +153,14 @@ namespace Servers
 			return player;
 		}
 
-		// the avatar of a player with its weapon, on the ground at the origin (on a RESPAWN command when respawn is allowed)
+		// the avatar of a player with its loadout and weapon, on the ground at the origin (on a RESPAWN command when respawn is allowed)
 		void Spawn(Player player)
 		{
 			var avatar = tables.gameEntity.Next();
 			var weapon = tables.gameEntity.Next();
 			tables.avatar.Add(avatar, new Avatar { client = player.client, team = 1 });
+			if (player.profile.loadout.count > 0)
+				tables.avatarLoadout.Add(avatar, new AvatarLoadout { loadout = player.profile.loadout.ids[0] });
 			tables.character.Add(avatar, new Character());
 			tables.transformation.Add(avatar, new Transformation { position = new Vector3(0, 0, 0), rotation = new Quaternion(0, 0, 0, 1) });
 			tables.look.Add(avatar, new Look { dir = new Vector3(0, 0, 1), rotation = new Quaternion(0, 0, 0, 1) });
@@ -170,20 +174,26 @@ namespace Servers
 			player.avatar = avatar;
 		}
 
-		// the avatar leaves the match field: a death, respawn allowed after the delay
-		void Die(Player player)
+		// the avatar and its weapon leave the match field
+		void Remove(Player player)
 		{
 			var weapon = tables.currentWeapon.GetCopy(player.avatar).weapon;
 			tables.weapon.Delete(weapon);
 			tables.weaponAmmo.Delete(weapon);
-			foreach (var table in new ITable[] { tables.avatar, tables.character, tables.transformation, tables.look, tables.health, tables.bodyVelocity, tables.barrelDirection, tables.currentWeapon })
+			foreach (var table in new ITable[] { tables.avatar, tables.avatarLoadout, tables.character, tables.transformation, tables.look, tables.health, tables.bodyVelocity, tables.barrelDirection, tables.currentWeapon })
 				table.Delete(player.avatar);
+			player.avatar = 0;
+		}
+
+		// the avatar leaves the match field: a death, respawn allowed after the delay
+		void Die(Player player)
+		{
+			Remove(player);
 			tables.allowRespawn.Add(player.client, new AllowRespawn { afterTime = gameTime + RespawnDelay });
 			var score = matchState.totalScore.GetCopy(player.client);
 			score.deaths++;
 			matchState.totalScore.AddReplace(player.client, ref score);
 			matchState.Version++;
-			player.avatar = 0;
 		}
 
 		// the plainest rules: look, a step, a shot, a reload, a respawn
@@ -323,7 +333,7 @@ namespace Servers
 			}
 		}
 
-		// the end: the players' results to the lobby (which awards them), MatchResult sent for a second
+		// the end: the players' results to the lobby (which awards them), their avatars off the field, MatchResult sent for a second
 		void End()
 		{
 			var best = matchState.totalScore.data.Take(matchState.totalScore.count).Select(s => s.score).DefaultIfEmpty(0).Max();
@@ -341,6 +351,11 @@ namespace Servers
 						player.profile.possessionHealth.Copy(account.possessionHealth);
 				}
 				Console.WriteLine("Game server: match " + matchId + " over for user " + player.userId + ", shots " + score.shots);
+				// the field is cleared: the last state has no avatar, then MatchResult
+				if (player.avatar != 0)
+					Remove(player);
+				if (player.address != null)
+					SendState(player);
 			}
 			resultTicks = 30;
 		}

@@ -1,7 +1,9 @@
 // Stand-in for Unity's AssetBundle: a downloaded bundle loads; its assets are blank objects named as asked (there is no art here).
 // A bundle whose body is not empty describes what its blank object holds, a line per object: "path: Type, Type"
 // ("." is the object itself, other paths are children, types by name), where the code needs parts of a real asset;
-// a body that is only a type name makes the asset a blank object of that type (a sound: UnityEngine.AudioClip).
+// a body that is only a type name makes the asset a blank object of that type (a sound: UnityEngine.AudioClip);
+// "UnityEngine.TextAsset" and lines after it make a text asset of those lines; parts between lines "---" are the
+// bundle's several assets.
 using System;
 
 namespace UnityEngine
@@ -51,9 +53,17 @@ namespace UnityEngine
 
         public Object LoadAsset(string name, Type type)
         {
-            // Как бандл Asset Exporter'а: список "ContentName" называет его единственный (пустой) ассет.
+            // Как бандл Asset Exporter'а: список "ContentName" называет его единственный (пустой) ассет, а если тело
+            // разделено строками "---", по ассету на часть ("0", "1", ...), каждый по описанию своей части.
+            var parts = description.Replace("\r", "").Split(new[] { "\n---\n" }, StringSplitOptions.None);
             if (name == "ContentName" && type == typeof(TextAsset))
-                return new TextAsset(name, System.Text.Encoding.UTF8.GetBytes("blank"));
+                return new TextAsset(name, System.Text.Encoding.UTF8.GetBytes(parts.Length > 1 ? string.Join("\n", System.Linq.Enumerable.Range(0, parts.Length)) : "blank"));
+            int part;
+            if (parts.Length > 1 && int.TryParse(name, out part) && part < parts.Length)
+                return new AssetBundle { description = parts[part] }.LoadAsset(name, type);
+            // Часть "UnityEngine.TextAsset" и строки за ней: текстовый ассет с их текстом.
+            if (description.StartsWith("UnityEngine.TextAsset\n"))
+                return new TextAsset(name, System.Text.Encoding.UTF8.GetBytes(description.Substring("UnityEngine.TextAsset\n".Length)));
             if (description.Trim().Length > 0 && (type == typeof(GameObject) || type == typeof(Object)))
             {
                 // Одна строка без двоеточия называет тип ассета (звук, текстура, ...), а не состав объекта.
@@ -86,7 +96,7 @@ namespace UnityEngine
                 }
                 foreach (var typeName in line.Substring(colon + 1).Split(','))
                 {
-                    var type = FindType(typeName.Trim());
+                    var type = typeName.Trim().Length > 0 ? FindType(typeName.Trim()) : null;
                     if (type == null)
                     {
                         if (typeName.Trim().Length > 0)
