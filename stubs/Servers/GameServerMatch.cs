@@ -85,7 +85,6 @@ namespace Servers
 			matchState.teamScore.Add(2, new TeamScore());
 			matchState.Version = 2;
 			physics.Version = 2;
-
 		}
 
 		public void Receive(IPEndPoint address, ulong userId, ulong sessionKey, object message, byte[] buffer, int offset, int length)
