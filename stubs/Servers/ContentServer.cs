@@ -54,7 +54,7 @@ namespace Servers
 				{
 					return;
 				}
-				ThreadPool.QueueUserWorkItem(_ => Serve(client));
+				new Thread(() => Serve(client)) { IsBackground = true, Name = "content request" }.Start();
 			}
 		}
 
