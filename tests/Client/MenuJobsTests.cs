@@ -209,6 +209,73 @@ namespace Tests.ClientJobs
             Assert.InRange(lease.TimeLeft, TimeSpan.FromHours(23), TimeSpan.FromHours(25));
         }
 
+        // Job: lease expiry: when the lease's time passes, the model's timer drops the lease and says which one ran out,
+        // the battle is not allowed with it equipped and the lobby refuses it. The lobby's lease is cut to a second here.
+        [Fact]
+        public void LeaseExpiryDropsTheLeaseAndBlocksTheBattle()
+        {
+            var leases = Model.ArsenalPanelModel.LeaseItemsListModel;
+            var weapons = Model.ArsenalPanelModel.WeaponsListModel;
+            var armed = weapons.EquippedWeapon;
+            client.Grant("ad_reward", 2);
+            var svd = leases.AllItems.First(i => i.Name == "svd");
+            Assert.True(Purchase(svd.LeaseRecipes.First().PriceId));
+            lock (client.lobby.accounts)
+            {
+                var user = client.lobby.accounts.Get(client.UserId);
+                var id = user.possession.First(p => p.item == svd.Id);
+                var possession = user.possession.GetCopy(id);
+                possession.expireTime = DateTime.Now.AddSeconds(1);
+                user.possession.AddReplace(id, possession);
+            }
+            Await(done => LobbyNet.instance.RequestProfile(done));
+            ulong over = 0;
+            leases.onItemLeaseDurationOver = item => over = item;
+            leases.OnUserInfoRefresh();
+            var lease = leases.FindItemInPossessed(svd.Id);
+            Await(done => LobbyNet.instance.RequestEquip(lease.PossessionId, LobbyNet.instance.CurrentProfile.CurrentLoadout.Id, lease.Slot, done));
+            Assert.True(client.Run(() => over != 0, 5));
+            Assert.Equal(svd.Id, over);
+            Assert.Null(leases.FindItemInPossessed(svd.Id));
+            Assert.False(leases.GetIsItAllowedToGoIntoBattle());
+            bool? refused = null;
+            LobbyNet.instance.Play("", m => refused = false, () => refused = true);
+            Assert.True(client.Run(() => refused != null, 5));
+            Assert.True(refused);
+            Await(done => LobbyNet.instance.CurrentProfile.RequiestEquip(armed, done));
+        }
+
+        // Job: repair a weapon worn in a match. The game server ends the match; here the test ends it, and the lobby
+        // pushes MatchAward, on which the client fetches its profile and AwardManager keeps the award; the repair is the
+        // call of UpgradePanelController.OnRequestRepair, then the profile and the models' refresh.
+        [Fact]
+        public void WeaponWornInAMatchRepaired()
+        {
+            // the game servers that Pinger asked for at the menu's start have arrived (replies come in order)
+            Await(done => LobbyNet.instance.RequestProfile(done));
+            string map = null;
+            LobbyNet.instance.Play("", m => map = m, () => map = "");
+            Assert.True(client.Run(() => map != null, 5));
+            Assert.True(client.lobby.MatchEnded(client.UserId, LobbyNet.instance.CurrentMatchId, true, null));
+            Assert.True(client.Run(() => AwardManager.Instance.NotShownMatchAward.ContainsKey(LobbyNet.instance.CurrentMatchId), 5));
+            var weapons = Model.ArsenalPanelModel.WeaponsListModel;
+            weapons.UpdatePossessedWeapons();
+            var weapon = weapons.EquippedWeapon;
+            Assert.True(weapon.Health < 100);
+            Model.UserInfoModel.RefreshUserInfo();
+            int soft = Model.UserInfoModel.SoftCurrency;
+
+            bool? repaired = null;
+            LobbyNet.instance.RequestRepairPossession(weapon.PossessionId, ok => repaired = ok);
+            Assert.True(client.Run(() => repaired != null, 5));
+            Assert.True(repaired);
+            Await(done => LobbyNet.instance.RequestProfile(done));
+            weapons.UpdatePossessedWeapons();
+            Model.UserInfoModel.RefreshUserInfo();
+            Assert.Equal(100, weapons.EquippedWeapon.Health);
+            Assert.True(Model.UserInfoModel.SoftCurrency < soft);
+        }
+
         // Job: upgrade a material: two of the worse one and credits make one of the better.
         [Fact]
         public void MaterialUpgraded()
