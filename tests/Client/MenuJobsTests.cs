@@ -5,6 +5,9 @@ using GameClient.Managers;
 using GameClient.Network;
 using GameClient.Storage;
 using GameClient.UI.MainMenu;
+using GameClient.UI.MainMenu.Views;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.ClientJobs
@@ -276,6 +279,72 @@ namespace Tests.ClientJobs
             Assert.True(Model.UserInfoModel.SoftCurrency < soft);
         }
 
+        // Job: the lock window that the menu's server jobs show (LockView.Enable(message, 0.5f) ... Disable()): it blocks
+        // at once, shows its message after the delay (the animator's "enabled") and lifts on Disable. The menu scene's
+        // LockPanel is not written: the test makes what the view binds (Image, Animator, LockObjects/Text).
+        [Fact]
+        public void LockWindowShowsItsMessageAfterTheDelay()
+        {
+            var panel = new GameObject("LockPanel");
+            panel.AddComponent<Image>();
+            var animator = panel.AddComponent<Animator>();
+            var label = Child(Child(panel, "LockObjects"), "Text").AddComponent<Text>();
+            var lockView = panel.AddComponent<LockWindowView>();
+
+            lockView.Enable("wait", 0.5f);
+            Assert.True(lockView.Enabled);
+            Assert.Equal("wait", label.text);
+            Assert.False(animator.GetBool("enabled"));
+            Assert.True(client.Run(() => animator.GetBool("enabled"), 2));
+            lockView.Disable();
+            Assert.False(lockView.Enabled);
+            Assert.False(animator.GetBool("enabled"));
+            UnityEngine.Object.Destroy(panel);
+        }
+
+        // Job: the messages window: ShowMessage puts the header, the text and a button per ButtonParams (from the
+        // buttons' pool) and fades in; a button runs its action; HideMessage fades out and runs the message's own action.
+        // The menu scene's MessengerPanel is not written: the test makes what the view binds.
+        [Fact]
+        public void MessagesWindowShowsItsButtonsAndHides()
+        {
+            var panel = new GameObject("MessengerPanel");
+            var canvas = panel.AddComponent<CanvasGroup>();
+            panel.AddComponent<Button>();
+            var back = Child(panel, "MessageBackImage");
+            var text = Child(back, "Text").AddComponent<Text>();
+            var header = Child(back, "HeaderText").AddComponent<Text>();
+            var container = Child(back, "ButtonsContainer").transform;
+            var prefab = Child(Child(panel, "ButtonsPool"), "Button");
+            prefab.AddComponent<Button>();
+            Child(prefab, "Text").AddComponent<Text>();
+            var messages = panel.AddComponent<MessagesPanelView>();
+
+            bool yes = false, closed = false;
+            messages.ShowMessage("header", "text", () => closed = true);
+            messages.ShowMessage("header", "text", new MessagesPanelView.ButtonParams { text = "yes", action = () => yes = true });
+            Assert.Equal("header", header.text);
+            Assert.Equal("text", text.text);
+            Assert.Equal(1, container.childCount);
+            Assert.Equal("yes", container.GetChild(0).GetComponentInChildren<Text>().text);
+            Assert.True(client.Run(() => canvas.alpha == 1f, 2));
+            Assert.True(canvas.interactable);
+            container.GetChild(0).GetComponent<Button>().onClick.Invoke();
+            Assert.True(yes);
+            messages.HideMessage();
+            Assert.True(closed);
+            Assert.True(client.Run(() => canvas.alpha == 0f, 2));
+            Assert.False(canvas.interactable);
+            UnityEngine.Object.Destroy(panel);
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+
         // Job: upgrade a material: two of the worse one and credits make one of the better.
         [Fact]
         public void MaterialUpgraded()
@@ -317,14 +386,20 @@ namespace Tests.ClientJobs
         [Fact]
         public void LevelUpAwarded()
         {
-            int level = Model.UserInfoModel.UserLevel;
-            while (Model.UserInfoModel.Experience < AwardManager.Instance.LevelUpRequirements[level + 1])
+            // the model keeps what RefreshUserInfo read: refreshed after each profile, as UserInfoController does
+            var user = Model.UserInfoModel;
+            user.RefreshUserInfo();
+            int level = user.UserLevel;
+            while (user.Experience < AwardManager.Instance.LevelUpRequirements[level + 1])
+            {
                 client.Grant("match_victory", 1);
-            Assert.True(Model.UserInfoModel.Experience >= AwardManager.Instance.LevelUpRequirements[level + 1]);
+                user.RefreshUserInfo();
+            }
             ulong[] received = null;
             LobbyNet.instance.RequestPurchase(AwardManager.Instance.LevelUpPrices[level + 1], r => received = r.ItemAmount.Select(a => a.item).ToArray(), null);
             Assert.True(client.Run(() => received != null, 5));
-            Assert.Equal(level + 1, Model.UserInfoModel.UserLevel);
+            user.RefreshUserInfo();
+            Assert.Equal(level + 1, user.UserLevel);
             Assert.Contains(received, item => item != ItemsManager.Instance.LevelId);
         }
     }
