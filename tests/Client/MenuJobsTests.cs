@@ -237,9 +237,8 @@ namespace Tests.ClientJobs
             leases.OnUserInfoRefresh();
             var lease = leases.FindItemInPossessed(svd.Id);
             Await(done => LobbyNet.instance.RequestEquip(lease.PossessionId, LobbyNet.instance.CurrentProfile.CurrentLoadout.Id, lease.Slot, done));
-            Assert.True(client.Run(() => over != 0, 5));
+            Assert.True(client.Run(() => over != 0 && leases.FindItemInPossessed(svd.Id) == null, 5));
             Assert.Equal(svd.Id, over);
-            Assert.Null(leases.FindItemInPossessed(svd.Id));
             Assert.False(leases.GetIsItAllowedToGoIntoBattle());
             bool? refused = null;
             LobbyNet.instance.Play("", m => refused = false, () => refused = true);
