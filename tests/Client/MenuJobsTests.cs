@@ -5,6 +5,9 @@ using GameClient.Managers;
 using GameClient.Network;
 using GameClient.Storage;
 using GameClient.UI.MainMenu;
+using GameClient.UI.MainMenu.Views;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.ClientJobs
@@ -209,6 +212,138 @@ namespace Tests.ClientJobs
             Assert.InRange(lease.TimeLeft, TimeSpan.FromHours(23), TimeSpan.FromHours(25));
         }
 
+        // Job: lease expiry: when the lease's time passes, the model's timer drops the lease and says which one ran out,
+        // the battle is not allowed with it equipped and the lobby refuses it. The lobby's lease is cut to a second here.
+        [Fact]
+        public void LeaseExpiryDropsTheLeaseAndBlocksTheBattle()
+        {
+            var leases = Model.ArsenalPanelModel.LeaseItemsListModel;
+            var weapons = Model.ArsenalPanelModel.WeaponsListModel;
+            var armed = weapons.EquippedWeapon;
+            client.Grant("ad_reward", 2);
+            var svd = leases.AllItems.First(i => i.Name == "svd");
+            Assert.True(Purchase(svd.LeaseRecipes.First().PriceId));
+            lock (client.lobby.accounts)
+            {
+                var user = client.lobby.accounts.Get(client.UserId);
+                var id = user.possession.First(p => p.item == svd.Id);
+                var possession = user.possession.GetCopy(id);
+                possession.expireTime = DateTime.Now.AddSeconds(1);
+                user.possession.AddReplace(id, possession);
+            }
+            Await(done => LobbyNet.instance.RequestProfile(done));
+            ulong over = 0;
+            leases.onItemLeaseDurationOver = item => over = item;
+            leases.OnUserInfoRefresh();
+            var lease = leases.FindItemInPossessed(svd.Id);
+            Await(done => LobbyNet.instance.RequestEquip(lease.PossessionId, LobbyNet.instance.CurrentProfile.CurrentLoadout.Id, lease.Slot, done));
+            Assert.True(client.Run(() => over != 0 && leases.FindItemInPossessed(svd.Id) == null, 5));
+            Assert.Equal(svd.Id, over);
+            Assert.False(leases.GetIsItAllowedToGoIntoBattle());
+            bool? refused = null;
+            LobbyNet.instance.Play("", m => refused = false, () => refused = true);
+            Assert.True(client.Run(() => refused != null, 5));
+            Assert.True(refused);
+            Await(done => LobbyNet.instance.CurrentProfile.RequiestEquip(armed, done));
+        }
+
+        // Job: repair a weapon worn in a match. The game server ends the match; here the test ends it, and the lobby
+        // pushes MatchAward, on which the client fetches its profile and AwardManager keeps the award; the repair is the
+        // call of UpgradePanelController.OnRequestRepair, then the profile and the models' refresh.
+        [Fact]
+        public void WeaponWornInAMatchRepaired()
+        {
+            // the game servers that Pinger asked for at the menu's start have arrived (replies come in order)
+            Await(done => LobbyNet.instance.RequestProfile(done));
+            string map = null;
+            LobbyNet.instance.Play("", m => map = m, () => map = "");
+            Assert.True(client.Run(() => map != null, 5));
+            Assert.True(client.lobby.MatchEnded(client.UserId, LobbyNet.instance.CurrentMatchId, true, null));
+            Assert.True(client.Run(() => AwardManager.Instance.NotShownMatchAward.ContainsKey(LobbyNet.instance.CurrentMatchId), 5));
+            var weapons = Model.ArsenalPanelModel.WeaponsListModel;
+            weapons.UpdatePossessedWeapons();
+            var weapon = weapons.EquippedWeapon;
+            Assert.True(weapon.Health < 100);
+            Model.UserInfoModel.RefreshUserInfo();
+            int soft = Model.UserInfoModel.SoftCurrency;
+
+            bool? repaired = null;
+            LobbyNet.instance.RequestRepairPossession(weapon.PossessionId, ok => repaired = ok);
+            Assert.True(client.Run(() => repaired != null, 5));
+            Assert.True(repaired);
+            Await(done => LobbyNet.instance.RequestProfile(done));
+            weapons.UpdatePossessedWeapons();
+            Model.UserInfoModel.RefreshUserInfo();
+            Assert.Equal(100, weapons.EquippedWeapon.Health);
+            Assert.True(Model.UserInfoModel.SoftCurrency < soft);
+        }
+
+        // Job: the lock window that the menu's server jobs show (LockView.Enable(message, 0.5f) ... Disable()): it blocks
+        // at once, shows its message after the delay (the animator's "enabled") and lifts on Disable. The menu scene's
+        // LockPanel is not written: the test makes what the view binds (Image, Animator, LockObjects/Text).
+        [Fact]
+        public void LockWindowShowsItsMessageAfterTheDelay()
+        {
+            var panel = new GameObject("LockPanel");
+            panel.AddComponent<Image>();
+            var animator = panel.AddComponent<Animator>();
+            var label = Child(Child(panel, "LockObjects"), "Text").AddComponent<Text>();
+            var lockView = panel.AddComponent<LockWindowView>();
+
+            lockView.Enable("wait", 0.5f);
+            Assert.True(lockView.Enabled);
+            Assert.Equal("wait", label.text);
+            Assert.False(animator.GetBool("enabled"));
+            Assert.True(client.Run(() => animator.GetBool("enabled"), 2));
+            lockView.Disable();
+            Assert.False(lockView.Enabled);
+            Assert.False(animator.GetBool("enabled"));
+            UnityEngine.Object.Destroy(panel);
+        }
+
+        // Job: the messages window: ShowMessage puts the header, the text and a button per ButtonParams (from the
+        // buttons' pool) and fades in; a button runs its action; HideMessage fades out and runs the message's own action.
+        // The menu scene's MessengerPanel is not written: the test makes what the view binds.
+        [Fact]
+        public void MessagesWindowShowsItsButtonsAndHides()
+        {
+            var panel = new GameObject("MessengerPanel");
+            var canvas = panel.AddComponent<CanvasGroup>();
+            panel.AddComponent<Button>();
+            var back = Child(panel, "MessageBackImage");
+            var text = Child(back, "Text").AddComponent<Text>();
+            var header = Child(back, "HeaderText").AddComponent<Text>();
+            var container = Child(back, "ButtonsContainer").transform;
+            var prefab = Child(Child(panel, "ButtonsPool"), "Button");
+            prefab.AddComponent<Button>();
+            Child(prefab, "Text").AddComponent<Text>();
+            var messages = panel.AddComponent<MessagesPanelView>();
+
+            bool yes = false, closed = false;
+            messages.ShowMessage("header", "text", () => closed = true);
+            messages.ShowMessage("header", "text", new MessagesPanelView.ButtonParams { text = "yes", action = () => yes = true });
+            Assert.Equal("header", header.text);
+            Assert.Equal("text", text.text);
+            Assert.Equal(1, container.childCount);
+            Assert.Equal("yes", container.GetChild(0).GetComponentInChildren<Text>().text);
+            Assert.True(client.Run(() => canvas.alpha == 1f, 2));
+            Assert.True(canvas.interactable);
+            container.GetChild(0).GetComponent<Button>().onClick.Invoke();
+            Assert.True(yes);
+            messages.HideMessage();
+            Assert.True(closed);
+            Assert.True(client.Run(() => canvas.alpha == 0f, 2));
+            Assert.False(canvas.interactable);
+            UnityEngine.Object.Destroy(panel);
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+
         // Job: upgrade a material: two of the worse one and credits make one of the better.
         [Fact]
         public void MaterialUpgraded()
@@ -250,14 +385,20 @@ namespace Tests.ClientJobs
         [Fact]
         public void LevelUpAwarded()
         {
-            int level = Model.UserInfoModel.UserLevel;
-            while (Model.UserInfoModel.Experience < AwardManager.Instance.LevelUpRequirements[level + 1])
+            // the model keeps what RefreshUserInfo read: refreshed after each profile, as UserInfoController does
+            var user = Model.UserInfoModel;
+            user.RefreshUserInfo();
+            int level = user.UserLevel;
+            while (user.Experience < AwardManager.Instance.LevelUpRequirements[level + 1])
+            {
                 client.Grant("match_victory", 1);
-            Assert.True(Model.UserInfoModel.Experience >= AwardManager.Instance.LevelUpRequirements[level + 1]);
+                user.RefreshUserInfo();
+            }
             ulong[] received = null;
             LobbyNet.instance.RequestPurchase(AwardManager.Instance.LevelUpPrices[level + 1], r => received = r.ItemAmount.Select(a => a.item).ToArray(), null);
             Assert.True(client.Run(() => received != null, 5));
-            Assert.Equal(level + 1, Model.UserInfoModel.UserLevel);
+            user.RefreshUserInfo();
+            Assert.Equal(level + 1, user.UserLevel);
             Assert.Contains(received, item => item != ItemsManager.Instance.LevelId);
         }
     }
