@@ -66,7 +66,10 @@ namespace Servers
 				{
 					var stream = client.GetStream();
 					var reader = new StreamReader(stream, Encoding.ASCII);
-					var request = reader.ReadLine().Split(' ');
+					var line = reader.ReadLine();
+					if (line == null)
+						return; // the connection closed without a request
+					var request = line.Split(' ');
 					while (!string.IsNullOrEmpty(reader.ReadLine()))
 					{
 					}
