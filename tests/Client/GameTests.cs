@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using Common;
 using Common.Game;
 using ES;
@@ -11,26 +12,31 @@ using Xunit;
 
 namespace Tests.ClientJobs
 {
-    // Jobs: the in-match managers and HUD read the game state. A GameMatch without its worker thread holds a game state
-    // that receives the server's tables whole through the project's packers, as GameMatchBase applies a full state; the
-    // managers' FrameUpdate and the HUD's Update run as GameMatch.Update and the frame loop run them.
-    [Collection("Unity")]
-    public class GameTests
+    // The in-match side shared by GameTests (managers) and HudTests (HUD): a GameMatch without its worker thread holds a
+    // game state that receives the server's tables whole through the project's packers, as GameMatchBase applies a full
+    // state; the managers' FrameUpdate and the HUD's Update run as GameMatch.Update and the frame loop run them.
+    public abstract class InMatch
     {
-        const ulong ClientId = 1, AvatarId = 2;
+        protected const ulong ClientId = 1, AvatarId = 2;
 
         // the server's side of the state
-        readonly GameStateTables server = new GameStateTables();
-        readonly MatchStateTables serverMatchState = new MatchStateTables();
-        readonly UserTables serverProfiles = new UserTables();
+        protected readonly GameStateTables server = new GameStateTables();
+        protected readonly MatchStateTables serverMatchState = new MatchStateTables();
+        protected readonly UserTables serverProfiles = new UserTables();
+        // the local avatar's character sheet, which the client works out from the avatar's cards
+        protected CharacterSheetParams sheet = new CharacterSheetParams();
 
-        GameMatch NewMatch()
+        // reset = false: the engine holds a started client (StartedClient) that the match joins
+        protected GameMatch NewMatch(bool reset = true)
         {
-            Engine.Reset();
+            DataPackerGame.Init(false); // as Singleton.Awake does: the actions of the client's own table sets (handles)
+            if (reset)
+                Engine.Reset();
             var match = new GameMatch(new Net());
             match.gamestate = new GameState(new MatchMonitor(), new TableComparer(), new PhyDescTables(), new UserTables(),
                 new ItemTables(), new CardTables(), new MatchStateTables(), new InputActionTables(), new NavAgentTables(),
                 new AchievementTables(), null);
+            match.displayTables = new GameMatch.DisplayTables();
             match.localClientID = ClientId;
             match.localAvatarID = AvatarId;
             server.client.Add(ClientId, new Client { team = 1 });
@@ -45,20 +51,51 @@ namespace Tests.ClientJobs
             TableSetPacker.UnpackFull(received, new BitPacker(data));
         }
 
-        void Receive(GameMatch match)
+        protected void Receive(GameMatch match)
         {
             Receive(server, match.gamestate.tables);
             Receive(serverMatchState, match.gamestate.matchState);
             Receive(serverProfiles, match.gamestate.profiles);
             // the character sheet is not sent: the client works it out from the avatar's cards
-            match.gamestate.tables.characterSheetParams.AddReplace(AvatarId, new CharacterSheetParams());
+            match.gamestate.tables.characterSheetParams.AddReplace(AvatarId, sheet);
         }
 
-        static ulong[] Shown<T>() where T : GameClient.Character
+        protected static ulong[] Shown<T>() where T : GameClient.Character
         {
             return Object.FindObjectsOfType<T>().Select(c => c.id).OrderBy(id => id).ToArray();
         }
 
+        // a child object of the prefab content that an element looks for, with its component
+        protected static T Child<T>(GameObject parent, string name) where T : Component
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent.transform);
+            return child.GetComponent<T>() ?? child.AddComponent<T>();
+        }
+
+        // frames of the loop until the condition holds (10 s at most)
+        protected static void Frames(System.Func<bool> until)
+        {
+            var end = System.DateTime.Now.AddSeconds(10);
+            while (!until() && System.DateTime.Now < end)
+            {
+                Engine.Frame();
+                Thread.Sleep(2);
+            }
+        }
+
+        // the positions of the copies of a blank prefab (Resources.Load of art that is not here)
+        protected static Vector3[] Clones(string prefab)
+        {
+            return Object.FindObjectsOfType<GameObject>().Where(g => g.name == prefab + "(Clone)").Select(g => g.transform.position)
+                .OrderBy(p => p.x).ToArray();
+        }
+    }
+
+    // Jobs: the in-match managers create and remove their objects as the game state's rows come and go.
+    [Collection("Unity")]
+    public class GameTests : InMatch
+    {
         [Fact]
         public void MineManagerShowsTheMinesOfTheStateAndDropsThemWhenTheyGo()
         {
@@ -80,28 +117,6 @@ namespace Tests.ClientJobs
             mines.FrameUpdate();
             Engine.Frame();
             Assert.Equal(new ulong[] { 11 }, Shown<GameClient.Character>());
-        }
-
-        [Fact]
-        public void HealthWindowShowsTheLocalAvatarsHealthAndArmour()
-        {
-            var match = NewMatch();
-            server.health.Add(AvatarId, new Health { hp = 75, maxHp = 100, ap = 20, maxAp = 50 });
-            Receive(match);
-            HealthWindow.Init(new QueryExecutor(null));
-
-            var hud = new GameObject("Health");
-            foreach (var child in new[] { "HealthImage", "ArmorImage" })
-                new GameObject(child).AddComponent<Image>().transform.SetParent(hud.transform);
-            foreach (var child in new[] { "HealthText", "ArmorText" })
-                new GameObject(child).AddComponent<Text>().transform.SetParent(hud.transform);
-            var window = hud.AddComponent<HealthWindow>();
-            Engine.Frame();
-
-            Assert.True(window.IsVisible);
-            Assert.Equal("75", hud.transform.Find("HealthText").GetComponent<Text>().text);
-            Assert.Equal("20", hud.transform.Find("ArmorText").GetComponent<Text>().text);
-            Assert.Equal(0.4f, hud.transform.Find("ArmorImage").GetComponent<Image>().fillAmount);
         }
 
         [Fact]
@@ -134,67 +149,114 @@ namespace Tests.ClientJobs
         }
 
         [Fact]
-        public void AmmoInClipShowsTheCurrentWeaponsAmmo()
+        public void GrenadeManagerShowsTheFlyingGrenadesWhereTheStatePutsThem()
         {
             var match = NewMatch();
-            server.currentWeapon.Add(AvatarId, new CurrentWeapon { weapon = 30 });
-            server.weaponAmmo.Add(30, new Common.Game.WeaponAmmo { ammoInClip = 17, ammoInInventory = 60 });
-            Receive(match);
-            GameClient.UI.HUD.WeaponAmmo.WeaponAmmoInClip.Init(new QueryExecutor(null));
-            var text = new GameObject("AmmoInClip").AddComponent<Text>();
-            text.gameObject.AddComponent<GameClient.UI.HUD.WeaponAmmo.WeaponAmmoInClip>();
-            Engine.Frame();
-            Assert.Equal("17", text.text);
+            var grenades = new GrenadeManager(match, new QueryExecutor(null));
 
-            server.currentWeapon.Delete(AvatarId);
+            server.grenade.Add(10, new Common.Game.Grenade { owner = AvatarId });
+            server.transformation.Add(10, new Transformation { position = new BEPUutilities.Vector3(1, 2, 3) });
+            server.bodyVelocity.Add(10, new BodyVelocity());
             Receive(match);
+            grenades.FrameUpdate();
+            Assert.Equal(1f, Clones("F1_grenade_tpn").Single().x, 3);
+
+            server.transformation.AddReplace(10, new Transformation { position = new BEPUutilities.Vector3(4, 2, 3) });
+            Receive(match);
+            grenades.FrameUpdate();
+            Assert.Equal(4f, Clones("F1_grenade_tpn").Single().x, 3);
+
+            server.grenade.Delete(10);
+            Receive(match);
+            grenades.FrameUpdate();
             Engine.Frame();
-            Assert.Equal("---", text.text);
+            Assert.Empty(Clones("F1_grenade_tpn"));
         }
 
         [Fact]
-        public void MatchInfoShowsTheTeamsScoresAndTheTimeLeft()
+        public void BeaconManagerShowsTheLocalAvatarsBeaconsAndDropsThemWhenTheyGo()
         {
             var match = NewMatch();
-            var matchState = serverMatchState;
-            matchState.teamScore.Add(1, new TeamScore { score = 7 });
-            matchState.teamScore.Add(2, new TeamScore { score = 3 });
-            match.lastReceivedTime = 300;
-            matchState.matchState.Add(1, new MatchState { matchMode = MatchMode.ACTIVE, matchModeSwitchTime = 300 + 75 * 30 });
+            var beacons = new BeaconManager(match, new QueryExecutor(null));
+
+            server.beacon.Add(10, new Common.Game.Beacon { owner = AvatarId });
+            server.transformation.Add(10, new Transformation());
             Receive(match);
-
-            var hud = new GameObject("MatchInfo");
-            hud.AddComponent<CanvasGroup>();
-            foreach (var child in new[] { "MatchInfoText", "Time", "StartMatchText", "Team1", "Team2" })
-                new GameObject(child).AddComponent<Text>().transform.SetParent(hud.transform);
-            foreach (var team in new[] { "Team1", "Team2" })
-                new GameObject("Text").AddComponent<Text>().transform.SetParent(hud.transform.Find(team));
-            hud.AddComponent<MatchInfo>();
+            beacons.FrameUpdate();
             Engine.Frame();
+            Assert.Equal(new ulong[] { 10 }, Shown<GameClient.Character>());
 
-            Assert.Equal("7", hud.transform.Find("Team1/Text").GetComponent<Text>().text);
-            Assert.Equal("3", hud.transform.Find("Team2/Text").GetComponent<Text>().text);
-            Assert.Equal("01:15", hud.transform.Find("Time").GetComponent<Text>().text);
+            server.beacon.Delete(10);
+            Receive(match);
+            beacons.FrameUpdate();
+            Engine.Frame();
+            Assert.Empty(Shown<GameClient.Character>());
         }
 
         [Fact]
-        public void KillIndicatorFlashesOnTheLocalPlayersKillsOnly()
+        public void PickupManagerShowsTheTeamsDropsAndDropsThemWhenTheyArePickedUp()
         {
             var match = NewMatch();
-            KillIndicator.Init(new QueryExecutor(null));
-            var hud = new GameObject("KillIndicator");
-            var canvasGroup = hud.AddComponent<CanvasGroup>();
-            hud.AddComponent<KillIndicator>();
+            var pickups = new PickupManager(match, new QueryExecutor(null));
 
-            server.deathLog.Add(20, new Common.Game.DeathLog { killerClientId = 4, dmgType = Damage.DamageType.Grenade });
+            server.drop.Add(10, new Drop { type = Drop.DropType.Ammo, team = 1 });
+            server.transformation.Add(10, new Transformation { position = new BEPUutilities.Vector3(5, 0, 0) });
+            server.drop.Add(11, new Drop { type = Drop.DropType.Ammo, team = 2 }); // the other team's
+            server.transformation.Add(11, new Transformation { position = new BEPUutilities.Vector3(7, 0, 0) });
             Receive(match);
-            Engine.Frame();
-            Assert.Equal(0f, canvasGroup.alpha);
+            pickups.FrameUpdate();
+            Assert.Equal(5f, Clones("Drop_box_v2").Single().x, 3);
 
-            server.deathLog.Add(21, new Common.Game.DeathLog { killerClientId = ClientId, dmgType = Damage.DamageType.Grenade });
+            server.drop.Delete(10);
             Receive(match);
+            pickups.FrameUpdate();
             Engine.Frame();
-            Assert.True(canvasGroup.alpha > 0.5f);
+            Assert.Empty(Clones("Drop_box_v2"));
+        }
+
+        [Fact]
+        public void FlinchManagerTurnsTheCameraOnTheLocalAvatarsFlinchesOnly()
+        {
+            var match = NewMatch();
+            var flinches = new FlinchManager(match, new QueryExecutor(null));
+            sheet.flinchAmountPerDamageUnit = 3;
+            sheet.flinchLimit = 30;
+            sheet.flinchSpeed = 3;
+            // the display tables hold the avatar where GameMatch.Update puts it
+            match.displayTables.transformation.Add(AvatarId, new Transformation { rotation = new BEPUutilities.Quaternion(0, 0, 0, 1) });
+            Engine.Frame();
+            Thread.Sleep(20);
+            Engine.Frame(); // a frame's time for the flinch to turn
+
+            server.flinch.Add(10, new Common.Game.Flinch { victim = 3, direction = new BEPUutilities.Vector3(1, 0, 0), damage = 10 });
+            Receive(match);
+            flinches.FrameUpdate();
+            Assert.True(Quaternion.Angle(Quaternion.identity, flinches.Rotate(Quaternion.identity)) < 0.01f);
+
+            server.flinch.Add(11, new Common.Game.Flinch { victim = AvatarId, direction = new BEPUutilities.Vector3(1, 0, 0), damage = 10 });
+            Receive(match);
+            flinches.FrameUpdate();
+            Assert.True(Quaternion.Angle(Quaternion.identity, flinches.Rotate(Quaternion.identity)) > 1f);
+        }
+
+        [Fact]
+        public void WeaponChangeManagerLogsTheStartAndTheEndOfAChange()
+        {
+            var match = NewMatch();
+            var changes = new WeaponChangeManager(match, new QueryExecutor(null));
+            var log = (Common.Debug.Logger)GameMatch.Log;
+            var before = log.LastID;
+
+            server.changingWeapon.Add(AvatarId, new ChangingWeapon { state = ChangingWeapon.State.Hide });
+            Receive(match);
+            changes.FrameUpdate();
+            changes.FrameUpdate();
+            Assert.Equal(before + 1, log.LastID);
+
+            server.changingWeapon.Delete(AvatarId);
+            Receive(match);
+            changes.FrameUpdate();
+            Assert.Equal(before + 2, log.LastID);
         }
     }
 }

@@ -1,0 +1,237 @@
+using System.Linq;
+using Common;
+using Common.Game;
+using ES;
+using GameClient;
+using GameClient.UI.HUD;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests.ClientJobs
+{
+    // Jobs: each HUD element fills from the game state. The HUD prefab (Prefabs/UI/HUD/Canvas) is not written: each
+    // element gets the children it looks for, its static query is built by Init as GameMatch.Start builds it, and its
+    // Update runs in the frame loop over GameMatch.instance.gamestate.
+    [Collection("Unity")]
+    public class HudTests : InMatch
+    {
+        [Fact]
+        public void HealthWindowShowsTheLocalAvatarsHealthAndArmour()
+        {
+            var match = NewMatch();
+            server.health.Add(AvatarId, new Health { hp = 75, maxHp = 100, ap = 20, maxAp = 50 });
+            Receive(match);
+            HealthWindow.Init(new QueryExecutor(null));
+
+            var hud = new GameObject("Health");
+            foreach (var child in new[] { "HealthImage", "ArmorImage" })
+                new GameObject(child).AddComponent<Image>().transform.SetParent(hud.transform);
+            foreach (var child in new[] { "HealthText", "ArmorText" })
+                new GameObject(child).AddComponent<Text>().transform.SetParent(hud.transform);
+            var window = hud.AddComponent<HealthWindow>();
+            Engine.Frame();
+
+            Assert.True(window.IsVisible);
+            Assert.Equal("75", hud.transform.Find("HealthText").GetComponent<Text>().text);
+            Assert.Equal("20", hud.transform.Find("ArmorText").GetComponent<Text>().text);
+            Assert.Equal(0.4f, hud.transform.Find("ArmorImage").GetComponent<Image>().fillAmount);
+        }
+
+        [Fact]
+        public void AmmoInClipShowsTheCurrentWeaponsAmmo()
+        {
+            var match = NewMatch();
+            server.currentWeapon.Add(AvatarId, new CurrentWeapon { weapon = 30 });
+            server.weaponAmmo.Add(30, new Common.Game.WeaponAmmo { ammoInClip = 17, ammoInInventory = 60 });
+            Receive(match);
+            GameClient.UI.HUD.WeaponAmmo.WeaponAmmoInClip.Init(new QueryExecutor(null));
+            var text = new GameObject("AmmoInClip").AddComponent<Text>();
+            text.gameObject.AddComponent<GameClient.UI.HUD.WeaponAmmo.WeaponAmmoInClip>();
+            Engine.Frame();
+            Assert.Equal("17", text.text);
+
+            server.currentWeapon.Delete(AvatarId);
+            Receive(match);
+            Engine.Frame();
+            Assert.Equal("---", text.text);
+        }
+
+        [Fact]
+        public void MatchInfoShowsTheTeamsScoresAndTheTimeLeft()
+        {
+            var match = NewMatch();
+            var matchState = serverMatchState;
+            matchState.teamScore.Add(1, new TeamScore { score = 7 });
+            matchState.teamScore.Add(2, new TeamScore { score = 3 });
+            match.lastReceivedTime = 300;
+            matchState.matchState.Add(1, new MatchState { matchMode = MatchMode.ACTIVE, matchModeSwitchTime = 300 + 75 * 30 });
+            Receive(match);
+
+            var hud = new GameObject("MatchInfo");
+            hud.AddComponent<CanvasGroup>();
+            foreach (var child in new[] { "MatchInfoText", "Time", "StartMatchText", "Team1", "Team2" })
+                new GameObject(child).AddComponent<Text>().transform.SetParent(hud.transform);
+            foreach (var team in new[] { "Team1", "Team2" })
+                new GameObject("Text").AddComponent<Text>().transform.SetParent(hud.transform.Find(team));
+            hud.AddComponent<MatchInfo>();
+            Engine.Frame();
+
+            Assert.Equal("7", hud.transform.Find("Team1/Text").GetComponent<Text>().text);
+            Assert.Equal("3", hud.transform.Find("Team2/Text").GetComponent<Text>().text);
+            Assert.Equal("01:15", hud.transform.Find("Time").GetComponent<Text>().text);
+        }
+
+        [Fact]
+        public void KillIndicatorFlashesOnTheLocalPlayersKillsOnly()
+        {
+            var match = NewMatch();
+            KillIndicator.Init(new QueryExecutor(null));
+            var hud = new GameObject("KillIndicator");
+            var canvasGroup = hud.AddComponent<CanvasGroup>();
+            hud.AddComponent<KillIndicator>();
+
+            server.deathLog.Add(20, new Common.Game.DeathLog { killerClientId = 4, dmgType = Damage.DamageType.Grenade });
+            Receive(match);
+            Engine.Frame();
+            Assert.Equal(0f, canvasGroup.alpha);
+
+            server.deathLog.Add(21, new Common.Game.DeathLog { killerClientId = ClientId, dmgType = Damage.DamageType.Grenade });
+            Receive(match);
+            Engine.Frame();
+            Assert.True(canvasGroup.alpha > 0.5f);
+        }
+
+        [Fact]
+        public void AmmoInInventoryShowsTheCurrentWeaponsSpareAmmo()
+        {
+            var match = NewMatch();
+            server.currentWeapon.Add(AvatarId, new CurrentWeapon { weapon = 30 });
+            server.weaponAmmo.Add(30, new Common.Game.WeaponAmmo { ammoInClip = 17, ammoInInventory = 60 });
+            Receive(match);
+            GameClient.UI.HUD.WeaponAmmo.WeaponAmmoInInventory.Init(new QueryExecutor(null));
+            var text = new GameObject("AmmoInInventory").AddComponent<Text>();
+            text.gameObject.AddComponent<GameClient.UI.HUD.WeaponAmmo.WeaponAmmoInInventory>();
+            Engine.Frame();
+            Assert.Equal("60", text.text);
+
+            server.currentWeapon.Delete(AvatarId);
+            Receive(match);
+            Engine.Frame();
+            Assert.Equal("---", text.text);
+        }
+
+        [Fact]
+        public void EnduranceIndicatorShowsTheEnduranceLeftOfTheSheets()
+        {
+            var match = NewMatch();
+            sheet.endurance = 100;
+            server.endurance.Add(AvatarId, new Endurance { endurance = 30 });
+            Receive(match);
+            EnduranceIndicator.Init(new QueryExecutor(null));
+            var hud = new GameObject("EnduranceIndicator");
+            var canvasGroup = hud.AddComponent<CanvasGroup>();
+            var progress = Child<Image>(hud, "Progress");
+            hud.AddComponent<EnduranceIndicator>();
+            Engine.Frame();
+            Assert.Equal((0.3f, 1f), (progress.fillAmount, canvasGroup.alpha));
+
+            server.endurance.AddReplace(AvatarId, new Endurance { endurance = 100 });
+            Receive(match);
+            Engine.Frame();
+            Assert.Equal((1f, 0f), (progress.fillAmount, canvasGroup.alpha));
+        }
+
+        [Fact]
+        public void ReloadIndicatorShowsTheReloadsProgressUntilItsEnd()
+        {
+            var match = NewMatch();
+            server.currentWeapon.Add(AvatarId, new CurrentWeapon { weapon = 30 });
+            server.reloading.Add(30, new Reloading { state = Reloading.State.Reloading, endTime = 100 });
+            Receive(match);
+            ReloadIndicator.Init(new QueryExecutor(null));
+            var hud = new GameObject("ReloadIndicator");
+            var canvasGroup = hud.AddComponent<CanvasGroup>();
+            var progress = Child<Image>(hud, "Progress");
+            hud.AddComponent<ReloadIndicator>();
+
+            match.localTime = 40; // the reload is seen to start
+            Engine.Frame();
+            match.localTime = 70;
+            Engine.Frame();
+            Assert.Equal((0.5f, 1f), (progress.fillAmount, canvasGroup.alpha));
+
+            server.reloading.AddReplace(30, new Reloading { state = Reloading.State.Load });
+            Receive(match);
+            Engine.Frame();
+            Assert.Equal(0f, progress.fillAmount);
+        }
+
+        [Fact]
+        public void HitIndicatorFlashesOnTheLocalAvatarsHitsOnly()
+        {
+            var match = NewMatch();
+            GameClient.UI.HUD.HitIndicator.Init(new QueryExecutor(null));
+            var hud = new GameObject("HitIndicator");
+            var canvasGroup = hud.AddComponent<CanvasGroup>();
+            hud.AddComponent<GameClient.UI.HUD.HitIndicator>();
+
+            server.hitIndicator.Add(10, new Common.Game.HitIndicator { shooter = 3, createdTime = 5 });
+            Receive(match);
+            Engine.Frame();
+            Assert.Equal(0f, canvasGroup.alpha);
+
+            server.hitIndicator.Add(11, new Common.Game.HitIndicator { shooter = AvatarId, createdTime = 6 });
+            Receive(match);
+            Engine.Frame();
+            Assert.True(canvasGroup.alpha > 0.5f);
+        }
+
+        [Fact]
+        public void StatsWindowListsThePlayersOfEachTeamWithTheirScores()
+        {
+            var match = NewMatch();
+            server.client.AddReplace(ClientId, new Client { team = 1, user = 5 });
+            server.client.Add(3, new Client { team = 2, user = 6 });
+            serverProfiles.account.Add(5, new Account { login = "alice", avatarUrl = "" });
+            serverProfiles.account.Add(6, new Account { login = "bob", avatarUrl = "" });
+            foreach (var client in new ulong[] { ClientId, 3 })
+                server.connectionRating.Add(client, new ConnectionRating());
+            serverMatchState.totalScore.Add(ClientId, new ClientScore { score = 10, kills = 2 });
+            serverMatchState.liveScore.Add(ClientId, new ClientScore { score = 5, kills = 1 });
+            serverMatchState.totalScore.Add(3, new ClientScore { score = 4, kills = 1, deaths = 3 });
+            serverMatchState.liveScore.Add(3, new ClientScore());
+            Receive(match);
+            StatsWindow.Init(new QueryExecutor(null));
+
+            var hud = new GameObject("Stats");
+            Child<Button>(hud, "MatchInfo");
+            var window = Child<CanvasGroup>(hud, "StatsWindow").gameObject;
+            foreach (var label in new[] { "TimeLeft", "TimeLeftStatic" })
+                Child<Text>(window, label);
+            foreach (var team in new[] { "Team1", "Team2" })
+            {
+                Child<Image>(Child<Transform>(Child<Transform>(window, team).gameObject, "Headers").gameObject, "Bookmark");
+                var players = Child<Transform>(window.transform.Find(team).gameObject, "Players").gameObject;
+                for (int i = 1; i <= 6; i++)
+                {
+                    var player = Child<Transform>(players, "Player" + i).gameObject;
+                    player.AddComponent<RectTransform>();
+                    foreach (var field in new[] { "Name", "Score", "Kills", "Deaths", "Assists" })
+                        Child<Text>(Child<Image>(player, field).gameObject, "Text");
+                }
+            }
+            var stats = hud.AddComponent<StatsWindowMobile>();
+
+            stats.showButton.onClick.Invoke(); // the player opens the table
+            Frames(() => window.transform.Find("Team2/Players/Player1/Name/Text").GetComponent<Text>().text == "bob");
+            Assert.Equal(new[] { "alice", "15", "3", "0" }, Row(window, "Team1/Players/Player1"));
+            Assert.Equal(new[] { "bob", "4", "1", "3" }, Row(window, "Team2/Players/Player1"));
+        }
+
+        static string[] Row(GameObject window, string path)
+        {
+            return new[] { "Name", "Score", "Kills", "Deaths" }.Select(f => window.transform.Find(path + "/" + f + "/Text").GetComponent<Text>().text).ToArray();
+        }
+    }
+}
