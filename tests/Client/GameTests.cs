@@ -4,7 +4,10 @@ using Common;
 using Common.Game;
 using ES;
 using GameClient;
+using GameClient.Managers;
 using GameClient.Managers.Game;
+using GameClient.Resources;
+using GameClient.UI.MainMenu;
 using GameClient.UI.HUD;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,7 +18,7 @@ namespace Tests.ClientJobs
     // The in-match side shared by GameTests (managers) and HudTests (HUD): a GameMatch without its worker thread holds a
     // game state that receives the server's tables whole through the project's packers, as GameMatchBase applies a full
     // state; the managers' FrameUpdate and the HUD's Update run as GameMatch.Update and the frame loop run them.
-    public abstract class InMatch
+    public abstract class InMatch : System.IDisposable
     {
         protected const ulong ClientId = 1, AvatarId = 2;
 
@@ -23,6 +26,7 @@ namespace Tests.ClientJobs
         protected readonly GameStateTables server = new GameStateTables();
         protected readonly MatchStateTables serverMatchState = new MatchStateTables();
         protected readonly UserTables serverProfiles = new UserTables();
+        protected readonly AchievementTables serverAchievements = new AchievementTables();
         // the local avatar's character sheet, which the client works out from the avatar's cards
         protected CharacterSheetParams sheet = new CharacterSheetParams();
 
@@ -37,11 +41,125 @@ namespace Tests.ClientJobs
                 new ItemTables(), new CardTables(), new MatchStateTables(), new InputActionTables(), new NavAgentTables(),
                 new AchievementTables(), null);
             match.displayTables = new GameMatch.DisplayTables();
+            match.localInput = new GameMatchBase.LocalInput();
             match.localClientID = ClientId;
             match.localAvatarID = AvatarId;
             server.client.Add(ClientId, new Client { team = 1 });
             server.avatar.Add(AvatarId, new Common.Game.Avatar { client = ClientId, team = 1 });
             return match;
+        }
+
+        // The client started to the main menu (StartedClient) for a battle. The content stand-in has no skin bundles and
+        // serves blanks for the hands' item animations and the effects: the bundles that the match's avatars, zombies and
+        // explosions need are put in the client's own Resources, where ResourceLoader looks first, described (the skins'
+        // head bones, the clips' containers, the explosion's particles).
+        protected static StartedClient BattleClient()
+        {
+            var client = new StartedClient(false);
+            var bundles = new[]
+            {
+                ("default", ResourceType.Skin, ResourceFormat.Animation, ".: UnityEngine.Animator\n" + AvatarManager.AvatarHeadBonePath.Substring(5) + ": UnityEngine.Transform"),
+                (ZombieManager.ZombieAnimation, ResourceType.Skin, ResourceFormat.Animation, ".: UnityEngine.Animator\n" + ZombieManager.ZombieHeadBonePath.Substring(5) + ": UnityEngine.Transform"),
+                ("item_knife_default", ResourceType.HandsItem, ResourceFormat.AnimationClip, ".: GameClient.AnimationBehavior.AnimationClipContainer"),
+                ("item_grenade_default", ResourceType.HandsItem, ResourceFormat.AnimationClip, ".: GameClient.AnimationBehavior.AnimationClipContainer"),
+                ("explosion_grenade", ResourceType.General, ResourceFormat.ParticlesEffect, ".: UnityEngine.ParticleSystem"),
+            };
+            foreach (var bundle in bundles)
+            {
+                var file = System.IO.Path.Combine(Engine.ResourcesPath, "content_android",
+                    ResourceUtility.GetRelativePathForResource(bundle.Item1, bundle.Item2, bundle.Item3) + ".bytes");
+                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+                System.IO.File.WriteAllText(file, bundle.Item4);
+            }
+            client.StartToMainMenu();
+            return client;
+        }
+
+        // What the battle's loading leaves for the match: the skins that SceneManager.Preload loads (and the explosion's
+        // effect, which EffectManager loads as it starts, loaded here before: its loading waits while the local avatar
+        // lives), the HUD canvas of
+        // GuiManager.SceneWasLoaded and the pieces that the managers add to it, and the scene's camera. The prefabs are not
+        // written: registered with what their scripts look for.
+        protected GameMatch InBattle(StartedClient client)
+        {
+            foreach (var bundle in new[] { ("default", ResourceType.Skin, ResourceFormat.Animation), (ZombieManager.ZombieAnimation, ResourceType.Skin,
+                ResourceFormat.Animation), ("explosion_grenade", ResourceType.General, ResourceFormat.ParticlesEffect) })
+            {
+                bool loaded = false;
+                ResourceManager.LoadAssets(ResourceUtility.GetAbsolutePathForResource(GameConfig.ConfigStorage.resourceUrl, bundle.Item1, bundle.Item2,
+                    bundle.Item3), ResourceLoader.Flags.DontDropOnSceneChange, (url, assets) => loaded = true);
+                Assert.True(client.Run(() => loaded, 10));
+            }
+            var match = NewMatch(false);
+            Engine.RegisterPrefab("Prefabs/UI/HUD/Canvas", canvas =>
+            {
+                canvas.AddComponent<Canvas>();
+                foreach (var child in new[] { "GameOverlay", "MiniMap", "KnifeButton", "ShootButton", "AimButton", "FirstAidKitButton", "GrenadeButton", "MobileControlPad" })
+                    Child<RectTransform>(canvas, child);
+                var killMessage = Child<CanvasGroup>(canvas, "KillMessage").gameObject;
+                foreach (var text in new[] { "HatBg/Name", "HealthInfo/Health/Text", "HealthInfo/Armor/Text" })
+                    Path<Text>(killMessage, text);
+                foreach (var icon in new[] { "Weapon", "Pants", "Cap", "Jacket" })
+                    Path<RawImage>(killMessage, "EquipInfo/" + icon + "/Image").gameObject.AddComponent<DownloadableIcon>();
+            });
+            Engine.RegisterPrefab("Prefabs/UI/HUD/NickAbove", nick =>
+            {
+                nick.AddComponent<RectTransform>();
+                Child<Image>(nick, "AllyMarker");
+                var name = Child<CanvasGroup>(nick, "Nick").gameObject;
+                Child<Text>(name, "Name");
+                Child<Image>(name, "YouKilledMarker");
+                foreach (var bar in new[] { "Health", "Armor" })
+                    Child<RectTransform>(Child<RectTransform>(name, bar).gameObject, "Fill");
+                nick.AddComponent<NickAbove>();
+            });
+            foreach (var marker in new[] { "DamageMarker", "MiniMapMarkers/LocalPlayerMarker", "MiniMapMarkers/RemotePlayerFriendMarker", "MiniMapMarkers/RemotePlayerEnemyMarker" })
+                Engine.RegisterPrefab("Prefabs/UI/HUD/" + marker, m =>
+                {
+                    m.AddComponent<RectTransform>();
+                    Child<Image>(m, "Image");
+                });
+            Engine.RegisterPrefab("Prefabs/UI/HUD/DeathMarker", m =>
+            {
+                m.AddComponent<RectTransform>();
+                m.AddComponent<DeathMarker>();
+            });
+            Engine.RegisterPrefab("Prefabs/CameraAnimation", animation => animation.AddComponent<Animator>());
+            GuiManager.Instance.SceneWasLoaded(GameClient.Managers.SceneManager.SceneType.Game);
+            GuiManager.GuiCanvas.gameObject.AddComponent<KillMessage>(); // one of the canvas (KillMessage refuses a second)
+            new GameObject("Camera", typeof(Camera), typeof(PostProcessing));
+            return match;
+        }
+
+        protected const ulong EnemyId = 3;
+
+        // the local avatar and an enemy's ("bob"), with their loadouts, where the display tables put them
+        protected void TwoAvatars(GameMatch match)
+        {
+            server.avatarLoadout.Add(AvatarId, new AvatarLoadout { loadout = 1 });
+            server.avatar.Add(EnemyId, new Common.Game.Avatar { client = 4, team = 2 });
+            server.avatarLoadout.Add(EnemyId, new AvatarLoadout { loadout = 2 });
+            server.client.Add(4, new Client { team = 2, user = 6 });
+            serverProfiles.account.Add(6, new Account { login = "bob", avatarUrl = "" });
+            Receive(match);
+            match.displayTables.transformation.Add(AvatarId, new Transformation());
+            match.displayTables.transformation.Add(EnemyId, new Transformation { position = new BEPUutilities.Vector3(5, 0, 0) });
+        }
+
+        // the managers that GameMatch.Start creates, in its order, as the managers find each other (GetManager)
+        protected static T Started<T>(GameMatch match) where T : Manager
+        {
+            var managers = (System.Collections.Generic.List<Manager>)typeof(GameMatch)
+                .GetField("managers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(match);
+            var manager = (T)System.Activator.CreateInstance(typeof(T), match, new QueryExecutor(null));
+            managers.Add(manager);
+            return manager;
+        }
+
+        // the match is over, as GameMatch.Kill ends it (no worker here): ResourceManager and the HUD no longer see it
+        public void Dispose()
+        {
+            typeof(GameMatch).GetProperty("instance").SetValue(null, null);
         }
 
         static void Receive<T>(T sent, T received) where T : TableSet<T>, new()
@@ -56,6 +174,7 @@ namespace Tests.ClientJobs
             Receive(server, match.gamestate.tables);
             Receive(serverMatchState, match.gamestate.matchState);
             Receive(serverProfiles, match.gamestate.profiles);
+            Receive(serverAchievements, match.gamestate.pendingAchievements);
             // the character sheet is not sent: the client works it out from the avatar's cards
             match.gamestate.tables.characterSheetParams.AddReplace(AvatarId, sheet);
         }
@@ -71,6 +190,14 @@ namespace Tests.ClientJobs
             var child = new GameObject(name);
             child.transform.SetParent(parent.transform);
             return child.GetComponent<T>() ?? child.AddComponent<T>();
+        }
+
+        // a descendant by its path (its missing parents made)
+        protected static T Path<T>(GameObject root, string path) where T : Component
+        {
+            foreach (var name in path.Split('/'))
+                root = root.transform.Find(name) != null ? root.transform.Find(name).gameObject : Child<Transform>(root, name).gameObject;
+            return root.GetComponent<T>() ?? root.AddComponent<T>();
         }
 
         // frames of the loop until the condition holds (10 s at most)
@@ -257,6 +384,195 @@ namespace Tests.ClientJobs
             Receive(match);
             changes.FrameUpdate();
             Assert.Equal(before + 2, log.LastID);
+        }
+
+        [Fact]
+        public void AvatarManagerShowsTheAvatarsAndLeavesTheCorpsesOfTheDead()
+        {
+            using (var client = BattleClient())
+            {
+                var match = InBattle(client);
+                var avatars = Started<AvatarManager>(match);
+                avatars.CreateLocalAvatar();
+                TwoAvatars(match);
+                avatars.FrameUpdate();
+                Assert.Equal(AvatarId, avatars.LocalAvatarDescription.id);
+                var enemy = avatars.GetAvatarDescription(EnemyId);
+                Assert.Equal((true, 5f), (enemy.isEnemy, enemy.transform.position.x));
+
+                // the enemy dies: its corpse stays where it fell while the state has it, then goes back to the pool
+                server.avatar.Delete(EnemyId);
+                server.corpse.Add(EnemyId, new Corpse { dmgType = Damage.DamageType.Grenade });
+                Receive(match);
+                avatars.FrameUpdate();
+                Assert.Null(avatars.GetAvatarDescription(EnemyId));
+                Assert.True(enemy.GetComponent<GameClient.Inventory.Loaders.AvatarSkinAnimationLoader>().Animator.GetBool("death"));
+                Assert.Equal(5f, enemy.transform.position.x);
+
+                server.corpse.Delete(EnemyId);
+                Receive(match);
+                avatars.FrameUpdate();
+                Assert.Equal(-136f, enemy.transform.position.y);
+            }
+        }
+
+        [Fact]
+        public void NicknamesAndMiniMapMarkersFollowTheAvatars()
+        {
+            using (var client = BattleClient())
+            {
+                var match = InBattle(client);
+                var managers = new Manager[] { Started<AvatarManager>(match), Started<MiniMapMarkerManager>(match), Started<PlayerNickManager>(match) };
+                match.GetManager<AvatarManager>().CreateLocalAvatar();
+                TwoAvatars(match);
+                foreach (var manager in managers)
+                    manager.FrameUpdate();
+                var nick = match.GetManager<AvatarManager>().GetAvatarDescription(EnemyId).nickAbove;
+                Assert.Equal(("bob", false, true), (nick.Name, nick.IsAlly, nick.gameObject.activeSelf));
+                Assert.Equal(new[] { MiniMapMarker.MarkerType.LocalPlayer, MiniMapMarker.MarkerType.RemotePlayerEnemy }, Markers());
+
+                server.avatar.Delete(EnemyId);
+                Receive(match);
+                foreach (var manager in managers)
+                    manager.FrameUpdate();
+                Engine.Frame();
+                Assert.False(nick.gameObject.activeSelf);
+                Assert.Equal(new[] { MiniMapMarker.MarkerType.LocalPlayer }, Markers());
+            }
+        }
+
+        static MiniMapMarker.MarkerType[] Markers()
+        {
+            return Object.FindObjectsOfType<MiniMapMarker>().Select(m => m.markerType).OrderBy(t => t).ToArray();
+        }
+
+        [Fact]
+        public void ZombieManagerTakesAZombieOfThePoolForEachZombieOfTheState()
+        {
+            using (var client = BattleClient())
+            {
+                var match = InBattle(client);
+                Started<AvatarManager>(match);
+                var zombies = Started<ZombieManager>(match);
+                match.GetManager<AvatarManager>().CreateLocalAvatar();
+
+                server.zombie.Add(20, new Common.Game.Zombie { state = Common.Game.Zombie.State.walkingAmbulant });
+                server.bodyVelocity.Add(20, new BodyVelocity());
+                server.health.Add(20, new Health { hp = 100 });
+                Receive(match);
+                match.displayTables.transformation.Add(20, new Transformation { position = new BEPUutilities.Vector3(3, 0, 4) });
+                zombies.FrameUpdate();
+                var zombie = GameObject.Find("Zombie_20");
+                Assert.Equal((20ul, 3f), (zombie.GetComponent<GameClient.Character>().id, zombie.transform.position.x));
+
+                server.zombie.Delete(20);
+                Receive(match);
+                zombies.FrameUpdate();
+                Assert.Null(GameObject.Find("Zombie_20"));
+            }
+        }
+
+        [Fact]
+        public void EffectManagerShowsTheGrenadeExplosionsOfTheState()
+        {
+            using (var client = BattleClient())
+            {
+                var match = InBattle(client);
+                Started<AvatarManager>(match);
+                var effects = Started<EffectManager>(match);
+
+                server.explosionEffect.Add(40, new ExplosionEffect { position = new BEPUutilities.Vector3(6, 0, 0) });
+                Receive(match);
+                effects.FrameUpdate();
+                Assert.Equal(new[] { new Vector3(6, 0, 0) }, Explosions());
+
+                server.explosionEffect.Delete(40);
+                Receive(match);
+                effects.FrameUpdate();
+                Engine.Frame();
+                Assert.Empty(Explosions());
+            }
+        }
+
+        static Vector3[] Explosions()
+        {
+            return Object.FindObjectsOfType<ParticleSystem>().Select(p => p.transform.position).ToArray();
+        }
+
+        [Fact]
+        public void DamageMarkerManagerShowsWhereTheLocalAvatarIsHitFrom()
+        {
+            using (var client = BattleClient())
+            {
+                var match = InBattle(client);
+                Started<AvatarManager>(match);
+                var damageMarkers = Started<DamageMarkerManager>(match);
+                match.GetManager<AvatarManager>().CreateLocalAvatar();
+
+                server.damageMarker.Add(30, new Common.Game.DamageMarker { avatar = AvatarId, damagePosition = new BEPUutilities.Vector3(0, 0, 10) });
+                server.damageMarker.Add(31, new Common.Game.DamageMarker { avatar = EnemyId });
+                Receive(match);
+                damageMarkers.FrameUpdate();
+                Engine.Frame();
+                Assert.Equal(new ulong[] { 30 }, Object.FindObjectsOfType<GameClient.UI.HUD.DamageMarker>().Select(m => m.Id).ToArray());
+
+                server.damageMarker.Delete(30);
+                Receive(match);
+                damageMarkers.FrameUpdate();
+                Frames(() => Object.FindObjectsOfType<GameClient.UI.HUD.DamageMarker>().Length == 0); // the marker fades out
+                Assert.Empty(Object.FindObjectsOfType<GameClient.UI.HUD.DamageMarker>());
+            }
+        }
+
+        [Fact]
+        public void RewardManagerShowsTheLocalPlayersAwards()
+        {
+            using (var client = BattleClient())
+            {
+                var match = InBattle(client);
+                // the HUD atlas and the award's prefab are not written
+                foreach (var award in new[] { "Headshot", "Kill" })
+                    ResourceManager.hudSprites[award] = new Sprite { name = award };
+                Engine.RegisterPrefab("Prefabs/UI/HUD/Achievement", a =>
+                {
+                    a.AddComponent<RectTransform>();
+                    a.AddComponent<Image>();
+                });
+                var rewards = Started<RewardManager>(match);
+
+                serverAchievements.awardedClient.Add(50, new AwardedClient { client = ClientId });
+                serverAchievements.headShot.Add(50, new HeadShot());
+                serverAchievements.awardedClient.Add(51, new AwardedClient { client = 4 });
+                serverAchievements.kill.Add(51, new Kill());
+                Receive(match);
+                Engine.Frame();
+                rewards.FrameUpdate();
+                Assert.Equal(new[] { "Headshot" }, GuiManager.GuiCanvas.GetComponentsInChildren<Image>().Select(i => i.name).ToArray());
+            }
+        }
+
+        [Fact]
+        public void KickManagerShowsTheKickWindowAndLeavesForTheMenuAtTheKicksTime()
+        {
+            using (var client = BattleClient())
+            {
+                var match = InBattle(client);
+                var kick = Started<KickManager>(match);
+                var window = new GameObject("KickWindow");
+                Path<Text>(window, "KickMessage/Text");
+                window.AddComponent<KickWindow>();
+
+                server.kickMessage.Add(ClientId, new KickMessage { time = 100 });
+                Receive(match);
+                kick.FrameUpdate();
+                Assert.True(window.transform.Find("KickMessage").gameObject.activeSelf);
+                Assert.Equal(GameClient.Managers.SceneManager.LoadingState.Idle, GameClient.Managers.SceneManager.State);
+
+                match.gamestate.Time = 100;
+                kick.FrameUpdate();
+                Assert.Equal((GameClient.Managers.SceneManager.LoadingState.Loading, GameConfig.ConfigStorage.mainMenuSceneName),
+                    (GameClient.Managers.SceneManager.State, GameClient.Managers.SceneManager.CurrentSceneName));
+            }
         }
     }
 }
