@@ -3,6 +3,8 @@ using Common;
 using Common.Game;
 using ES;
 using GameClient;
+using GameClient.Managers;
+using GameClient.Managers.Game;
 using GameClient.UI.HUD;
 using UnityEngine;
 using UnityEngine.UI;
@@ -232,6 +234,87 @@ namespace Tests.ClientJobs
         static string[] Row(GameObject window, string path)
         {
             return new[] { "Name", "Score", "Kills", "Deaths" }.Select(f => window.transform.Find(path + "/" + f + "/Text").GetComponent<Text>().text).ToArray();
+        }
+
+        [Fact]
+        public void MatchInfoShowsTheWarmUpAndTheCountdownToTheStart()
+        {
+            var match = NewMatch();
+            new ClientMonitor(); // as Singleton makes it, before the localization
+            new GameObject("Main").AddComponent<LocalizationManager>();
+            serverMatchState.matchState.Add(1, new MatchState { matchMode = MatchMode.WAITINGFORPLAYERS });
+            Receive(match);
+            var hud = new GameObject("MatchInfo");
+            hud.AddComponent<CanvasGroup>();
+            foreach (var child in new[] { "MatchInfoText", "Time", "StartMatchText", "Team1/Text", "Team2/Text" })
+                Path<Text>(hud, child);
+            hud.AddComponent<MatchInfo>();
+            Engine.Frame();
+            Assert.Equal(("Warm up", false), (Text(hud, "MatchInfoText"), hud.transform.Find("Time").GetComponent<Text>().enabled));
+
+            match.lastReceivedTime = 300;
+            serverMatchState.matchState.AddReplace(1, new MatchState { matchMode = MatchMode.INACTIVE, matchModeSwitchTime = 300 + 75 });
+            Receive(match);
+            Engine.Frame();
+            Assert.Equal(("", "Match start after 3"), (Text(hud, "MatchInfoText"), Text(hud, "StartMatchText")));
+        }
+
+        static string Text(GameObject hud, string path)
+        {
+            return hud.transform.Find(path).GetComponent<Text>().text;
+        }
+
+        [Fact]
+        public void PickupIndicatorOffersTheTeamsDropsAtTheLocalAvatarsFeet()
+        {
+            using (var client = BattleClient())
+            {
+                var match = InBattle(client);
+                server.transformation.Add(AvatarId, new Transformation { position = new BEPUutilities.Vector3(10, 0, 10) });
+                server.drop.Add(10, new Drop { team = 1 });
+                server.transformation.Add(10, new Transformation { position = new BEPUutilities.Vector3(10.5f, 0, 10) });
+                Receive(match);
+                PickupIndicator.Init(new QueryExecutor(null));
+                var hud = new GameObject("PickupIndicator");
+                var canvasGroup = hud.AddComponent<CanvasGroup>();
+                Child<Image>(hud, "Progress");
+                hud.AddComponent<PickupIndicator>();
+                Engine.Frame();
+                Engine.Frame();
+                Assert.True(GuiManager.Instance.pickupButton.activeSelf); // the pickup button and the prompt show
+                Assert.True(canvasGroup.alpha > 0);
+
+                server.transformation.AddReplace(10, new Transformation { position = new BEPUutilities.Vector3(20, 0, 10) });
+                Receive(match);
+                Engine.Frame();
+                Engine.Frame();
+                Assert.False(GuiManager.Instance.pickupButton.activeSelf);
+            }
+        }
+
+        [Fact]
+        public void SightSpreadsWithTheLocalAvatarsSpread()
+        {
+            using (var client = BattleClient())
+            {
+                var match = InBattle(client);
+                var avatars = Started<AvatarManager>(match);
+                avatars.CreateLocalAvatar();
+                TwoAvatars(match);
+                // the spread is not sent: the client's own ticks work it out, as they do the character sheet
+                match.gamestate.tables.spreadState.Add(AvatarId, new SpreadState { currentSpread = 2 });
+                avatars.FrameUpdate();
+                var hud = new GameObject("Sight");
+                hud.AddComponent<CanvasGroup>();
+                foreach (var side in new[] { "Up", "Down", "Left", "Right" })
+                    foreach (var image in new[] { "Image", "ImageCircle" })
+                        Path<Image>(hud, side + "/" + image);
+                Child<CanvasRenderer>(hud, "OutOfRangeIndicator");
+                hud.AddComponent<Sight>();
+                Engine.Frame();
+                Assert.Equal((28f, -28f), (hud.transform.Find("Up").localPosition.y, hud.transform.Find("Left").localPosition.x));
+                Assert.True(hud.transform.Find("Up/Image").GetComponent<Image>().enabled);
+            }
         }
     }
 }
