@@ -5,6 +5,8 @@ using ES;
 using GameClient;
 using GameClient.Managers;
 using GameClient.Managers.Game;
+using GameClient.Network;
+using GameClient.UI.MainMenu;
 using GameClient.UI.HUD;
 using UnityEngine;
 using UnityEngine.UI;
@@ -315,6 +317,74 @@ namespace Tests.ClientJobs
                 Assert.Equal((28f, -28f), (hud.transform.Find("Up").localPosition.y, hud.transform.Find("Left").localPosition.x));
                 Assert.True(hud.transform.Find("Up/Image").GetComponent<Image>().enabled);
             }
+        }
+
+        [Fact]
+        public void MatchResultWindowShowsTheTeamsTheirPlayersAndTheMatchAward()
+        {
+            using (var client = BattleClient())
+            {
+                var match = InBattle(client);
+                match.localUserID = client.UserId;
+                server.client.AddReplace(ClientId, new Client { team = 1, user = 5 });
+                serverProfiles.account.Add(5, new Account { login = "alice", avatarUrl = "" });
+                serverMatchState.totalScore.Add(ClientId, new ClientScore { score = 12, kills = 3 });
+                serverMatchState.bestScore.Add(ClientId, new ClientScore());
+                serverMatchState.teamScore.Add(1, new TeamScore { score = 7 });
+                serverMatchState.teamScore.Add(2, new TeamScore { score = 3 });
+                Receive(match);
+                MatchResultWindow.Init(new QueryExecutor(null));
+                var hud = MatchResultWindowContent();
+                hud.AddComponent<MatchResultWindow>();
+
+                match.matchResultRecieved = true; // the worker has the match's result
+                Engine.Frame();
+                var scores = hud.transform.Find("MatchResultScoreWindow");
+                Assert.Equal(("Победа!", "7", "3"), (Text(scores.gameObject, "Label"), Text(scores.gameObject, "Team1Score"), Text(scores.gameObject, "Team2Score")));
+                var list = hud.transform.Find("MatchResultWindow/PlayerList1");
+                var line = Enumerable.Range(0, list.childCount).Select(list.GetChild).Single(l => l.gameObject.activeSelf);
+                Assert.Equal(("alice", "12", "3"), (Text(line.gameObject, "Name/Text"), Text(line.gameObject, "Score/Text"), Text(line.gameObject, "Kills/Text")));
+
+                // the lobby's award for the match: the soft currency of its bundle counts up in the window
+                var softCurrency = LobbyNet.instance.Items.item.First(i => i.name == "soft currency");
+                var content = LobbyNet.instance.Items.bundleContent.data.First(c => c.item == softCurrency);
+                var expected = LobbyNet.instance.Items.bundleContent.data.Where(c => c.bundle == content.bundle && c.item == softCurrency)
+                    .Sum(c => Mathf.RoundToInt(c.amount * 2));
+                MatchResultWindow.UpdateAward(new Common.Lobby.Protocol.L2C.MatchAward { matchId = 1,
+                    receivedAwards = new[] { new Common.Lobby.Protocol.L2C.MatchAward.AwardInfo { bundle = content.bundle, amount = 2 } } });
+                Assert.True(client.Run(() => Text(hud, "MatchResultWindow/Award/SoftCurrency") == expected.ToString(), 20));
+            }
+        }
+
+        // what the HUD canvas holds for MatchResultWindow
+        static GameObject MatchResultWindowContent()
+        {
+            var hud = new GameObject("MatchResult");
+            var scores = Child<CanvasGroup>(hud, "MatchResultScoreWindow").gameObject;
+            foreach (var text in new[] { "Label", "Team1Score", "Team2Score" })
+                Child<Text>(scores, text);
+            Child<RectTransform>(scores, "Win");
+            Child<RectTransform>(scores, "Lose");
+            var window = Child<CanvasGroup>(hud, "MatchResultWindow").gameObject;
+            foreach (var group in new[] { "Win/Text", "Lose/Text", "Award/NoSlotsChest", "Award/LoadedChestImageFillZone", "Award/Mask/BackImage",
+                "Award/SoftCurrencyImage", "Award/ExperienceImage", "League", "LeagueWindow", "LevelUp" })
+                Path<CanvasGroup>(window, group);
+            foreach (var list in new[] { "PlayerList1", "PlayerList2" })
+                foreach (var field in new[] { "Score", "Kills", "Name" })
+                    Path<Text>(Path<Image>(window, list + "/PlayerLineTemplate/" + field).gameObject, "Text");
+            foreach (var text in new[] { "Award/SoftCurrency", "Award/Experience", "Award/VIPSoftCurrency", "Award/VIPExperience", "League/CurrentRating",
+                "League/DropRating", "League/RequiredRating", "LeagueWindow/Text", "LevelUp/ReceivedLevelText" })
+                Path<Text>(window, text);
+            foreach (var image in new[] { "League/CurrentLeagueBack/Image", "League/NextLeagueBack/Image", "LeagueWindow/CurrentLeagueImage" })
+                Path<Image>(window, image);
+            Path<CanvasGroup>(window, "LeagueWindow/CurrentLeagueImage");
+            foreach (var button in new[] { "LeagueWindow/Button", "ReturnButton", "LevelUp/GetRewardButton" })
+                Path<Button>(window, button);
+            foreach (var other in new[] { "Award/VIPButton", "Award/AwardWaitText", "LeagueWindow/Congratulations", "LeagueWindow/Leftdown" })
+                Path<RectTransform>(window, other);
+            Path<Slider>(window, "League/ProgressBar");
+            Path<RawImage>(window, "Award/LoadedChestImageFillZone/Icon").gameObject.AddComponent<DownloadableIcon>();
+            return hud;
         }
     }
 }
