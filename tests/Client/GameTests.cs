@@ -1,9 +1,13 @@
 using System.Linq;
+using System.Threading;
 using Common;
 using Common.Game;
 using ES;
 using GameClient;
+using GameClient.Managers;
 using GameClient.Managers.Game;
+using GameClient.Resources;
+using GameClient.UI.MainMenu;
 using GameClient.UI.HUD;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,31 +15,151 @@ using Xunit;
 
 namespace Tests.ClientJobs
 {
-    // Jobs: the in-match managers and HUD read the game state. A GameMatch without its worker thread holds a game state
-    // that receives the server's tables whole through the project's packers, as GameMatchBase applies a full state; the
-    // managers' FrameUpdate and the HUD's Update run as GameMatch.Update and the frame loop run them.
-    [Collection("Unity")]
-    public class GameTests
+    // The in-match side shared by GameTests (managers) and HudTests (HUD): a GameMatch without its worker thread holds a
+    // game state that receives the server's tables whole through the project's packers, as GameMatchBase applies a full
+    // state; the managers' FrameUpdate and the HUD's Update run as GameMatch.Update and the frame loop run them.
+    public abstract class InMatch : System.IDisposable
     {
-        const ulong ClientId = 1, AvatarId = 2;
+        protected const ulong ClientId = 1, AvatarId = 2;
 
         // the server's side of the state
-        readonly GameStateTables server = new GameStateTables();
-        readonly MatchStateTables serverMatchState = new MatchStateTables();
-        readonly UserTables serverProfiles = new UserTables();
+        protected readonly GameStateTables server = new GameStateTables();
+        protected readonly MatchStateTables serverMatchState = new MatchStateTables();
+        protected readonly UserTables serverProfiles = new UserTables();
+        protected readonly AchievementTables serverAchievements = new AchievementTables();
+        // the local avatar's character sheet, which the client works out from the avatar's cards
+        protected CharacterSheetParams sheet = new CharacterSheetParams();
 
-        GameMatch NewMatch()
+        // reset = false: the engine holds a started client (StartedClient) that the match joins
+        protected GameMatch NewMatch(bool reset = true)
         {
-            Engine.Reset();
+            DataPackerGame.Init(false); // as Singleton.Awake does: the actions of the client's own table sets (handles)
+            if (reset)
+                Engine.Reset();
             var match = new GameMatch(new Net());
             match.gamestate = new GameState(new MatchMonitor(), new TableComparer(), new PhyDescTables(), new UserTables(),
                 new ItemTables(), new CardTables(), new MatchStateTables(), new InputActionTables(), new NavAgentTables(),
                 new AchievementTables(), null);
+            match.displayTables = new GameMatch.DisplayTables();
+            match.localInput = new GameMatchBase.LocalInput();
             match.localClientID = ClientId;
             match.localAvatarID = AvatarId;
             server.client.Add(ClientId, new Client { team = 1 });
             server.avatar.Add(AvatarId, new Common.Game.Avatar { client = ClientId, team = 1 });
             return match;
+        }
+
+        // The client started to the main menu (StartedClient) for a battle. The content stand-in has no skin bundles and
+        // serves blanks for the hands' item animations and the effects: the bundles that the match's avatars, zombies and
+        // explosions need are put in the client's own Resources, where ResourceLoader looks first, described (the skins'
+        // head bones, the clips' containers, the explosion's particles).
+        protected static StartedClient BattleClient()
+        {
+            var client = new StartedClient(false);
+            var bundles = new[]
+            {
+                ("default", ResourceType.Skin, ResourceFormat.Animation, ".: UnityEngine.Animator\n" + AvatarManager.AvatarHeadBonePath.Substring(5) + ": UnityEngine.Transform"),
+                (ZombieManager.ZombieAnimation, ResourceType.Skin, ResourceFormat.Animation, ".: UnityEngine.Animator\n" + ZombieManager.ZombieHeadBonePath.Substring(5) + ": UnityEngine.Transform"),
+                ("item_knife_default", ResourceType.HandsItem, ResourceFormat.AnimationClip, ".: GameClient.AnimationBehavior.AnimationClipContainer"),
+                ("item_grenade_default", ResourceType.HandsItem, ResourceFormat.AnimationClip, ".: GameClient.AnimationBehavior.AnimationClipContainer"),
+                ("explosion_grenade", ResourceType.General, ResourceFormat.ParticlesEffect, ".: UnityEngine.ParticleSystem"),
+            };
+            foreach (var bundle in bundles)
+            {
+                var file = System.IO.Path.Combine(Engine.ResourcesPath, "content_android",
+                    ResourceUtility.GetRelativePathForResource(bundle.Item1, bundle.Item2, bundle.Item3) + ".bytes");
+                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+                System.IO.File.WriteAllText(file, bundle.Item4);
+            }
+            client.StartToMainMenu();
+            return client;
+        }
+
+        // What the battle's loading leaves for the match: the skins that SceneManager.Preload loads (and the explosion's
+        // effect, which EffectManager loads as it starts, loaded here before: its loading waits while the local avatar
+        // lives), the HUD canvas of
+        // GuiManager.SceneWasLoaded and the pieces that the managers add to it, and the scene's camera. The prefabs are not
+        // written: registered with what their scripts look for.
+        protected GameMatch InBattle(StartedClient client)
+        {
+            foreach (var bundle in new[] { ("default", ResourceType.Skin, ResourceFormat.Animation), (ZombieManager.ZombieAnimation, ResourceType.Skin,
+                ResourceFormat.Animation), ("explosion_grenade", ResourceType.General, ResourceFormat.ParticlesEffect) })
+            {
+                bool loaded = false;
+                ResourceManager.LoadAssets(ResourceUtility.GetAbsolutePathForResource(GameConfig.ConfigStorage.resourceUrl, bundle.Item1, bundle.Item2,
+                    bundle.Item3), ResourceLoader.Flags.DontDropOnSceneChange, (url, assets) => loaded = true);
+                Assert.True(client.Run(() => loaded, 10));
+            }
+            var match = NewMatch(false);
+            Engine.RegisterPrefab("Prefabs/UI/HUD/Canvas", canvas =>
+            {
+                canvas.AddComponent<Canvas>();
+                foreach (var child in new[] { "GameOverlay", "MiniMap", "KnifeButton", "ShootButton", "AimButton", "FirstAidKitButton", "GrenadeButton", "MobileControlPad" })
+                    Child<RectTransform>(canvas, child);
+                var killMessage = Child<CanvasGroup>(canvas, "KillMessage").gameObject;
+                foreach (var text in new[] { "HatBg/Name", "HealthInfo/Health/Text", "HealthInfo/Armor/Text" })
+                    Path<Text>(killMessage, text);
+                foreach (var icon in new[] { "Weapon", "Pants", "Cap", "Jacket" })
+                    Path<RawImage>(killMessage, "EquipInfo/" + icon + "/Image").gameObject.AddComponent<DownloadableIcon>();
+            });
+            Engine.RegisterPrefab("Prefabs/UI/HUD/NickAbove", nick =>
+            {
+                nick.AddComponent<RectTransform>();
+                Child<Image>(nick, "AllyMarker");
+                var name = Child<CanvasGroup>(nick, "Nick").gameObject;
+                Child<Text>(name, "Name");
+                Child<Image>(name, "YouKilledMarker");
+                foreach (var bar in new[] { "Health", "Armor" })
+                    Child<RectTransform>(Child<RectTransform>(name, bar).gameObject, "Fill");
+                nick.AddComponent<NickAbove>();
+            });
+            foreach (var marker in new[] { "DamageMarker", "MiniMapMarkers/LocalPlayerMarker", "MiniMapMarkers/RemotePlayerFriendMarker", "MiniMapMarkers/RemotePlayerEnemyMarker" })
+                Engine.RegisterPrefab("Prefabs/UI/HUD/" + marker, m =>
+                {
+                    m.AddComponent<RectTransform>();
+                    Child<Image>(m, "Image");
+                });
+            Engine.RegisterPrefab("Prefabs/UI/HUD/DeathMarker", m =>
+            {
+                m.AddComponent<RectTransform>();
+                m.AddComponent<DeathMarker>();
+            });
+            Engine.RegisterPrefab("Prefabs/CameraAnimation", animation => animation.AddComponent<Animator>());
+            GuiManager.Instance.SceneWasLoaded(GameClient.Managers.SceneManager.SceneType.Game);
+            GuiManager.GuiCanvas.gameObject.AddComponent<KillMessage>(); // one of the canvas (KillMessage refuses a second)
+            new GameObject("Camera", typeof(Camera), typeof(PostProcessing));
+            return match;
+        }
+
+        protected const ulong EnemyId = 3;
+
+        // the local avatar and an enemy's ("bob"), with their loadouts, where the display tables put them
+        protected void TwoAvatars(GameMatch match)
+        {
+            server.avatarLoadout.Add(AvatarId, new AvatarLoadout { loadout = 1 });
+            server.avatar.Add(EnemyId, new Common.Game.Avatar { client = 4, team = 2 });
+            server.avatarLoadout.Add(EnemyId, new AvatarLoadout { loadout = 2 });
+            server.client.Add(4, new Client { team = 2, user = 6 });
+            serverProfiles.account.Add(6, new Account { login = "bob", avatarUrl = "" });
+            Receive(match);
+            match.displayTables.transformation.Add(AvatarId, new Transformation());
+            match.displayTables.transformation.Add(EnemyId, new Transformation { position = new BEPUutilities.Vector3(5, 0, 0) });
+        }
+
+        // the managers that GameMatch.Start creates, in its order, as the managers find each other (GetManager)
+        protected static T Started<T>(GameMatch match) where T : Manager
+        {
+            var managers = (System.Collections.Generic.List<Manager>)typeof(GameMatch)
+                .GetField("managers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(match);
+            var manager = (T)System.Activator.CreateInstance(typeof(T), match, new QueryExecutor(null));
+            managers.Add(manager);
+            return manager;
+        }
+
+        // the match is over, as GameMatch.Kill ends it (no worker here): ResourceManager and the HUD no longer see it
+        public void Dispose()
+        {
+            typeof(GameMatch).GetProperty("instance").SetValue(null, null);
         }
 
         static void Receive<T>(T sent, T received) where T : TableSet<T>, new()
@@ -45,20 +169,60 @@ namespace Tests.ClientJobs
             TableSetPacker.UnpackFull(received, new BitPacker(data));
         }
 
-        void Receive(GameMatch match)
+        protected void Receive(GameMatch match)
         {
             Receive(server, match.gamestate.tables);
             Receive(serverMatchState, match.gamestate.matchState);
             Receive(serverProfiles, match.gamestate.profiles);
+            Receive(serverAchievements, match.gamestate.pendingAchievements);
             // the character sheet is not sent: the client works it out from the avatar's cards
-            match.gamestate.tables.characterSheetParams.AddReplace(AvatarId, new CharacterSheetParams());
+            match.gamestate.tables.characterSheetParams.AddReplace(AvatarId, sheet);
         }
 
-        static ulong[] Shown<T>() where T : GameClient.Character
+        protected static ulong[] Shown<T>() where T : GameClient.Character
         {
             return Object.FindObjectsOfType<T>().Select(c => c.id).OrderBy(id => id).ToArray();
         }
 
+        // a child object of the prefab content that an element looks for, with its component
+        protected static T Child<T>(GameObject parent, string name) where T : Component
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent.transform);
+            return child.GetComponent<T>() ?? child.AddComponent<T>();
+        }
+
+        // a descendant by its path (its missing parents made)
+        protected static T Path<T>(GameObject root, string path) where T : Component
+        {
+            foreach (var name in path.Split('/'))
+                root = root.transform.Find(name) != null ? root.transform.Find(name).gameObject : Child<Transform>(root, name).gameObject;
+            return root.GetComponent<T>() ?? root.AddComponent<T>();
+        }
+
+        // frames of the loop until the condition holds (10 s at most)
+        protected static void Frames(System.Func<bool> until)
+        {
+            var end = System.DateTime.Now.AddSeconds(10);
+            while (!until() && System.DateTime.Now < end)
+            {
+                Engine.Frame();
+                Thread.Sleep(2);
+            }
+        }
+
+        // the positions of the copies of a blank prefab (Resources.Load of art that is not here)
+        protected static Vector3[] Clones(string prefab)
+        {
+            return Object.FindObjectsOfType<GameObject>().Where(g => g.name == prefab + "(Clone)").Select(g => g.transform.position)
+                .OrderBy(p => p.x).ToArray();
+        }
+    }
+
+    // Jobs: the in-match managers create and remove their objects as the game state's rows come and go.
+    [Collection("Unity")]
+    public class GameTests : InMatch
+    {
         [Fact]
         public void MineManagerShowsTheMinesOfTheStateAndDropsThemWhenTheyGo()
         {
@@ -80,28 +244,6 @@ namespace Tests.ClientJobs
             mines.FrameUpdate();
             Engine.Frame();
             Assert.Equal(new ulong[] { 11 }, Shown<GameClient.Character>());
-        }
-
-        [Fact]
-        public void HealthWindowShowsTheLocalAvatarsHealthAndArmour()
-        {
-            var match = NewMatch();
-            server.health.Add(AvatarId, new Health { hp = 75, maxHp = 100, ap = 20, maxAp = 50 });
-            Receive(match);
-            HealthWindow.Init(new QueryExecutor(null));
-
-            var hud = new GameObject("Health");
-            foreach (var child in new[] { "HealthImage", "ArmorImage" })
-                new GameObject(child).AddComponent<Image>().transform.SetParent(hud.transform);
-            foreach (var child in new[] { "HealthText", "ArmorText" })
-                new GameObject(child).AddComponent<Text>().transform.SetParent(hud.transform);
-            var window = hud.AddComponent<HealthWindow>();
-            Engine.Frame();
-
-            Assert.True(window.IsVisible);
-            Assert.Equal("75", hud.transform.Find("HealthText").GetComponent<Text>().text);
-            Assert.Equal("20", hud.transform.Find("ArmorText").GetComponent<Text>().text);
-            Assert.Equal(0.4f, hud.transform.Find("ArmorImage").GetComponent<Image>().fillAmount);
         }
 
         [Fact]
@@ -134,67 +276,303 @@ namespace Tests.ClientJobs
         }
 
         [Fact]
-        public void AmmoInClipShowsTheCurrentWeaponsAmmo()
+        public void GrenadeManagerShowsTheFlyingGrenadesWhereTheStatePutsThem()
         {
             var match = NewMatch();
-            server.currentWeapon.Add(AvatarId, new CurrentWeapon { weapon = 30 });
-            server.weaponAmmo.Add(30, new Common.Game.WeaponAmmo { ammoInClip = 17, ammoInInventory = 60 });
-            Receive(match);
-            GameClient.UI.HUD.WeaponAmmo.WeaponAmmoInClip.Init(new QueryExecutor(null));
-            var text = new GameObject("AmmoInClip").AddComponent<Text>();
-            text.gameObject.AddComponent<GameClient.UI.HUD.WeaponAmmo.WeaponAmmoInClip>();
-            Engine.Frame();
-            Assert.Equal("17", text.text);
+            var grenades = new GrenadeManager(match, new QueryExecutor(null));
 
-            server.currentWeapon.Delete(AvatarId);
+            server.grenade.Add(10, new Common.Game.Grenade { owner = AvatarId });
+            server.transformation.Add(10, new Transformation { position = new BEPUutilities.Vector3(1, 2, 3) });
+            server.bodyVelocity.Add(10, new BodyVelocity());
             Receive(match);
+            grenades.FrameUpdate();
+            Assert.Equal(1f, Clones("F1_grenade_tpn").Single().x, 3);
+
+            server.transformation.AddReplace(10, new Transformation { position = new BEPUutilities.Vector3(4, 2, 3) });
+            Receive(match);
+            grenades.FrameUpdate();
+            Assert.Equal(4f, Clones("F1_grenade_tpn").Single().x, 3);
+
+            server.grenade.Delete(10);
+            Receive(match);
+            grenades.FrameUpdate();
             Engine.Frame();
-            Assert.Equal("---", text.text);
+            Assert.Empty(Clones("F1_grenade_tpn"));
         }
 
         [Fact]
-        public void MatchInfoShowsTheTeamsScoresAndTheTimeLeft()
+        public void BeaconManagerShowsTheLocalAvatarsBeaconsAndDropsThemWhenTheyGo()
         {
             var match = NewMatch();
-            var matchState = serverMatchState;
-            matchState.teamScore.Add(1, new TeamScore { score = 7 });
-            matchState.teamScore.Add(2, new TeamScore { score = 3 });
-            match.lastReceivedTime = 300;
-            matchState.matchState.Add(1, new MatchState { matchMode = MatchMode.ACTIVE, matchModeSwitchTime = 300 + 75 * 30 });
+            var beacons = new BeaconManager(match, new QueryExecutor(null));
+
+            server.beacon.Add(10, new Common.Game.Beacon { owner = AvatarId });
+            server.transformation.Add(10, new Transformation());
             Receive(match);
-
-            var hud = new GameObject("MatchInfo");
-            hud.AddComponent<CanvasGroup>();
-            foreach (var child in new[] { "MatchInfoText", "Time", "StartMatchText", "Team1", "Team2" })
-                new GameObject(child).AddComponent<Text>().transform.SetParent(hud.transform);
-            foreach (var team in new[] { "Team1", "Team2" })
-                new GameObject("Text").AddComponent<Text>().transform.SetParent(hud.transform.Find(team));
-            hud.AddComponent<MatchInfo>();
+            beacons.FrameUpdate();
             Engine.Frame();
+            Assert.Equal(new ulong[] { 10 }, Shown<GameClient.Character>());
 
-            Assert.Equal("7", hud.transform.Find("Team1/Text").GetComponent<Text>().text);
-            Assert.Equal("3", hud.transform.Find("Team2/Text").GetComponent<Text>().text);
-            Assert.Equal("01:15", hud.transform.Find("Time").GetComponent<Text>().text);
+            server.beacon.Delete(10);
+            Receive(match);
+            beacons.FrameUpdate();
+            Engine.Frame();
+            Assert.Empty(Shown<GameClient.Character>());
         }
 
         [Fact]
-        public void KillIndicatorFlashesOnTheLocalPlayersKillsOnly()
+        public void PickupManagerShowsTheTeamsDropsAndDropsThemWhenTheyArePickedUp()
         {
             var match = NewMatch();
-            KillIndicator.Init(new QueryExecutor(null));
-            var hud = new GameObject("KillIndicator");
-            var canvasGroup = hud.AddComponent<CanvasGroup>();
-            hud.AddComponent<KillIndicator>();
+            var pickups = new PickupManager(match, new QueryExecutor(null));
 
-            server.deathLog.Add(20, new Common.Game.DeathLog { killerClientId = 4, dmgType = Damage.DamageType.Grenade });
+            server.drop.Add(10, new Drop { type = Drop.DropType.Ammo, team = 1 });
+            server.transformation.Add(10, new Transformation { position = new BEPUutilities.Vector3(5, 0, 0) });
+            server.drop.Add(11, new Drop { type = Drop.DropType.Ammo, team = 2 }); // the other team's
+            server.transformation.Add(11, new Transformation { position = new BEPUutilities.Vector3(7, 0, 0) });
             Receive(match);
-            Engine.Frame();
-            Assert.Equal(0f, canvasGroup.alpha);
+            pickups.FrameUpdate();
+            Assert.Equal(5f, Clones("Drop_box_v2").Single().x, 3);
 
-            server.deathLog.Add(21, new Common.Game.DeathLog { killerClientId = ClientId, dmgType = Damage.DamageType.Grenade });
+            server.drop.Delete(10);
             Receive(match);
+            pickups.FrameUpdate();
             Engine.Frame();
-            Assert.True(canvasGroup.alpha > 0.5f);
+            Assert.Empty(Clones("Drop_box_v2"));
+        }
+
+        [Fact]
+        public void FlinchManagerTurnsTheCameraOnTheLocalAvatarsFlinchesOnly()
+        {
+            var match = NewMatch();
+            var flinches = new FlinchManager(match, new QueryExecutor(null));
+            sheet.flinchAmountPerDamageUnit = 3;
+            sheet.flinchLimit = 30;
+            sheet.flinchSpeed = 3;
+            // the display tables hold the avatar where GameMatch.Update puts it
+            match.displayTables.transformation.Add(AvatarId, new Transformation { rotation = new BEPUutilities.Quaternion(0, 0, 0, 1) });
+            Engine.Frame();
+            Thread.Sleep(20);
+            Engine.Frame(); // a frame's time for the flinch to turn
+
+            server.flinch.Add(10, new Common.Game.Flinch { victim = 3, direction = new BEPUutilities.Vector3(1, 0, 0), damage = 10 });
+            Receive(match);
+            flinches.FrameUpdate();
+            Assert.True(Quaternion.Angle(Quaternion.identity, flinches.Rotate(Quaternion.identity)) < 0.01f);
+
+            server.flinch.Add(11, new Common.Game.Flinch { victim = AvatarId, direction = new BEPUutilities.Vector3(1, 0, 0), damage = 10 });
+            Receive(match);
+            flinches.FrameUpdate();
+            Assert.True(Quaternion.Angle(Quaternion.identity, flinches.Rotate(Quaternion.identity)) > 1f);
+        }
+
+        [Fact]
+        public void WeaponChangeManagerLogsTheStartAndTheEndOfAChange()
+        {
+            var match = NewMatch();
+            var changes = new WeaponChangeManager(match, new QueryExecutor(null));
+            var log = (Common.Debug.Logger)GameMatch.Log;
+            var before = log.LastID;
+
+            server.changingWeapon.Add(AvatarId, new ChangingWeapon { state = ChangingWeapon.State.Hide });
+            Receive(match);
+            changes.FrameUpdate();
+            changes.FrameUpdate();
+            Assert.Equal(before + 1, log.LastID);
+
+            server.changingWeapon.Delete(AvatarId);
+            Receive(match);
+            changes.FrameUpdate();
+            Assert.Equal(before + 2, log.LastID);
+        }
+
+        [Fact]
+        public void AvatarManagerShowsTheAvatarsAndLeavesTheCorpsesOfTheDead()
+        {
+            using (var client = BattleClient())
+            {
+                var match = InBattle(client);
+                var avatars = Started<AvatarManager>(match);
+                avatars.CreateLocalAvatar();
+                TwoAvatars(match);
+                avatars.FrameUpdate();
+                Assert.Equal(AvatarId, avatars.LocalAvatarDescription.id);
+                var enemy = avatars.GetAvatarDescription(EnemyId);
+                Assert.Equal((true, 5f), (enemy.isEnemy, enemy.transform.position.x));
+
+                // the enemy dies: its corpse stays where it fell while the state has it, then goes back to the pool
+                server.avatar.Delete(EnemyId);
+                server.corpse.Add(EnemyId, new Corpse { dmgType = Damage.DamageType.Grenade });
+                Receive(match);
+                avatars.FrameUpdate();
+                Assert.Null(avatars.GetAvatarDescription(EnemyId));
+                Assert.True(enemy.GetComponent<GameClient.Inventory.Loaders.AvatarSkinAnimationLoader>().Animator.GetBool("death"));
+                Assert.Equal(5f, enemy.transform.position.x);
+
+                server.corpse.Delete(EnemyId);
+                Receive(match);
+                avatars.FrameUpdate();
+                Assert.Equal(-136f, enemy.transform.position.y);
+            }
+        }
+
+        [Fact]
+        public void NicknamesAndMiniMapMarkersFollowTheAvatars()
+        {
+            using (var client = BattleClient())
+            {
+                var match = InBattle(client);
+                var managers = new Manager[] { Started<AvatarManager>(match), Started<MiniMapMarkerManager>(match), Started<PlayerNickManager>(match) };
+                match.GetManager<AvatarManager>().CreateLocalAvatar();
+                TwoAvatars(match);
+                foreach (var manager in managers)
+                    manager.FrameUpdate();
+                var nick = match.GetManager<AvatarManager>().GetAvatarDescription(EnemyId).nickAbove;
+                Assert.Equal(("bob", false, true), (nick.Name, nick.IsAlly, nick.gameObject.activeSelf));
+                Assert.Equal(new[] { MiniMapMarker.MarkerType.LocalPlayer, MiniMapMarker.MarkerType.RemotePlayerEnemy }, Markers());
+
+                server.avatar.Delete(EnemyId);
+                Receive(match);
+                foreach (var manager in managers)
+                    manager.FrameUpdate();
+                Engine.Frame();
+                Assert.False(nick.gameObject.activeSelf);
+                Assert.Equal(new[] { MiniMapMarker.MarkerType.LocalPlayer }, Markers());
+            }
+        }
+
+        static MiniMapMarker.MarkerType[] Markers()
+        {
+            return Object.FindObjectsOfType<MiniMapMarker>().Select(m => m.markerType).OrderBy(t => t).ToArray();
+        }
+
+        [Fact]
+        public void ZombieManagerTakesAZombieOfThePoolForEachZombieOfTheState()
+        {
+            using (var client = BattleClient())
+            {
+                var match = InBattle(client);
+                Started<AvatarManager>(match);
+                var zombies = Started<ZombieManager>(match);
+                match.GetManager<AvatarManager>().CreateLocalAvatar();
+
+                server.zombie.Add(20, new Common.Game.Zombie { state = Common.Game.Zombie.State.walkingAmbulant });
+                server.bodyVelocity.Add(20, new BodyVelocity());
+                server.health.Add(20, new Health { hp = 100 });
+                Receive(match);
+                match.displayTables.transformation.Add(20, new Transformation { position = new BEPUutilities.Vector3(3, 0, 4) });
+                zombies.FrameUpdate();
+                var zombie = GameObject.Find("Zombie_20");
+                Assert.Equal((20ul, 3f), (zombie.GetComponent<GameClient.Character>().id, zombie.transform.position.x));
+
+                server.zombie.Delete(20);
+                Receive(match);
+                zombies.FrameUpdate();
+                Assert.Null(GameObject.Find("Zombie_20"));
+            }
+        }
+
+        [Fact]
+        public void EffectManagerShowsTheGrenadeExplosionsOfTheState()
+        {
+            using (var client = BattleClient())
+            {
+                var match = InBattle(client);
+                Started<AvatarManager>(match);
+                var effects = Started<EffectManager>(match);
+
+                server.explosionEffect.Add(40, new ExplosionEffect { position = new BEPUutilities.Vector3(6, 0, 0) });
+                Receive(match);
+                effects.FrameUpdate();
+                Assert.Equal(new[] { new Vector3(6, 0, 0) }, Explosions());
+
+                server.explosionEffect.Delete(40);
+                Receive(match);
+                effects.FrameUpdate();
+                Engine.Frame();
+                Assert.Empty(Explosions());
+            }
+        }
+
+        static Vector3[] Explosions()
+        {
+            return Object.FindObjectsOfType<ParticleSystem>().Select(p => p.transform.position).ToArray();
+        }
+
+        [Fact]
+        public void DamageMarkerManagerShowsWhereTheLocalAvatarIsHitFrom()
+        {
+            using (var client = BattleClient())
+            {
+                var match = InBattle(client);
+                Started<AvatarManager>(match);
+                var damageMarkers = Started<DamageMarkerManager>(match);
+                match.GetManager<AvatarManager>().CreateLocalAvatar();
+
+                server.damageMarker.Add(30, new Common.Game.DamageMarker { avatar = AvatarId, damagePosition = new BEPUutilities.Vector3(0, 0, 10) });
+                server.damageMarker.Add(31, new Common.Game.DamageMarker { avatar = EnemyId });
+                Receive(match);
+                damageMarkers.FrameUpdate();
+                Engine.Frame();
+                Assert.Equal(new ulong[] { 30 }, Object.FindObjectsOfType<GameClient.UI.HUD.DamageMarker>().Select(m => m.Id).ToArray());
+
+                server.damageMarker.Delete(30);
+                Receive(match);
+                damageMarkers.FrameUpdate();
+                Frames(() => Object.FindObjectsOfType<GameClient.UI.HUD.DamageMarker>().Length == 0); // the marker fades out
+                Assert.Empty(Object.FindObjectsOfType<GameClient.UI.HUD.DamageMarker>());
+            }
+        }
+
+        [Fact]
+        public void RewardManagerShowsTheLocalPlayersAwards()
+        {
+            using (var client = BattleClient())
+            {
+                var match = InBattle(client);
+                // the HUD atlas and the award's prefab are not written
+                foreach (var award in new[] { "Headshot", "Kill" })
+                    ResourceManager.hudSprites[award] = new Sprite { name = award };
+                Engine.RegisterPrefab("Prefabs/UI/HUD/Achievement", a =>
+                {
+                    a.AddComponent<RectTransform>();
+                    a.AddComponent<Image>();
+                });
+                var rewards = Started<RewardManager>(match);
+
+                serverAchievements.awardedClient.Add(50, new AwardedClient { client = ClientId });
+                serverAchievements.headShot.Add(50, new HeadShot());
+                serverAchievements.awardedClient.Add(51, new AwardedClient { client = 4 });
+                serverAchievements.kill.Add(51, new Kill());
+                Receive(match);
+                Engine.Frame();
+                rewards.FrameUpdate();
+                Assert.Equal(new[] { "Headshot" }, GuiManager.GuiCanvas.GetComponentsInChildren<Image>().Select(i => i.name).ToArray());
+            }
+        }
+
+        [Fact]
+        public void KickManagerShowsTheKickWindowAndLeavesForTheMenuAtTheKicksTime()
+        {
+            using (var client = BattleClient())
+            {
+                var match = InBattle(client);
+                var kick = Started<KickManager>(match);
+                var window = new GameObject("KickWindow");
+                Path<Text>(window, "KickMessage/Text");
+                window.AddComponent<KickWindow>();
+
+                server.kickMessage.Add(ClientId, new KickMessage { time = 100 });
+                Receive(match);
+                kick.FrameUpdate();
+                Assert.True(window.transform.Find("KickMessage").gameObject.activeSelf);
+                Assert.Equal(GameClient.Managers.SceneManager.LoadingState.Idle, GameClient.Managers.SceneManager.State);
+
+                match.gamestate.Time = 100;
+                kick.FrameUpdate();
+                Assert.Equal((GameClient.Managers.SceneManager.LoadingState.Loading, GameConfig.ConfigStorage.mainMenuSceneName),
+                    (GameClient.Managers.SceneManager.State, GameClient.Managers.SceneManager.CurrentSceneName));
+            }
         }
     }
 }
