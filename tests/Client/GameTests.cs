@@ -36,10 +36,7 @@ namespace Tests.ClientJobs
             DataPackerGame.Init(false); // as Singleton.Awake does: the actions of the client's own table sets (handles)
             if (reset)
                 Engine.Reset();
-            var match = new GameMatch(new Net());
-            match.gamestate = new GameState(new MatchMonitor(), new TableComparer(), new PhyDescTables(), new UserTables(),
-                new ItemTables(), new CardTables(), new MatchStateTables(), new InputActionTables(), new NavAgentTables(),
-                new AchievementTables(), null);
+            var match = ReceivedState.NewMatch();
             match.displayTables = new GameMatch.DisplayTables();
             match.localInput = new GameMatchBase.LocalInput();
             match.localClientID = ClientId;
@@ -49,30 +46,11 @@ namespace Tests.ClientJobs
             return match;
         }
 
-        // The client started to the main menu (StartedClient) for a battle. The content stand-in has no skin bundles and
-        // serves blanks for the hands' item animations and the effects: the bundles that the match's avatars, zombies and
-        // explosions need are put in the client's own Resources, where ResourceLoader looks first, described (the skins'
-        // head bones, the clips' containers, the explosion's particles).
+        // The client started to the main menu (StartedClient) for a battle; the content stand-in serves the skins, the hands'
+        // item animations and the explosion as described bundles (the skins' head bones, the clips' containers, the particles).
         protected static StartedClient BattleClient()
         {
-            var client = new StartedClient(false);
-            var bundles = new[]
-            {
-                ("default", ResourceType.Skin, ResourceFormat.Animation, ".: UnityEngine.Animator\n" + AvatarManager.AvatarHeadBonePath.Substring(5) + ": UnityEngine.Transform"),
-                (ZombieManager.ZombieAnimation, ResourceType.Skin, ResourceFormat.Animation, ".: UnityEngine.Animator\n" + ZombieManager.ZombieHeadBonePath.Substring(5) + ": UnityEngine.Transform"),
-                ("item_knife_default", ResourceType.HandsItem, ResourceFormat.AnimationClip, ".: GameClient.AnimationBehavior.AnimationClipContainer"),
-                ("item_grenade_default", ResourceType.HandsItem, ResourceFormat.AnimationClip, ".: GameClient.AnimationBehavior.AnimationClipContainer"),
-                ("explosion_grenade", ResourceType.General, ResourceFormat.ParticlesEffect, ".: UnityEngine.ParticleSystem"),
-            };
-            foreach (var bundle in bundles)
-            {
-                var file = System.IO.Path.Combine(Engine.ResourcesPath, "content_android",
-                    ResourceUtility.GetRelativePathForResource(bundle.Item1, bundle.Item2, bundle.Item3) + ".bytes");
-                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
-                System.IO.File.WriteAllText(file, bundle.Item4);
-            }
-            client.StartToMainMenu();
-            return client;
+            return new StartedClient();
         }
 
         // What the battle's loading leaves for the match: the skins that SceneManager.Preload loads (and the explosion's
@@ -162,19 +140,12 @@ namespace Tests.ClientJobs
             typeof(GameMatch).GetProperty("instance").SetValue(null, null);
         }
 
-        static void Receive<T>(T sent, T received) where T : TableSet<T>, new()
-        {
-            var data = new byte[1 << 16];
-            TableSetPacker.PackFull(sent, new BitPacker(data));
-            TableSetPacker.UnpackFull(received, new BitPacker(data));
-        }
-
         protected void Receive(GameMatch match)
         {
-            Receive(server, match.gamestate.tables);
-            Receive(serverMatchState, match.gamestate.matchState);
-            Receive(serverProfiles, match.gamestate.profiles);
-            Receive(serverAchievements, match.gamestate.pendingAchievements);
+            ReceivedState.Receive(server, match.gamestate.tables);
+            ReceivedState.Receive(serverMatchState, match.gamestate.matchState);
+            ReceivedState.Receive(serverProfiles, match.gamestate.profiles);
+            ReceivedState.Receive(serverAchievements, match.gamestate.pendingAchievements);
             // the character sheet is not sent: the client works it out from the avatar's cards
             match.gamestate.tables.characterSheetParams.AddReplace(AvatarId, sheet);
         }
@@ -252,6 +223,20 @@ namespace Tests.ClientJobs
             var match = NewMatch();
             serverProfiles.account.Add(5, new Account { login = "alice", avatarUrl = "" });
             serverProfiles.account.Add(6, new Account { login = "bob", avatarUrl = "" });
+            var content = DeathLogLines();
+            var manager = new DeathLogManager(match, new QueryExecutor(null));
+
+            server.deathLog.Add(20, new Common.Game.DeathLog { killerUserId = 5, victimUserId = 6 });
+            Receive(match);
+            manager.FrameUpdate();
+
+            var lines = content.GetComponentsInChildren<DeathLogEntry>();
+            Assert.Contains(lines, l => l.GetComponentInChildren<Text>().text == "alice > bob");
+        }
+
+        // the HUD's death log with the lines of its content
+        static GameObject DeathLogLines()
+        {
             var log = new GameObject("DeathLog");
             var content = new GameObject("Content");
             content.transform.SetParent(log.transform);
@@ -265,14 +250,35 @@ namespace Tests.ClientJobs
                 line.AddComponent<DeathLogEntry>();
             }
             log.AddComponent<GameClient.UI.HUD.DeathLog>();
-            var manager = new DeathLogManager(match, new QueryExecutor(null));
+            return content;
+        }
 
-            server.deathLog.Add(20, new Common.Game.DeathLog { killerUserId = 5, victimUserId = 6 });
-            Receive(match);
-            manager.FrameUpdate();
+        // Job: the kill message. The local player's death in the death log (DeathLogManager) shows who killed him
+        // (KillMessage with KillerInfo: the killer's name, health and weapon) and gives the death camera its killer.
+        [Fact]
+        public void KillMessageShowsTheKillerOfTheLocalPlayer()
+        {
+            using (var client = BattleClient())
+            {
+                var match = InBattle(client);
+                var deathLog = Started<DeathLogManager>(match);
+                Started<AvatarManager>(match);
+                KillerInfo.Init(new QueryExecutor(null)); // as GameMatch.Start does
+                DeathLogLines();
+                Equip(match, "glock", 40, 42, EquipmentSlot.SecondaryWeapon);
+                server.currentWeapon.Add(EnemyId, new CurrentWeapon { weapon = 42 });
+                server.health.Add(EnemyId, new Health { hp = 80, maxHp = 100, ap = 5, maxAp = 50 });
+                server.deathLog.Add(20, new Common.Game.DeathLog { killerAvatarId = EnemyId, killerUserId = 6, victimClientId = ClientId });
+                TwoAvatars(match);
+                deathLog.FrameUpdate();
 
-            var lines = content.GetComponentsInChildren<DeathLogEntry>();
-            Assert.Contains(lines, l => l.GetComponentInChildren<Text>().text == "alice > bob");
+                var message = GuiManager.GuiCanvas.transform.Find("KillMessage");
+                Assert.True(message.gameObject.activeSelf);
+                Assert.Equal(("bob", "80/100", "5/50"), (message.Find("HatBg/Name").GetComponent<Text>().text,
+                    message.Find("HealthInfo/Health/Text").GetComponent<Text>().text, message.Find("HealthInfo/Armor/Text").GetComponent<Text>().text));
+                Assert.Equal(EnemyId, typeof(AvatarManager).GetField("killerId", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .GetValue(match.GetManager<AvatarManager>()));
+            }
         }
 
         [Fact]
@@ -366,24 +372,59 @@ namespace Tests.ClientJobs
             Assert.True(Quaternion.Angle(Quaternion.identity, flinches.Rotate(Quaternion.identity)) > 1f);
         }
 
+        // Job: weapon change. Each avatar holds its current weapon (currentWeapon, one of its equipped items): the enemy's
+        // other weapon is hidden, and the local avatar's first-person weapon follows (AvatarManager.SetLocalAvatarCurrentWeapon).
         [Fact]
-        public void WeaponChangeManagerLogsTheStartAndTheEndOfAChange()
+        public void WeaponChangeManagerShowsTheCurrentWeaponOfEachAvatar()
         {
-            var match = NewMatch();
-            var changes = new WeaponChangeManager(match, new QueryExecutor(null));
-            var log = (Common.Debug.Logger)GameMatch.Log;
-            var before = log.LastID;
+            using (var client = BattleClient())
+            {
+                var match = InBattle(client);
+                var managers = new Manager[] { Started<AvatarManager>(match), Started<WeaponChangeManager>(match) };
+                match.GetManager<AvatarManager>().CreateLocalAvatar();
+                ulong glock = Equip(match, "glock", 40, 42, EquipmentSlot.SecondaryWeapon), mp5 = Equip(match, "mp5", 41, 43, EquipmentSlot.PrimaryWeapon);
+                server.currentWeapon.Add(AvatarId, new CurrentWeapon { weapon = 41 });
+                server.currentWeapon.Add(EnemyId, new CurrentWeapon { weapon = 42 });
+                TwoAvatars(match);
+                managers[0].FrameUpdate();
+                // the enemy came from the default pool (its loadout's pool is made for its next life): its weapons as
+                // the loadout's pool gives them
+                var enemy = match.GetManager<AvatarManager>().GetAvatarDescription(EnemyId);
+                foreach (var id in new[] { glock, mp5 })
+                {
+                    var weapon = enemy.gameObject.AddComponent<GameClient.Player.WeaponDescription>();
+                    (weapon.id, weapon.weaponLoader) = (id, enemy.gameObject.AddComponent<GameClient.Inventory.Loaders.ThirdPersonWeaponLoader>());
+                    enemy.weaponDescriptions.Add(weapon);
+                }
+                managers[1].FrameUpdate();
+                Assert.Equal(new[] { glock }, Held(enemy.weaponDescriptions));
+                Assert.Equal(new[] { mp5 }, Held(match.GetManager<AvatarManager>().LocalAvatarDescription.GetComponents<GameClient.Player.WeaponDescription>()));
 
-            server.changingWeapon.Add(AvatarId, new ChangingWeapon { state = ChangingWeapon.State.Hide });
-            Receive(match);
-            changes.FrameUpdate();
-            changes.FrameUpdate();
-            Assert.Equal(before + 1, log.LastID);
+                server.currentWeapon.AddReplace(EnemyId, new CurrentWeapon { weapon = 43 });
+                server.currentWeapon.AddReplace(AvatarId, new CurrentWeapon { weapon = 40 });
+                Receive(match);
+                foreach (var manager in managers)
+                    manager.FrameUpdate();
+                Assert.Equal(new[] { mp5 }, Held(enemy.weaponDescriptions));
+                Assert.Equal(new[] { glock }, Held(match.GetManager<AvatarManager>().LocalAvatarDescription.GetComponents<GameClient.Player.WeaponDescription>()));
+            }
+        }
 
-            server.changingWeapon.Delete(AvatarId);
-            Receive(match);
-            changes.FrameUpdate();
-            Assert.Equal(before + 2, log.LastID);
+        // the catalogue's weapon equipped by the local avatar (as equipped item localId) and by the enemy (enemyId)
+        ulong Equip(GameMatch match, string name, ulong localId, ulong enemyId, EquipmentSlot slot)
+        {
+            var items = GameClient.Network.LobbyNet.instance.Items.item;
+            var id = items.First(c => c.name == name);
+            match.gamestate.items.item.AddReplace(id, items.GetCopy(id));
+            server.equippedItem.Add(localId, new EquippedItem { avatar = AvatarId, item = id, slot = slot });
+            server.equippedItem.Add(enemyId, new EquippedItem { avatar = EnemyId, item = id, slot = slot });
+            return id;
+        }
+
+        // the weapons in the hands: those enabled
+        static ulong[] Held(System.Collections.Generic.IEnumerable<GameClient.Player.WeaponDescription> weapons)
+        {
+            return weapons.Where(w => w.id != 0 && w.WeaponEnabled).Select(w => w.id).ToArray();
         }
 
         [Fact]

@@ -6,7 +6,7 @@ using GameClient;
 namespace Tests.ClientJobs
 {
     // A GameMatch without its worker thread whose game state receives the server's tables whole through the project's
-    // packers, as GameMatchBase applies a full state (as GameTests builds its matches).
+    // packers, as GameMatchBase applies a full state.
     static class ReceivedState
     {
         public static GameMatch NewMatch()

@@ -76,7 +76,7 @@ namespace GameClient.Managers.Game
 	        var logEntry = gsTs.deathLog.GetCopy(addId);
 	        if (logEntry.victimClientId == gameMatch.localClientID)
 	        {
-	          gameMatch.GetAvatarManager().SetKillerId(logEntry.killerAvatarId);
+	          gameMatch.GetManager<AvatarManager>().SetKillerId(logEntry.killerAvatarId);
 	          UI.HUD.KillMessage.ShowKillMessage(new UI.HUD.KillerInfo(gameMatch.gamestate, logEntry));
 	        }
 	      });

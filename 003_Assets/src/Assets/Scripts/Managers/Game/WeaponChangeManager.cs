@@ -44,7 +44,7 @@ namespace GameClient.Managers.Game
 				GameMatch.Log.Trace(LogTag.GAME, "weapon change ended", deleted.ids[i]);
 			}
 
-			var avatarManager = gameMatch.GetAvatarManager();
+			var avatarManager = gameMatch.GetManager<AvatarManager>();
 			var currentWeapon = gamestate.tables.currentWeapon;
 			var equippedItem = default(EquippedItem);
 			for (int i = 0; i < currentWeapon.count; i++)
