@@ -2,7 +2,8 @@
 // catalogue built in memory (currencies, experience and levels, upgrade points and arsenal groups, a few weapons and
 // clothes with their shop bundles, prices, upgrades and repair costs, a leasable weapon, a consumable, materials,
 // extractor slots and a chest that extracts, chest packs of the store, the premium subscription, the match awards
-// and kill rewards, the default item set of new players, the leagues with their awards, the weapon state cards).
+// and kill rewards, the default item set of new players, the leagues with their awards, the weapon state cards, the base
+// character sheet card).
 using Common;
 
 namespace Servers
@@ -17,6 +18,8 @@ namespace Servers
 		public readonly ulong hardCurrency, softCurrency, experience, level;
 		// the award bundles of a match (LobbyServer.MatchEnded)
 		public readonly ulong victoryAward, defeatAward, killAward;
+		// the base character sheet card of the avatars (GameServerMatch)
+		public readonly ulong characterSheet;
 		ulong lastId;
 
 		public Catalogue()
@@ -157,6 +160,23 @@ namespace Servers
 			cards.card.Add(++lastId, new Card { name = PossessionHealthInfo.WEAPON_BRANDNEW_CARD_NAME });
 			cards.card.Add(++lastId, new Card { name = PossessionHealthInfo.WEAPON_WORN_CARD_NAME });
 			cards.card.Add(++lastId, new Card { name = PossessionHealthInfo.WEAPON_BROKEN_CARD_NAME });
+
+			// the base character sheet: a 1.57 m tall avatar with 100 health and endurance, plain speeds, FOVs and weapon range
+			characterSheet = ++lastId;
+			cards.card.Add(characterSheet, new Card { name = "character_sheet_default" });
+			cards.baseCharacterSheetName.Add(characterSheet, new BaseCharacterSheetName { name = "default" });
+			cards.baseCharacterSheetParams.Add(characterSheet, new CharacterSheetParams
+			{
+				health = 100, endurance = 100, enduranceRegen = 10, enduranceDepletionRun = 10, enduranceRequiredToRun = 10,
+				avatarHeight = 1.57f, avatarHeightChangeSpeed = 1,
+				speedLimitForward = 6, speedLimitBackward = 4, speedLimitSide = 4, speedLimitForwardAim = 3, speedLimitBackwardAim = 2, speedLimitSideAim = 2,
+				defaultWorldCameraFov = 60, aimWorldCameraFov = 45, weaponMaxDistance = 100, bulletsPerShot = 1,
+				flinchAmountPerDamageUnit = 0.1f, flinchSpeed = 10, flinchLimit = 5, seeAllyTraps = 1
+			});
+
+			// a version other than that of a new table set (1): the match's main thread copies the worker's items and cards
+			// only when their versions differ (GameState.CopyTables), and the worker takes the lobby's
+			items.Version = cards.Version = 2;
 		}
 
 		public ulong League

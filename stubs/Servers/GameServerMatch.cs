@@ -152,18 +152,35 @@ namespace Servers
 			return player;
 		}
 
-		// the avatar of a player with its loadout and weapon, on the ground at the origin (on a RESPAWN command when respawn is allowed)
+		// the avatar of a player with its loadout, the items equipped in it, its character sheet card and its weapon (the
+		// equipped primary, else secondary, weapon), on the ground at the origin (on a RESPAWN command when respawn is allowed)
 		void Spawn(Player player)
 		{
 			var avatar = tables.gameEntity.Next();
-			var weapon = tables.gameEntity.Next();
 			tables.avatar.Add(avatar, new Avatar { client = player.client, team = 1 });
 			if (player.profile.loadout.count > 0)
-				tables.avatarLoadout.Add(avatar, new AvatarLoadout { loadout = player.profile.loadout.ids[0] });
+			{
+				var loadout = player.profile.loadout.ids[0];
+				tables.avatarLoadout.Add(avatar, new AvatarLoadout { loadout = loadout });
+				var possession = new Possession();
+				for (int i = 0; i < player.profile.equipped.count; i++)
+				{
+					var equipped = player.profile.equipped.data[i];
+					if (equipped.loadout == loadout && player.profile.possession.TryGetCopy(equipped.possession, ref possession))
+						tables.equippedItem.Add(tables.gameEntity.Next(), new EquippedItem { avatar = avatar, item = possession.item, slot = equipped.slot });
+				}
+			}
+			var weapon = tables.equippedItem.First(e => e.avatar == avatar && e.slot == EquipmentSlot.PrimaryWeapon);
+			if (weapon == 0)
+				weapon = tables.equippedItem.First(e => e.avatar == avatar && e.slot == EquipmentSlot.SecondaryWeapon);
+			if (weapon == 0)
+				weapon = tables.gameEntity.Next();
+			var sheet = lobby.catalogue.cards.baseCharacterSheetParams.GetCopy(lobby.catalogue.characterSheet);
+			tables.characterSheet.Add(avatar, new CharacterSheet { card = lobby.catalogue.characterSheet });
 			tables.character.Add(avatar, new Character());
 			tables.transformation.Add(avatar, new Transformation { position = new Vector3(0, 0, 0), rotation = new Quaternion(0, 0, 0, 1) });
 			tables.look.Add(avatar, new Look { dir = new Vector3(0, 0, 1), rotation = new Quaternion(0, 0, 0, 1) });
-			tables.health.Add(avatar, new Health { hp = 100, maxHp = 100 });
+			tables.health.Add(avatar, new Health { hp = (int)sheet.health, maxHp = (int)sheet.health });
 			tables.bodyVelocity.Add(avatar, new BodyVelocity());
 			tables.barrelDirection.Add(avatar, new BarrelDirection { gunDirection = new Vector3(0, 0, 1), gunHeight = 1.6f });
 			tables.weapon.Add(weapon, new Common.Game.Weapon { owner = avatar });
@@ -173,14 +190,16 @@ namespace Servers
 			player.avatar = avatar;
 		}
 
-		// the avatar and its weapon leave the match field
+		// the avatar, its equipped items and its weapon leave the match field
 		void Remove(Player player)
 		{
 			var weapon = tables.currentWeapon.GetCopy(player.avatar).weapon;
 			tables.weapon.Delete(weapon);
 			tables.weaponAmmo.Delete(weapon);
-			foreach (var table in new ITable[] { tables.avatar, tables.avatarLoadout, tables.character, tables.transformation, tables.look, tables.health, tables.bodyVelocity, tables.barrelDirection, tables.currentWeapon })
+			foreach (var table in new ITable[] { tables.avatar, tables.avatarLoadout, tables.characterSheet, tables.character, tables.transformation, tables.look, tables.health, tables.bodyVelocity, tables.barrelDirection, tables.currentWeapon })
 				table.Delete(player.avatar);
+			var avatar = player.avatar;
+			tables.equippedItem.RemoveAll(e => e.avatar == avatar);
 			player.avatar = 0;
 		}
 

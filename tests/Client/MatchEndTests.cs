@@ -1,5 +1,6 @@
 using System;
 using GameClient;
+using GameClient.Inventory.Controllers;
 using GameClient.Network;
 using GameClient.UI.HUD;
 using GameClient.UI.MainMenu;
@@ -41,8 +42,17 @@ namespace Tests.ClientJobs
                 Assert.Equal(match.localClientID, match.gamestate.tables.avatar.GetCopy(match.localAvatarID).client);
                 Assert.True(client.Run(() => match.GetAvatarManager().LocalAvatarCamera != null, 2));
 
+                // лист персонажа: параметры карты листа, которую прислал сервер, ствол по взгляду, оружие от первого лица
+                var tables = match.gamestate.tables;
+                var avatar = match.localAvatarID;
+                var card = tables.characterSheet.GetCopy(avatar).card;
+                Assert.Equal(match.gamestate.cards.baseCharacterSheetParams.GetCopy(card).avatarHeight, tables.characterSheetParams.GetCopy(avatar).avatarHeight);
+                Assert.Equal(tables.look.GetCopy(avatar).dir, tables.barrelDirection.GetCopy(avatar).gunDirection);
+                Assert.True(client.Run(() => match.GetAvatarManager().LocalAvatarDescription.GetComponent<CameraAimController>().weaponLoader != null, 2));
+
                 // конец боя: результат у GameMatch, окно результата HUD показывает счёт команд, его кнопка ведёт в меню
                 Assert.True(client.Run(() => match.IsFinished(), 15));
+                Assert.False(match.gamestate.tables.characterSheetParams.Exists(avatar));
                 var window = Object.FindObjectOfType<MatchResultWindow>().transform;
                 Assert.True(client.Run(() => window.Find("MatchResultScoreWindow").gameObject.activeSelf, 2));
                 window.Find("MatchResultWindow/ReturnButton").GetComponent<Button>().onClick.Invoke();
@@ -88,6 +98,8 @@ namespace Tests.ClientJobs
                 Make(canvas, "MiniMap", typeof(RectTransform));
                 Make(canvas, "MiniMap/MiniMapImage", typeof(RectTransform), typeof(RawImage), typeof(MiniMapImage));
                 canvas.AddComponent<StartMatch>();
+                Make(canvas, "PickupIndicator/Progress", typeof(Image));
+                Make(canvas, "PickupIndicator", typeof(CanvasGroup), typeof(PickupIndicator));
                 for (int i = 0; i < 3; i++)
                 {
                     Make(canvas, "DeathLog/Content/Line" + i + "/Killer", typeof(Text));

@@ -120,5 +120,48 @@ namespace Common.Game
         {
             return gs => gs.inputActions.inputAction.Clear();
         }
+
+        // параметры персонажа аватаров: базовые параметры карты его листа персонажа (сервер присылает только карту)
+        [ProcessorMaker(ProcessorName.PROCESSOR_CHARACTER_SHEET_PARAMS)]
+        public static Action<GameState> MakeProcessorCharacterSheetParams(QueryExecutor queryExecutor)
+        {
+            return gs =>
+            {
+                var sheets = gs.tables.characterSheet;
+                var sheetParams = new CharacterSheetParams();
+                gs.tables.characterSheetParams.Clear();
+                for (int i = 0; i < sheets.count; i++)
+                {
+                    if (gs.cards.baseCharacterSheetParams.TryGetCopy(sheets.data[i].card, ref sheetParams))
+                        gs.tables.characterSheetParams.Add(sheets.ids[i], ref sheetParams);
+                }
+            };
+        }
+
+        // направление ствола аватаров: по взгляду, с высоты аватара (avatarHeight его параметров) над его положением
+        [ProcessorMaker(ProcessorName.PROCESSOR_BARREL_DIRECTION)]
+        public static Action<GameState> MakeProcessorBarrelDirection(QueryExecutor queryExecutor)
+        {
+            return gs =>
+            {
+                var looks = gs.tables.look;
+                var transformation = new Transformation();
+                gs.tables.barrelDirection.Clear();
+                for (int i = 0; i < looks.count; i++)
+                {
+                    if (!gs.tables.transformation.TryGetCopy(looks.ids[i], ref transformation))
+                        continue;
+                    var sheetParams = new CharacterSheetParams();
+                    gs.tables.characterSheetParams.TryGetCopy(looks.ids[i], ref sheetParams);
+                    var position = transformation.position;
+                    gs.tables.barrelDirection.Add(looks.ids[i], new BarrelDirection
+                    {
+                        gunDirection = looks.data[i].dir,
+                        gunHeight = sheetParams.avatarHeight,
+                        gunPosition = new BEPUutilities.Vector3(position.X, position.Y + sheetParams.avatarHeight, position.Z)
+                    });
+                }
+            };
+        }
     }
 }
