@@ -182,7 +182,7 @@ namespace Servers
 			tables.look.Add(avatar, new Look { dir = new Vector3(0, 0, 1), rotation = new Quaternion(0, 0, 0, 1) });
 			tables.health.Add(avatar, new Health { hp = (int)sheet.health, maxHp = (int)sheet.health });
 			tables.bodyVelocity.Add(avatar, new BodyVelocity());
-			tables.barrelDirection.Add(avatar, new BarrelDirection { gunDirection = new Vector3(0, 0, 1), gunHeight = 1.6f });
+			tables.barrelDirection.Add(avatar, new BarrelDirection { gunDirection = new Vector3(0, 0, 1), gunHeight = sheet.avatarHeight });
 			tables.weapon.Add(weapon, new Common.Game.Weapon { owner = avatar });
 			tables.weaponAmmo.Add(weapon, new WeaponAmmo { ammoInClip = ClipSize, ammoInInventory = InventoryAmmo });
 			tables.currentWeapon.Add(avatar, new CurrentWeapon { weapon = weapon });
