@@ -62,7 +62,8 @@ namespace Tests.ClientJobs
         public void ListGameServers()
         {
             LobbyNet.instance.GetGameServers();
-            Run(() => false, 0.5);
+            var pingees = typeof(Pinger).GetField("pingees", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Run(() => pingees.GetValue(UnityEngine.Object.FindObjectOfType<Pinger>()) != null, 10);
         }
 
         public bool Run(Func<bool> until, double seconds)

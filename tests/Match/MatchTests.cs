@@ -13,6 +13,7 @@ namespace Tests.MatchJobs
 	// and reload reach the server's state and come back, and at the match settings' end MatchResult arrives and the
 	// lobby has ended the battle. The worker's physics and lobby parts are left out here: the match is driven by a
 	// GameMatchBase with the worker's command processor.
+	[Collection("Match")] // one at a time: both init the static protocol packers
 	public class MatchTests
 	{
 		class Match : GameMatchBase

@@ -14,6 +14,7 @@ namespace Tests.MatchJobs
 	// and content stand-ins on free loopback ports: it builds the scene's physics from the .bepu and its processors,
 	// connects through Net, the state arrives, the respawn command brings the local avatar, /match/info/,
 	// /processors/list/ and /state/time/ answer, and at the match settings' end the result arrives.
+	[Collection("Match")] // one at a time: both init the static protocol packers
 	public class WorkerTests
 	{
 		static bool Until(GameMatchWorker worker, Func<bool> done, int ms)
