@@ -4,6 +4,7 @@ using Common;
 using Common.Game;
 using ES;
 using GameClient;
+using GameClient.Audio;
 using GameClient.Managers;
 using GameClient.Managers.Game;
 using GameClient.Resources;
@@ -538,6 +539,41 @@ namespace Tests.ClientJobs
         static Vector3[] Explosions()
         {
             return Object.FindObjectsOfType<ParticleSystem>().Select(p => p.transform.position).ToArray();
+        }
+
+        // Job: the shot effects. A shot of the state (weaponShotEffect) flashes at the muzzle of the shooter's current weapon
+        // (a flash of the pool that WeaponShotEffectPoolLoader makes from the weapon's description) and is heard through the
+        // first-person shooting group; the flash goes back to its pool after the weapon's shot effect time. The weapon, its
+        // sound and its flash are those that the battle's loading loads (SceneManager's weapon preload, mp5 among them):
+        // ResourceManager holds new loads while the local avatar lives. (weaponHitEffect, the hits' decals, blood and
+        // tracers, is not sent and nothing in the client makes it.)
+        [Fact]
+        public void EffectManagerShowsTheShotsOfTheState()
+        {
+            using (var client = BattleClient())
+            {
+                Assert.True(client.Run(() => GameClient.Managers.SceneManager.loadingWeapons.All(w => w.GetComponent<GameClient.Inventory.Loaders.WeaponEffectsLoader>().IsDone), 20));
+                var match = InBattle(client);
+                var avatars = Started<AvatarManager>(match);
+                var effects = Started<EffectManager>(match);
+                avatars.CreateLocalAvatar();
+                Equip(match, "mp5", 41, 43, EquipmentSlot.PrimaryWeapon);
+                server.currentWeapon.Add(AvatarId, new CurrentWeapon { weapon = 41 });
+                TwoAvatars(match);
+                avatars.FrameUpdate();
+                var weapon = avatars.LocalAvatarDescription.GetComponents<GameClient.Player.WeaponDescription>().Single(w => w.id != 0).weaponLoader;
+                Assert.True(client.Run(() => weapon.WeaponShotEffectTransform != null && weapon.GetComponent<GameClient.Inventory.Loaders.WeaponShotEffectPoolLoader>() == null, 10));
+
+                server.weaponShotEffect.Add(50, new WeaponShotEffect { shooter = AvatarId });
+                Receive(match);
+                effects.FrameUpdate();
+                Assert.Single(weapon.WeaponShotEffectTransform.GetComponentsInChildren<ParticleSystem>());
+                var group = MixerGroupManager.GetFirstPersonGroup(MixerGroupManager.Group.Shooting);
+                var sound = Object.FindObjectsOfType<AudioSourcePoolItem>().Single(s => s.source.isPlaying && s.source.outputAudioMixerGroup == group);
+                Assert.Same(AudioClipStore.Add("mp5_shot", ResourceType.Weapon).clips[0], sound.source.clip);
+
+                Assert.True(client.Run(() => weapon.WeaponShotEffectTransform.GetComponentsInChildren<ParticleSystem>().Length == 0, 5));
+            }
         }
 
         [Fact]
