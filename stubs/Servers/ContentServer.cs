@@ -54,6 +54,10 @@ namespace Servers
 				{
 					return;
 				}
+				catch (InvalidOperationException) // stopped before this thread began to listen
+				{
+					return;
+				}
 				new Thread(() => Serve(client)) { IsBackground = true, Name = "content request" }.Start();
 			}
 		}

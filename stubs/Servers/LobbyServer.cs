@@ -219,6 +219,10 @@ namespace Servers
 				{
 					return;
 				}
+				catch (InvalidOperationException) // stopped before this thread began to listen
+				{
+					return;
+				}
 				lock (clients)
 				{
 					clients.Add(client);
