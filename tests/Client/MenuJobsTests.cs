@@ -401,5 +401,55 @@ namespace Tests.ClientJobs
             Assert.Equal(level + 1, user.UserLevel);
             Assert.Contains(received, item => item != ItemsManager.Instance.LevelId);
         }
+
+        // Job: quit: the settings panel's exit button asks through the menu's messages window, and its Yes calls
+        // Application.Quit (the stand-in records it; Host's frame loop stops on it). The menu scene's SettingsPanel,
+        // MessengerPanel and options button are not written: the test makes what the views bind. MainMenuView binds its
+        // panels in Awake only from the whole menu scene, so the test gives it the messages panel (protected setter).
+        [Fact]
+        public void QuitAskedByTheExitButtonAndDone()
+        {
+            var messagesPanel = new GameObject("MessengerPanel");
+            messagesPanel.AddComponent<CanvasGroup>();
+            messagesPanel.AddComponent<Button>();
+            var back = Child(messagesPanel, "MessageBackImage");
+            Child(back, "Text").AddComponent<Text>();
+            var header = Child(back, "HeaderText").AddComponent<Text>();
+            var container = Child(back, "ButtonsContainer").transform;
+            var prefab = Child(Child(messagesPanel, "ButtonsPool"), "Button");
+            prefab.AddComponent<Button>();
+            Child(prefab, "Text").AddComponent<Text>();
+            var messagesView = typeof(MainMenuView).GetProperty("MessagesPanelView");
+            messagesView.SetValue(MainMenuApplication.Instance.View, messagesPanel.AddComponent<MessagesPanelView>());
+
+            var options = Child(MainMenuApplication.Instance.gameObject, "TopPanelBg");
+            Child(options, "OptionsButton").AddComponent<Button>();
+            var settings = new GameObject("SettingsPanel");
+            settings.AddComponent<Button>();
+            settings.AddComponent<Animation>();
+            var window = Child(settings, "Window");
+            var fullscreen = Child(window, "Fullscreen");
+            var music = Child(window, "MusicVolume");
+            var sounds = Child(window, "SoundsVolume");
+            Child(fullscreen, "FullscreenSettingsText").AddComponent<Text>();
+            foreach (var toggle in new[] { Child(fullscreen, "FullscreenToggle"), Child(music, "MuteToggle"), Child(sounds, "MuteToggle") })
+                toggle.AddComponent<Toggle>().targetGraphic = toggle.AddComponent<Image>();
+            Child(music, "VolumeSlider").AddComponent<Slider>();
+            Child(sounds, "VolumeSlider").AddComponent<Slider>();
+            var exit = Child(Child(window, "Exit"), "ExitButton").AddComponent<Button>();
+            settings.AddComponent<SettingsPanelView>();
+            Engine.Frame(); // the panel's Start binds its buttons
+
+            exit.onClick.Invoke();
+            Assert.Equal(LocalizationManager.instance.GetLocalizedValue("ApplicationQuitQuestionHeader"), header.text);
+            Assert.Equal(2, container.childCount);
+            Assert.False(Engine.QuitRequested);
+            container.GetChild(0).GetComponent<Button>().onClick.Invoke();
+            Assert.True(Engine.QuitRequested);
+            messagesView.SetValue(MainMenuApplication.Instance.View, null);
+            UnityEngine.Object.Destroy(settings);
+            UnityEngine.Object.Destroy(options);
+            UnityEngine.Object.Destroy(messagesPanel);
+        }
     }
 }
