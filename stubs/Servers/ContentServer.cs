@@ -50,7 +50,7 @@ namespace Servers
 				{
 					return;
 				}
-				catch (ObjectDisposedException)
+				catch (InvalidOperationException) // stopped: disposed, or "Not listening" when Stop came between two accepts
 				{
 					return;
 				}
