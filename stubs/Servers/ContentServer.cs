@@ -54,10 +54,6 @@ namespace Servers
 				{
 					return;
 				}
-				catch (InvalidOperationException) // stopped before this thread began to listen
-				{
-					return;
-				}
 				new Thread(() => Serve(client)) { IsBackground = true, Name = "content request" }.Start();
 			}
 		}

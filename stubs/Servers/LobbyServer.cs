@@ -219,10 +219,6 @@ namespace Servers
 				{
 					return;
 				}
-				catch (InvalidOperationException) // stopped before this thread began to listen
-				{
-					return;
-				}
 				lock (clients)
 				{
 					clients.Add(client);
