@@ -1,11 +1,13 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Common;
 using GameClient.Managers;
 using GameClient.Network;
 using GameClient.Storage;
 using GameClient.UI.MainMenu;
 using GameClient.UI.MainMenu.Views;
+using GameClient.UI.MainMenu.Views.Arsenal;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -450,6 +452,163 @@ namespace Tests.ClientJobs
             UnityEngine.Object.Destroy(settings);
             UnityEngine.Object.Destroy(options);
             UnityEngine.Object.Destroy(messagesPanel);
+        }
+
+        // Job: browse and select arsenal items: a weapon's toggle of the arsenal list (WeaponListView) ->
+        // WeaponsWindowController.OnWeaponButtonClick -> ArsenalWindowView.ShowWeaponSelection -> UpgradeItemPanelView.Show:
+        // the upgrade panel shows the selected weapon's name, level (none while not possessed) and stats. The ak74: the
+        // list leaves out the mp5, which has no arsenal group in the lobby stand-in's catalogue. The menu scene's arsenal
+        // window is not written: the test makes what the views bind. MainMenuView binds it in Awake only from the whole
+        // menu scene (its BindGameObjects stops at the first missing panel), so the test gives it the arsenal view
+        // (protected setter) and joins the arsenal controllers to it as MainMenuApplication.Start does.
+        [Fact]
+        public void ArsenalWeaponSelectedShowsItsInfo()
+        {
+            var weapons = Model.ArsenalPanelModel.WeaponsListModel;
+            weapons.UpdatePossessedWeapons();
+            var ak74 = weapons.FindItemInPossessed(Item("ak74").Id);
+            var arsenal = ArsenalWindow();
+
+            arsenal.GetComponent<ArsenalWindowView>().WeaponsListView.SelectItem(Item("ak74")); // turns the item's toggle on
+            Assert.True(MainMenuApplication.Instance.GetComponent<Animator>().GetBool("ArsenalInfoWindow"));
+            Assert.Equal(LocalizationManager.instance.GetLocalizedValue("ak74"), Label(arsenal, "ItemDescriptionPanel/ItemName"));
+            Assert.Equal(ak74 == null ? "" : ak74.Level.ToRomanString(), Label(arsenal, "ItemDescriptionPanel/Level"));
+            var stats = (EquipItemStats)Item("ak74").Stats[1];
+            Assert.Equal(((int)stats.characteristic1).ToString(), Label(arsenal, "StatsPanel/StatsGrid/characteristic1/current"));
+            CloseArsenalWindow(arsenal);
+        }
+
+        // Job: browse and select arsenal items, clothes: a toggle of the clothes list (ClothesListView) ->
+        // ClothesWindowController.OnClothesSelect -> ArsenalWindowView.ShowClothesSelection -> UpgradeItemPanelView.Show:
+        // the upgrade panel shows the equipped vest with its armour and no level or equip button.
+        [Fact]
+        public void ArsenalClothesSelectedShowsItsInfo()
+        {
+            var clothes = Model.ArsenalPanelModel.ClothesPanelModel;
+            clothes.OnUserInfoRefresh();
+            var vest = clothes.FindItemInPossessed(Item("vest_light").Id);
+            var arsenal = ArsenalWindow();
+
+            arsenal.GetComponent<ArsenalWindowView>().ClothesListView.SelectItem(vest); // turns the item's toggle on
+            Assert.Equal(LocalizationManager.instance.GetLocalizedValue("vest_light"), Label(arsenal, "ItemDescriptionPanel/ItemName"));
+            Assert.Equal("", Label(arsenal, "ItemDescriptionPanel/Level"));
+            var stats = (EquipItemStats)vest.CurrentStats;
+            Assert.Equal(((int)stats.characteristic1).ToString(), Label(arsenal, "StatsPanel/StatsGrid/characteristic1/current"));
+            Assert.False(arsenal.transform.Find("UpgradeItemPanel/Window/ItemDescriptionPanel/EquipButton").gameObject.activeSelf);
+            CloseArsenalWindow(arsenal);
+        }
+
+        // The arsenal window (ArsenalWindowPanel) with what its views bind, woken, joined and started.
+        GameObject ArsenalWindow()
+        {
+            string list = "ArsenalWindow/Weapons/", scroll = list + "WeaponsScrollView/", button = scroll + "ButtonsPrefabsPool/Button/";
+            string lease = scroll + "LeasePrefabsPool/Tab/", group = scroll + "GroupsPrefabsPool/Group/", panel = "UpgradeItemPanel/Window/";
+            string info = panel + "ItemDescriptionPanel/", recipe = panel + "RecipePanel/", icon = ": RawImage, AspectRatioFitter, DownloadableIcon";
+            string clothes = "ArsenalWindow/Clothes/ClothesScrollView/", tab = clothes + "PrefabsPool/Tab/";
+            var lines = new[]
+            {
+                list.TrimEnd('/') + ": WeaponListView, CanvasGroup",
+                list + "Filters/ToggleNormal: Toggle", list + "Filters/ToggleNormal/Label: Text",
+                list + "Filters/ToggleLease: Toggle", list + "Filters/ToggleLease/Label: Text",
+                scroll + "WeaponGroupsGrid: ToggleGroup", scroll + "LeaseWeaponsGrid: ToggleGroup",
+                group.TrimEnd('/') + ": ArsenalGroupView", group + "GroupLockedObj: CanvasGroup", group + "GroupLockedObj/Button: Button",
+                group + "GroupLockedObj/UpgradePointsImage/TextsContainer/UpgradePointsAmount: Text",
+                group + "GroupLockedObj/UpgradePointsImage/TextsContainer/Cost: Text", group + "GroupLockedBg: Image",
+                button + "toggle: Toggle", button + "toggle/CostObj/Text: Text", button + "toggle/Level: Text",
+                button + "toggle/WeaponImgFill/WeaponImg" + icon, button + "toggle/EquippedImg: Image", button + "toggle/RepairImage: Image",
+                button + "toggle/RepairImage/Text: Text", button + "toggle/DecorBg: Image", button + "toggle/UnlockedImg: Image",
+                button + "UpgradeAvailableImg: Image",
+                lease + "toggle: Toggle", lease + "CostObj/Text: Text", lease + "LockedImage: Image", lease + "LockedImage/Text: Text",
+                lease + "IconImgFill/Img" + icon,
+                "ArsenalWindow/Clothes: CanvasGroup", "ArsenalWindow/Clothes/ClothesScrollView: ClothesListView", clothes + "ClothesGrid: ToggleGroup",
+                tab + "toggle: Toggle", tab + "WeaponImgFill/WeaponImg" + icon, tab + "EquippedImg: Image", tab + "CostImg: Image",
+                tab + "CostImg/Text: Text", tab + "LockedImage: Image", tab + "LockedImage/Text: Text", tab + "UnlockedImage: Image", tab + "DecorBg: Image",
+                "ArsenalWindow/Consumables: CanvasGroup", "ArsenalWindow/Consumables/ConsumablesScrollView: ConsumablesListView",
+                "UpgradeItemPanel: UpgradeItemPanelView",
+                info + "ItemName: Text", info + "Level: Text", info + "ItemImageFillZone/Image" + icon, panel + "CloseButton: Button",
+                info + "EquipButton: Button", info + "EquipButton/Text: Text", info + "TextDescription: Text", info + "ConsumableAmountText: Text",
+                info + "FixButton: Button", info + "FixButton/Price: Text", info + "RepairImage/Text: Text", info + "RepairImage/DamageReduce: Text",
+                recipe.TrimEnd('/') + ": EquipItemUpgradeRecipeView", recipe + "UpgradeButton: Button", recipe + "UpgradeButton/Text: Text",
+                recipe + "UpgradeButton/Container/CostText: Text", recipe + "UpgradeButton/Container/Image: Image", recipe + "Header: Text",
+                recipe + "RecipeGrid", recipe + "PrefabsPool/Material: SelectableItemHandler", recipe + "PrefabsPool/Material/ImageFill/Image" + icon,
+                recipe + "PrefabsPool/Material/CounterBg/CounterText: Text",
+                panel + "StatsPanel/StatsGrid: CanvasGroup",
+                panel + "BuyButton: Image, Button", panel + "BuyButton/Text: Text", panel + "BuyButton/CostText: Text",
+                panel + "BuyButton/CostText/HardCurrencyImage: Image", panel + "BuyButton/CostText/SoftCurrencyImage: Image",
+                panel + "TimeLeftText: Text", panel + "TimeLeftImage: Image",
+                panel + "LeaseItemCostObj/CostStatic: Text", panel + "LeaseItemCostObj/PrefabsPool/Cost/Duration: Text",
+                panel + "LeaseItemCostObj/PrefabsPool/Cost/Cost: Text",
+                panel + "SelectLeaseCostObj: Button", panel + "SelectLeaseCostObj/Bg/CloseButton: Button",
+                panel + "SelectLeaseCostObj/PrefabsPool/Option: Button", panel + "SelectLeaseCostObj/PrefabsPool/Option/Duration: Text",
+                panel + "SelectLeaseCostObj/PrefabsPool/Option/Cost: Text",
+                "LockedGroupPanel: LockedGroupPanelView", "StorePanel: StorePanelView",
+                "ChestsPanel: ChestsPanelView, CanvasGroup, Animation", "ChestsPanel/ChestsScrollView/Grid: ToggleGroup",
+                "ChestsPanel/BlackScreen/ScrollBg/ChestPreviewScrollView/Grid", "ChestsPanel/BlackScreen/ScrollBg/ClosePreviewButton: Button",
+                "ChestsPanel/BlackScreen/ScrollBg/Description: Text", "ChestsPanel/BlackScreen/ScrollBg/ChestPreviewScrollView/PrefabsPool/Material",
+                "ChestsPanel/ChestsScrollView/PrefabsPool/Chest/toggle: Toggle", "ChestsPanel/ChestsScrollView/PrefabsPool/Chest/CostImg/Text: Text",
+                "ChestsPanel/ChestsScrollView/PrefabsPool/Chest/ImgFill/Img" + icon, "ChestsPanel/ChestsScrollView/PrefabsPool/Chest/BuyButton: Button",
+            }.Concat(typeof(EquipItemStats).GetProperties().SelectMany(stat => new[]
+            {
+                panel + "StatsPanel/StatsGrid/" + stat.Name + "/current: Text", panel + "StatsPanel/StatsGrid/" + stat.Name + "/name: Text",
+                panel + "StatsPanel/StatsGrid/" + stat.Name + "/DiffTextContainer/difference: Text",
+                panel + "StatsPanel/StatsGrid/" + stat.Name + "/DiffTextContainer/sign: Text", panel + "StatsPanel/StatsGrid/" + stat.Name + "/Image: Image",
+            })).Concat(new[] { "Weapons", "Clothes", "Consumables", "Store" }.SelectMany(bookmark => new[]
+            {
+                "ArsenalWindow/Slots/" + bookmark + ": Toggle", "ArsenalWindow/Slots/Checkmarks/Checkmark" + bookmark + "/slotName: Text",
+            }));
+            var arsenal = Build("ArsenalWindowPanel", lines.ToArray());
+            arsenal.AddComponent<ArsenalWindowView>();
+            // the panels this job does not open stay inactive: their own contents are not made
+            foreach (var closed in new[] { "ArsenalWindow/Consumables", "LockedGroupPanel", "StorePanel" })
+                arsenal.transform.Find(closed).gameObject.SetActive(false);
+            arsenal.SetActive(true);
+            typeof(MainMenuView).GetProperty("ArsenalView").SetValue(MainMenuApplication.Instance.View, arsenal.GetComponent<ArsenalWindowView>());
+            MainMenuApplication.Instance.Controller.ArsenalController.InitReferences();
+            Engine.Frame(); // the views' Start: the lists are filled from the models
+            return arsenal;
+        }
+
+        void CloseArsenalWindow(GameObject arsenal)
+        {
+            MainMenuApplication.Instance.GetComponent<Animator>().SetBool("ArsenalInfoWindow", false);
+            MainMenuApplication.Instance.Controller.OnMalevichButtonClickCallback = null;
+            typeof(MainMenuView).GetProperty("ArsenalView").SetValue(MainMenuApplication.Instance.View, null);
+            var arsenalController = MainMenuApplication.Instance.Controller.ArsenalController;
+            foreach (var controller in new object[] { arsenalController, arsenalController.WeaponsWindowController,
+                arsenalController.ClothesWindowController, arsenalController.UpgradePanelController })
+                controller.GetType().GetField("view", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(controller, null);
+            UnityEngine.Object.DestroyImmediate(arsenal); // at once: the next window's FindObjectOfType finds no old chests panel
+        }
+
+        static string Label(GameObject arsenal, string path)
+        {
+            return arsenal.transform.Find("UpgradeItemPanel/Window/" + path).GetComponent<Text>().text;
+        }
+
+        // Makes the content of a scene's object, inactive until the caller activates it: a line per child,
+        // "path: Type, Type" (types by name; a Selectable gets the Graphic of its object as its target, as the editor gives it).
+        static GameObject Build(string name, params string[] lines)
+        {
+            var root = new GameObject(name);
+            root.SetActive(false);
+            foreach (var line in lines)
+            {
+                var parts = line.Split(':');
+                var child = root.transform;
+                foreach (var part in parts[0].Split('/'))
+                    child = child.Find(part) ?? Child(child.gameObject, part).transform;
+                foreach (var type in parts.Length > 1 ? parts[1].Split(',') : new string[0])
+                    child.gameObject.AddComponent(ComponentType(type.Trim()));
+                foreach (var selectable in child.GetComponents<Selectable>())
+                    selectable.targetGraphic = selectable.targetGraphic ?? child.GetComponent<Graphic>();
+            }
+            return root;
+        }
+
+        static Type ComponentType(string name)
+        {
+            return new[] { typeof(Component).Assembly, typeof(Text).Assembly, typeof(MainMenuView).Assembly }.Distinct()
+                .SelectMany(a => a.GetTypes()).Single(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
         }
     }
 }
