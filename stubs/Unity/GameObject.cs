@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEngine.GameObject: a named holder of components with a transform,
 // active state, scene membership and SendMessage to the methods of all its components.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -271,15 +272,18 @@ namespace UnityEngine
         }
 
         // Копия объекта со всеми компонентами и детьми (как Instantiate у Unity).
-        internal static GameObject Clone(GameObject original, Transform parent)
+        internal static GameObject Clone(GameObject original, Transform parent, Dictionary<Object, Object> copies = null)
         {
+            copies = copies ?? new Dictionary<Object, Object>();
             var copy = new GameObject(parent == null ? original.name + "(Clone)" : original.name, true);
+            copies[original] = copy;
             copy.active = original.active;
             copy.tag = original.tag;
             copy.layer = original.layer;
             if (original.ownTransform is RectTransform)
                 copy.ReplaceTransform(new RectTransform());
             copy.ownTransform.CopyFrom(original.ownTransform);
+            copies[original.ownTransform] = copy.ownTransform;
             if (parent != null)
                 copy.ownTransform.SetParent(parent, false);
             foreach (var c in original.components)
@@ -287,15 +291,47 @@ namespace UnityEngine
                 if (c is Transform || c.destroyed)
                     continue;
                 var cc = c.CloneFor(copy);
+                copies[c] = cc;
                 copy.components.Add(cc);
             }
             foreach (Transform child in original.ownTransform.Children())
-                Clone(child.gameObject, copy.ownTransform);
+                Clone(child.gameObject, copy.ownTransform, copies);
             if (parent == null)
             {
+                foreach (var cc in copies.Values)
+                    if (cc is Component && !(cc is Transform))
+                        Refer(cc, copies);
                 copy.Spawn();
             }
             return copy;
+        }
+
+        // Как у Unity: ссылки копии на объекты внутри оригинала указывают на их копии, списки и массивы у копии свои.
+        private static void Refer(Object component, Dictionary<Object, Object> copies)
+        {
+            for (var type = component.GetType(); type != typeof(Component); type = type.BaseType)
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    var value = field.GetValue(component);
+                    Object copy;
+                    if (value is Object && copies.TryGetValue((Object)value, out copy))
+                        field.SetValue(component, copy);
+                    else if (value is Array && typeof(Object).IsAssignableFrom(field.FieldType.GetElementType()))
+                    {
+                        var array = (Array)((Array)value).Clone();
+                        for (int i = 0; i < array.Length; i++)
+                            if (array.GetValue(i) is Object && copies.TryGetValue((Object)array.GetValue(i), out copy))
+                                array.SetValue(copy, i);
+                        field.SetValue(component, array);
+                    }
+                    else if (value is IList && field.FieldType.IsGenericType && !field.FieldType.IsInterface && typeof(Object).IsAssignableFrom(field.FieldType.GetGenericArguments()[0]))
+                    {
+                        var list = (IList)Activator.CreateInstance(field.FieldType);
+                        foreach (var item in (IList)value)
+                            list.Add(item is Object && copies.TryGetValue((Object)item, out copy) ? copy : item);
+                        field.SetValue(component, list);
+                    }
+                }
         }
 
         private void Spawn()

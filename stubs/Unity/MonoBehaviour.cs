@@ -8,6 +8,13 @@ namespace UnityEngine
         internal bool awoken;
         internal bool started;
 
+        internal override Component CloneFor(GameObject gameObject)
+        {
+            var copy = (MonoBehaviour)base.CloneFor(gameObject);
+            copy.awoken = copy.started = false; // a copy wakes and starts as a new object, as in Unity
+            return copy;
+        }
+
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Engine.StartCoroutine(this, routine);
