@@ -61,8 +61,9 @@ namespace Servers
 			for (int slot = 1; slot < extractors.Length; slot++)
 				items.categoryMembership.Add(++lastId, new CategoryMembership { item = extractors[slot], category = extractor });
 
-			AddBundle("mp5", mp5, 1, softCurrency, 1000);
-			AddBundle("glock", glock, 1, softCurrency, 500);
+			// every weapon stands in an arsenal group (its bundle's requirement): the mp5 and the glock in the first
+			foreach (var weaponBundle in new[] { AddBundle("mp5", mp5, 1, softCurrency, 1000), AddBundle("glock", glock, 1, softCurrency, 500) })
+				items.bundleRequirement.Add(++lastId, new BundleRequirement { bundle = weaponBundle, item = arsenalGroup, amount = 1 });
 			AddBundle("helmet_light", helmet, 1, softCurrency, 300);
 			AddBundle("vest_light", vest, 1, softCurrency, 400);
 			AddBundle("pants_light", pants, 1, softCurrency, 200);
