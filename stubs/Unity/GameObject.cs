@@ -306,6 +306,14 @@ namespace UnityEngine
             return copy;
         }
 
+        private static bool IsEvent(Type type)
+        {
+            for (; type != null; type = type.BaseType)
+                if (type.Namespace == "UnityEngine.Events" && type.Name.StartsWith("UnityEvent"))
+                    return true;
+            return false;
+        }
+
         // Как у Unity: ссылки копии на объекты внутри оригинала указывают на их копии, списки и массивы у копии свои.
         private static void Refer(Object component, Dictionary<Object, Object> copies)
         {
@@ -324,6 +332,8 @@ namespace UnityEngine
                                 array.SetValue(copy, i);
                         field.SetValue(component, array);
                     }
+                    else if (value != null && IsEvent(value.GetType()))
+                        field.SetValue(component, Activator.CreateInstance(value.GetType())); // слушатели, добавленные в коде, не копируются
                     else if (value is IList && field.FieldType.IsGenericType && !field.FieldType.IsInterface && typeof(Object).IsAssignableFrom(field.FieldType.GetGenericArguments()[0]))
                     {
                         var list = (IList)Activator.CreateInstance(field.FieldType);
