@@ -165,7 +165,6 @@ namespace Servers
 			// the base character sheet: a 1.57 m tall avatar with 100 health and endurance, plain speeds, FOVs and weapon range
 			characterSheet = ++lastId;
 			cards.card.Add(characterSheet, new Card { name = "character_sheet_default" });
-			cards.baseCharacterSheetName.Add(characterSheet, new BaseCharacterSheetName { name = "default" });
 			cards.baseCharacterSheetParams.Add(characterSheet, new CharacterSheetParams
 			{
 				health = 100, endurance = 100, enduranceRegen = 10, enduranceDepletionRun = 10, enduranceRequiredToRun = 10,

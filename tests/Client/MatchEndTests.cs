@@ -70,19 +70,19 @@ namespace Tests.ClientJobs
             Engine.RegisterPrefab("Prefabs/UI/HUD/NickAbove", nick =>
             {
                 nick.AddComponent<RectTransform>();
-                Make(nick, "Nick", typeof(CanvasGroup));
-                Make(nick, "Nick/Name", typeof(Text));
-                Make(nick, "Nick/Health/Fill", typeof(RectTransform));
-                Make(nick, "Nick/Armor/Fill", typeof(RectTransform));
-                Make(nick, "Nick/YouKilledMarker", typeof(Image));
-                Make(nick, "AllyMarker", typeof(Image));
+                MatchResultTests.Make(nick, "Nick", typeof(CanvasGroup));
+                MatchResultTests.Make(nick, "Nick/Name", typeof(Text));
+                MatchResultTests.Make(nick, "Nick/Health/Fill", typeof(RectTransform));
+                MatchResultTests.Make(nick, "Nick/Armor/Fill", typeof(RectTransform));
+                MatchResultTests.Make(nick, "Nick/YouKilledMarker", typeof(Image));
+                MatchResultTests.Make(nick, "AllyMarker", typeof(Image));
                 nick.AddComponent<NickAbove>();
             });
             foreach (var marker in new[] { "Prefabs/UI/HUD/DamageMarker", "Prefabs/UI/HUD/MiniMapMarkers/LocalPlayerMarker" })
                 Engine.RegisterPrefab(marker, prefab =>
                 {
                     prefab.AddComponent<RectTransform>();
-                    Make(prefab, "Image", typeof(Image));
+                    MatchResultTests.Make(prefab, "Image", typeof(Image));
                 });
             Engine.RegisterPrefab("Prefabs/UI/HUD/DeathMarker", marker =>
             {
@@ -94,66 +94,55 @@ namespace Tests.ClientJobs
             {
                 canvas.AddComponent<Canvas>();
                 foreach (var name in new[] { "GameOverlay", "KnifeButton", "ShootButton", "AimButton", "FirstAidKitButton", "GrenadeButton", "MobileControlPad" })
-                    Make(canvas, name);
-                Make(canvas, "MiniMap", typeof(RectTransform));
-                Make(canvas, "MiniMap/MiniMapImage", typeof(RectTransform), typeof(RawImage), typeof(MiniMapImage));
+                    MatchResultTests.Make(canvas, name);
+                MatchResultTests.Make(canvas, "MiniMap", typeof(RectTransform));
+                MatchResultTests.Make(canvas, "MiniMap/MiniMapImage", typeof(RectTransform), typeof(RawImage), typeof(MiniMapImage));
                 canvas.AddComponent<StartMatch>();
-                Make(canvas, "PickupIndicator/Progress", typeof(Image));
-                Make(canvas, "PickupIndicator", typeof(CanvasGroup), typeof(PickupIndicator));
+                MatchResultTests.Make(canvas, "PickupIndicator/Progress", typeof(Image));
+                MatchResultTests.Make(canvas, "PickupIndicator", typeof(CanvasGroup), typeof(PickupIndicator));
                 for (int i = 0; i < 3; i++)
                 {
-                    Make(canvas, "DeathLog/Content/Line" + i + "/Killer", typeof(Text));
-                    Make(canvas, "DeathLog/Content/Line" + i + "/Victim", typeof(Text));
-                    Make(canvas, "DeathLog/Content/Line" + i, typeof(RectTransform), typeof(DeathLogEntry));
+                    MatchResultTests.Make(canvas, "DeathLog/Content/Line" + i + "/Killer", typeof(Text));
+                    MatchResultTests.Make(canvas, "DeathLog/Content/Line" + i + "/Victim", typeof(Text));
+                    MatchResultTests.Make(canvas, "DeathLog/Content/Line" + i, typeof(RectTransform), typeof(DeathLogEntry));
                 }
-                Make(canvas, "DeathLog", typeof(DeathLog));
+                MatchResultTests.Make(canvas, "DeathLog", typeof(DeathLog));
                 foreach (var path in new[] { "HatBg/Name", "HealthInfo/Health/Text", "HealthInfo/Armor/Text" })
-                    Make(canvas, "Kill/KillMessage/" + path, typeof(Text));
+                    MatchResultTests.Make(canvas, "Kill/KillMessage/" + path, typeof(Text));
                 foreach (var item in new[] { "Weapon", "Pants", "Cap", "Jacket" })
-                    Make(canvas, "Kill/KillMessage/EquipInfo/" + item + "/Image", typeof(RawImage), typeof(AspectRatioFitter), typeof(DownloadableIcon));
-                Make(canvas, "Kill/KillMessage", typeof(CanvasGroup));
-                Make(canvas, "Kill", typeof(KillMessage));
+                    MatchResultTests.Make(canvas, "Kill/KillMessage/EquipInfo/" + item + "/Image", typeof(RawImage), typeof(AspectRatioFitter), typeof(DownloadableIcon));
+                MatchResultTests.Make(canvas, "Kill/KillMessage", typeof(CanvasGroup));
+                MatchResultTests.Make(canvas, "Kill", typeof(KillMessage));
 
-                var result = Make(canvas, "MatchResult");
+                var result = MatchResultTests.Make(canvas, "MatchResult");
                 foreach (var path in new[] { "MatchResultScoreWindow", "MatchResultWindow", "MatchResultWindow/Win/Text", "MatchResultWindow/Lose/Text",
                     "MatchResultWindow/Award/NoSlotsChest", "MatchResultWindow/Award/LoadedChestImageFillZone", "MatchResultWindow/Award/Mask/BackImage",
                     "MatchResultWindow/Award/SoftCurrencyImage", "MatchResultWindow/Award/ExperienceImage", "MatchResultWindow/League",
                     "MatchResultWindow/LeagueWindow", "MatchResultWindow/LeagueWindow/CurrentLeagueImage", "MatchResultWindow/LevelUp" })
-                    Make(result, path, typeof(CanvasGroup));
+                    MatchResultTests.Make(result, path, typeof(CanvasGroup));
                 foreach (var path in new[] { "MatchResultScoreWindow/Label", "MatchResultScoreWindow/Team1Score", "MatchResultScoreWindow/Team2Score",
                     "MatchResultWindow/Award/SoftCurrency", "MatchResultWindow/Award/Experience", "MatchResultWindow/Award/VIPSoftCurrency",
                     "MatchResultWindow/Award/VIPExperience", "MatchResultWindow/League/CurrentRating", "MatchResultWindow/League/DropRating",
                     "MatchResultWindow/League/RequiredRating", "MatchResultWindow/LeagueWindow/Text", "MatchResultWindow/LevelUp/ReceivedLevelText" })
-                    Make(result, path, typeof(Text));
+                    MatchResultTests.Make(result, path, typeof(Text));
                 foreach (var path in new[] { "MatchResultWindow/League/CurrentLeagueBack/Image", "MatchResultWindow/League/NextLeagueBack/Image",
                     "MatchResultWindow/LeagueWindow/CurrentLeagueImage" })
-                    Make(result, path, typeof(Image));
+                    MatchResultTests.Make(result, path, typeof(Image));
                 foreach (var path in new[] { "MatchResultWindow/ReturnButton", "MatchResultWindow/LeagueWindow/Button", "MatchResultWindow/LevelUp/GetRewardButton" })
-                    Make(result, path, typeof(Button));
+                    MatchResultTests.Make(result, path, typeof(Button));
                 foreach (var path in new[] { "MatchResultScoreWindow/Win", "MatchResultScoreWindow/Lose", "MatchResultWindow/Award/VIPButton",
                     "MatchResultWindow/Award/AwardWaitText", "MatchResultWindow/LeagueWindow/Congratulations", "MatchResultWindow/LeagueWindow/Leftdown" })
-                    Make(result, path);
-                Make(result, "MatchResultWindow/League/ProgressBar", typeof(Slider));
-                Make(result, "MatchResultWindow/Award/LoadedChestImageFillZone/Icon", typeof(RawImage), typeof(AspectRatioFitter), typeof(DownloadableIcon));
+                    MatchResultTests.Make(result, path);
+                MatchResultTests.Make(result, "MatchResultWindow/League/ProgressBar", typeof(Slider));
+                MatchResultTests.Make(result, "MatchResultWindow/Award/LoadedChestImageFillZone/Icon", typeof(RawImage), typeof(AspectRatioFitter), typeof(DownloadableIcon));
                 foreach (var list in new[] { "PlayerList1", "PlayerList2" })
                     foreach (var column in new[] { "Score", "Kills", "Name" })
                     {
-                        Make(result, "MatchResultWindow/" + list + "/PlayerLineTemplate/" + column, typeof(Image));
-                        Make(result, "MatchResultWindow/" + list + "/PlayerLineTemplate/" + column + "/Text", typeof(Text));
+                        MatchResultTests.Make(result, "MatchResultWindow/" + list + "/PlayerLineTemplate/" + column, typeof(Image));
+                        MatchResultTests.Make(result, "MatchResultWindow/" + list + "/PlayerLineTemplate/" + column + "/Text", typeof(Text));
                     }
                 result.AddComponent<MatchResultWindow>();
             });
-        }
-
-        // Объект по пути от parent (недостающие промежуточные создаются) с компонентами.
-        static GameObject Make(GameObject parent, string path, params Type[] components)
-        {
-            var current = parent.transform;
-            foreach (var name in path.Split('/'))
-                current = current.Find(name) ?? LoadingScreensTests.Child(current.gameObject, name).transform;
-            foreach (var type in components)
-                current.gameObject.AddComponent(type);
-            return current.gameObject;
         }
     }
 }

@@ -155,7 +155,7 @@ namespace Tests.ClientJobs
         }
 
         // Объект по пути от parent (недостающие промежуточные создаются) с компонентами.
-        static GameObject Make(GameObject parent, string path, params System.Type[] components)
+        internal static GameObject Make(GameObject parent, string path, params System.Type[] components)
         {
             var current = parent.transform;
             foreach (var name in path.Split('/'))

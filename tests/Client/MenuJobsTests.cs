@@ -289,7 +289,7 @@ namespace Tests.ClientJobs
             var panel = new GameObject("LockPanel");
             panel.AddComponent<Image>();
             var animator = panel.AddComponent<Animator>();
-            var label = Child(Child(panel, "LockObjects"), "Text").AddComponent<Text>();
+            var label = LoadingScreensTests.Child(LoadingScreensTests.Child(panel, "LockObjects"), "Text").AddComponent<Text>();
             var lockView = panel.AddComponent<LockWindowView>();
 
             lockView.Enable("wait", 0.5f);
@@ -312,13 +312,13 @@ namespace Tests.ClientJobs
             var panel = new GameObject("MessengerPanel");
             var canvas = panel.AddComponent<CanvasGroup>();
             panel.AddComponent<Button>();
-            var back = Child(panel, "MessageBackImage");
-            var text = Child(back, "Text").AddComponent<Text>();
-            var header = Child(back, "HeaderText").AddComponent<Text>();
-            var container = Child(back, "ButtonsContainer").transform;
-            var prefab = Child(Child(panel, "ButtonsPool"), "Button");
+            var back = LoadingScreensTests.Child(panel, "MessageBackImage");
+            var text = LoadingScreensTests.Child(back, "Text").AddComponent<Text>();
+            var header = LoadingScreensTests.Child(back, "HeaderText").AddComponent<Text>();
+            var container = LoadingScreensTests.Child(back, "ButtonsContainer").transform;
+            var prefab = LoadingScreensTests.Child(LoadingScreensTests.Child(panel, "ButtonsPool"), "Button");
             prefab.AddComponent<Button>();
-            Child(prefab, "Text").AddComponent<Text>();
+            LoadingScreensTests.Child(prefab, "Text").AddComponent<Text>();
             var messages = panel.AddComponent<MessagesPanelView>();
 
             bool yes = false, closed = false;
@@ -337,13 +337,6 @@ namespace Tests.ClientJobs
             Assert.True(client.Run(() => canvas.alpha == 0f, 2));
             Assert.False(canvas.interactable);
             UnityEngine.Object.Destroy(panel);
-        }
-
-        static GameObject Child(GameObject parent, string name)
-        {
-            var child = new GameObject(name);
-            child.transform.SetParent(parent.transform, false);
-            return child;
         }
 
         // Job: upgrade a material: two of the worse one and credits make one of the better.
@@ -414,31 +407,31 @@ namespace Tests.ClientJobs
             var messagesPanel = new GameObject("MessengerPanel");
             messagesPanel.AddComponent<CanvasGroup>();
             messagesPanel.AddComponent<Button>();
-            var back = Child(messagesPanel, "MessageBackImage");
-            Child(back, "Text").AddComponent<Text>();
-            var header = Child(back, "HeaderText").AddComponent<Text>();
-            var container = Child(back, "ButtonsContainer").transform;
-            var prefab = Child(Child(messagesPanel, "ButtonsPool"), "Button");
+            var back = LoadingScreensTests.Child(messagesPanel, "MessageBackImage");
+            LoadingScreensTests.Child(back, "Text").AddComponent<Text>();
+            var header = LoadingScreensTests.Child(back, "HeaderText").AddComponent<Text>();
+            var container = LoadingScreensTests.Child(back, "ButtonsContainer").transform;
+            var prefab = LoadingScreensTests.Child(LoadingScreensTests.Child(messagesPanel, "ButtonsPool"), "Button");
             prefab.AddComponent<Button>();
-            Child(prefab, "Text").AddComponent<Text>();
+            LoadingScreensTests.Child(prefab, "Text").AddComponent<Text>();
             var messagesView = typeof(MainMenuView).GetProperty("MessagesPanelView");
             messagesView.SetValue(MainMenuApplication.Instance.View, messagesPanel.AddComponent<MessagesPanelView>());
 
-            var options = Child(MainMenuApplication.Instance.gameObject, "TopPanelBg");
-            Child(options, "OptionsButton").AddComponent<Button>();
+            var options = LoadingScreensTests.Child(MainMenuApplication.Instance.gameObject, "TopPanelBg");
+            LoadingScreensTests.Child(options, "OptionsButton").AddComponent<Button>();
             var settings = new GameObject("SettingsPanel");
             settings.AddComponent<Button>();
             settings.AddComponent<Animation>();
-            var window = Child(settings, "Window");
-            var fullscreen = Child(window, "Fullscreen");
-            var music = Child(window, "MusicVolume");
-            var sounds = Child(window, "SoundsVolume");
-            Child(fullscreen, "FullscreenSettingsText").AddComponent<Text>();
-            foreach (var toggle in new[] { Child(fullscreen, "FullscreenToggle"), Child(music, "MuteToggle"), Child(sounds, "MuteToggle") })
+            var window = LoadingScreensTests.Child(settings, "Window");
+            var fullscreen = LoadingScreensTests.Child(window, "Fullscreen");
+            var music = LoadingScreensTests.Child(window, "MusicVolume");
+            var sounds = LoadingScreensTests.Child(window, "SoundsVolume");
+            LoadingScreensTests.Child(fullscreen, "FullscreenSettingsText").AddComponent<Text>();
+            foreach (var toggle in new[] { LoadingScreensTests.Child(fullscreen, "FullscreenToggle"), LoadingScreensTests.Child(music, "MuteToggle"), LoadingScreensTests.Child(sounds, "MuteToggle") })
                 toggle.AddComponent<Toggle>().targetGraphic = toggle.AddComponent<Image>();
-            Child(music, "VolumeSlider").AddComponent<Slider>();
-            Child(sounds, "VolumeSlider").AddComponent<Slider>();
-            var exit = Child(Child(window, "Exit"), "ExitButton").AddComponent<Button>();
+            LoadingScreensTests.Child(music, "VolumeSlider").AddComponent<Slider>();
+            LoadingScreensTests.Child(sounds, "VolumeSlider").AddComponent<Slider>();
+            var exit = LoadingScreensTests.Child(LoadingScreensTests.Child(window, "Exit"), "ExitButton").AddComponent<Button>();
             settings.AddComponent<SettingsPanelView>();
             Engine.Frame(); // the panel's Start binds its buttons
 
@@ -596,7 +589,7 @@ namespace Tests.ClientJobs
                 var parts = line.Split(':');
                 var child = root.transform;
                 foreach (var part in parts[0].Split('/'))
-                    child = child.Find(part) ?? Child(child.gameObject, part).transform;
+                    child = child.Find(part) ?? LoadingScreensTests.Child(child.gameObject, part).transform;
                 foreach (var type in parts.Length > 1 ? parts[1].Split(',') : new string[0])
                     child.gameObject.AddComponent(ComponentType(type.Trim()));
                 foreach (var selectable in child.GetComponents<Selectable>())
