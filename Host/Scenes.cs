@@ -1,6 +1,8 @@
 // Stand-in for the client's Unity scenes and prefabs (not in the repository): what they hold where the code needs it to start.
 // As in a saved Unity scene, scripts are named; a script that is not in Assembly-CSharp is reported missing, as Unity does.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -69,6 +71,54 @@ namespace Host
                 text.AddComponent<Text>();
                 AddScript(dbg, "GameClient.Menu.DbgSelectPlayer");
             });
+
+            // Сцена карты (бандл сцены с сервера контента пустой): камера с постэффектами.
+            Engine.RegisterScene("mobile_factory_v1", () => Build(new GameObject("Camera"), ": Camera, PostProcessing"));
+
+            Hud.Register();
+            Prefabs.Register();
+        }
+
+        // Объекты под root по строкам "путь: Тип, Тип" (недостающие промежуточные создаются; путь "" или "." — сам root),
+        // компоненты по имени класса из UnityEngine и Assembly-CSharp; Selectable получает Graphic своего объекта, как в редакторе.
+        public static GameObject Build(GameObject root, params string[] lines)
+        {
+            foreach (var line in lines)
+            {
+                int colon = line.IndexOf(':');
+                var child = root.transform;
+                foreach (var part in (colon < 0 ? line : line.Substring(0, colon)).Trim().Split('/'))
+                {
+                    if (part.Length == 0 || part == ".")
+                        continue;
+                    var next = child.Find(part);
+                    if (next == null)
+                    {
+                        next = new GameObject(part).transform;
+                        next.SetParent(child, false);
+                    }
+                    child = next;
+                }
+                foreach (var name in colon < 0 ? new string[0] : line.Substring(colon + 1).Split(','))
+                    if (name.Trim().Length > 0)
+                        child.gameObject.AddComponent(ComponentType(name.Trim()));
+                foreach (var selectable in child.GetComponents<UnityEngine.UI.Selectable>())
+                    selectable.targetGraphic = selectable.targetGraphic ?? child.GetComponent<UnityEngine.UI.Graphic>();
+            }
+            return root;
+        }
+
+        private static Dictionary<string, Type[]> componentTypes;
+
+        private static Type ComponentType(string name)
+        {
+            if (componentTypes == null)
+                componentTypes = new[] { typeof(Component).Assembly, typeof(GameClient.GameConfig).Assembly }.SelectMany(a => a.GetTypes())
+                    .Where(t => typeof(Component).IsAssignableFrom(t)).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.ToArray());
+            Type[] types;
+            if (!componentTypes.TryGetValue(name, out types) || types.Length != 1)
+                throw new ArgumentException("no single component type named " + name);
+            return types[0];
         }
 
         private static void AddScript(GameObject go, string typeName)
