@@ -579,29 +579,12 @@ namespace Tests.ClientJobs
         }
 
         // Makes the content of a scene's object, inactive until the caller activates it: a line per child,
-        // "path: Type, Type" (types by name; a Selectable gets the Graphic of its object as its target, as the editor gives it).
+        // "path: Type, Type" (types by name), as Host describes its prefabs.
         static GameObject Build(string name, params string[] lines)
         {
             var root = new GameObject(name);
             root.SetActive(false);
-            foreach (var line in lines)
-            {
-                var parts = line.Split(':');
-                var child = root.transform;
-                foreach (var part in parts[0].Split('/'))
-                    child = child.Find(part) ?? LoadingScreensTests.Child(child.gameObject, part).transform;
-                foreach (var type in parts.Length > 1 ? parts[1].Split(',') : new string[0])
-                    child.gameObject.AddComponent(ComponentType(type.Trim()));
-                foreach (var selectable in child.GetComponents<Selectable>())
-                    selectable.targetGraphic = selectable.targetGraphic ?? child.GetComponent<Graphic>();
-            }
-            return root;
-        }
-
-        static Type ComponentType(string name)
-        {
-            return new[] { typeof(Component).Assembly, typeof(Text).Assembly, typeof(MainMenuView).Assembly }.Distinct()
-                .SelectMany(a => a.GetTypes()).Single(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
+            return Host.Scenes.Build(root, lines);
         }
     }
 }
