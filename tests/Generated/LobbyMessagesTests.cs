@@ -22,13 +22,16 @@ namespace Tests.Generated
 
 				var message = (Message)Activator.CreateInstance(type);
 				message.messageId = 77;
-				foreach (var field in type.GetFields().Where(f => f.FieldType == typeof(string)))
+				var strings = type.GetFields().Where(f => f.FieldType == typeof(string)).ToArray();
+				foreach (var field in strings)
 					field.SetValue(message, "x");
 				var buffer = new byte[4096];
 				packer.GetMethod("PackComponentData", new[] { type, typeof(BitPacker) }).Invoke(null, new object[] { message, new BitPacker(buffer) });
 				var unpacked = (Message)Activator.CreateInstance(type);
 				packer.GetMethod("UnpackComponentData", new[] { type, typeof(BitPacker) }).Invoke(null, new object[] { unpacked, new BitPacker(buffer) });
 				Assert.Equal(77ul, unpacked.messageId);
+				foreach (var field in strings)
+					Assert.Equal("x", field.GetValue(unpacked));
 			}
 		}
 	}

@@ -60,8 +60,7 @@ namespace Tests.MatchJobs
 			protected override void SetControllers() { }
 			public override void EnableReplayMode(ulong avatarId) { }
 			public override void DisableReplayMode() { }
-			public bool doesNotExist;
-			protected override void OnMatchDoesNotExist() { doesNotExist = true; }
+			protected override void OnMatchDoesNotExist() { }
 		}
 
 		static bool Run(Match match, Func<bool> until, int ticks = 150)
@@ -102,7 +101,8 @@ namespace Tests.MatchJobs
 				Assert.True(Run(match, () => match.localClientID != 0 && match.gamestate.matchState.matchSettings.count == 1));
 				Assert.True(match.shown);
 				Assert.Equal(77ul, match.gamestate.tables.client.GetCopy(match.localClientID).user);
-				Assert.Equal(0, match.localAvatarID == 0 ? match.GetRespawnTime() : -1);
+				Assert.Equal(0ul, match.localAvatarID);
+				Assert.Equal(0, match.GetRespawnTime());
 
 				match.localInput.respawn = true;
 				Assert.True(Run(match, () => match.localAvatarID != 0));
@@ -123,39 +123,6 @@ namespace Tests.MatchJobs
 				Assert.True(Run(match, () => match.IsFinished(), 200));
 				Assert.False(lobby.InBattle(77, battle.matchId, battle.sessionKey));
 				Assert.False(match.timeout);
-			}
-			finally
-			{
-				server.Stop();
-				net.Kill();
-			}
-		}
-
-		// Job: a match the server does not have for this session (a wrong key, or a match over) answers Hello with
-		// MatchDoesNotExist, which the worker takes as its cue to reconnect.
-		[Fact]
-		public void AWrongSessionGetsMatchDoesNotExist()
-		{
-			Protocol.Init(false);
-			Protocol.LoadProtocolVersion();
-			var lobby = new global::Servers.LobbyServer(0, 0);
-			var server = new global::Servers.GameServer(lobby, 0, 3);
-			server.Start();
-			var monitor = new MatchMonitor();
-			var net = new Net { log = monitor.Log };
-			try
-			{
-				bool isNew;
-				lobby.accounts.Login(78, out isNew);
-				var battle = lobby.ToBattle(78, 0, null);
-				net.Start();
-				net.SetServer("127.0.0.1:" + server.Port, battle.sessionKey + 1, 78, battle.matchId);
-
-				var match = new Match(net, monitor);
-				match.StartMatch();
-				Assert.True(Run(match, () => match.doesNotExist, 60));
-				Assert.Equal(0ul, match.localClientID);
-				Assert.Null(server.GetMatch(battle.matchId));
 			}
 			finally
 			{

@@ -98,7 +98,8 @@ namespace Tests.MatchJobs
 				net.Kill();
 			}
 		}
-			// Job: server timeout and reconnect. A game server that stops answering puts the worker into gsTimeout (GameMatch.Sync
+
+		// Job: server timeout and reconnect. A game server that stops answering puts the worker into gsTimeout (GameMatch.Sync
 		// then loads the main menu); a match the server does not have for the session sets the worker's matchId to 0
 		// (GameMatch.Sync then plays the next match through LobbyNet).
 		[Fact]
