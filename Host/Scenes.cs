@@ -35,6 +35,8 @@ namespace Host
                 var main = new GameObject("Main");
                 AddScript(main, "GameClient.Singleton");
                 AddScript(main, "GameClient.Managers.LoginManager");
+                // вход через Google (его просит кнопка переподключения): здесь без службы входа, кода не получает
+                main.GetComponent<GameClient.Managers.LoginManager>().googleLogin = new GoogleSignIn.GoogleLogin();
                 AddScript(main, "GameClient.Resources.ResourceManager");
                 AddScript(main, "GameClient.UI.MainMenu.ItemsManager");
                 AddScript(main, "GameClient.Managers.SceneManager");

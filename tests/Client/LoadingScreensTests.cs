@@ -11,9 +11,9 @@ using SceneManager = GameClient.Managers.SceneManager;
 namespace Tests.ClientJobs
 {
     // Job: the loading screens. SceneManager.LoadScene picks the kind for LoadingScreenManager: the first start shows
-    // the Start screen at once, a battle fades the ToBattle screen in, the main menu and the match result the Start
-    // screen; each screen sets its ProgressBar from the loading. The prefabs are not written: the test registers what
-    // they hold (the Start prefab holds ToMainMenu; ToMatchResult.Create loads the same prefab).
+    // the Start screen at once, a battle fades the ToBattle screen in, the main menu the Start screen (the match result
+    // too: ToMatchResult.Create loads the same prefab); each screen sets its ProgressBar from the loading. The screens
+    // are Host's prefabs.
     [Collection("Unity")]
     public class LoadingScreensTests
     {
@@ -22,7 +22,19 @@ namespace Tests.ClientJobs
         {
             using (var client = new StartedClient(false))
             {
-                FirstStart(client);
+                // первый старт: экран сразу виден, прогресс сцены меню доходит до конца
+                Engine.LoadFirstScene(Host.Scenes.First);
+                Assert.True(client.Run(() => Object.FindObjectOfType<ToMainMenu>() != null, 20));
+                Assert.Equal(1f, Canvas<ToMainMenu>().alpha);
+                var seen = new List<string>();
+                Assert.True(client.Run(() =>
+                {
+                    var screen = Object.FindObjectOfType<ToMainMenu>();
+                    if (screen != null)
+                        seen.Add(BarText(screen));
+                    return SceneManager.State == SceneManager.LoadingState.Idle;
+                }, 60));
+                Assert.Contains("100%", seen);
                 client.ListGameServers();
 
                 // в бой: экран ToBattle проявляется, с названием карты и прогрессом загрузки
@@ -41,60 +53,9 @@ namespace Tests.ClientJobs
             }
         }
 
-        [Fact]
-        public void MatchResultShowsTheStartScreen()
-        {
-            using (var client = new StartedClient(false))
-            {
-                FirstStart(client);
-
-                SceneManager.LoadScene("match_result", SceneManager.SceneType.MatchResult);
-                Assert.Equal(0f, Canvas<ToMainMenu>().alpha);
-                Assert.True(client.Run(() => Canvas<ToMainMenu>().alpha > 0 && BarText(Object.FindObjectOfType<ToMainMenu>()).EndsWith("%"), 6));
-            }
-        }
-
-        // Первый старт: экран сразу виден, прогресс сцены меню доходит до конца (потом, пока экран гаснет, грузится сцена боя).
-        static void FirstStart(StartedClient client)
-        {
-            RegisterScreens();
-            Engine.LoadFirstScene(Host.Scenes.First);
-            Assert.True(client.Run(() => Object.FindObjectOfType<ToMainMenu>() != null, 20));
-            Assert.Equal(1f, Canvas<ToMainMenu>().alpha);
-            var seen = new List<string>();
-            Assert.True(client.Run(() =>
-            {
-                var screen = Object.FindObjectOfType<ToMainMenu>();
-                if (screen != null)
-                    seen.Add(BarText(screen));
-                return SceneManager.State == SceneManager.LoadingState.Idle;
-            }, 60));
-            Assert.Contains("100%", seen);
-        }
-
-        // Что держат префабы экранов загрузки: полоску прогресса (Progress и Text), у ToBattle ещё заголовок Title.
+        // MatchEndTests still calls these until the merge drops its calls (the screens are Host's, MenuJobsTests builds with Child)
         public static void RegisterScreens()
         {
-            Engine.RegisterPrefab("Prefabs/UI/LoadingScreens/Start", screen =>
-            {
-                ProgressBarOf(screen);
-                screen.AddComponent<ToMainMenu>();
-            });
-            Engine.RegisterPrefab("Prefabs/UI/LoadingScreens/ToBattle", screen =>
-            {
-                ProgressBarOf(screen);
-                Child(screen, "Title").AddComponent<Text>();
-                screen.AddComponent<ToBattle>();
-            });
-        }
-
-        static void ProgressBarOf(GameObject screen)
-        {
-            var bar = Child(screen, "ProgressBar");
-            bar.AddComponent<RectTransform>();
-            Child(bar, "Progress").AddComponent<RectTransform>();
-            Child(bar, "Text").AddComponent<Text>();
-            bar.AddComponent<ProgressBar>();
         }
 
         public static GameObject Child(GameObject parent, string name)

@@ -15,8 +15,7 @@ namespace Tests.ClientJobs
 {
     // Job: the match result. After a battle that the lobby stand-in ends (MatchEnded: L2C.MatchAward through LobbyNet
     // into AwardManager), a MatchResult scene is loaded: SceneWasLoaded makes GuiManager put the MatchResultCanvas prefab
-    // in it (nothing in the first commit loads that scene). The prefab is not written: the test registers what its
-    // views look for. MatchResultController.Start runs the
+    // in it (nothing in the first commit loads that scene; the prefab is Host's). MatchResultController.Start runs the
     // windows by the model's delays up to the award window, which shows the experience of the award; its buttons start
     // the next match (SceneManager.PlayNextMatch: a new match through LobbyNet.Play) or go back to the main menu.
     [Collection("Unity")]
@@ -25,7 +24,7 @@ namespace Tests.ClientJobs
         [Fact]
         public void WindowsShowTheAwardAndTheNextMatchStarts()
         {
-            using (var client = new StartedClient(false))
+            using (var client = new StartedClient())
             {
                 var matchId = MatchEnded(client);
                 var canvas = ToMatchResult();
@@ -46,7 +45,7 @@ namespace Tests.ClientJobs
         [Fact]
         public void ToMainMenuButtonGoesBackToTheMenu()
         {
-            using (var client = new StartedClient(false))
+            using (var client = new StartedClient())
             {
                 MatchEnded(client);
                 var canvas = ToMatchResult();
@@ -62,9 +61,6 @@ namespace Tests.ClientJobs
         // Клиент в главном меню, бой через лобби, конец боя у лобби: награда дошла до AwardManager.
         static ulong MatchEnded(StartedClient client)
         {
-            LoadingScreensTests.RegisterScreens();
-            RegisterMatchResultCanvas();
-            client.StartToMainMenu();
             client.ListGameServers();
             LobbyNet.instance.Play("mobile_factory_v1", map => { }, () => { });
             Assert.True(client.Run(() => LobbyNet.instance.CurrentMatchId != 0, 12));
@@ -82,79 +78,7 @@ namespace Tests.ClientJobs
             return MatchResultApplication.Instance.gameObject;
         }
 
-        // Что держит префаб MatchResultCanvas там, где его ищут виды результатов матча.
-        static void RegisterMatchResultCanvas()
-        {
-            Engine.RegisterPrefab("Prefabs/UI/MatchResultCanvas", canvas =>
-            {
-                canvas.AddComponent<MatchResultApplication>();
-                canvas.AddComponent<MatchResultView>();
-                canvas.AddComponent<Players3DView>();
-                Make(canvas, "PlayerNickNamesContainer");
-                Make(canvas, "Malevich", typeof(Button));
-
-                var winLose = Make(canvas, "WinLoseWindow", typeof(Animation));
-                Make(winLose, "Win", typeof(Image));
-                Make(winLose, "Lose", typeof(Image));
-                Make(winLose, "Label", typeof(Text));
-                Make(winLose, "Team1Score", typeof(Text));
-                Make(winLose, "Team2Score", typeof(Text));
-                winLose.AddComponent<WinLoseWindowView>();
-
-                var teams = Make(canvas, "TeamResultsWindow", typeof(Animation));
-                foreach (var team in new[] { "Team1", "Team2" })
-                {
-                    Make(teams, team + "/TeamResults");
-                    Make(teams, team + "/TeamStatusTextBlock/TeamNameLabel", typeof(Text));
-                }
-                teams.AddComponent<TeamResultsWindowView>();
-
-                var merits = Make(canvas, "MeritsWindow", typeof(Animation));
-                Make(merits, "ScrollView/Merits/Achievements");
-                foreach (var value in new[] { "MaxRunDistance", "TotalRunDistance", "PlayTime", "TotalAimTime", "TotalCrouchTime",
-                    "TotalShotCount", "MaxShotCount", "TotalJumpCount", "TotalBackStabCount", "TotalCrouchKillCount", "TotalAimKillCount",
-                    "MaxKillCount", "DeathCount", "TotalAssistCount", "MaxAssistCount", "TotalFlyDistance", "TotalZombieKillCount",
-                    "TotalQteKillCount", "QteDeathCount", "TotalRescueCount", "MaxRescueCount", "TotalDamage", "MaxDamage", "TotalHitCount" })
-                    Make(merits, "ScrollView/Merits/Statistics/" + value + "/value", typeof(Text));
-                merits.AddComponent<MeritsWindowView>();
-
-                var tooltips = Make(canvas, "TooltipsPanel");
-                Make(tooltips, "StatsTooltip", typeof(RectTransform), typeof(CanvasGroup));
-                Make(tooltips, "TextTooltipBack", typeof(RectTransform), typeof(CanvasGroup));
-                Make(tooltips, "TextTooltipBack/Text", typeof(Text));
-                tooltips.AddComponent<TooltipsPanelView>();
-
-                var award = Make(canvas, "AwardWindow", typeof(Animation));
-                Make(award, "Preloader");
-                foreach (var value in new[] { "XPReceivedObj", "GoldReceivedObj", "RancDiffObj", "LeagueObj" })
-                    Make(award, "AwardInfo/" + value + "/value", typeof(Text));
-                Make(award, "AwardInfo/RatingScrollbar", typeof(Scrollbar));
-                foreach (var value in new[] { "UserRatingText", "LeagueDecreaseValText", "LeagueIncreaseValText" })
-                    Make(award, "AwardInfo/RatingScrollbar/" + value, typeof(Text));
-                Make(award, "AwardInfo").SetActive(false);
-                award.AddComponent<AwardWindowView>();
-
-                var chest = Make(canvas, "ChestWindow", typeof(Animation), typeof(CanvasGroup));
-                Make(chest, "RewardItem/ImageFill/Image", typeof(RawImage), typeof(AspectRatioFitter), typeof(DownloadableIcon));
-                Make(chest, "TextBlock/NameText", typeof(Text));
-                Make(chest, "GetRewardButton", typeof(Button));
-                Make(chest, "GetRewardButton/Text", typeof(Text));
-                chest.AddComponent<ChestWindowView>();
-
-                var interactive = Make(canvas, "InteractiveObjectsPanel", typeof(Animation));
-                foreach (var button in new[] { "RightButton", "LeftButton", "ToMainMenuButton", "ToBattleButton" })
-                    Make(interactive, button, typeof(Button));
-                interactive.AddComponent<InteractiveObjectsView>();
-
-                var levelUp = Make(canvas, "LevelUpPanel", typeof(Animation), typeof(Button));
-                Make(levelUp, "LevelUpReward/ReceivedLevelTextBack/Text", typeof(Text));
-                Make(levelUp, "LevelUpReward/ItemsScrollView/ItemsGrid");
-                Make(levelUp, "LevelUpReward/GetRewardButton", typeof(Button));
-                levelUp.AddComponent<LevelUpWindowView>();
-            });
-        }
-
-        // Объект по пути от parent (недостающие промежуточные создаются) с компонентами.
+        // MatchEndTests still builds with this until the merge drops it (Host.Scenes.Build is the one builder).
         internal static GameObject Make(GameObject parent, string path, params System.Type[] components)
         {
             var current = parent.transform;

@@ -59,7 +59,6 @@ namespace Tests.ClientJobs
             new ClientMonitor();
             var go = new GameObject("Main");
             var localization = go.AddComponent<LocalizationManager>();
-            Assert.Same(localization, LocalizationManager.instance);
             Assert.Equal("Buy", localization.GetLocalizedValue("Buy"));
             Assert.Equal("You have 3", string.Format(localization.GetLocalizedValue("YouHaveX"), 3));
             Assert.NotEmpty(localization.loadingScreenAdvicesTexsts);

@@ -23,8 +23,8 @@ namespace Tests.ClientJobs
         {
         }
 
-        // start = false: the servers and the settings only, for a test that registers what it needs first; then
-        // StartToMainMenu or Engine.LoadFirstScene starts the client
+        // start = false: the servers and the settings only, for a test that starts the client itself
+        // (Engine.LoadFirstScene or StartToMainMenu)
         internal StartedClient(bool start)
         {
             lobby.Start();

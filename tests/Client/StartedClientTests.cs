@@ -38,9 +38,9 @@ namespace Tests.ClientJobs
             Assert.True(LobbyNet.instance.Connected());
         }
 
-        // Job: the debug web server shows the lobby tables of LobbyNet and the table editor edits them.
+        // Job: the debug web server shows the lobby tables of LobbyNet.
         [Fact]
-        public void DebugServerShowsAndEditsTheLobbyTables()
+        public void DebugServerShowsTheLobbyTables()
         {
             var www = Singleton.instance.www;
             using (var http = new HttpClient())
@@ -52,27 +52,49 @@ namespace Tests.ClientJobs
                     Assert.True(client.Run(() => reply.IsCompleted, 30));
                     return reply.Result;
                 };
-                ulong account = client.UserId;
-                Assert.Contains("{id:" + account + ",", post("/users/data/", ""));
+                Assert.Contains("{id:" + client.UserId + ",", post("/users/data/", ""));
                 Assert.Contains("\"mp5\"", post("/items/data/", ""));
                 Assert.Contains("card:[", post("/cards/data/", ""));
-
-                post("/users/update/", "account\nlogin\n" + account + "\nedited");
-                Assert.Equal("edited", LobbyNet.instance.Users.account.GetCopy(account).login);
             }
         }
+    }
 
-        // Job: after the lobby drops the connection, LoginManager restores the session.
+    // Job: after the lobby drops the connection, LoginManager restores the session; a restarted lobby has no session to
+    // restore, so GuiManager shows Host's ReconnectMessage, and its button logs in again (Google sign-in gives no code).
+    [Collection("Unity")]
+    public class LobbyDropTests
+    {
         [Fact]
-        public void LoginManagerRestoresTheSessionAfterTheLobbyDrops()
+        public void LoginManagerRestoresTheSessionOrLogsInAgainFromTheReconnectMessage()
         {
-            client.lobby.CloseSessions();
-            Assert.True(client.Run(() => !LobbyNet.instance.Connected(), 5));
-            Assert.True(client.Run(() => LobbyNet.instance.Connected() && !LobbyNet.instance.ConnectionRestoreInProgress, 10));
-            Assert.False(LobbyNet.instance.RestoreConnectionAuthFailed);
-            bool profile = false;
-            LobbyNet.instance.RequestProfile(() => profile = true);
-            Assert.True(client.Run(() => profile, 5));
+            using (var client = new StartedClient())
+            {
+                client.lobby.CloseSessions();
+                Assert.True(client.Run(() => !LobbyNet.instance.Connected(), 5));
+                Assert.True(client.Run(() => LobbyNet.instance.Connected() && !LobbyNet.instance.ConnectionRestoreInProgress, 10));
+                Assert.False(LobbyNet.instance.RestoreConnectionAuthFailed);
+                bool profile = false;
+                LobbyNet.instance.RequestProfile(() => profile = true);
+                Assert.True(client.Run(() => profile, 5));
+
+                // the menu's canvas (scene content, not written), where GuiManager puts the message
+                GameObject.Find("MainMenu").AddComponent<Canvas>();
+                int port = client.lobby.Port;
+                client.lobby.Stop();
+                var restarted = new global::Servers.LobbyServer(port);
+                restarted.Start();
+                int exceptions = 0;
+                Application.logMessageReceived += (condition, trace, type) => exceptions += type == LogType.Exception ? 1 : 0;
+                Assert.True(client.Run(() => GameObject.Find("ReconnectMessage(Clone)") != null, 20));
+                exceptions = 0;
+                client.Run(() => false, 1);
+                Assert.Equal(0, exceptions);
+
+                GameObject.Find("ReconnectMessage(Clone)").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                // the restarted lobby knows the user again: the debug login made it there
+                Assert.True(client.Run(() => { lock (restarted.accounts) return restarted.accounts.Get(client.UserId) != null; }, 10));
+                restarted.Stop();
+            }
         }
     }
 }

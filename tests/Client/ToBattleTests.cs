@@ -8,17 +8,14 @@ namespace Tests.ClientJobs
 {
     // Job: to battle. LobbyNet.Play gets the map, SceneManager.LoadScene(map, Game) loads the scene, its physics and the
     // weapon and clothes loaders (SceneManager.WaitResources), and Singleton.SceneWasLoaded creates GameMatchWrapper.
-    // The ToBattle screen's prefab is not written: registered as in LoadingScreensTests.
     [Collection("Unity")]
     public class ToBattleTests
     {
         [Fact]
         public void PlayLoadsTheMapAndCreatesTheMatch()
         {
-            using (var client = new StartedClient(false))
+            using (var client = new StartedClient())
             {
-                LoadingScreensTests.RegisterScreens();
-                client.StartToMainMenu();
                 client.ListGameServers();
 
                 LobbyNet.instance.Play("mobile_factory_v1", map => SceneManager.LoadScene(map, SceneManager.SceneType.Game), () => { });
