@@ -52,10 +52,11 @@ namespace Host
                 AddScript(main, "GameClient.Managers.UserSettingsManager");
             });
 
-            // Сцена MainMenu (загружается SceneManager'ом поверх Main): корень главного меню, его вид и аниматор панелей.
+            // Сцена MainMenu (загружается SceneManager'ом поверх Main): корень главного меню (холст его UI), его вид и аниматор панелей.
             Engine.RegisterScene("MainMenu", () =>
             {
                 var menu = new GameObject("MainMenu");
+                menu.AddComponent<Canvas>();
                 menu.AddComponent<Animator>();
                 AddScript(menu, "GameClient.UI.MainMenu.Views.MainMenuView");
                 AddScript(menu, "GameClient.UI.MainMenu.MainMenuApplication");

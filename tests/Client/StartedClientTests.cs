@@ -59,8 +59,8 @@ namespace Tests.ClientJobs
         }
     }
 
-    // Job: after the lobby drops the connection, LoginManager restores the session; a restarted lobby has no session to
-    // restore, so GuiManager shows Host's ReconnectMessage, and its button logs in again (Google sign-in gives no code).
+    // Job: after the lobby drops the connection, LoginManager restores the session; while the lobby is down the restore
+    // fails, so GuiManager shows Host's ReconnectMessage, and its button logs in again (Google sign-in gives no code).
     [Collection("Unity")]
     public class LobbyDropTests
     {
@@ -77,12 +77,9 @@ namespace Tests.ClientJobs
                 LobbyNet.instance.RequestProfile(() => profile = true);
                 Assert.True(client.Run(() => profile, 5));
 
-                // the menu's canvas (scene content, not written), where GuiManager puts the message
-                GameObject.Find("MainMenu").AddComponent<Canvas>();
+                // the lobby goes down: the restore's connections are refused, and after the last try the message shows
                 int port = client.lobby.Port;
                 client.lobby.Stop();
-                var restarted = new global::Servers.LobbyServer(port);
-                restarted.Start();
                 int exceptions = 0;
                 Application.logMessageReceived += (condition, trace, type) => exceptions += type == LogType.Exception ? 1 : 0;
                 Assert.True(client.Run(() => GameObject.Find("ReconnectMessage(Clone)") != null, 20));
@@ -90,6 +87,8 @@ namespace Tests.ClientJobs
                 client.Run(() => false, 1);
                 Assert.Equal(0, exceptions);
 
+                var restarted = new global::Servers.LobbyServer(port);
+                restarted.Start();
                 GameObject.Find("ReconnectMessage(Clone)").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 // the restarted lobby knows the user again: the debug login made it there
                 Assert.True(client.Run(() => { lock (restarted.accounts) return restarted.accounts.Get(client.UserId) != null; }, 10));

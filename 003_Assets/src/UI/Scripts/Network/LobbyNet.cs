@@ -115,7 +115,6 @@ namespace GameClient.Network
 			result.SetHandler<Lobby.Protocol.L2C.MatchAward>((byte) Common.Lobby.Protocol.L2C.MessageKind.MatchAward, MatchAwardReceived);
 			result.SetHandler<Lobby.Protocol.L2C.GetGameServersResult>((byte)Common.Lobby.Protocol.L2C.MessageKind.GetGameServersResult, r => { if (pinger != null) pinger.ReceiveGameServers(r); });
 
-			result.Connect();
 			return result;
 		}
 
@@ -135,6 +134,7 @@ namespace GameClient.Network
 				lobbyClient.Close();
 			}
 			lobbyClient = InitLobbyClient();
+			lobbyClient.Connect();
 			while (lobbyClient.Connected == false) {
 				yield return new WaitForEndOfFrame();
 			}
@@ -217,6 +217,7 @@ namespace GameClient.Network
 				restoreLobbyClient = null;
 				++ConnectionRestoreTryCount;
 			};
+			restoreLobbyClient.Connect();
 
 			while (restoreLobbyClient != null && restoreLobbyClient.IsClosed == false) {
 				if (restoreLobbyClient != null && restoreLobbyClient.Connected == true) {
