@@ -36,7 +36,10 @@ namespace Tests.ClientJobs
         {
             DataPackerGame.Init(false); // as Singleton.Awake does: the actions of the client's own table sets (handles)
             if (reset)
+            {
                 Engine.Reset();
+                Host.Scenes.Register();
+            }
             var match = ReceivedState.NewMatch();
             match.displayTables = new GameMatch.DisplayTables();
             match.localInput = new GameMatchBase.LocalInput();
@@ -56,9 +59,7 @@ namespace Tests.ClientJobs
 
         // What the battle's loading leaves for the match: the skins that SceneManager.Preload loads (and the explosion's
         // effect, which EffectManager loads as it starts, loaded here before: its loading waits while the local avatar
-        // lives), the HUD canvas of
-        // GuiManager.SceneWasLoaded and the pieces that the managers add to it, and the scene's camera. The prefabs are not
-        // written: registered with what their scripts look for.
+        // lives), the HUD canvas and the map scene's camera.
         protected GameMatch InBattle(StartedClient client)
         {
             foreach (var bundle in new[] { ("default", ResourceType.Skin, ResourceFormat.Animation), (ZombieManager.ZombieAnimation, ResourceType.Skin,
@@ -70,44 +71,28 @@ namespace Tests.ClientJobs
                 Assert.True(client.Run(() => loaded, 10));
             }
             var match = NewMatch(false);
-            Engine.RegisterPrefab("Prefabs/UI/HUD/Canvas", canvas =>
-            {
-                canvas.AddComponent<Canvas>();
-                foreach (var child in new[] { "GameOverlay", "MiniMap", "KnifeButton", "ShootButton", "AimButton", "FirstAidKitButton", "GrenadeButton", "MobileControlPad" })
-                    Child<RectTransform>(canvas, child);
-                var killMessage = Child<CanvasGroup>(canvas, "KillMessage").gameObject;
-                foreach (var text in new[] { "HatBg/Name", "HealthInfo/Health/Text", "HealthInfo/Armor/Text" })
-                    Path<Text>(killMessage, text);
-                foreach (var icon in new[] { "Weapon", "Pants", "Cap", "Jacket" })
-                    Path<RawImage>(killMessage, "EquipInfo/" + icon + "/Image").gameObject.AddComponent<DownloadableIcon>();
-            });
-            Engine.RegisterPrefab("Prefabs/UI/HUD/NickAbove", nick =>
-            {
-                nick.AddComponent<RectTransform>();
-                Child<Image>(nick, "AllyMarker");
-                var name = Child<CanvasGroup>(nick, "Nick").gameObject;
-                Child<Text>(name, "Name");
-                Child<Image>(name, "YouKilledMarker");
-                foreach (var bar in new[] { "Health", "Armor" })
-                    Child<RectTransform>(Child<RectTransform>(name, bar).gameObject, "Fill");
-                nick.AddComponent<NickAbove>();
-            });
-            foreach (var marker in new[] { "DamageMarker", "MiniMapMarkers/LocalPlayerMarker", "MiniMapMarkers/RemotePlayerFriendMarker", "MiniMapMarkers/RemotePlayerEnemyMarker" })
-                Engine.RegisterPrefab("Prefabs/UI/HUD/" + marker, m =>
-                {
-                    m.AddComponent<RectTransform>();
-                    Child<Image>(m, "Image");
-                });
-            Engine.RegisterPrefab("Prefabs/UI/HUD/DeathMarker", m =>
-            {
-                m.AddComponent<RectTransform>();
-                m.AddComponent<DeathMarker>();
-            });
-            Engine.RegisterPrefab("Prefabs/CameraAnimation", animation => animation.AddComponent<Animator>());
-            GuiManager.Instance.SceneWasLoaded(GameClient.Managers.SceneManager.SceneType.Game);
-            GuiManager.GuiCanvas.gameObject.AddComponent<KillMessage>(); // one of the canvas (KillMessage refuses a second)
-            new GameObject("Camera", typeof(Camera), typeof(PostProcessing));
+            Hud();
+            UnityEngine.SceneManagement.SceneManager.LoadScene("mobile_factory_v1", UnityEngine.SceneManagement.LoadSceneMode.Additive);
+            Engine.Frame();
             return match;
+        }
+
+        // Host's HUD canvas as GuiManager.SceneWasLoaded instantiates it for a battle (GuiManager and the localization are
+        // on scene Main's object), with the queries of its scripts that GameMatch.Start builds
+        protected static Transform Hud()
+        {
+            if (GuiManager.Instance == null)
+            {
+                new ClientMonitor(); // as Singleton makes it, before the localization
+                new GameObject("Main", typeof(LocalizationManager), typeof(GuiManager));
+            }
+            GuiManager.Instance.SceneWasLoaded(GameClient.Managers.SceneManager.SceneType.Game);
+            var queries = new QueryExecutor(null);
+            foreach (var init in new System.Action<QueryExecutor>[] { MatchResultWindow.Init, StatsWindow.Init, PickupIndicator.Init, ReloadIndicator.Init,
+                EnduranceIndicator.Init, GameClient.UI.HUD.HitIndicator.Init, KillIndicator.Init, GameClient.UI.HUD.WeaponAmmo.WeaponAmmoInClip.Init,
+                GameClient.UI.HUD.WeaponAmmo.WeaponAmmoInInventory.Init, WeaponInfoPanel.Init, KillerInfo.Init, HealthWindow.Init })
+                init(queries);
+            return GuiManager.GuiCanvas.transform;
         }
 
         protected const ulong EnemyId = 3;
@@ -156,22 +141,6 @@ namespace Tests.ClientJobs
             return Object.FindObjectsOfType<T>().Select(c => c.id).OrderBy(id => id).ToArray();
         }
 
-        // a child object of the prefab content that an element looks for, with its component
-        protected static T Child<T>(GameObject parent, string name) where T : Component
-        {
-            var child = new GameObject(name);
-            child.transform.SetParent(parent.transform);
-            return child.GetComponent<T>() ?? child.AddComponent<T>();
-        }
-
-        // a descendant by its path (its missing parents made)
-        protected static T Path<T>(GameObject root, string path) where T : Component
-        {
-            foreach (var name in path.Split('/'))
-                root = root.transform.Find(name) != null ? root.transform.Find(name).gameObject : Child<Transform>(root, name).gameObject;
-            return root.GetComponent<T>() ?? root.AddComponent<T>();
-        }
-
         // frames of the loop until the condition holds (10 s at most)
         protected static void Frames(System.Func<bool> until)
         {
@@ -195,27 +164,46 @@ namespace Tests.ClientJobs
     [Collection("Unity")]
     public class GameTests : InMatch
     {
+        // Jobs: the mines and beacons (the local avatar's), the flying grenades and the team's drops (not the other team's) are
+        // shown where the state puts them while it has them.
         [Fact]
-        public void MineManagerShowsTheMinesOfTheStateAndDropsThemWhenTheyGo()
+        public void MineBeaconGrenadeAndPickupManagersShowTheirRowsOfTheState()
         {
             var match = NewMatch();
-            var mines = new MineManager(match, new QueryExecutor(null));
-
+            var managers = new Manager[] { new MineManager(match, new QueryExecutor(null)), new BeaconManager(match, new QueryExecutor(null)),
+                new GrenadeManager(match, new QueryExecutor(null)), new PickupManager(match, new QueryExecutor(null)) };
             server.mine.Add(10, new Common.Game.Mine { owner = AvatarId });
-            server.transformation.Add(10, new Transformation());
-            server.mine.Add(11, new Common.Game.Mine { owner = AvatarId });
-            server.transformation.Add(11, new Transformation());
+            server.beacon.Add(11, new Common.Game.Beacon { owner = AvatarId });
+            server.grenade.Add(12, new Common.Game.Grenade { owner = AvatarId });
+            server.bodyVelocity.Add(12, new BodyVelocity());
+            server.drop.Add(13, new Drop { type = Drop.DropType.Ammo, team = 1 });
+            server.drop.Add(14, new Drop { type = Drop.DropType.Ammo, team = 2 });
+            foreach (ulong id in new ulong[] { 10, 11, 12, 13, 14 })
+                server.transformation.Add(id, new Transformation { position = new BEPUutilities.Vector3(id, 0, 0) });
             Receive(match);
-            mines.FrameUpdate();
-            Engine.Frame();
+            Update(managers);
             Assert.Equal(new ulong[] { 10, 11 }, Shown<GameClient.Character>());
+            Assert.Equal((12f, 13f), (Clones("F1_grenade_tpn").Single().x, Clones("Drop_box_v2").Single().x));
 
             server.mine.Delete(10);
-            server.transformation.Delete(10);
+            server.beacon.Delete(11);
+            server.drop.Delete(13);
+            server.transformation.AddReplace(12, new Transformation { position = new BEPUutilities.Vector3(4, 2, 3) });
             Receive(match);
-            mines.FrameUpdate();
+            Update(managers);
+            Assert.Equal((0, 4f, 0), (Shown<GameClient.Character>().Length, Clones("F1_grenade_tpn").Single().x, Clones("Drop_box_v2").Length));
+
+            server.grenade.Delete(12);
+            Receive(match);
+            Update(managers);
+            Assert.Empty(Clones("F1_grenade_tpn"));
+        }
+
+        static void Update(Manager[] managers)
+        {
+            foreach (var manager in managers)
+                manager.FrameUpdate();
             Engine.Frame();
-            Assert.Equal(new ulong[] { 11 }, Shown<GameClient.Character>());
         }
 
         [Fact]
@@ -224,7 +212,7 @@ namespace Tests.ClientJobs
             var match = NewMatch();
             serverProfiles.account.Add(5, new Account { login = "alice", avatarUrl = "" });
             serverProfiles.account.Add(6, new Account { login = "bob", avatarUrl = "" });
-            var content = DeathLogLines();
+            var content = Hud().Find("DeathLog/Content");
             var manager = new DeathLogManager(match, new QueryExecutor(null));
 
             server.deathLog.Add(20, new Common.Game.DeathLog { killerUserId = 5, victimUserId = 6 });
@@ -233,25 +221,6 @@ namespace Tests.ClientJobs
 
             var lines = content.GetComponentsInChildren<DeathLogEntry>();
             Assert.Contains(lines, l => l.GetComponentInChildren<Text>().text == "alice > bob");
-        }
-
-        // the HUD's death log with the lines of its content
-        static GameObject DeathLogLines()
-        {
-            var log = new GameObject("DeathLog");
-            var content = new GameObject("Content");
-            content.transform.SetParent(log.transform);
-            for (int i = 0; i < 3; i++)
-            {
-                var line = new GameObject("Line" + i);
-                line.AddComponent<RectTransform>();
-                line.transform.SetParent(content.transform);
-                foreach (var child in new[] { "Killer", "Victim" })
-                    new GameObject(child).AddComponent<Text>().transform.SetParent(line.transform);
-                line.AddComponent<DeathLogEntry>();
-            }
-            log.AddComponent<GameClient.UI.HUD.DeathLog>();
-            return content;
         }
 
         // Job: the kill message. The local player's death in the death log (DeathLogManager) shows who killed him
@@ -264,8 +233,6 @@ namespace Tests.ClientJobs
                 var match = InBattle(client);
                 var deathLog = Started<DeathLogManager>(match);
                 Started<AvatarManager>(match);
-                KillerInfo.Init(new QueryExecutor(null)); // as GameMatch.Start does
-                DeathLogLines();
                 Equip(match, "glock", 40, 42, EquipmentSlot.SecondaryWeapon);
                 server.currentWeapon.Add(EnemyId, new CurrentWeapon { weapon = 42 });
                 server.health.Add(EnemyId, new Health { hp = 80, maxHp = 100, ap = 5, maxAp = 50 });
@@ -280,72 +247,6 @@ namespace Tests.ClientJobs
                 Assert.Equal(EnemyId, typeof(AvatarManager).GetField("killerId", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                     .GetValue(match.GetManager<AvatarManager>()));
             }
-        }
-
-        [Fact]
-        public void GrenadeManagerShowsTheFlyingGrenadesWhereTheStatePutsThem()
-        {
-            var match = NewMatch();
-            var grenades = new GrenadeManager(match, new QueryExecutor(null));
-
-            server.grenade.Add(10, new Common.Game.Grenade { owner = AvatarId });
-            server.transformation.Add(10, new Transformation { position = new BEPUutilities.Vector3(1, 2, 3) });
-            server.bodyVelocity.Add(10, new BodyVelocity());
-            Receive(match);
-            grenades.FrameUpdate();
-            Assert.Equal(1f, Clones("F1_grenade_tpn").Single().x, 3);
-
-            server.transformation.AddReplace(10, new Transformation { position = new BEPUutilities.Vector3(4, 2, 3) });
-            Receive(match);
-            grenades.FrameUpdate();
-            Assert.Equal(4f, Clones("F1_grenade_tpn").Single().x, 3);
-
-            server.grenade.Delete(10);
-            Receive(match);
-            grenades.FrameUpdate();
-            Engine.Frame();
-            Assert.Empty(Clones("F1_grenade_tpn"));
-        }
-
-        [Fact]
-        public void BeaconManagerShowsTheLocalAvatarsBeaconsAndDropsThemWhenTheyGo()
-        {
-            var match = NewMatch();
-            var beacons = new BeaconManager(match, new QueryExecutor(null));
-
-            server.beacon.Add(10, new Common.Game.Beacon { owner = AvatarId });
-            server.transformation.Add(10, new Transformation());
-            Receive(match);
-            beacons.FrameUpdate();
-            Engine.Frame();
-            Assert.Equal(new ulong[] { 10 }, Shown<GameClient.Character>());
-
-            server.beacon.Delete(10);
-            Receive(match);
-            beacons.FrameUpdate();
-            Engine.Frame();
-            Assert.Empty(Shown<GameClient.Character>());
-        }
-
-        [Fact]
-        public void PickupManagerShowsTheTeamsDropsAndDropsThemWhenTheyArePickedUp()
-        {
-            var match = NewMatch();
-            var pickups = new PickupManager(match, new QueryExecutor(null));
-
-            server.drop.Add(10, new Drop { type = Drop.DropType.Ammo, team = 1 });
-            server.transformation.Add(10, new Transformation { position = new BEPUutilities.Vector3(5, 0, 0) });
-            server.drop.Add(11, new Drop { type = Drop.DropType.Ammo, team = 2 }); // the other team's
-            server.transformation.Add(11, new Transformation { position = new BEPUutilities.Vector3(7, 0, 0) });
-            Receive(match);
-            pickups.FrameUpdate();
-            Assert.Equal(5f, Clones("Drop_box_v2").Single().x, 3);
-
-            server.drop.Delete(10);
-            Receive(match);
-            pickups.FrameUpdate();
-            Engine.Frame();
-            Assert.Empty(Clones("Drop_box_v2"));
         }
 
         [Fact]
@@ -514,11 +415,17 @@ namespace Tests.ClientJobs
             }
         }
 
+        // Job: the explosions. A grenade explosion of the state (explosionEffect) shows the explosion's effect where the
+        // grenade blew and is heard there (AudioManager.PlayGrenadeExplosion: the clip from AudioClipStore on a source of
+        // AudioSourcePool through the GrenadeExplosion group); the effect goes with the row, the source back to its pool
+        // when the clip is over.
         [Fact]
-        public void EffectManagerShowsTheGrenadeExplosionsOfTheState()
+        public void EffectManagerShowsAndPlaysTheGrenadeExplosionsOfTheState()
         {
             using (var client = BattleClient())
             {
+                var clip = AudioClipStore.Add("grenade_explosion", ResourceType.General);
+                Assert.True(client.Run(() => clip.IsLoaded, 5));
                 var match = InBattle(client);
                 Started<AvatarManager>(match);
                 var effects = Started<EffectManager>(match);
@@ -527,12 +434,17 @@ namespace Tests.ClientJobs
                 Receive(match);
                 effects.FrameUpdate();
                 Assert.Equal(new[] { new Vector3(6, 0, 0) }, Explosions());
+                var group = MixerGroupManager.GetGroup(MixerGroupManager.Group.GrenadeExplosion);
+                var sound = Object.FindObjectsOfType<AudioSourcePoolItem>().Single(s => s.source.isPlaying && s.source.outputAudioMixerGroup == group);
+                Assert.Same(clip.clips[0], sound.source.clip);
+                Assert.Equal(new Vector3(6, 0, 0), sound.transform.position);
 
                 server.explosionEffect.Delete(40);
                 Receive(match);
                 effects.FrameUpdate();
                 Engine.Frame();
                 Assert.Empty(Explosions());
+                Assert.True(client.Run(() => !sound.gameObject.activeSelf && !sound.source.isPlaying, AudioHandle.ExtraLifetime + 2));
             }
         }
 
@@ -607,14 +519,9 @@ namespace Tests.ClientJobs
             using (var client = BattleClient())
             {
                 var match = InBattle(client);
-                // the HUD atlas and the award's prefab are not written
+                // the HUD atlas is art, not here
                 foreach (var award in new[] { "Headshot", "Kill" })
                     ResourceManager.hudSprites[award] = new Sprite { name = award };
-                Engine.RegisterPrefab("Prefabs/UI/HUD/Achievement", a =>
-                {
-                    a.AddComponent<RectTransform>();
-                    a.AddComponent<Image>();
-                });
                 var rewards = Started<RewardManager>(match);
 
                 serverAchievements.awardedClient.Add(50, new AwardedClient { client = ClientId });
@@ -624,7 +531,7 @@ namespace Tests.ClientJobs
                 Receive(match);
                 Engine.Frame();
                 rewards.FrameUpdate();
-                Assert.Equal(new[] { "Headshot" }, GuiManager.GuiCanvas.GetComponentsInChildren<Image>().Select(i => i.name).ToArray());
+                Assert.Equal(new[] { "Headshot" }, new[] { "Headshot", "Kill" }.Where(a => GuiManager.GuiCanvas.transform.Find(a) != null).ToArray());
             }
         }
 
@@ -635,14 +542,10 @@ namespace Tests.ClientJobs
             {
                 var match = InBattle(client);
                 var kick = Started<KickManager>(match);
-                var window = new GameObject("KickWindow");
-                Path<Text>(window, "KickMessage/Text");
-                window.AddComponent<KickWindow>();
-
                 server.kickMessage.Add(ClientId, new KickMessage { time = 100 });
                 Receive(match);
                 kick.FrameUpdate();
-                Assert.True(window.transform.Find("KickMessage").gameObject.activeSelf);
+                Assert.True(GuiManager.GuiCanvas.transform.Find("KickMessage").gameObject.activeSelf);
                 Assert.Equal(GameClient.Managers.SceneManager.LoadingState.Idle, GameClient.Managers.SceneManager.State);
 
                 match.gamestate.Time = 100;

@@ -19,7 +19,7 @@ namespace Tests.ClientJobs
     // and its return button loads the main menu: the battle goes with the scene (GameMatch.Kill) and the menu scene is
     // loaded again. LoadMainMenu's LobbyNet.Disconnect (C2L.ToMainMenu) comes after ArsenalController.OnUserInfoRefresh,
     // which meets the menu's unwritten panels, so it is not reached here. The map scene's camera, the HUD and the
-    // prefabs its managers instantiate are not written: the test registers what they look for.
+    // prefabs its managers instantiate are Host's.
     [Collection("Unity")]
     public class MatchEndTests
     {
@@ -29,7 +29,6 @@ namespace Tests.ClientJobs
             using (var client = new StartedClient(false))
             {
                 LoadingScreensTests.RegisterScreens();
-                RegisterHud();
                 client.StartToMainMenu();
                 client.ListGameServers();
                 var menu = MainMenuApplication.Instance;
@@ -59,90 +58,6 @@ namespace Tests.ClientJobs
                 Assert.Equal(SceneManager.SceneType.MainMenu, SceneManager.CurrentSceneType);
                 Assert.True(client.Run(() => GameMatch.instance == null && MainMenuApplication.Instance != null && MainMenuApplication.Instance != menu, 20));
             }
-        }
-
-        // Что держат сцена карты (камера с постэффектами), префабы менеджеров боя и префаб HUD: кнопки, которые ищет
-        // GuiManager, миникарта, StartMatch, лог смертей, сообщение об убийце и окно результата боя с его частями.
-        static void RegisterHud()
-        {
-            Engine.RegisterScene("mobile_factory_v1", () => new GameObject("Camera", typeof(Camera), typeof(PostProcessing)));
-            Engine.RegisterPrefab("Prefabs/CameraAnimation", animation => animation.AddComponent<Animator>());
-            Engine.RegisterPrefab("Prefabs/UI/HUD/NickAbove", nick =>
-            {
-                nick.AddComponent<RectTransform>();
-                MatchResultTests.Make(nick, "Nick", typeof(CanvasGroup));
-                MatchResultTests.Make(nick, "Nick/Name", typeof(Text));
-                MatchResultTests.Make(nick, "Nick/Health/Fill", typeof(RectTransform));
-                MatchResultTests.Make(nick, "Nick/Armor/Fill", typeof(RectTransform));
-                MatchResultTests.Make(nick, "Nick/YouKilledMarker", typeof(Image));
-                MatchResultTests.Make(nick, "AllyMarker", typeof(Image));
-                nick.AddComponent<NickAbove>();
-            });
-            foreach (var marker in new[] { "Prefabs/UI/HUD/DamageMarker", "Prefabs/UI/HUD/MiniMapMarkers/LocalPlayerMarker" })
-                Engine.RegisterPrefab(marker, prefab =>
-                {
-                    prefab.AddComponent<RectTransform>();
-                    MatchResultTests.Make(prefab, "Image", typeof(Image));
-                });
-            Engine.RegisterPrefab("Prefabs/UI/HUD/DeathMarker", marker =>
-            {
-                marker.AddComponent<RectTransform>();
-                marker.AddComponent<Image>();
-                marker.AddComponent<DeathMarker>();
-            });
-            Engine.RegisterPrefab("Prefabs/UI/HUD/Canvas", canvas =>
-            {
-                canvas.AddComponent<Canvas>();
-                foreach (var name in new[] { "GameOverlay", "KnifeButton", "ShootButton", "AimButton", "FirstAidKitButton", "GrenadeButton", "MobileControlPad" })
-                    MatchResultTests.Make(canvas, name);
-                MatchResultTests.Make(canvas, "MiniMap", typeof(RectTransform));
-                MatchResultTests.Make(canvas, "MiniMap/MiniMapImage", typeof(RectTransform), typeof(RawImage), typeof(MiniMapImage));
-                canvas.AddComponent<StartMatch>();
-                MatchResultTests.Make(canvas, "PickupIndicator/Progress", typeof(Image));
-                MatchResultTests.Make(canvas, "PickupIndicator", typeof(CanvasGroup), typeof(PickupIndicator));
-                for (int i = 0; i < 3; i++)
-                {
-                    MatchResultTests.Make(canvas, "DeathLog/Content/Line" + i + "/Killer", typeof(Text));
-                    MatchResultTests.Make(canvas, "DeathLog/Content/Line" + i + "/Victim", typeof(Text));
-                    MatchResultTests.Make(canvas, "DeathLog/Content/Line" + i, typeof(RectTransform), typeof(DeathLogEntry));
-                }
-                MatchResultTests.Make(canvas, "DeathLog", typeof(DeathLog));
-                foreach (var path in new[] { "HatBg/Name", "HealthInfo/Health/Text", "HealthInfo/Armor/Text" })
-                    MatchResultTests.Make(canvas, "Kill/KillMessage/" + path, typeof(Text));
-                foreach (var item in new[] { "Weapon", "Pants", "Cap", "Jacket" })
-                    MatchResultTests.Make(canvas, "Kill/KillMessage/EquipInfo/" + item + "/Image", typeof(RawImage), typeof(AspectRatioFitter), typeof(DownloadableIcon));
-                MatchResultTests.Make(canvas, "Kill/KillMessage", typeof(CanvasGroup));
-                MatchResultTests.Make(canvas, "Kill", typeof(KillMessage));
-
-                var result = MatchResultTests.Make(canvas, "MatchResult");
-                foreach (var path in new[] { "MatchResultScoreWindow", "MatchResultWindow", "MatchResultWindow/Win/Text", "MatchResultWindow/Lose/Text",
-                    "MatchResultWindow/Award/NoSlotsChest", "MatchResultWindow/Award/LoadedChestImageFillZone", "MatchResultWindow/Award/Mask/BackImage",
-                    "MatchResultWindow/Award/SoftCurrencyImage", "MatchResultWindow/Award/ExperienceImage", "MatchResultWindow/League",
-                    "MatchResultWindow/LeagueWindow", "MatchResultWindow/LeagueWindow/CurrentLeagueImage", "MatchResultWindow/LevelUp" })
-                    MatchResultTests.Make(result, path, typeof(CanvasGroup));
-                foreach (var path in new[] { "MatchResultScoreWindow/Label", "MatchResultScoreWindow/Team1Score", "MatchResultScoreWindow/Team2Score",
-                    "MatchResultWindow/Award/SoftCurrency", "MatchResultWindow/Award/Experience", "MatchResultWindow/Award/VIPSoftCurrency",
-                    "MatchResultWindow/Award/VIPExperience", "MatchResultWindow/League/CurrentRating", "MatchResultWindow/League/DropRating",
-                    "MatchResultWindow/League/RequiredRating", "MatchResultWindow/LeagueWindow/Text", "MatchResultWindow/LevelUp/ReceivedLevelText" })
-                    MatchResultTests.Make(result, path, typeof(Text));
-                foreach (var path in new[] { "MatchResultWindow/League/CurrentLeagueBack/Image", "MatchResultWindow/League/NextLeagueBack/Image",
-                    "MatchResultWindow/LeagueWindow/CurrentLeagueImage" })
-                    MatchResultTests.Make(result, path, typeof(Image));
-                foreach (var path in new[] { "MatchResultWindow/ReturnButton", "MatchResultWindow/LeagueWindow/Button", "MatchResultWindow/LevelUp/GetRewardButton" })
-                    MatchResultTests.Make(result, path, typeof(Button));
-                foreach (var path in new[] { "MatchResultScoreWindow/Win", "MatchResultScoreWindow/Lose", "MatchResultWindow/Award/VIPButton",
-                    "MatchResultWindow/Award/AwardWaitText", "MatchResultWindow/LeagueWindow/Congratulations", "MatchResultWindow/LeagueWindow/Leftdown" })
-                    MatchResultTests.Make(result, path);
-                MatchResultTests.Make(result, "MatchResultWindow/League/ProgressBar", typeof(Slider));
-                MatchResultTests.Make(result, "MatchResultWindow/Award/LoadedChestImageFillZone/Icon", typeof(RawImage), typeof(AspectRatioFitter), typeof(DownloadableIcon));
-                foreach (var list in new[] { "PlayerList1", "PlayerList2" })
-                    foreach (var column in new[] { "Score", "Kills", "Name" })
-                    {
-                        MatchResultTests.Make(result, "MatchResultWindow/" + list + "/PlayerLineTemplate/" + column, typeof(Image));
-                        MatchResultTests.Make(result, "MatchResultWindow/" + list + "/PlayerLineTemplate/" + column + "/Text", typeof(Text));
-                    }
-                result.AddComponent<MatchResultWindow>();
-            });
         }
     }
 }

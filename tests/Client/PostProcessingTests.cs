@@ -19,8 +19,9 @@ namespace Tests.ClientJobs
         public void EffectsFollowTheirSwitches()
         {
             Engine.Reset();
-            var cameraObject = new GameObject("Camera", typeof(Camera), typeof(PostProcessing));
-            var postProcessing = cameraObject.GetComponent<PostProcessing>();
+            Host.Scenes.Register();
+            Engine.LoadFirstScene("mobile_factory_v1"); // the map scene's camera
+            var postProcessing = Object.FindObjectOfType<PostProcessing>();
             var blood = new ObservedBlood();
             postProcessing.blood = blood;
 
@@ -29,7 +30,7 @@ namespace Tests.ClientJobs
             Engine.Frame();
             Assert.True(PostEffect.blurCreated);
             Assert.True(blood.Material != null);
-            Assert.Same(cameraObject.GetComponent<Camera>(), PostEffect.camera);
+            Assert.Same(postProcessing.GetComponent<Camera>(), PostEffect.camera);
 
             postProcessing.blood.enabled = false;
             postProcessing.dof.enabled = false;

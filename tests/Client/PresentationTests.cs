@@ -62,28 +62,6 @@ namespace Tests.ClientJobs
             Assert.Same(MixerGroupManager.GetGroup(MixerGroupManager.Group.Music), menu.outputAudioMixerGroup);
         }
 
-        // Job: the match's sounds. A grenade explosion in the game state: EffectManager -> AudioManager.PlayGrenadeExplosion
-        // plays the clip from AudioClipStore on a source of AudioSourcePool through the GrenadeExplosion group, where the
-        // grenade blew; the source goes back to the pool when the clip is over.
-        [Fact]
-        public void ExplosionOfTheStateIsHeardWhereItBlew()
-        {
-            var clip = AudioClipStore.Add("grenade_explosion", ResourceType.General);
-            Assert.True(client.Run(() => clip.IsLoaded, 5));
-            var match = ReceivedState.NewMatch();
-            var effects = new EffectManager(match, new QueryExecutor(null));
-            var server = new GameStateTables();
-            server.explosionEffect.Add(40, new ExplosionEffect { position = new BEPUutilities.Vector3(3, 0, 4) });
-            ReceivedState.Receive(server, match.gamestate.tables);
-            effects.FrameUpdate();
-
-            var group = MixerGroupManager.GetGroup(MixerGroupManager.Group.GrenadeExplosion);
-            var sound = Object.FindObjectsOfType<AudioSourcePoolItem>().Single(s => s.source.isPlaying && s.source.outputAudioMixerGroup == group);
-            Assert.Same(clip.clips[0], sound.source.clip);
-            Assert.Equal(new Vector3(3, 0, 4), sound.transform.position);
-            Assert.True(client.Run(() => !sound.gameObject.activeSelf && !sound.source.isPlaying, AudioHandle.ExtraLifetime + 2));
-        }
-
         // Job: the settings' volumes reach the mixer (SettingsPanelView -> UserSettingsManager -> PlayerPreferences and
         // the group's AudioMixer); muted, at the lowest level, and back to the kept volume.
         [Fact]
