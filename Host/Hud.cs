@@ -46,6 +46,7 @@ namespace Host
                     "ConnectionLostMessage/Text: Text", "QteButton: RectTransform",
                     "MapInfo/MapName: Text, MapNameTextLoader", "MapInfo/MapDescription: Text, MapDescriptionTextLoader",
                     "MapInfo/Team1/FactionName: Text, FactionNameLoader", "MapInfo/Team2/FactionName: Text, FactionNameLoader",
+                    "MapInfo/Team1/FactionImage: Image, FactionImageLoader", "MapInfo/Team2/FactionImage: Image, FactionImageLoader",
                     "PausePanel/ConfirmWindow: CanvasGroup", "PausePanel/ConfirmWindow/Buttons/YesButton: Button",
                     "PausePanel/ConfirmWindow/Buttons/NoButton: Button");
                 // таблица игроков: строки команд, в каждой поля в порядке StatsWindow (имя, очки, убийства, смерти, помощь)
@@ -86,7 +87,10 @@ namespace Host
                             "MatchResultWindow/" + list + "/PlayerLineTemplate/" + field + "/Text: Text");
                 // команда загрузчика фракции — значение префаба; окно подтверждения выхода скрыто
                 foreach (ulong team in new ulong[] { 1, 2 })
+                {
                     canvas.transform.Find("MapInfo/Team" + team + "/FactionName").GetComponent<GameClient.UI.HUD.FactionNameLoader>().team = team;
+                    canvas.transform.Find("MapInfo/Team" + team + "/FactionImage").GetComponent<GameClient.UI.HUD.FactionImageLoader>().team = team;
+                }
                 canvas.transform.Find("PausePanel/ConfirmWindow").GetComponent<CanvasGroup>().alpha = 0;
             });
 

@@ -43,6 +43,9 @@ namespace Host
                 AddScript(main, "GameClient.Audio.AudioManager");
                 AddScript(main, "GameClient.Managers.GuiManager");
                 AddScript(main, "GameClient.Map.MapDescriptionLoader");
+                // спрайты фракций (арт): пустые, по одному на фракцию
+                main.GetComponent<GameClient.Map.MapDescriptionLoader>().factionSprites = Enum.GetNames(typeof(GameClient.Map.MapDescription.FactionType))
+                    .Select(faction => new Sprite { name = faction }).ToArray();
                 AddScript(main, "GameClient.Managers.Game.MiniMapManager");
                 AddScript(main, "GameClient.Managers.LoadingScreenManager");
                 AddScript(main, "GameClient.Managers.AwardManager");

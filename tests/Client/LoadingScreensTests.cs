@@ -53,11 +53,7 @@ namespace Tests.ClientJobs
             }
         }
 
-        // MatchEndTests still calls these until the merge drops its calls (the screens are Host's, MenuJobsTests builds with Child)
-        public static void RegisterScreens()
-        {
-        }
-
+        // MenuJobsTests builds with Child until the merge of their branch
         public static GameObject Child(GameObject parent, string name)
         {
             var child = new GameObject(name);

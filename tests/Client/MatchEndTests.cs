@@ -28,7 +28,6 @@ namespace Tests.ClientJobs
         {
             using (var client = new StartedClient(false))
             {
-                LoadingScreensTests.RegisterScreens();
                 client.StartToMainMenu();
                 client.ListGameServers();
                 var menu = MainMenuApplication.Instance;

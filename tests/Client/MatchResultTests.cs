@@ -78,24 +78,6 @@ namespace Tests.ClientJobs
             return MatchResultApplication.Instance.gameObject;
         }
 
-        // MatchEndTests still builds with this until the merge drops it (Host.Scenes.Build is the one builder).
-        internal static GameObject Make(GameObject parent, string path, params System.Type[] components)
-        {
-            var current = parent.transform;
-            foreach (var name in path.Split('/'))
-            {
-                var next = current.Find(name);
-                if (next == null)
-                {
-                    next = LoadingScreensTests.Child(current.gameObject, name).transform;
-                }
-                current = next;
-            }
-            foreach (var type in components)
-                current.gameObject.AddComponent(type);
-            return current.gameObject;
-        }
-
         static T Find<T>(GameObject root, string path) where T : Component
         {
             return root.transform.Find(path).GetComponent<T>();
