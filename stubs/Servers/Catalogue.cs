@@ -1,9 +1,9 @@
 // Stand-in for the item and card catalogue that the game's lobby server loads from its database: a small plain
 // catalogue built in memory (currencies, experience and levels, upgrade points and arsenal groups, a few weapons and
 // clothes with their shop bundles, prices, upgrades and repair costs, a leasable weapon, a consumable, materials,
-// extractor slots and a chest that extracts, chest packs of the store, the premium subscription, the match awards
-// and kill rewards, the default item set of new players, the leagues with their awards, the weapon state cards, the base
-// character sheet card).
+// extractor slots and a chest that extracts, chest packs of the store, the premium subscription, the bank's gold and
+// credits products, the match awards and kill rewards, the default item set of new players, the leagues with their
+// awards, the weapon state cards, the base character sheet card).
 using Common;
 
 namespace Servers
@@ -129,6 +129,11 @@ namespace Servers
 			items.bundleSubscriptionStatusContent.Add(premium, new BundleSubscriptionStatusContent { status = PremiumStatus, duration = 7 * 24 * 3600 });
 			items.subscriptionStatusAwardMultiplier.Add(++lastId, new SubscriptionStatusAwardMultiplier { status = PremiumStatus, item = experience, multiplier = 1.5f });
 			items.subscriptionStatusAwardMultiplier.Add(++lastId, new SubscriptionStatusAwardMultiplier { status = PremiumStatus, item = softCurrency, multiplier = 1.5f });
+
+			// the bank's products: gold and credits bundles sold for money through Google Play (productGoogle rows; the store
+			// gives their prices, the client's BankController reads each bundle's one currency and amount)
+			foreach (var product in new[] { AddBundle("gold_100", hardCurrency, 100, 0, 0), AddBundle("gold_500", hardCurrency, 500, 0, 0), AddBundle("credits_5000", softCurrency, 5000, 0, 0) })
+				items.productGoogle.Add(product, new ProductGoogle());
 
 			// the levels: the second at 100 experience with 10 upgrade points, the third at 300 with the third extractor
 			AddLevel(2, 100, upgradePoints, 10);

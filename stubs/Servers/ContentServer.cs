@@ -1,6 +1,6 @@
 // Stand-in for the game's content server (the resourceUrl of the client's settings): a plain HTTP server on loopback
-// that answers GET with the files under content/ (copied beside the program). The art, scene bundles and sounds of
-// the game are not here: a path with no file is answered by an empty 200 body, the blank placeholder.
+// that answers GET with the files under content/ (copied beside the program), 404 for a path with no file there. The
+// art, scene bundles and sounds of the game are not here: an empty file stands for a blank placeholder.
 using System;
 using System.IO;
 using System.Net;
@@ -76,10 +76,11 @@ namespace Servers
 
 					var path = Uri.UnescapeDataString(request[1].Split('?')[0]).TrimStart('/');
 					var file = Path.GetFullPath(Path.Combine(Root, path));
-					var body = file.StartsWith(Root + Path.DirectorySeparatorChar) && File.Exists(file) ? File.ReadAllBytes(file) : new byte[0];
-					Console.WriteLine("Content: " + request[0] + " /" + path + " -> " + body.Length + " bytes");
+					var found = file.StartsWith(Root + Path.DirectorySeparatorChar) && File.Exists(file);
+					var body = found ? File.ReadAllBytes(file) : new byte[0];
+					Console.WriteLine("Content: " + request[0] + " /" + path + (found ? " -> " + body.Length + " bytes" : " -> 404"));
 
-					var header = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+					var header = Encoding.ASCII.GetBytes((found ? "HTTP/1.1 200 OK" : "HTTP/1.1 404 Not Found") + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
 					stream.Write(header, 0, header.Length);
 					stream.Write(body, 0, body.Length);
 				}

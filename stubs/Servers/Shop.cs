@@ -344,7 +344,7 @@ namespace Servers
 		// an amount of an item added to (or taken from) the user's possession, within the item's limit; a new weapon comes
 		// whole, new equipment at its first level; a lease (new, or onto a lease) runs for its seconds more; a possession
 		// taken to nothing goes. The amount added
-		int Add(ulong userId, UserTables user, ulong itemId, int amount, int leaseSeconds)
+		public int Add(ulong userId, UserTables user, ulong itemId, int amount, int leaseSeconds)
 		{
 			Item item = new Item();
 			items.item.TryGetCopy(itemId, ref item);

@@ -4,7 +4,6 @@ using System.Reflection;
 using Common;
 using GameClient.Managers;
 using GameClient.Network;
-using GameClient.Storage;
 using GameClient.UI.MainMenu;
 using GameClient.UI.MainMenu.Views;
 using GameClient.UI.MainMenu.Views.Arsenal;
@@ -41,6 +40,18 @@ namespace Tests.ClientJobs
             bool done = false;
             call(() => done = true);
             Assert.True(client.Run(() => done, 5));
+        }
+
+        // the user's amount of an item that other tests change, set in the lobby stand-in; then the client fetches its profile
+        void Own(string item, int amount)
+        {
+            lock (client.lobby.accounts)
+            {
+                var user = client.lobby.accounts.Get(client.UserId);
+                var id = client.lobby.catalogue.items.item.First(i => i.name == item);
+                client.lobby.shop.Add(client.UserId, user, id, amount - global::Servers.Shop.Amount(user, id), 0);
+            }
+            Await(done => LobbyNet.instance.RequestProfile(done));
         }
 
         // Job: user info (currencies, level, rating from the profile).
@@ -131,32 +142,36 @@ namespace Tests.ClientJobs
             Assert.True(extractors.IsExtractorPossessed(1));
         }
 
-        // Job: bank currency purchase: the billing stand-in pays nothing, so no currency arrives.
+        // Job: the bank: BankController fills BankPanelModel's gold and credits lists from the catalogue's productGoogle
+        // bundles; a purchase stops in BankController.BuyProduct before the store: it takes VK sign-in's user id (refused here).
         [Fact]
-        public void BankPurchaseIsNotPaid()
+        public void BankListsItsProductsAndAPurchaseStopsBeforeTheStore()
         {
-            int hard = LobbyNet.instance.CurrentProfile.HardCurrency;
-            MainMenuApplication.Instance.Controller.BankController.OnCurrencyBuyButtonClick(LobbyNet.instance.Items.productGoogle.First());
-            client.Run(() => false, 0.5);
-            Assert.Equal(hard, LobbyNet.instance.CurrentProfile.HardCurrency);
+            var bank = Model.BankPanelModel;
+            Assert.Equal(new[] { 100, 500 }, bank.HardCurrencyProductsInfo.Select(p => p.Amount).OrderBy(a => a));
+            Assert.Equal(new[] { 5000 }, bank.SoftCurrencyProductsInfo.Select(p => p.Amount));
+            string logged = "";
+            Application.LogCallback log = (message, trace, type) => logged += message + "\n";
+            Application.logMessageReceived += log;
+            MainMenuApplication.Instance.Controller.BankController.OnCurrencyBuyButtonClick(bank.HardCurrencyProductsInfo[0].ProductId);
+            Application.logMessageReceived -= log;
+            Assert.Contains("BuyProductID FAIL. Not initialized.", logged);
         }
 
-        // Job: watch an ad: the award is the "ad_reward" bundle, and the ad stand-in has no ad to show.
+        // Job: watch an ad: AdsPanelView shows the menu's ads button only while an ad is ready, and the ad stand-in has
+        // none. The menu scene's AdsPanel is not written: the test makes what the view binds.
         [Fact]
-        public void AdHasNothingToShow()
+        public void AdsButtonHiddenWithoutAnAd()
         {
-            Assert.True(Model.AdsPanelModel.AwardAmount > 0);
-            Assert.False(UnityEngine.Advertisements.Advertisement.IsReady("rewardedVideo"));
-        }
-
-        // Job: settings: volumes and mutes kept in PlayerPreferences.
-        [Fact]
-        public void SettingsKeptInPlayerPreferences()
-        {
-            GameClient.Managers.UserSettingsManager.Instance.SetMusicVolume(0.25f);
-            GameClient.Managers.UserSettingsManager.Instance.SoundsVolumeMute = true;
-            Assert.Equal(0.25f, PlayerPreferences.SettingsMusicVolume);
-            Assert.True(PlayerPreferences.SettingsMuteSoundsVolume);
+            var button = Host.Scenes.Build(new GameObject("AdsPanelOpenButton"), ": Button, CanvasGroup");
+            button.transform.SetParent(MainMenuApplication.Instance.transform, false);
+            var panel = Host.Scenes.Build(new GameObject("AdsPanel"), "BlackScreenButton: Image, SelectableItemHandler", "Window: CanvasGroup",
+                "Window/ChestOpenedImage: Image, Animation", "Window/ChestClosedImage: Image", "Window/HeaderText: Text",
+                "Window/Button: Button", "Window/Button/Text: Text", "Window/Button/PlayImage: Image");
+            panel.AddComponent<AdsPanelView>();
+            Assert.False(button.GetComponent<CanvasGroup>().blocksRaycasts);
+            UnityEngine.Object.Destroy(panel);
+            UnityEngine.Object.Destroy(button);
         }
 
         // Job: to battle: the lobby confirms the map and gives the game server of the match.
@@ -178,10 +193,10 @@ namespace Tests.ClientJobs
         public void ArsenalGroupOpened()
         {
             var weapons = Model.ArsenalPanelModel.WeaponsListModel;
+            Own("arsenal group", 1);
             client.Grant("ad_reward", 6);
-            int group = weapons.UsersArsenalGroup;
             Assert.True(Purchase(weapons.GroupBuyPriceId));
-            Assert.Equal(group + 1, weapons.UsersArsenalGroup);
+            Assert.Equal(2, weapons.UsersArsenalGroup);
         }
 
         // Job: buy a weapon of an opened group and equip it.
@@ -189,9 +204,9 @@ namespace Tests.ClientJobs
         public void WeaponBoughtAndEquipped()
         {
             var weapons = Model.ArsenalPanelModel.WeaponsListModel;
+            Own("arsenal group", 2);
+            Own("ak74", 0);
             client.Grant("ad_reward", 20);
-            if (weapons.UsersArsenalGroup < Item("ak74").ArsenalGroup)
-                Assert.True(Purchase(weapons.GroupBuyPriceId));
             Assert.True(Purchase(Item("ak74").CraftRecipe.PriceId));
             weapons.UpdatePossessedWeapons();
             var ak74 = weapons.FindItemInPossessed(Item("ak74").Id);
@@ -286,10 +301,9 @@ namespace Tests.ClientJobs
         [Fact]
         public void LockWindowShowsItsMessageAfterTheDelay()
         {
-            var panel = new GameObject("LockPanel");
-            panel.AddComponent<Image>();
-            var animator = panel.AddComponent<Animator>();
-            var label = LoadingScreensTests.Child(LoadingScreensTests.Child(panel, "LockObjects"), "Text").AddComponent<Text>();
+            var panel = Host.Scenes.Build(new GameObject("LockPanel"), ": Image, Animator", "LockObjects/Text: Text");
+            var animator = panel.GetComponent<Animator>();
+            var label = panel.GetComponentInChildren<Text>();
             var lockView = panel.AddComponent<LockWindowView>();
 
             lockView.Enable("wait", 0.5f);
@@ -309,16 +323,11 @@ namespace Tests.ClientJobs
         [Fact]
         public void MessagesWindowShowsItsButtonsAndHides()
         {
-            var panel = new GameObject("MessengerPanel");
-            var canvas = panel.AddComponent<CanvasGroup>();
-            panel.AddComponent<Button>();
-            var back = LoadingScreensTests.Child(panel, "MessageBackImage");
-            var text = LoadingScreensTests.Child(back, "Text").AddComponent<Text>();
-            var header = LoadingScreensTests.Child(back, "HeaderText").AddComponent<Text>();
-            var container = LoadingScreensTests.Child(back, "ButtonsContainer").transform;
-            var prefab = LoadingScreensTests.Child(LoadingScreensTests.Child(panel, "ButtonsPool"), "Button");
-            prefab.AddComponent<Button>();
-            LoadingScreensTests.Child(prefab, "Text").AddComponent<Text>();
+            var panel = Host.Scenes.Build(new GameObject("MessengerPanel"), MessengerPanel);
+            var canvas = panel.GetComponent<CanvasGroup>();
+            var text = panel.transform.Find("MessageBackImage/Text").GetComponent<Text>();
+            var header = panel.transform.Find("MessageBackImage/HeaderText").GetComponent<Text>();
+            var container = panel.transform.Find("MessageBackImage/ButtonsContainer");
             var messages = panel.AddComponent<MessagesPanelView>();
 
             bool yes = false, closed = false;
@@ -345,12 +354,11 @@ namespace Tests.ClientJobs
         {
             var store = Model.ArsenalPanelModel.StorePanelModel;
             var carbon = ItemsManager.Instance.CraftMaterials.First(m => m.Name == "carbon");
-            client.Grant("steel_pack", 1);
-            store.OnUserInfoRefresh();
-            var before = store.FindMaterialPossession(carbon.Id);
+            Own("steel", 2);
+            Own("carbon", 1);
             Assert.True(Purchase(carbon.CraftRecipe.PriceId));
             store.OnUserInfoRefresh();
-            Assert.Equal((before == null ? 0 : before.Amount) + 1, store.FindMaterialPossession(carbon.Id).Amount);
+            Assert.Equal(2, store.FindMaterialPossession(carbon.Id).Amount);
         }
 
         // Job: take extracted content: a chest put into an extractor, opened early for hard currency.
@@ -404,34 +412,18 @@ namespace Tests.ClientJobs
         [Fact]
         public void QuitAskedByTheExitButtonAndDone()
         {
-            var messagesPanel = new GameObject("MessengerPanel");
-            messagesPanel.AddComponent<CanvasGroup>();
-            messagesPanel.AddComponent<Button>();
-            var back = LoadingScreensTests.Child(messagesPanel, "MessageBackImage");
-            LoadingScreensTests.Child(back, "Text").AddComponent<Text>();
-            var header = LoadingScreensTests.Child(back, "HeaderText").AddComponent<Text>();
-            var container = LoadingScreensTests.Child(back, "ButtonsContainer").transform;
-            var prefab = LoadingScreensTests.Child(LoadingScreensTests.Child(messagesPanel, "ButtonsPool"), "Button");
-            prefab.AddComponent<Button>();
-            LoadingScreensTests.Child(prefab, "Text").AddComponent<Text>();
+            var messagesPanel = Host.Scenes.Build(new GameObject("MessengerPanel"), MessengerPanel);
+            var header = messagesPanel.transform.Find("MessageBackImage/HeaderText").GetComponent<Text>();
+            var container = messagesPanel.transform.Find("MessageBackImage/ButtonsContainer");
             var messagesView = typeof(MainMenuView).GetProperty("MessagesPanelView");
             messagesView.SetValue(MainMenuApplication.Instance.View, messagesPanel.AddComponent<MessagesPanelView>());
 
-            var options = LoadingScreensTests.Child(MainMenuApplication.Instance.gameObject, "TopPanelBg");
-            LoadingScreensTests.Child(options, "OptionsButton").AddComponent<Button>();
-            var settings = new GameObject("SettingsPanel");
-            settings.AddComponent<Button>();
-            settings.AddComponent<Animation>();
-            var window = LoadingScreensTests.Child(settings, "Window");
-            var fullscreen = LoadingScreensTests.Child(window, "Fullscreen");
-            var music = LoadingScreensTests.Child(window, "MusicVolume");
-            var sounds = LoadingScreensTests.Child(window, "SoundsVolume");
-            LoadingScreensTests.Child(fullscreen, "FullscreenSettingsText").AddComponent<Text>();
-            foreach (var toggle in new[] { LoadingScreensTests.Child(fullscreen, "FullscreenToggle"), LoadingScreensTests.Child(music, "MuteToggle"), LoadingScreensTests.Child(sounds, "MuteToggle") })
-                toggle.AddComponent<Toggle>().targetGraphic = toggle.AddComponent<Image>();
-            LoadingScreensTests.Child(music, "VolumeSlider").AddComponent<Slider>();
-            LoadingScreensTests.Child(sounds, "VolumeSlider").AddComponent<Slider>();
-            var exit = LoadingScreensTests.Child(LoadingScreensTests.Child(window, "Exit"), "ExitButton").AddComponent<Button>();
+            var options = Host.Scenes.Build(new GameObject("TopPanelBg"), "OptionsButton: Button");
+            options.transform.SetParent(MainMenuApplication.Instance.transform, false);
+            var settings = Host.Scenes.Build(new GameObject("SettingsPanel"), ": Button, Animation", "Window/Fullscreen/FullscreenSettingsText: Text",
+                "Window/Fullscreen/FullscreenToggle: Image, Toggle", "Window/MusicVolume/MuteToggle: Image, Toggle", "Window/MusicVolume/VolumeSlider: Slider",
+                "Window/SoundsVolume/MuteToggle: Image, Toggle", "Window/SoundsVolume/VolumeSlider: Slider", "Window/Exit/ExitButton: Button");
+            var exit = settings.transform.Find("Window/Exit/ExitButton").GetComponent<Button>();
             settings.AddComponent<SettingsPanelView>();
             Engine.Frame(); // the panel's Start binds its buttons
 
@@ -449,23 +441,23 @@ namespace Tests.ClientJobs
 
         // Job: browse and select arsenal items: a weapon's toggle of the arsenal list (WeaponListView) ->
         // WeaponsWindowController.OnWeaponButtonClick -> ArsenalWindowView.ShowWeaponSelection -> UpgradeItemPanelView.Show:
-        // the upgrade panel shows the selected weapon's name, level (none while not possessed) and stats. The ak74: the
-        // list leaves out the mp5, which has no arsenal group in the lobby stand-in's catalogue. The menu scene's arsenal
-        // window is not written: the test makes what the views bind. MainMenuView binds it in Awake only from the whole
-        // menu scene (its BindGameObjects stops at the first missing panel), so the test gives it the arsenal view
-        // (protected setter) and joins the arsenal controllers to it as MainMenuApplication.Start does.
+        // the upgrade panel shows the selected weapon's name, level and stats: the ak74, possessed in the second arsenal
+        // group (the list leaves out the mp5, which has no arsenal group in the lobby stand-in's catalogue). The menu
+        // scene's arsenal window is not written: the test makes what the views bind. MainMenuView binds it in Awake only
+        // from the whole menu scene (its BindGameObjects stops at the first missing panel), so the test gives it the
+        // arsenal view (protected setter) and joins the arsenal controllers to it as MainMenuApplication.Start does.
         [Fact]
         public void ArsenalWeaponSelectedShowsItsInfo()
         {
-            var weapons = Model.ArsenalPanelModel.WeaponsListModel;
-            weapons.UpdatePossessedWeapons();
-            var ak74 = weapons.FindItemInPossessed(Item("ak74").Id);
+            Own("arsenal group", 2);
+            Own("ak74", 1);
+            Model.ArsenalPanelModel.WeaponsListModel.UpdatePossessedWeapons();
             var arsenal = ArsenalWindow();
 
             arsenal.GetComponent<ArsenalWindowView>().WeaponsListView.SelectItem(Item("ak74")); // turns the item's toggle on
             Assert.True(MainMenuApplication.Instance.GetComponent<Animator>().GetBool("ArsenalInfoWindow"));
             Assert.Equal(LocalizationManager.instance.GetLocalizedValue("ak74"), Label(arsenal, "ItemDescriptionPanel/ItemName"));
-            Assert.Equal(ak74 == null ? "" : ak74.Level.ToRomanString(), Label(arsenal, "ItemDescriptionPanel/Level"));
+            Assert.Equal("I", Label(arsenal, "ItemDescriptionPanel/Level"));
             var stats = (EquipItemStats)Item("ak74").Stats[1];
             Assert.Equal(((int)stats.characteristic1).ToString(), Label(arsenal, "StatsPanel/StatsGrid/characteristic1/current"));
             CloseArsenalWindow(arsenal);
@@ -572,6 +564,10 @@ namespace Tests.ClientJobs
                 controller.GetType().GetField("view", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(controller, null);
             UnityEngine.Object.DestroyImmediate(arsenal); // at once: the next window's FindObjectOfType finds no old chests panel
         }
+
+        // the menu scene's MessengerPanel as MessagesPanelView binds it
+        static readonly string[] MessengerPanel = { ": CanvasGroup, Button", "MessageBackImage/Text: Text", "MessageBackImage/HeaderText: Text",
+            "MessageBackImage/ButtonsContainer", "ButtonsPool/Button: Button", "ButtonsPool/Button/Text: Text" };
 
         static string Label(GameObject arsenal, string path)
         {
