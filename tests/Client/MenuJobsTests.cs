@@ -442,7 +442,7 @@ namespace Tests.ClientJobs
         // Job: browse and select arsenal items: a weapon's toggle of the arsenal list (WeaponListView) ->
         // WeaponsWindowController.OnWeaponButtonClick -> ArsenalWindowView.ShowWeaponSelection -> UpgradeItemPanelView.Show:
         // the upgrade panel shows the selected weapon's name, level and stats: the ak74, possessed in the second arsenal
-        // group (the list leaves out the mp5, which has no arsenal group in the lobby stand-in's catalogue). The menu
+        // group. The menu
         // scene's arsenal window is not written: the test makes what the views bind. MainMenuView binds it in Awake only
         // from the whole menu scene (its BindGameObjects stops at the first missing panel), so the test gives it the
         // arsenal view (protected setter) and joins the arsenal controllers to it as MainMenuApplication.Start does.
