@@ -53,14 +53,6 @@ namespace Tests.ClientJobs
             }
         }
 
-        // MenuJobsTests builds with Child until the merge of their branch
-        public static GameObject Child(GameObject parent, string name)
-        {
-            var child = new GameObject(name);
-            child.transform.SetParent(parent.transform, false);
-            return child;
-        }
-
         static CanvasGroup Canvas<T>() where T : Component
         {
             return Object.FindObjectOfType<T>().transform.parent.GetComponent<CanvasGroup>();
