@@ -74,31 +74,9 @@ namespace UnityEngine
             get { return rotation * Vector3.right; }
         }
 
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
-        }
-
         public Matrix4x4 localToWorldMatrix
         {
             get { return Matrix4x4.TRS(position, rotation, lossyScale); }
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
         }
 
         public void Translate(Vector3 translation, Space relativeTo)
@@ -106,34 +84,9 @@ namespace UnityEngine
             position += relativeTo == Space.World ? translation : rotation * translation;
         }
 
-        public void Rotate(Vector3 eulerAngles)
-        {
-            localRotation = localRotation * Quaternion.Euler(eulerAngles);
-        }
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            rotation = Quaternion.LookRotation(worldPosition - position);
-        }
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position);
-        }
-
         public Vector3 TransformPoint(float x, float y, float z)
         {
             return TransformPoint(new Vector3(x, y, z));
-        }
-
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
         }
 
         public Vector3 TransformPoint(Vector3 point)
@@ -189,16 +142,6 @@ namespace UnityEngine
             var list = parentTransform.children;
             list.Remove(this);
             list.Insert(System.Math.Min(System.Math.Max(index, 0), list.Count), this);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
         }
 
         public Transform Find(string name)
