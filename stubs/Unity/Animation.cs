@@ -1,6 +1,5 @@
 // Stand-in for Unity's animation: an Animator that stores its parameters, clips and controllers without motion,
 // a legacy Animation that plays nothing.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -16,42 +15,25 @@ namespace UnityEngine
 
     public enum AnimatorCullingMode
     {
-        AlwaysAnimate,
-        CullUpdateTransforms,
+        CullUpdateTransforms = 1,
         CullCompletely
     }
 
     public enum AvatarIKGoal
     {
-        LeftFoot,
-        RightFoot,
-        LeftHand,
+        LeftHand = 2,
         RightHand
     }
 
     public enum QueueMode
     {
-        CompleteOthers,
         PlayNow = 2
-    }
-
-    public enum WrapMode
-    {
-        Default = 0,
-        Once = 1,
-        Loop = 2,
-        PingPong = 4,
-        ClampForever = 8
     }
 
     public class AnimatorControllerParameter
     {
         public string name { get; set; }
         public AnimatorControllerParameterType type { get; set; }
-        public int nameHash { get { return Animator.StringToHash(name); } }
-        public bool defaultBool { get; set; }
-        public float defaultFloat { get; set; }
-        public int defaultInt { get; set; }
     }
 
     public struct AnimatorStateInfo
@@ -62,26 +44,16 @@ namespace UnityEngine
         public float normalizedTime { get { return time; } }
         public float length { get { return 0f; } }
         public int shortNameHash { get { return hash; } }
-        public int fullPathHash { get { return hash; } }
-        public float speed { get { return 1f; } }
-        public bool loop { get { return false; } }
 
         public bool IsName(string name)
         {
             return Animator.StringToHash(name) == hash;
-        }
-
-        public bool IsTag(string tag)
-        {
-            return false;
         }
     }
 
     public class AnimationClip : Object
     {
         public float length { get; set; }
-        public float frameRate { get; set; } = 30f;
-        public WrapMode wrapMode { get; set; }
     }
 
     public class RuntimeAnimatorController : Object
@@ -105,20 +77,10 @@ namespace UnityEngine
             set { overrides[name] = value; }
         }
 
-        public AnimationClip this[AnimationClip clip]
-        {
-            get { return this[clip.name]; }
-            set { this[clip.name] = value; }
-        }
-
         public override AnimationClip[] animationClips
         {
             get { return runtimeAnimatorController == null ? new AnimationClip[0] : runtimeAnimatorController.animationClips; }
         }
-    }
-
-    public class Avatar : Object
-    {
     }
 
     public class Animator : Behaviour
@@ -129,12 +91,10 @@ namespace UnityEngine
         private readonly Dictionary<int, int> states = new Dictionary<int, int>();
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public Avatar avatar { get; set; }
         public bool applyRootMotion { get; set; }
         public AnimatorCullingMode cullingMode { get; set; }
         public float speed { get; set; } = 1f;
         public bool isInitialized { get { return true; } }
-        public int layerCount { get { return 1; } }
 
         public AnimatorControllerParameter[] parameters
         {
@@ -164,13 +124,6 @@ namespace UnityEngine
             values[hash] = value;
         }
 
-        private void Store(int hash, AnimatorControllerParameterType type, object value)
-        {
-            if (!parameterInfo.ContainsKey(hash))
-                parameterInfo[hash] = new AnimatorControllerParameter { name = hash.ToString(), type = type };
-            values[hash] = value;
-        }
-
         private T Read<T>(int hash)
         {
             object v;
@@ -178,23 +131,12 @@ namespace UnityEngine
         }
 
         public void SetBool(string name, bool value) { Store(name, AnimatorControllerParameterType.Bool, value); }
-        public void SetBool(int id, bool value) { Store(id, AnimatorControllerParameterType.Bool, value); }
         public bool GetBool(string name) { return Read<bool>(StringToHash(name)); }
-        public bool GetBool(int id) { return Read<bool>(id); }
         public void SetFloat(string name, float value) { Store(name, AnimatorControllerParameterType.Float, value); }
-        public void SetFloat(int id, float value) { Store(id, AnimatorControllerParameterType.Float, value); }
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
-        public void SetFloat(int id, float value, float dampTime, float deltaTime) { SetFloat(id, value); }
         public float GetFloat(string name) { return Read<float>(StringToHash(name)); }
-        public float GetFloat(int id) { return Read<float>(id); }
         public void SetInteger(string name, int value) { Store(name, AnimatorControllerParameterType.Int, value); }
-        public void SetInteger(int id, int value) { Store(id, AnimatorControllerParameterType.Int, value); }
-        public int GetInteger(string name) { return Read<int>(StringToHash(name)); }
-        public int GetInteger(int id) { return Read<int>(id); }
         public void SetTrigger(string name) { Store(name, AnimatorControllerParameterType.Trigger, true); }
-        public void SetTrigger(int id) { Store(id, AnimatorControllerParameterType.Trigger, true); }
         public void ResetTrigger(string name) { Store(name, AnimatorControllerParameterType.Trigger, false); }
-        public void ResetTrigger(int id) { Store(id, AnimatorControllerParameterType.Trigger, false); }
 
         public int GetLayerIndex(string layerName) { return 0; }
 
@@ -220,18 +162,9 @@ namespace UnityEngine
 
         public bool IsInTransition(int layerIndex) { return false; }
 
-        public void Play(string stateName) { Play(StringToHash(stateName), 0, 0f); }
-        public void Play(string stateName, int layer) { Play(StringToHash(stateName), layer, 0f); }
-        public void Play(string stateName, int layer, float normalizedTime) { Play(StringToHash(stateName), layer, normalizedTime); }
-        public void Play(int stateNameHash, int layer) { Play(stateNameHash, layer, 0f); }
         public void Play(int stateNameHash, int layer, float normalizedTime) { states[layer < 0 ? 0 : layer] = stateNameHash; }
-        public void CrossFade(string stateName, float transitionDuration) { Play(StringToHash(stateName), 0, 0f); }
         public void CrossFade(string stateName, float transitionDuration, int layer) { Play(StringToHash(stateName), layer, 0f); }
-        public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { Play(StringToHash(stateName), layer, normalizedTime); }
-        public void CrossFade(int stateNameHash, float transitionDuration) { Play(stateNameHash, 0, 0f); }
-        public void CrossFade(int stateNameHash, float transitionDuration, int layer) { Play(stateNameHash, layer, 0f); }
         public void CrossFade(int stateNameHash, float transitionDuration, int layer, float normalizedTime) { Play(stateNameHash, layer, normalizedTime); }
-        public void CrossFadeInFixedTime(int stateNameHash, float transitionDuration, int layer) { Play(stateNameHash, layer, 0f); }
 
         public void Rebind() { }
         public void StopPlayback() { }
@@ -250,10 +183,6 @@ namespace UnityEngine
         public float time { get; set; }
         public float speed { get; set; } = 1f;
         public float length { get { return clip == null ? 0f : clip.length; } }
-        public float normalizedTime { get; set; }
-        public float weight { get; set; }
-        public bool enabled { get; set; }
-        public WrapMode wrapMode { get; set; }
         public AnimationClip clip { get; set; }
     }
 
@@ -261,9 +190,6 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, AnimationState> clips = new Dictionary<string, AnimationState>();
 
-        public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
-        public WrapMode wrapMode { get; set; }
         public bool isPlaying { get { return false; } }
 
         public AnimationState this[string name]
@@ -277,21 +203,10 @@ namespace UnityEngine
             }
         }
 
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            this[newName].clip = clip;
-        }
-
         public bool Play() { return true; }
         public bool Play(string animation) { return true; }
         public AnimationState PlayQueued(string animation) { return this[animation]; }
         public AnimationState PlayQueued(string animation, QueueMode queue) { return this[animation]; }
-        public void CrossFade(string animation) { }
-        public void CrossFade(string animation, float fadeLength) { }
-        public void Stop() { }
-        public void Stop(string name) { }
-        public void Sample() { }
-        public bool IsPlaying(string name) { return false; }
 
         public IEnumerator GetEnumerator()
         {
@@ -301,16 +216,10 @@ namespace UnityEngine
 
     public abstract class StateMachineBehaviour : ScriptableObject
     {
-        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject, new()
-        {
-            return new T();
-        }
     }
 }
