@@ -41,16 +41,6 @@ namespace UnityEngine
             return request;
         }
 
-        public T LoadAsset<T>(string name) where T : Object
-        {
-            return (T)LoadAsset(name, typeof(T));
-        }
-
-        public Object LoadAsset(string name)
-        {
-            return LoadAsset(name, typeof(GameObject));
-        }
-
         public Object LoadAsset(string name, Type type)
         {
             // Как бандл Asset Exporter'а: список "ContentName" называет его единственный (пустой) ассет, а если тело
@@ -125,16 +115,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Object[] LoadAllAssets()
-        {
-            return new Object[0];
-        }
-
-        public string[] GetAllAssetNames()
-        {
-            return new string[0];
-        }
-
         public void Unload(bool unloadAllLoadedObjects)
         {
         }
@@ -148,6 +128,5 @@ namespace UnityEngine
     public class AssetBundleRequest : AsyncOperation
     {
         public Object asset { get; internal set; }
-        public Object[] allAssets { get { return asset == null ? new Object[0] : new[] { asset }; } }
     }
 }

@@ -8,41 +8,21 @@ namespace UnityEngine
     {
         None = 0,
         HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
         HideAndDontSave = 61
     }
 
     public enum FilterMode
     {
-        Point,
-        Bilinear,
-        Trilinear
+        Bilinear = 1
     }
 
     public enum TextureWrapMode
     {
-        Repeat,
-        Clamp
-    }
-
-    public enum TextureFormat
-    {
-        ARGB32 = 5,
-        RGBA32 = 4,
-        RGB24 = 3
+        Clamp = 1
     }
 
     public enum RenderTextureFormat
     {
-        ARGB32 = 0,
-        Depth = 1,
-        ARGBHalf = 2,
-        Default = 7,
         R8 = 16
     }
 
@@ -69,19 +49,10 @@ namespace UnityEngine
             pixels = new Color[width * height];
         }
 
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height)
-        {
-        }
-
         public void SetPixel(int x, int y, Color color)
         {
             if (x >= 0 && y >= 0 && x < width && y < height)
                 pixels[y * width + x] = color;
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            return x >= 0 && y >= 0 && x < width && y < height ? pixels[y * width + x] : Color.clear;
         }
 
         public void Apply()
@@ -126,7 +97,6 @@ namespace UnityEngine
         public RenderTextureFormat format { get; set; }
         public RenderBuffer colorBuffer { get { return new RenderBuffer(); } }
         public RenderBuffer depthBuffer { get { return new RenderBuffer(); } }
-        public static RenderTexture active { get; set; }
 
         public static RenderTexture GetTemporary(int width, int height)
         {
@@ -147,11 +117,6 @@ namespace UnityEngine
         {
         }
 
-        public bool Create()
-        {
-            return true;
-        }
-
         public void Release()
         {
         }
@@ -163,13 +128,6 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; set; }
-        public Rect rect { get; set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return new Sprite { texture = texture, rect = rect, name = texture == null ? "" : texture.name };
-        }
     }
 
     public class Shader : Object
@@ -189,48 +147,20 @@ namespace UnityEngine
             this.shader = shader;
         }
 
-        public Material(Material source)
-        {
-            shader = source.shader;
-            properties = new Dictionary<string, object>(source.properties);
-            color = source.color;
-        }
-
         internal Material()
         {
         }
 
         public Shader shader { get; set; }
         public int renderQueue { get; set; }
-        public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
 
         public void SetColor(string name, Color value) { properties[name] = value; }
         public void SetFloat(string name, float value) { properties[name] = value; }
-        public void SetFloat(int nameID, float value) { properties[nameID.ToString()] = value; }
         public void SetInt(string name, int value) { properties[name] = value; }
         public void SetMatrix(string name, Matrix4x4 value) { properties[name] = value; }
         public void SetTexture(string name, Texture value) { properties[name] = value; }
         public void SetVector(string name, Vector4 value) { properties[name] = value; }
         public void EnableKeyword(string keyword) { properties["keyword:" + keyword] = true; }
-        public void DisableKeyword(string keyword) { properties.Remove("keyword:" + keyword); }
-
-        public float GetFloat(string name)
-        {
-            object v;
-            return properties.TryGetValue(name, out v) && v is float ? (float)v : 0f;
-        }
-
-        public Color GetColor(string name)
-        {
-            object v;
-            return properties.TryGetValue(name, out v) && v is Color ? (Color)v : Color.clear;
-        }
-
-        public bool HasProperty(string name)
-        {
-            return properties.ContainsKey(name);
-        }
     }
 
     public class Mesh : Object
@@ -238,13 +168,8 @@ namespace UnityEngine
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public int[] triangles { get; set; } = new int[0];
         public int vertexCount { get { return vertices.Length; } }
-        public Bounds bounds { get; set; }
 
         public void MarkDynamic()
-        {
-        }
-
-        public void RecalculateBounds()
         {
         }
     }
