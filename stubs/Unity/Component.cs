@@ -1,6 +1,4 @@
 // Stand-in for Unity's UnityEngine.Component: a part of a GameObject.
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -41,11 +39,6 @@ namespace UnityEngine
             return owner.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return owner.GetComponents<T>();
@@ -54,11 +47,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>()
         {
             return owner.GetComponentInChildren<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return owner.GetComponentInChildren<T>(includeInactive);
         }
 
         public T GetComponentInParent<T>()
@@ -72,22 +60,9 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (var c in owner.components)
-                if (c.GetType().Name == type && !c.destroyed)
-                    return c;
-            return null;
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return owner.GetComponentsInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return owner.GetComponentsInChildren<T>(includeInactive);
         }
 
         public void SendMessage(string methodName)

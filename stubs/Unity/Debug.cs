@@ -20,11 +20,6 @@ namespace UnityEngine
             Write(LogType.Log, message, Environment.StackTrace);
         }
 
-        public static void LogFormat(string format, params object[] args)
-        {
-            Log(string.Format(format, args));
-        }
-
         public static void LogWarning(object message)
         {
             Write(LogType.Warning, message, Environment.StackTrace);

@@ -371,13 +371,6 @@ namespace UnityEngine
             coroutines.Remove(co);
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (var co in coroutines.ToArray())
-                if (co.owner == (object)owner && co.routine == routine)
-                    StopCoroutine(co);
-        }
-
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
             foreach (var co in coroutines.ToArray())
@@ -468,11 +461,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
             invokes.RemoveAll(r => r.owner == (object)owner && (method == null || r.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Exists(r => r.owner == (object)owner && r.method == method);
         }
 
         private static void RunInvokes()

@@ -363,7 +363,6 @@ namespace UnityEngine
 
     public enum SendMessageOptions
     {
-        RequireReceiver,
-        DontRequireReceiver
+        RequireReceiver
     }
 }

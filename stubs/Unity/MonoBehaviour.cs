@@ -20,20 +20,9 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var method = Engine.FindMessage(GetType(), methodName, null);
-            return Engine.StartCoroutine(this, (IEnumerator)method.Invoke(this, null));
-        }
-
         public void StopCoroutine(Coroutine routine)
         {
             Engine.StopCoroutine(routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Engine.StopCoroutine(this, routine);
         }
 
         public void StopAllCoroutines()
@@ -46,24 +35,9 @@ namespace UnityEngine
             Engine.Invoke(this, methodName, time, -1f);
         }
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Engine.Invoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Engine.CancelInvoke(this, null);
-        }
-
         public void CancelInvoke(string methodName)
         {
             Engine.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Engine.IsInvoking(this, methodName);
         }
 
         public static void print(object message)

@@ -109,44 +109,9 @@ namespace UnityEngine
             return copy;
         }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return Instantiate<T>(original, parent, false);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            Object copy = Instantiate((Object)original);
-            var go = copy as GameObject ?? (copy is Component ? ((Component)copy).gameObject : null);
-            if (go != null)
-                go.transform.SetParent(parent, worldPositionStays);
-            return (T)copy;
-        }
-
         public static void DestroyObject(Object obj)
         {
             Destroy(obj);
-        }
-
-        public static void DestroyObject(Object obj, float t)
-        {
-            Destroy(obj, t);
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            var list = new List<Object>();
-            foreach (var go in Engine.Objects())
-            {
-                if (!go.activeInHierarchy)
-                    continue;
-                if (type.IsInstanceOfType(go))
-                    list.Add(go);
-                foreach (var c in go.components.ToArray())
-                    if (type.IsInstanceOfType(c) && !c.destroyed)
-                        list.Add(c);
-            }
-            return list.ToArray();
         }
 
         public static void Destroy(Object obj)

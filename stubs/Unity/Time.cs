@@ -35,11 +35,6 @@ namespace UnityEngine
             get { return (float)clock.Elapsed.TotalSeconds; }
         }
 
-        public static float timeSinceLevelLoad
-        {
-            get { return time; }
-        }
-
         internal static void BeginFrame()
         {
             double now = clock.Elapsed.TotalSeconds;

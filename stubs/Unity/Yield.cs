@@ -1,4 +1,4 @@
-// Stand-in for Unity's coroutine values: Coroutine, WaitForSeconds, WaitForEndOfFrame, AsyncOperation, CustomYieldInstruction.
+// Stand-in for Unity's coroutine values: Coroutine, WaitForSeconds, WaitForEndOfFrame, AsyncOperation.
 using System.Collections;
 
 namespace UnityEngine
@@ -47,29 +47,6 @@ namespace UnityEngine
         public float progress
         {
             get { return finished ? 1f : 0f; }
-        }
-
-        public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
-    }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public void Reset()
-        {
         }
     }
 }
