@@ -15,18 +15,6 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
         }
-
-        public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
-        public Vector2 size { get { return new Vector2(width, height); } }
-        public float xMin { get { return x; } }
-        public float yMin { get { return y; } }
-        public float xMax { get { return x + width; } }
-        public float yMax { get { return y + height; } }
-
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
-        }
     }
 
     public class RectOffset
@@ -39,35 +27,11 @@ namespace UnityEngine
 
     public struct Bounds
     {
-        public Vector3 center;
         public Vector3 extents;
-
-        public Bounds(Vector3 center, Vector3 size)
-        {
-            this.center = center;
-            extents = size * 0.5f;
-        }
-
-        public Vector3 size
-        {
-            get { return extents * 2f; }
-            set { extents = value * 0.5f; }
-        }
-
-        public Vector3 min { get { return center - extents; } }
-        public Vector3 max { get { return center + extents; } }
 
         public void Expand(float amount)
         {
             extents += new Vector3(amount, amount, amount) * 0.5f;
-        }
-
-        public void Encapsulate(Vector3 point)
-        {
-            var mn = Vector3.Min(min, point);
-            var mx = Vector3.Max(max, point);
-            center = (mn + mx) * 0.5f;
-            extents = (mx - mn) * 0.5f;
         }
     }
 
@@ -80,11 +44,6 @@ namespace UnityEngine
         {
             this.origin = origin;
             this.direction = direction.normalized;
-        }
-
-        public Vector3 GetPoint(float distance)
-        {
-            return origin + direction * distance;
         }
     }
 
@@ -130,13 +89,6 @@ namespace UnityEngine
                 m22 = -(zFar + zNear) / (zFar - zNear), m23 = -(2f * zFar * zNear) / (zFar - zNear),
                 m32 = -1f
             };
-        }
-
-        public Vector3 MultiplyPoint(Vector3 v)
-        {
-            float w = m30 * v.x + m31 * v.y + m32 * v.z + m33;
-            var r = new Vector3(m00 * v.x + m01 * v.y + m02 * v.z + m03, m10 * v.x + m11 * v.y + m12 * v.z + m13, m20 * v.x + m21 * v.y + m22 * v.z + m23);
-            return w == 0f ? r : r / w;
         }
 
         public float this[int row, int column]

@@ -5,16 +5,7 @@ namespace UnityEngine
     {
         public enum Axis
         {
-            Horizontal,
-            Vertical
-        }
-
-        public enum Edge
-        {
-            Left,
-            Right,
-            Top,
-            Bottom
+            Horizontal
         }
 
         internal override void CopyFrom(Transform other)
@@ -40,12 +31,6 @@ namespace UnityEngine
         public Vector2 offsetMin { get; set; }
         public Vector2 offsetMax { get; set; }
 
-        public Vector3 anchoredPosition3D
-        {
-            get { return new Vector3(anchoredPosition.x, anchoredPosition.y, localPosition.z); }
-            set { anchoredPosition = new Vector2(value.x, value.y); }
-        }
-
         public Rect rect
         {
             get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
@@ -55,33 +40,10 @@ namespace UnityEngine
         {
             sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
         }
-
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            var r = rect;
-            fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0f));
-            fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0f));
-            fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0f));
-            fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0f));
-        }
-    }
-
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
     }
 
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; }
-        public Camera worldCamera { get; set; }
-        public int sortingOrder { get; set; }
-        public float scaleFactor { get; set; } = 1f;
-        public float planeDistance { get; set; } = 100f;
-
-        public static void ForceUpdateCanvases() { }
     }
 
     public class CanvasGroup : Behaviour
@@ -89,7 +51,6 @@ namespace UnityEngine
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
     }
 
     public class CanvasRenderer : Component
@@ -98,7 +59,5 @@ namespace UnityEngine
 
         public float GetAlpha() { return alpha; }
         public void SetAlpha(float value) { alpha = value; }
-        public Color GetColor() { return new Color(1f, 1f, 1f, alpha); }
-        public void SetColor(Color color) { alpha = color.a; }
     }
 }
