@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.PlayerPrefs: keys kept in memory, written to persistentDataPath/PlayerPrefs.txt by Save.
+// Stand-in for Unity's UnityEngine.PlayerPrefs: keys kept in memory, read at first use from persistentDataPath/PlayerPrefs.txt if there is one.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -40,16 +40,6 @@ namespace UnityEngine
             return Values.ContainsKey(key);
         }
 
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-        }
-
         public static int GetInt(string key, int defaultValue = 0)
         {
             string s;
@@ -72,25 +62,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value)
         {
             Values[key] = value.ToString("R", CultureInfo.InvariantCulture);
-        }
-
-        public static string GetString(string key, string defaultValue = "")
-        {
-            string s;
-            return Values.TryGetValue(key, out s) ? s : defaultValue;
-        }
-
-        public static void SetString(string key, string value)
-        {
-            Values[key] = value.Replace("\n", " ");
-        }
-
-        public static void Save()
-        {
-            var lines = new List<string>();
-            foreach (var kv in Values)
-                lines.Add(kv.Key + "\t" + kv.Value);
-            File.WriteAllLines(FilePath, lines);
         }
     }
 }

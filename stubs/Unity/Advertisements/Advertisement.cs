@@ -6,8 +6,7 @@ namespace UnityEngine.Advertisements
     public enum ShowResult
     {
         Failed,
-        Skipped,
-        Finished
+        Finished = 2
     }
 
     public class ShowOptions
@@ -19,13 +18,7 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         public static bool isInitialized { get; private set; }
-        public static bool isSupported { get { return true; } }
         public static bool testMode { get; private set; }
-
-        public static void Initialize(string gameId)
-        {
-            Initialize(gameId, false);
-        }
 
         public static void Initialize(string gameId, bool testMode)
         {
@@ -33,24 +26,9 @@ namespace UnityEngine.Advertisements
             Advertisement.testMode = testMode;
         }
 
-        public static bool IsReady()
-        {
-            return false;
-        }
-
         public static bool IsReady(string placementId)
         {
             return false;
-        }
-
-        public static void Show()
-        {
-            Show(null, null);
-        }
-
-        public static void Show(string placementId)
-        {
-            Show(placementId, null);
         }
 
         public static void Show(string placementId, ShowOptions showOptions)

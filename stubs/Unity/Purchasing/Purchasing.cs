@@ -6,34 +6,21 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable,
-        NonConsumable,
-        Subscription
+        Consumable
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Pending = 1
     }
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
-        ExistingPurchasePending,
-        ProductUnavailable,
-        SignatureInvalid,
-        UserCancelled,
-        PaymentDeclined,
-        DuplicateTransaction,
-        Unknown
+        PaymentDeclined = 5
     }
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
     }
 
     public class ProductDefinition
@@ -52,9 +39,7 @@ namespace UnityEngine.Purchasing
 
     public class ProductMetadata
     {
-        public string localizedPriceString { get; internal set; } = "";
         public string localizedTitle { get; internal set; } = "";
-        public string localizedDescription { get; internal set; } = "";
         public string isoCurrencyCode { get; internal set; } = "";
         public decimal localizedPrice { get; internal set; }
     }
@@ -70,9 +55,7 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; private set; }
         public ProductMetadata metadata { get; private set; }
         public bool availableToPurchase { get { return true; } }
-        public string transactionID { get; internal set; }
         public string receipt { get; internal set; }
-        public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
     }
 
     public class ProductCollection
@@ -84,26 +67,14 @@ namespace UnityEngine.Purchasing
             this.list = list;
         }
 
-        public Product[] all { get { return list.ToArray(); } }
-
         public Product WithID(string id)
         {
             return list.Find(p => p.definition.id == id);
-        }
-
-        public Product WithStoreSpecificID(string id)
-        {
-            return list.Find(p => p.definition.storeSpecificId == id);
         }
     }
 
     public class PurchaseEventArgs
     {
-        internal PurchaseEventArgs(Product product)
-        {
-            purchasedProduct = product;
-        }
-
         public Product purchasedProduct { get; private set; }
     }
 
