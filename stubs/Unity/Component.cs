@@ -64,21 +64,6 @@ namespace UnityEngine
         {
             return owner.GetComponentsInChildren<T>();
         }
-
-        public void SendMessage(string methodName)
-        {
-            owner.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            owner.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            owner.SendMessage(methodName, value, options);
-        }
     }
 
     public class Behaviour : Component

@@ -176,11 +176,6 @@ namespace UnityEngine
                 child.gameObject.CollectInChildren(list, includeInactive);
         }
 
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
         public void SendMessage(string methodName, object value)
         {
             SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
