@@ -231,12 +231,12 @@ namespace Tests.ClientJobs
                 var match = InBattle(client);
                 match.respawnCount = 1; // the local player is in the game
                 var window = GuiManager.GuiCanvas.transform.Find("PausePanel/ConfirmWindow");
-                GuiManager.GuiCanvas.SendMessage("Switch");
+                GuiManager.GuiCanvas.gameObject.SendMessage("Switch", null);
                 Assert.Equal((1f, true), (window.GetComponent<CanvasGroup>().alpha, match.pauseMode));
                 window.Find("Buttons/NoButton").GetComponent<Button>().onClick.Invoke();
                 Assert.Equal((0f, false), (window.GetComponent<CanvasGroup>().alpha, match.pauseMode));
 
-                GuiManager.GuiCanvas.SendMessage("Switch");
+                GuiManager.GuiCanvas.gameObject.SendMessage("Switch", null);
                 window.Find("Buttons/YesButton").GetComponent<Button>().onClick.Invoke();
                 Assert.Equal((false, GameClient.Managers.SceneManager.LoadingState.Loading, GameConfig.ConfigStorage.mainMenuSceneName),
                     (match.pauseMode, GameClient.Managers.SceneManager.State, GameClient.Managers.SceneManager.CurrentSceneName));
