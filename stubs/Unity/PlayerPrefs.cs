@@ -1,39 +1,12 @@
-// Stand-in for Unity's UnityEngine.PlayerPrefs: keys kept in memory, read at first use from persistentDataPath/PlayerPrefs.txt if there is one.
+// Stand-in for Unity's UnityEngine.PlayerPrefs: keys kept in memory.
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 
 namespace UnityEngine
 {
     public static class PlayerPrefs
     {
-        private static Dictionary<string, string> values;
-
-        private static string FilePath
-        {
-            get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); }
-        }
-
-        private static Dictionary<string, string> Values
-        {
-            get
-            {
-                if (values == null)
-                {
-                    values = new Dictionary<string, string>();
-                    if (File.Exists(FilePath))
-                    {
-                        foreach (var line in File.ReadAllLines(FilePath))
-                        {
-                            int tab = line.IndexOf('\t');
-                            if (tab > 0)
-                                values[line.Substring(0, tab)] = line.Substring(tab + 1);
-                        }
-                    }
-                }
-                return values;
-            }
-        }
+        private static readonly Dictionary<string, string> Values = new Dictionary<string, string>();
 
         public static bool HasKey(string key)
         {
