@@ -58,17 +58,6 @@ namespace Servers
 			socket.Close();
 		}
 
-		// the matches that run now (for the lobby's players)
-		public GameServerMatch GetMatch(ulong matchId)
-		{
-			lock (matches)
-			{
-				GameServerMatch match;
-				matches.TryGetValue(matchId, out match);
-				return match;
-			}
-		}
-
 		void Run()
 		{
 			var clock = Stopwatch.StartNew();
