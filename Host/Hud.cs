@@ -85,13 +85,14 @@ namespace Host
                     foreach (var field in new[] { "Score", "Kills", "Name" })
                         Scenes.Build(canvas, "MatchResultWindow/" + list + "/PlayerLineTemplate/" + field + ": Image",
                             "MatchResultWindow/" + list + "/PlayerLineTemplate/" + field + "/Text: Text");
-                // команда загрузчика фракции — значение префаба; окно подтверждения выхода скрыто
+                // команда загрузчика фракции — значение префаба; окно подтверждения выхода скрыто; шаблон сообщения о потере связи
                 foreach (ulong team in new ulong[] { 1, 2 })
                 {
                     canvas.transform.Find("MapInfo/Team" + team + "/FactionName").GetComponent<GameClient.UI.HUD.FactionNameLoader>().team = team;
                     canvas.transform.Find("MapInfo/Team" + team + "/FactionImage").GetComponent<GameClient.UI.HUD.FactionImageLoader>().team = team;
                 }
                 canvas.transform.Find("PausePanel/ConfirmWindow").GetComponent<CanvasGroup>().alpha = 0;
+                canvas.transform.Find("ConnectionLostMessage/Text").GetComponent<UnityEngine.UI.Text>().text = "Connection lost: [TIME] s";
             });
 
             // Метки и ники, что менеджеры боя создают из префабов и кладут на холст.

@@ -258,6 +258,16 @@ namespace Tests.ClientJobs
                 serverMatchState.teamScore.Add(2, new TeamScore { score = 3 });
                 Receive(match);
                 var hud = GuiManager.GuiCanvas.transform;
+                // the lobby's award for the match, with the league's chest put into an extractor, comes before the window
+                // shows: the soft currency of its bundle counts up in the window once it shows
+                client.Grant("chest_small_extract", 1);
+                var softCurrency = LobbyNet.instance.Items.item.First(i => i.name == "soft currency");
+                var content = LobbyNet.instance.Items.bundleContent.data.First(c => c.item == softCurrency);
+                var expected = LobbyNet.instance.Items.bundleContent.data.Where(c => c.bundle == content.bundle && c.item == softCurrency)
+                    .Sum(c => Mathf.RoundToInt(c.amount * 2));
+                MatchResultWindow.UpdateAward(new Common.Lobby.Protocol.L2C.MatchAward { matchId = 1, leagueAwardActiveExtractor =
+                    LobbyNet.instance.CurrentProfile.QueryExtractor(0).Id, receivedAwards = new[] {
+                    new Common.Lobby.Protocol.L2C.MatchAward.AwardInfo { bundle = content.bundle, amount = 2 } } });
                 match.matchResultRecieved = true; // the worker has the match's result
                 Engine.Frame();
                 Assert.Equal(("Победа!", "7", "3"), (Text(hud, "MatchResultScoreWindow/Label"), Text(hud, "MatchResultScoreWindow/Team1Score"),
@@ -266,13 +276,6 @@ namespace Tests.ClientJobs
                 var line = Enumerable.Range(0, list.childCount).Select(list.GetChild).Single(l => l.gameObject.activeSelf);
                 Assert.Equal(("alice", "12", "3"), (Text(line, "Name/Text"), Text(line, "Score/Text"), Text(line, "Kills/Text")));
 
-                // the lobby's award for the match: the soft currency of its bundle counts up in the window
-                var softCurrency = LobbyNet.instance.Items.item.First(i => i.name == "soft currency");
-                var content = LobbyNet.instance.Items.bundleContent.data.First(c => c.item == softCurrency);
-                var expected = LobbyNet.instance.Items.bundleContent.data.Where(c => c.bundle == content.bundle && c.item == softCurrency)
-                    .Sum(c => Mathf.RoundToInt(c.amount * 2));
-                MatchResultWindow.UpdateAward(new Common.Lobby.Protocol.L2C.MatchAward { matchId = 1,
-                    receivedAwards = new[] { new Common.Lobby.Protocol.L2C.MatchAward.AwardInfo { bundle = content.bundle, amount = 2 } } });
                 Assert.True(client.Run(() => Text(hud, "MatchResultWindow/Award/SoftCurrency") == expected.ToString(), 20));
             }
         }

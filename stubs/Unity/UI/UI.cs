@@ -11,7 +11,14 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public virtual Material material { get; set; }
+        private Material ownMaterial;
+
+        // Как у Unity: без заданного материала — материал по умолчанию (здесь свой у каждой графики), не null.
+        public virtual Material material
+        {
+            get { return ownMaterial ?? (ownMaterial = new Material()); }
+            set { ownMaterial = value; }
+        }
         public bool raycastTarget { get; set; } = true;
 
         public virtual void SetNativeSize() { }

@@ -310,11 +310,11 @@ namespace GameClient.UI.HUD
 
 		private IEnumerator ShowAward(MatchAward matchAward)
 		{
-			DownloadChestIcon(matchAward.leagueAwardActiveExtractor);
-
 			while (canvasGroup.alpha < 1)
 				yield return new WaitForEndOfFrame();
 			
+			DownloadChestIcon(matchAward.leagueAwardActiveExtractor);
+
 			StartCoroutine(ShowLeagueInfo());
 			
 			awardWaitTextObject.SetActive(false);
