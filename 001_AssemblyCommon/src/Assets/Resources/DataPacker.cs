@@ -50,7 +50,7 @@ namespace Common
 
 		static DataPacker()
 		{
-			Integer<byte>(8, "Byte", "PackByta", "UnpackByte", false);
+			Integer<byte>(8, "Byte", "PackByte", "UnpackByte", false);
 			Integer<int>(32, "SInt32", "PackSInt32", "UnpackSInt32", true);
 			Integer<uint>(32, "UInt32", "PackUInt32", "UnpackUInt32", true);
 			Integer<long>(64, "SInt64", "PackSInt64", "UnpackSInt64", true);
