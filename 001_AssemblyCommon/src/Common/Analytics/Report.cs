@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Reflection;
 using System.Linq;
+using System.Globalization;
 
 namespace Common.Analytics
 {
@@ -45,6 +46,10 @@ namespace Common.Analytics
 						valueStr = DataPacker.PrepareString((string)value);
 					else if (f.FieldType == typeof(DateTime))
 						valueStr = "\"" + ((DateTime)value).ToUniversalTime().ToString("s") + "Z\"";
+					else if (value is bool)
+						valueStr = (bool)value ? "true" : "false";
+					else if (value is IFormattable)
+						valueStr = ((IFormattable)value).ToString(null, CultureInfo.InvariantCulture);
 					else
 						valueStr = value.ToString();
 
