@@ -198,7 +198,7 @@ namespace ES
 						il.Emit(OpCodes.Ldarg_1);
 						il.Emit(OpCodes.Ldfld, field);
 						il.Emit(OpCodes.Ldfld, nextID);
-						il.Emit(OpCodes.Ble, endLabel);
+						il.Emit(OpCodes.Bge_Un, endLabel);
 
 						//     this.field = merge.field
 						il.Emit(OpCodes.Ldarg_0);

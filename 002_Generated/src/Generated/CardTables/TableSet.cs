@@ -67,7 +67,7 @@ public static partial class ILGenerated
 		a.cardWeaponLevel.Merge(b.cardWeaponLevel);
 		a.charSheetParamName.Merge(b.charSheetParamName);
 		a.charSheetParamOperator.Merge(b.charSheetParamOperator);
-		if (a.megaCardEntity.nextID > b.megaCardEntity.nextID)
+		if (a.megaCardEntity.nextID < b.megaCardEntity.nextID)
 			a.megaCardEntity = b.megaCardEntity;
 		a.megaCardPiece.Merge(b.megaCardPiece);
 		a.modifierValue.Merge(b.modifierValue);

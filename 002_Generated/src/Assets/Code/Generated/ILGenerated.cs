@@ -119,7 +119,7 @@ public static partial class ILGenerated {
         a.aiming.Merge(b.aiming);
         a.allowRespawn.Merge(b.allowRespawn);
         a.attack.Merge(b.attack);
-        if (a.attackEntity.nextID > b.attackEntity.nextID) {
+        if (a.attackEntity.nextID < b.attackEntity.nextID) {
             a.attackEntity = b.attackEntity;
         }
         a.avatar.Merge(b.avatar);
@@ -162,7 +162,7 @@ public static partial class ILGenerated {
         a.explosionEffect.Merge(b.explosionEffect);
         a.flinch.Merge(b.flinch);
         a.forgeMegaCardWeapon.Merge(b.forgeMegaCardWeapon);
-        if (a.gameEntity.nextID > b.gameEntity.nextID) {
+        if (a.gameEntity.nextID < b.gameEntity.nextID) {
             a.gameEntity = b.gameEntity;
         }
         a.gameTime.Merge(b.gameTime);
@@ -177,7 +177,7 @@ public static partial class ILGenerated {
         a.kick.Merge(b.kick);
         a.kickMessage.Merge(b.kickMessage);
         a.killedEnemy.Merge(b.killedEnemy);
-        if (a.killedEnemyEntity.nextID > b.killedEnemyEntity.nextID) {
+        if (a.killedEnemyEntity.nextID < b.killedEnemyEntity.nextID) {
             a.killedEnemyEntity = b.killedEnemyEntity;
         }
         a.knifeState.Merge(b.knifeState);
@@ -187,7 +187,7 @@ public static partial class ILGenerated {
         a.locatorDesc.Merge(b.locatorDesc);
         a.look.Merge(b.look);
         a.mannequin.Merge(b.mannequin);
-        if (a.mapEntity.nextID > b.mapEntity.nextID) {
+        if (a.mapEntity.nextID < b.mapEntity.nextID) {
             a.mapEntity = b.mapEntity;
         }
         a.marker.Merge(b.marker);
