@@ -61,7 +61,7 @@ namespace Common.Game
 		public void Start()
 		{
 			socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-			socket.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+			socket.Bind(new IPEndPoint(IPAddress.Any, 0));
 			socket.Blocking = false;
 			log.Log(LogTag.Net, "game socket on " + socket.LocalEndPoint);
 		}
