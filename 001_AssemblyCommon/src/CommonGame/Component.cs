@@ -78,6 +78,16 @@ namespace Common
 					generator.Emit(OpCodes.Call, method);
 					generator.Emit(OpCodes.Brfalse, notEqual);
     			}
+    			else if (!field.FieldType.IsPointer)
+    			{
+					generator.Emit(OpCodes.Ldarg_0);
+					generator.Emit(OpCodes.Ldfld, field);
+					generator.Emit(OpCodes.Ldarg_1);
+					generator.Emit(OpCodes.Ldfld, field);
+					var method = typeof(object).GetMethod("Equals", new Type[] { typeof(object), typeof(object) });
+					generator.Emit(OpCodes.Call, method);
+					generator.Emit(OpCodes.Brfalse, notEqual);
+    			}
 			}
 
 			generator.Emit(OpCodes.Ldc_I4_1);
