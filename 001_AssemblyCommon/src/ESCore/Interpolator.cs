@@ -184,9 +184,9 @@ namespace ES
 		}
 
 		public static byte Interpolate (byte a, byte b, float factor) 		{return (byte)(a + (b - a) * factor);}
-		public static int Interpolate (int a, int b, float factor) 		{return (int)(a + (b - a) * factor);}
-		public static uint Interpolate (uint a, uint b, float factor) 		{return (uint)(a + ((float)b - (float)a) * factor);}
-		public static ulong Interpolate (ulong a, ulong b, float factor) 		{return (ulong)(a + ((float)b - (float)a) * factor);}
+		public static int Interpolate (int a, int b, float factor) 		{return (int)(a + (b - a) * (double)factor);}
+		public static uint Interpolate (uint a, uint b, float factor) 		{return (uint)(a + ((double)b - (double)a) * factor);}
+		public static ulong Interpolate (ulong a, ulong b, float factor) 		{return b >= a ? a + (ulong)((b - a) * (double)factor) : a - (ulong)((a - b) * (double)factor);}
 		public static float Interpolate (float a, float b, float factor) 		{return (float)(a + (b - a) * factor);}
 
 
