@@ -185,10 +185,10 @@ namespace ES
 
 			for(;;) 
 			{
-				while(fk[i] < id2[j] && i < count1) i++;
+				while(i < count1 && fk[i] < id2[j]) i++;
 				if(i>=count1) break;
 
-				while(id2[j] < fk[i] && j < count2) j++;
+				while(j < count2 && id2[j] < fk[i]) j++;
 				if(j>=count2) break;
 
 				//whilst equal parts of two array, process indexes
