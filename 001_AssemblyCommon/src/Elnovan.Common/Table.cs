@@ -469,7 +469,7 @@ namespace ES
             count = 0;
             int i;
             List<string> collectedValues = new List<string>();
-            for (i = 0; lines[ln + i][0] != ']'; i++)
+            for (i = 0; lines[ln + i].Length == 0 || lines[ln + i][0] != ']'; i++)
             {
                 string line = lines[ln + i];
                 line = line.Trim('\t', '{', '}', ',');
