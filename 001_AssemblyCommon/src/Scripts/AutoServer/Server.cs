@@ -244,6 +244,8 @@ namespace AutoServer
             if (reqheaders.ContainsKey ( "Content-Length" ) )
             {
                 int contentLength = Int32.Parse ( reqheaders [ "Content-Length" ] );
+                if ( buf.Length < bodyStart + contentLength )
+                    Array.Resize ( ref buf , bodyStart + contentLength );
                 while ( pos < bodyStart + contentLength )
                 { 
                     int n = socket.Receive ( buf , pos , buf.Length - pos , SocketFlags.None );
