@@ -196,7 +196,7 @@ namespace Common
             {
                 byte MSBMask = (byte)(~(0xFF << size));
 
-                if (((byte)~(~MSBMask & v) >> size) != 0)
+                if ((byte)~(v | (MSBMask >> 1)) != 0)
                 {
                     throw new ArgumentOutOfRangeException("packing " + val + " into " + size + " bits");
                 }
@@ -292,7 +292,7 @@ namespace Common
             {
                 uint MSBMask = (uint)(~(0xFFFFFFFF << size));
 
-                if (~(~MSBMask & v) >> size != 0)
+                if (~(v | (MSBMask >> 1)) != 0)
                 {
                     throw new ArgumentOutOfRangeException("packing " + val + " into " + size + " bits");
                 }
@@ -387,7 +387,7 @@ namespace Common
             {
                 ulong MSBMask = ~(0xFFFFFFFFFFFFFFFF << size);
 
-                if (~(~MSBMask & v) >> size != 0)
+                if (~(v | (MSBMask >> 1)) != 0)
                 {
                     throw new ArgumentOutOfRangeException("packing " + val + " into " + size + " bits");
                 }
