@@ -152,7 +152,7 @@ namespace Common.Debug
         private string FormatAnalytics(int idx, string extraData)
         {
             return string.Format("{{\"error\":\"{0}\",\"time\":\"{1}\",{3}\"stack\":\"{2}\"}}",
-                records[idx].message.Replace("\n", string.Empty).Replace("\r", string.Empty).Replace("\"", "\\\""),
+                records[idx].message.Replace("\\", "\\\\").Replace("\n", string.Empty).Replace("\r", string.Empty).Replace("\"", "\\\""),
                 records[idx].timeStamp.ToUniversalTime().ToString("s") + "Z",
                 records[idx].stackTrace.Replace("\\", "/").Replace("\n", "\\n").Replace("\r", string.Empty),
                 extraData);
