@@ -251,7 +251,10 @@ namespace ES
             int count2 = table1.count + addIDsCount - delIndicesCount;
 
             if (count2 == 0)
+            {
+                table2.count = 0;
                 return;
+            }
 
             int i;
             for (i = 0; i < delIndicesCount; i++)
