@@ -20,6 +20,15 @@ namespace GameClient.UI.MainMenu.Views
 
         public void SetItemToSlot(BaseItemInfo t)
         {
+            if (!equipedSlots.ContainsKey(t.Slot))
+            {
+                if (playerModel != null)
+                {
+                    SetPreloaderState(true);
+                    equipedSlots[t.Slot] = new ModelSlot(t, playerModel, CheckInitialization);
+                }
+                return;
+            }
             if(equipedSlots[t.Slot].loader.ItemName != t.Name)
                 SetPreloaderState(true);
             equipedSlots[t.Slot].loader.ItemName = t.Name;
@@ -84,6 +93,11 @@ namespace GameClient.UI.MainMenu.Views
                 if (type != EquipmentSlot.None && playerLoadout.Content.ContainsKey(type) 
                                                && playerLoadout.Content[type] != null && (type & ItemsManager.Instance.clothesSlots) == type)
                 {
+                    if (!equipedSlots.ContainsKey(type))
+                    {
+                        SetItemToSlot(playerLoadout.Content[type]);
+                        continue;
+                    }
                     if(equipedSlots[type].loader.ItemName != playerLoadout.Content[type].Name)
                     {
                         SetPreloaderState(true);
