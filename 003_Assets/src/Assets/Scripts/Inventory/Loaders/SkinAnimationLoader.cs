@@ -87,6 +87,7 @@ namespace GameClient.Inventory.Loaders
                         }
 
                         Rigidbody[] rigidBodies = Utility.FindObjectsOfType<Rigidbody>(skinInstance.transform);
+                        this.rigidBodies.Clear();
                         foreach (var rigidbody in rigidBodies)
                         {
                             this.rigidBodies.Add(rigidbody.gameObject);
