@@ -478,6 +478,8 @@ namespace GameClient.Managers.Game
                                     firstPersonPrimaryWeaponDescription.weaponLoader.ItemName = item.name;
                                     weaponModLoadAction(gameMatch, firstPersonPrimaryWeaponDescription,
                                         avatarId);
+                                    CollectModComponents(firstPersonPrimaryWeaponDescription,
+                                        firstPersonPrimaryModComponents);
                                     firstPersonAvatar.AddComponent<WeaponShotEffectPoolLoader>().weaponLoader =
                                         firstPersonPrimaryWeaponDescription.weaponLoader;
                                 }
@@ -519,6 +521,8 @@ namespace GameClient.Managers.Game
                                         firstPersonSecondaryWeaponDescription,
                                         avatarId
                                     );
+                                    CollectModComponents(firstPersonSecondaryWeaponDescription,
+                                        firstPersonSecondaryModComponents);
                                     firstPersonAvatar.AddComponent<WeaponShotEffectPoolLoader>()
                                         .weaponLoader = firstPersonSecondaryWeaponDescription.weaponLoader;
                                 }
@@ -527,6 +531,8 @@ namespace GameClient.Managers.Game
                     );
                     foreach (var kvp in avatarManager.itemInfoForPool)
                     {
+                        if (avatarManager.loadoutAvatarPools.ContainsKey(kvp.Value.loadout))
+                            continue;
                         avatarManager.loadoutAvatarPools.Add(
                             kvp.Value.loadout,
                             new AvatarPool(
@@ -542,6 +548,16 @@ namespace GameClient.Managers.Game
 
                 avatarManager.itemInfoForPool.Clear();
             };
+        }
+
+        private static void CollectModComponents(WeaponDescription description, List<Component> components)
+        {
+            if (description.weaponModSlotList != null)
+                components.Add(description.weaponModSlotList);
+            if (description.weaponModLoaders != null)
+                components.AddRange(description.weaponModLoaders);
+            if (description.weaponModApplier != null)
+                components.Add(description.weaponModApplier);
         }
 
         private class ItemInfo
