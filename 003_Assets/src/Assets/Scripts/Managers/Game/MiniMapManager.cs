@@ -49,6 +49,12 @@ namespace GameClient.Managers.Game
         {
             if (sceneType != SceneManager.SceneType.Game)
             {
+                if (mapImageSubscription != null)
+                {
+                    mapImageSubscription.Unsubscribe();
+                    mapImageSubscription = null;
+                }
+
                 if (miniMapImage != null)
                 {
                     miniMapImage.Map = null;
