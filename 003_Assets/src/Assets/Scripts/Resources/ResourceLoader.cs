@@ -228,7 +228,8 @@ namespace GameClient.Resources {
                 this.currentDownloadingAttempt++;
                 if (this.currentDownloadingAttempt < GameConfig.ConfigStorage.maxDownloadingTryCount) {
                     ClientMonitor.logger.Trace(LogTag.ResourceFinished, $"Downloading failed. url: {url}, status: {response?.StatusCode ?? 0}" , this.id);
-                    request.Send();
+                    request.Dispose();
+                    this.SendRequest();
                     return;
                 }
                 ClientMonitor.logger.Error(LogTag.Resource, $"Downloading faield. url: {this.url}, status: {response?.StatusCode ?? 0}", this.id);
@@ -404,6 +405,13 @@ namespace GameClient.Resources {
             ResourceManager.instance.currentLoadingAssetBundle = request.assetBundle;
             ClientMonitor.logger.Trace(LogTag.ResourceFinished, LoadingAssetbundleMessage, this.id);
             this.bytes = null;
+            if (ResourceManager.instance.currentLoadingAssetBundle == null) {
+                string bundleMessage = $"Could not load AssetBundle \"{url}\"! Use \"Asset Exporter\" for building valid AssetBundle!";
+                ClientMonitor.logger.Fatal(LogTag.ResourceScene, bundleMessage, this.id);
+                Debug.LogError(bundleMessage);
+                this.state = State.Failed;
+                yield break;
+            }
             int startIndex = this.url.LastIndexOf('/') + 1;
             int lastIndex = this.url.LastIndexOf('.');
             string sceneName = this.url.Substring(startIndex, lastIndex - startIndex);
