@@ -75,6 +75,12 @@ namespace Tests.ClientJobs
             Assert.Equal(-80f, Mixed(MixerGroupManager.Group.Music, "MusicVolume"));
             settings.MusicVolumeMute = false;
             Assert.Equal(-60f, Mixed(MixerGroupManager.Group.Music, "MusicVolume"));
+
+            // the kept general volume comes back at the next start (Singleton.Awake: PlayerPreferences.Prepare)
+            settings.SetGeneralVolume(0.25f);
+            GameClient.Storage.PlayerPreferences.Prepare();
+            Assert.Equal(0.25f, GameClient.Storage.PlayerPreferences.SettingsGeneralVolume);
+            settings.SetGeneralVolume(1f);
         }
 
         static float Mixed(MixerGroupManager.Group group, string parameter)

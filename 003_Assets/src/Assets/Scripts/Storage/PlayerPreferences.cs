@@ -338,6 +338,24 @@ namespace GameClient.Storage
                 settingsMuteSoundsVolumeVal = GetBoolKey(PLAYERPREFS_SETTINGS_MUTE_SOUNDS_KEY);
             }
 
+            if (!PlayerPrefs.HasKey(PLAYERPREFS_SETTINGS_MUTE_GENERAL_KEY))
+            {
+                SetBoolKey(PLAYERPREFS_SETTINGS_MUTE_GENERAL_KEY, PLAYERPREFS_SETTINGS_MUTE_GENERAL_DEFAULT);
+            }
+            else
+            {
+                settingsMuteGeneralVolumeVal = GetBoolKey(PLAYERPREFS_SETTINGS_MUTE_GENERAL_KEY);
+            }
+
+            if (!PlayerPrefs.HasKey(PLAYERPREFS_SETTINGS_GENERAL_VOLUME_KEY))
+            {
+                PlayerPrefs.SetFloat(PLAYERPREFS_SETTINGS_GENERAL_VOLUME_KEY, PLAYERPREFS_SETTINGS_GENERAL_VOLUME_DEFAULT);
+            }
+            else
+            {
+                settingsGeneralVolumeVal = PlayerPrefs.GetFloat(PLAYERPREFS_SETTINGS_GENERAL_VOLUME_KEY);
+            }
+
             if (!PlayerPrefs.HasKey(PLAYERPREFS_SETTINGS_MUSIC_VOLUME_KEY))
             {
                 PlayerPrefs.SetFloat(PLAYERPREFS_SETTINGS_MUSIC_VOLUME_KEY, PLAYERPREFS_SETTINGS_MUSIC_VOLUME_DEFAULT);
