@@ -434,7 +434,7 @@ namespace GameClient
 
 			// предсказание: свои команды от состояния сервера до своего времени
 			int ownTime = localTime;
-			for (int t = state.gameTime + 1; t < ownTime; t++)
+			for (int t = state.gameTime + 1; t <= ownTime; t++)
 			{
 				localTime = t;
 				RunTick();
