@@ -172,6 +172,11 @@ namespace UnityEngine
             return Find(name);
         }
 
+        public bool IsChildOf(Transform parent)
+        {
+            return this == parent || (parentTransform != null && parentTransform.IsChildOf(parent));
+        }
+
         private static bool Matches(string childName, string pattern)
         {
             if (pattern.IndexOf('*') < 0)

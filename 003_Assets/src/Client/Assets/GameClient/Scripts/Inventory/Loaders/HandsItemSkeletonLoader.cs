@@ -92,6 +92,10 @@ namespace GameClient.Inventory.Loaders
                 yield return new WaitForSeconds(0.03f);
             }
             Animator = null;
+            if (ItemRoot != null)
+            {
+                Destroy(ItemRoot);
+            }
             ItemRoot = Instantiate(handsSkeletonPrefab, Vector3.zero, Quaternion.identity) as GameObject;
             DontDestroyOnLoad(ItemRoot);
             if (ItemRoot == null)
@@ -118,7 +122,7 @@ namespace GameClient.Inventory.Loaders
             int count = Enum.GetNames(typeof(ItemAnimationClipType)).Length;
             for (int i = 0; i < count; i++)
             {
-                if (modelLoaders[i].ItemRoot == null)
+                if (modelLoaders[i].ItemRoot == null || !modelLoaders[i].ItemRoot.IsChildOf(ItemRoot.transform))
                 {
                     while (animationClipLoaders[i].ItemAnimationClip == null)
                     {
@@ -249,6 +253,10 @@ namespace GameClient.Inventory.Loaders
         protected override void OnDestroy()
         {
             Clear();
+            if (ItemRoot != null)
+            {
+                Destroy(ItemRoot);
+            }
         }
 
         private void HandsNameChanged()
