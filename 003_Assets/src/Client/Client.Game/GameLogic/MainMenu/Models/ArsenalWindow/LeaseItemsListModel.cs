@@ -34,11 +34,19 @@ namespace GameClient.UI.MainMenu.Models.ArsenalWindow
                     allItems.Sort((item1, item2) => { return item1.LevelRequirement.CompareTo(item2.LevelRequirement); });
                     possessedItems = new List<LeaseEquipItemPossession>();
                     UpdatePossessedItems();
-                    timer.Elapsed += (object source, ElapsedEventArgs args) => 
+                    System.Threading.SynchronizationContext mainContext = System.Threading.SynchronizationContext.Current;
+                    System.Threading.SendOrPostCallback onLeaseTimer = (object state) =>
                     {
                         UpdatePossessedItems();
                         if (onItemLeaseDurationOver != null)
                             onItemLeaseDurationOver(itemWithMinLeaseDurationId);
+                    };
+                    timer.Elapsed += (object source, ElapsedEventArgs args) => 
+                    {
+                        if (mainContext != null)
+                            mainContext.Post(onLeaseTimer, null);
+                        else
+                            onLeaseTimer(null);
                     };
 
                     ClientMonitor.logger.Log(LogTag.UI, "Lease items inited");
