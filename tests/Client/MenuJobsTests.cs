@@ -342,9 +342,12 @@ namespace Tests.ClientJobs
             container.GetChild(0).GetComponent<Button>().onClick.Invoke();
             Assert.True(yes);
             messages.HideMessage();
-            Assert.True(closed);
+            Assert.False(closed);
             Assert.True(client.Run(() => canvas.alpha == 0f, 2));
             Assert.False(canvas.interactable);
+            messages.ShowMessage("header", "text", () => closed = true);
+            messages.HideMessage();
+            Assert.True(closed);
             UnityEngine.Object.Destroy(panel);
         }
 

@@ -99,6 +99,7 @@ namespace GameClient.UI.MainMenu.Views
         public void ShowMessage(string header, string message)
         {
             prefabsManager.HideAll();
+            onMalevichButtonClick = null;
             messageHeaderLabel.text = header;
             messageLabel.text = message;
             StopAllCoroutines();
@@ -107,8 +108,8 @@ namespace GameClient.UI.MainMenu.Views
 
         public void ShowMessage(string header, string message, Action onMessageClick)
         {
-            onMalevichButtonClick = onMessageClick;
             ShowMessage(header, message);
+            onMalevichButtonClick = onMessageClick;
         }
         
         public void ShowMessage(string header, string message, params ButtonParams[] buttonsParams)
