@@ -14,6 +14,7 @@ namespace GameClient.Audio
         public int totalVariationsCount;
         public float Duration;
         public bool IsLoaded;
+        private int failedCount;
 
         public static string GetFullName(string name, ResourceType type, int index)
         {
@@ -55,6 +56,7 @@ namespace GameClient.Audio
                 return;
             }
 
+            failedCount = 0;
             if(totalVariationsCount == 1)
             {
                 LoadClip(name, -1);
@@ -75,7 +77,7 @@ namespace GameClient.Audio
                 Load();
                 while(true)
                 {
-                    if(clips.Count == totalVariationsCount)
+                    if(clips.Count + failedCount >= totalVariationsCount)
                     {
                         ClientMonitor.logger.Log(LogTag.Sound, string.Format("Clip loaded async '{0}': {1} of {2}", name, clips.Count, totalVariationsCount));
                         IsLoaded = true;
@@ -111,6 +113,7 @@ namespace GameClient.Audio
                 {
                     string log = "Could not load audio Clip from local Resources! File: " + localClipName;
                     ClientMonitor.logger.Error(LogTag.Sound, log);
+                    failedCount++;
                 }
             }
             else
@@ -131,6 +134,7 @@ namespace GameClient.Audio
                     {
                         string log = "Could not load audio Clip! File: " + url + ". Use Asset Exporter for building valid AssetBundle!";
                         ClientMonitor.logger.Error(LogTag.Sound, log);
+                        failedCount++;
                     }
                 };
                 GameClient.Resources.ResourceManager.LoadAssets(clipUrl, ResourceLoader.Flags.DontExtractAssets, onAssetsLoad, 0);
