@@ -31,7 +31,7 @@ namespace GameClient.Audio
 
         public override void Reset()
         {
-            IsPlaying = false;
+            FinishLoop();
         }
 
         public AudioClipHandle Clip { get; set; }
