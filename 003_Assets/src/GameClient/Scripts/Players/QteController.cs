@@ -231,6 +231,8 @@ namespace GameClient.Player
 
 			// Finding scripted attacker game object.
 			AttackingZombie = GameMatch.instance.GetManager<ZombieManager>().TryGetZombieGameObject(AttackingZombieId);
+			if (AttackingZombie == null)
+				return;
 			attackingZombieCameraRoot = Utility.FindChildRecursively(AttackingZombie.transform, "cameraRootDummy");
 			attackingZombieSkin = AttackingZombie.transform.Find("Skin").gameObject;
 			attackingZombieAnimator = attackingZombieSkin.GetComponent<Animator>();
@@ -371,7 +373,8 @@ namespace GameClient.Player
 			lastRot = firstPersonCamera.CameraRootObject.transform.rotation;
 			AttackingZombie = null;
 			attackingZombieCameraRoot = null;
-			attackingZombieKnifeRoot.SetActive(false);
+			if (attackingZombieKnifeRoot != null)
+				attackingZombieKnifeRoot.SetActive(false);
 			attackingZombieKnifeRoot = null;
 			attackingZombieSkin = null;
 
@@ -397,8 +400,11 @@ namespace GameClient.Player
 				return;
 
 			// Disabling animator layer weight.
-			int animLayerId = attackingZombieAnimator.GetLayerIndex("First person qte");
-			attackingZombieAnimator.SetLayerWeight(animLayerId, 0);
+			if (attackingZombieAnimator != null)
+			{
+				int animLayerId = attackingZombieAnimator.GetLayerIndex("First person qte");
+				attackingZombieAnimator.SetLayerWeight(animLayerId, 0);
+			}
 			attackingZombieAnimator = null;
 
 			qteButtonPressed = false;
