@@ -256,6 +256,12 @@ namespace GameClient
                 }
             }
 
+            if (shootPoint == null)
+            {
+                lockTarget = false;
+                return;
+            }
+
             var mineTeam = GameMatch.instance.gamestate.tables.client.GetCopy(GameMatch.instance.localClientID).team;
             var colliders = UnityEngine.Physics.OverlapSphere(shootPoint.position, 0.2f, (1 << GameLayers.AvatarFPLayer));
             if (colliders != null && colliders.Length > 0)
