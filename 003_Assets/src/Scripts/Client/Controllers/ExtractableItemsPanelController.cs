@@ -87,6 +87,7 @@ namespace GameClient.UI.MainMenu.Controllers
             }
             else
             {
+                MainMenuApplication.Instance.View.LockView.Disable();
                 MainMenuApplication.Instance.View.BankView.Open(BankView.ProductCategory.Gold);
             }
         }
