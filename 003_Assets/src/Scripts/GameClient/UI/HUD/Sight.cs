@@ -48,6 +48,10 @@ namespace GameClient.UI.HUD
         downImage.color = c;
         leftImage.color = c;
         rightImage.color = c;
+        upCircleImage.color = c;
+        downCircleImage.color = c;
+        leftCircleImage.color = c;
+        rightCircleImage.color = c;
       }
     }
 
