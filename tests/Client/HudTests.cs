@@ -42,6 +42,7 @@ namespace Tests.ClientJobs
             Receive(match);
             var hud = Hud().Find("WeaponAmmo");
             Engine.Frame();
+            Assert.Equal(1f, hud.GetComponent<CanvasGroup>().alpha);
             Assert.Equal(("17", "60"), (Text(hud, "AmmoInClip"), Text(hud, "AmmoInInventory")));
 
             server.currentWeapon.Delete(AvatarId);

@@ -8,7 +8,7 @@ namespace GameClient.UI.HUD
 	public class LocalAvatarElement : MonoBehaviour
 	{
 		CanvasGroup canvasGroup;
-		bool localHide = false;
+		bool localHide = true;
 
 		void Awake()
 		{
