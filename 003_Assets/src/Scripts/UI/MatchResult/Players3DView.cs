@@ -108,7 +108,7 @@ namespace GameClient.UI.MatchResult
                             animId = i + 1;
                         else
                             animId = i - 2;
-                        if(teamId != MatchResultModel.PlayerTeamId && MatchResultModel.Win)
+                        if((teamId == MatchResultModel.PlayerTeamId) != MatchResultModel.Win)
                             animId *= -1;
 
                         StartCoroutine(PlayEndGameCharacterAnimation(go.transform, animId));
