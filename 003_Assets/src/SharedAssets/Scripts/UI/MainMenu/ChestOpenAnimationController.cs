@@ -64,6 +64,8 @@ namespace GameClient.UI.MainMenu
             {
                 animator.SetTrigger("ButtonSpawn");
                 buttonLabel.text = LocalizationManager.instance.GetLocalizedValue("Open");
+                button.onClick.RemoveAllListeners();
+                button.onClick.AddListener(() => animator.SetTrigger("ChestOpen"));
             }
             else
             {
