@@ -56,7 +56,7 @@ namespace GameClient.Analytics
         private HTTPRequest CreateRequest(string url, string json, OnRequestFinishedDelegate callback)
         {
             byte[] rawDataBytes = Encoding.UTF8.GetBytes(json);
-            string serializedEvents = "data=" + Convert.ToBase64String(rawDataBytes);
+            string serializedEvents = "data=" + Convert.ToBase64String(rawDataBytes).Replace("+", "%2B").Replace("/", "%2F").Replace("=", "%3D");
 
             HTTPRequest request = new HTTPRequest(new Uri(url), HTTPMethods.Post, OnRequestFinished);
             request.RawData = Encoding.UTF8.GetBytes(serializedEvents);
