@@ -66,6 +66,10 @@ public class LocalizationManager : MonoBehaviour
 
         foreach (XmlNode node in languageNode.ChildNodes)
         {
+            if (node.Attributes == null || node.Attributes.Count == 0)
+            {
+                continue;
+            }
             if (localizedText.ContainsKey(node.Name))
             {
                 ClientMonitor.logger.Warning(LogTag.Localization, "Localization key dublicated! Path: " + filePath + ", key " + node.Name, 0);
