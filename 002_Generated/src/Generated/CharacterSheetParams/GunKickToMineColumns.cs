@@ -2,902 +2,840 @@ using ES;
 
 public static partial class ILGenerated
 {
-	public static void DoCDiffCharacterSheetParamsgunKickCenterAccMagnitude(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsgunKickCenterAccMagnitude(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).gunKickCenterAccMagnitude);
+			cp.PackSingleFull((table2.data[i2]).gunKickCenterAccMagnitude);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).gunKickCenterAccMagnitude, (aNew.data[aNewRow]).gunKickCenterAccMagnitude);
+			cp.PackSingleFull((table1.data[i1]).gunKickCenterAccMagnitude, (table2.data[i2]).gunKickCenterAccMagnitude);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsgunKickCenterAccMagnitude(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsgunKickCenterAccMagnitude(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.gunKickCenterAccMagnitude = lPatcher.UnpackSingleFull();
+			row.gunKickCenterAccMagnitude = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.gunKickCenterAccMagnitude = lPatcher.UnpackSingleFull(aOld.data[aOldRow].gunKickCenterAccMagnitude);
+			row.gunKickCenterAccMagnitude = cp.UnpackSingleFull(table1.data[i1].gunKickCenterAccMagnitude);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsgunKickDeadZone(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsgunKickDeadZone(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).gunKickDeadZone);
+			cp.PackSingleFull((table2.data[i2]).gunKickDeadZone);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).gunKickDeadZone, (aNew.data[aNewRow]).gunKickDeadZone);
+			cp.PackSingleFull((table1.data[i1]).gunKickDeadZone, (table2.data[i2]).gunKickDeadZone);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsgunKickDeadZone(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsgunKickDeadZone(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.gunKickDeadZone = lPatcher.UnpackSingleFull();
+			row.gunKickDeadZone = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.gunKickDeadZone = lPatcher.UnpackSingleFull(aOld.data[aOldRow].gunKickDeadZone);
+			row.gunKickDeadZone = cp.UnpackSingleFull(table1.data[i1].gunKickDeadZone);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsgunKickLimitX(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsgunKickLimitX(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).gunKickLimitX);
+			cp.PackSingleFull((table2.data[i2]).gunKickLimitX);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).gunKickLimitX, (aNew.data[aNewRow]).gunKickLimitX);
+			cp.PackSingleFull((table1.data[i1]).gunKickLimitX, (table2.data[i2]).gunKickLimitX);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsgunKickLimitX(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsgunKickLimitX(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.gunKickLimitX = lPatcher.UnpackSingleFull();
+			row.gunKickLimitX = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.gunKickLimitX = lPatcher.UnpackSingleFull(aOld.data[aOldRow].gunKickLimitX);
+			row.gunKickLimitX = cp.UnpackSingleFull(table1.data[i1].gunKickLimitX);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsgunKickLimitY(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsgunKickLimitY(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).gunKickLimitY);
+			cp.PackSingleFull((table2.data[i2]).gunKickLimitY);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).gunKickLimitY, (aNew.data[aNewRow]).gunKickLimitY);
+			cp.PackSingleFull((table1.data[i1]).gunKickLimitY, (table2.data[i2]).gunKickLimitY);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsgunKickLimitY(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsgunKickLimitY(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.gunKickLimitY = lPatcher.UnpackSingleFull();
+			row.gunKickLimitY = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.gunKickLimitY = lPatcher.UnpackSingleFull(aOld.data[aOldRow].gunKickLimitY);
+			row.gunKickLimitY = cp.UnpackSingleFull(table1.data[i1].gunKickLimitY);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsgunKickReducedKickBullets(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsgunKickReducedKickBullets(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).gunKickReducedKickBullets);
+			cp.PackSingleFull((table2.data[i2]).gunKickReducedKickBullets);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).gunKickReducedKickBullets, (aNew.data[aNewRow]).gunKickReducedKickBullets);
+			cp.PackSingleFull((table1.data[i1]).gunKickReducedKickBullets, (table2.data[i2]).gunKickReducedKickBullets);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsgunKickReducedKickBullets(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsgunKickReducedKickBullets(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.gunKickReducedKickBullets = lPatcher.UnpackSingleFull();
+			row.gunKickReducedKickBullets = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.gunKickReducedKickBullets = lPatcher.UnpackSingleFull(aOld.data[aOldRow].gunKickReducedKickBullets);
+			row.gunKickReducedKickBullets = cp.UnpackSingleFull(table1.data[i1].gunKickReducedKickBullets);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsgunKickReducedKickPercent(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsgunKickReducedKickPercent(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).gunKickReducedKickPercent);
+			cp.PackSingleFull((table2.data[i2]).gunKickReducedKickPercent);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).gunKickReducedKickPercent, (aNew.data[aNewRow]).gunKickReducedKickPercent);
+			cp.PackSingleFull((table1.data[i1]).gunKickReducedKickPercent, (table2.data[i2]).gunKickReducedKickPercent);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsgunKickReducedKickPercent(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsgunKickReducedKickPercent(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.gunKickReducedKickPercent = lPatcher.UnpackSingleFull();
+			row.gunKickReducedKickPercent = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.gunKickReducedKickPercent = lPatcher.UnpackSingleFull(aOld.data[aOldRow].gunKickReducedKickPercent);
+			row.gunKickReducedKickPercent = cp.UnpackSingleFull(table1.data[i1].gunKickReducedKickPercent);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsgunKickSpeedDecay(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsgunKickSpeedDecay(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).gunKickSpeedDecay);
+			cp.PackSingleFull((table2.data[i2]).gunKickSpeedDecay);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).gunKickSpeedDecay, (aNew.data[aNewRow]).gunKickSpeedDecay);
+			cp.PackSingleFull((table1.data[i1]).gunKickSpeedDecay, (table2.data[i2]).gunKickSpeedDecay);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsgunKickSpeedDecay(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsgunKickSpeedDecay(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.gunKickSpeedDecay = lPatcher.UnpackSingleFull();
+			row.gunKickSpeedDecay = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.gunKickSpeedDecay = lPatcher.UnpackSingleFull(aOld.data[aOldRow].gunKickSpeedDecay);
+			row.gunKickSpeedDecay = cp.UnpackSingleFull(table1.data[i1].gunKickSpeedDecay);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsgunKickSpeedMax(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsgunKickSpeedMax(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).gunKickSpeedMax);
+			cp.PackSingleFull((table2.data[i2]).gunKickSpeedMax);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).gunKickSpeedMax, (aNew.data[aNewRow]).gunKickSpeedMax);
+			cp.PackSingleFull((table1.data[i1]).gunKickSpeedMax, (table2.data[i2]).gunKickSpeedMax);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsgunKickSpeedMax(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsgunKickSpeedMax(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.gunKickSpeedMax = lPatcher.UnpackSingleFull();
+			row.gunKickSpeedMax = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.gunKickSpeedMax = lPatcher.UnpackSingleFull(aOld.data[aOldRow].gunKickSpeedMax);
+			row.gunKickSpeedMax = cp.UnpackSingleFull(table1.data[i1].gunKickSpeedMax);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsgunKickStaticDecay(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsgunKickStaticDecay(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).gunKickStaticDecay);
+			cp.PackSingleFull((table2.data[i2]).gunKickStaticDecay);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).gunKickStaticDecay, (aNew.data[aNewRow]).gunKickStaticDecay);
+			cp.PackSingleFull((table1.data[i1]).gunKickStaticDecay, (table2.data[i2]).gunKickStaticDecay);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsgunKickStaticDecay(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsgunKickStaticDecay(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.gunKickStaticDecay = lPatcher.UnpackSingleFull();
+			row.gunKickStaticDecay = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.gunKickStaticDecay = lPatcher.UnpackSingleFull(aOld.data[aOldRow].gunKickStaticDecay);
+			row.gunKickStaticDecay = cp.UnpackSingleFull(table1.data[i1].gunKickStaticDecay);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsgunKickVelocityDeadZone(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsgunKickVelocityDeadZone(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).gunKickVelocityDeadZone);
+			cp.PackSingleFull((table2.data[i2]).gunKickVelocityDeadZone);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).gunKickVelocityDeadZone, (aNew.data[aNewRow]).gunKickVelocityDeadZone);
+			cp.PackSingleFull((table1.data[i1]).gunKickVelocityDeadZone, (table2.data[i2]).gunKickVelocityDeadZone);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsgunKickVelocityDeadZone(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsgunKickVelocityDeadZone(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.gunKickVelocityDeadZone = lPatcher.UnpackSingleFull();
+			row.gunKickVelocityDeadZone = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.gunKickVelocityDeadZone = lPatcher.UnpackSingleFull(aOld.data[aOldRow].gunKickVelocityDeadZone);
+			row.gunKickVelocityDeadZone = cp.UnpackSingleFull(table1.data[i1].gunKickVelocityDeadZone);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsgunKickVMaxX(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsgunKickVMaxX(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).gunKickVMaxX);
+			cp.PackSingleFull((table2.data[i2]).gunKickVMaxX);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).gunKickVMaxX, (aNew.data[aNewRow]).gunKickVMaxX);
+			cp.PackSingleFull((table1.data[i1]).gunKickVMaxX, (table2.data[i2]).gunKickVMaxX);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsgunKickVMaxX(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsgunKickVMaxX(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.gunKickVMaxX = lPatcher.UnpackSingleFull();
+			row.gunKickVMaxX = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.gunKickVMaxX = lPatcher.UnpackSingleFull(aOld.data[aOldRow].gunKickVMaxX);
+			row.gunKickVMaxX = cp.UnpackSingleFull(table1.data[i1].gunKickVMaxX);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsgunKickVMaxY(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsgunKickVMaxY(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).gunKickVMaxY);
+			cp.PackSingleFull((table2.data[i2]).gunKickVMaxY);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).gunKickVMaxY, (aNew.data[aNewRow]).gunKickVMaxY);
+			cp.PackSingleFull((table1.data[i1]).gunKickVMaxY, (table2.data[i2]).gunKickVMaxY);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsgunKickVMaxY(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsgunKickVMaxY(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.gunKickVMaxY = lPatcher.UnpackSingleFull();
+			row.gunKickVMaxY = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.gunKickVMaxY = lPatcher.UnpackSingleFull(aOld.data[aOldRow].gunKickVMaxY);
+			row.gunKickVMaxY = cp.UnpackSingleFull(table1.data[i1].gunKickVMaxY);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsgunKickVMinX(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsgunKickVMinX(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).gunKickVMinX);
+			cp.PackSingleFull((table2.data[i2]).gunKickVMinX);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).gunKickVMinX, (aNew.data[aNewRow]).gunKickVMinX);
+			cp.PackSingleFull((table1.data[i1]).gunKickVMinX, (table2.data[i2]).gunKickVMinX);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsgunKickVMinX(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsgunKickVMinX(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.gunKickVMinX = lPatcher.UnpackSingleFull();
+			row.gunKickVMinX = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.gunKickVMinX = lPatcher.UnpackSingleFull(aOld.data[aOldRow].gunKickVMinX);
+			row.gunKickVMinX = cp.UnpackSingleFull(table1.data[i1].gunKickVMinX);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsgunKickVMinY(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsgunKickVMinY(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).gunKickVMinY);
+			cp.PackSingleFull((table2.data[i2]).gunKickVMinY);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).gunKickVMinY, (aNew.data[aNewRow]).gunKickVMinY);
+			cp.PackSingleFull((table1.data[i1]).gunKickVMinY, (table2.data[i2]).gunKickVMinY);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsgunKickVMinY(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsgunKickVMinY(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.gunKickVMinY = lPatcher.UnpackSingleFull();
+			row.gunKickVMinY = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.gunKickVMinY = lPatcher.UnpackSingleFull(aOld.data[aOldRow].gunKickVMinY);
+			row.gunKickVMinY = cp.UnpackSingleFull(table1.data[i1].gunKickVMinY);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamshealth(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamshealth(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).health);
+			cp.PackSingleFull((table2.data[i2]).health);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).health, (aNew.data[aNewRow]).health);
+			cp.PackSingleFull((table1.data[i1]).health, (table2.data[i2]).health);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamshealth(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamshealth(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.health = lPatcher.UnpackSingleFull();
+			row.health = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.health = lPatcher.UnpackSingleFull(aOld.data[aOldRow].health);
+			row.health = cp.UnpackSingleFull(table1.data[i1].health);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsjumpCDMinToJump(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsjumpCDMinToJump(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).jumpCDMinToJump);
+			cp.PackSingleFull((table2.data[i2]).jumpCDMinToJump);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).jumpCDMinToJump, (aNew.data[aNewRow]).jumpCDMinToJump);
+			cp.PackSingleFull((table1.data[i1]).jumpCDMinToJump, (table2.data[i2]).jumpCDMinToJump);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsjumpCDMinToJump(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsjumpCDMinToJump(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.jumpCDMinToJump = lPatcher.UnpackSingleFull();
+			row.jumpCDMinToJump = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.jumpCDMinToJump = lPatcher.UnpackSingleFull(aOld.data[aOldRow].jumpCDMinToJump);
+			row.jumpCDMinToJump = cp.UnpackSingleFull(table1.data[i1].jumpCDMinToJump);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsjumpCDRegainSpeed(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsjumpCDRegainSpeed(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).jumpCDRegainSpeed);
+			cp.PackSingleFull((table2.data[i2]).jumpCDRegainSpeed);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).jumpCDRegainSpeed, (aNew.data[aNewRow]).jumpCDRegainSpeed);
+			cp.PackSingleFull((table1.data[i1]).jumpCDRegainSpeed, (table2.data[i2]).jumpCDRegainSpeed);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsjumpCDRegainSpeed(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsjumpCDRegainSpeed(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.jumpCDRegainSpeed = lPatcher.UnpackSingleFull();
+			row.jumpCDRegainSpeed = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.jumpCDRegainSpeed = lPatcher.UnpackSingleFull(aOld.data[aOldRow].jumpCDRegainSpeed);
+			row.jumpCDRegainSpeed = cp.UnpackSingleFull(table1.data[i1].jumpCDRegainSpeed);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsknifeDamageMin(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsknifeDamageMin(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).knifeDamageMin);
+			cp.PackSingleFull((table2.data[i2]).knifeDamageMin);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).knifeDamageMin, (aNew.data[aNewRow]).knifeDamageMin);
+			cp.PackSingleFull((table1.data[i1]).knifeDamageMin, (table2.data[i2]).knifeDamageMin);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsknifeDamageMin(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsknifeDamageMin(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.knifeDamageMin = lPatcher.UnpackSingleFull();
+			row.knifeDamageMin = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.knifeDamageMin = lPatcher.UnpackSingleFull(aOld.data[aOldRow].knifeDamageMin);
+			row.knifeDamageMin = cp.UnpackSingleFull(table1.data[i1].knifeDamageMin);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsknifeDamagePercent(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsknifeDamagePercent(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).knifeDamagePercent);
+			cp.PackSingleFull((table2.data[i2]).knifeDamagePercent);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).knifeDamagePercent, (aNew.data[aNewRow]).knifeDamagePercent);
+			cp.PackSingleFull((table1.data[i1]).knifeDamagePercent, (table2.data[i2]).knifeDamagePercent);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsknifeDamagePercent(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsknifeDamagePercent(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.knifeDamagePercent = lPatcher.UnpackSingleFull();
+			row.knifeDamagePercent = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.knifeDamagePercent = lPatcher.UnpackSingleFull(aOld.data[aOldRow].knifeDamagePercent);
+			row.knifeDamagePercent = cp.UnpackSingleFull(table1.data[i1].knifeDamagePercent);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsknifeDuration(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsknifeDuration(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).knifeDuration);
+			cp.PackSingleFull((table2.data[i2]).knifeDuration);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).knifeDuration, (aNew.data[aNewRow]).knifeDuration);
+			cp.PackSingleFull((table1.data[i1]).knifeDuration, (table2.data[i2]).knifeDuration);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsknifeDuration(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsknifeDuration(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.knifeDuration = lPatcher.UnpackSingleFull();
+			row.knifeDuration = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.knifeDuration = lPatcher.UnpackSingleFull(aOld.data[aOldRow].knifeDuration);
+			row.knifeDuration = cp.UnpackSingleFull(table1.data[i1].knifeDuration);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsknifeRadius(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsknifeRadius(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).knifeRadius);
+			cp.PackSingleFull((table2.data[i2]).knifeRadius);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).knifeRadius, (aNew.data[aNewRow]).knifeRadius);
+			cp.PackSingleFull((table1.data[i1]).knifeRadius, (table2.data[i2]).knifeRadius);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsknifeRadius(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsknifeRadius(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.knifeRadius = lPatcher.UnpackSingleFull();
+			row.knifeRadius = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.knifeRadius = lPatcher.UnpackSingleFull(aOld.data[aOldRow].knifeRadius);
+			row.knifeRadius = cp.UnpackSingleFull(table1.data[i1].knifeRadius);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsknifeRange(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsknifeRange(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).knifeRange);
+			cp.PackSingleFull((table2.data[i2]).knifeRange);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).knifeRange, (aNew.data[aNewRow]).knifeRange);
+			cp.PackSingleFull((table1.data[i1]).knifeRange, (table2.data[i2]).knifeRange);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsknifeRange(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsknifeRange(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.knifeRange = lPatcher.UnpackSingleFull();
+			row.knifeRange = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.knifeRange = lPatcher.UnpackSingleFull(aOld.data[aOldRow].knifeRange);
+			row.knifeRange = cp.UnpackSingleFull(table1.data[i1].knifeRange);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamslandingFrictionMultiplier(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamslandingFrictionMultiplier(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).landingFrictionMultiplier);
+			cp.PackSingleFull((table2.data[i2]).landingFrictionMultiplier);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).landingFrictionMultiplier, (aNew.data[aNewRow]).landingFrictionMultiplier);
+			cp.PackSingleFull((table1.data[i1]).landingFrictionMultiplier, (table2.data[i2]).landingFrictionMultiplier);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamslandingFrictionMultiplier(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamslandingFrictionMultiplier(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.landingFrictionMultiplier = lPatcher.UnpackSingleFull();
+			row.landingFrictionMultiplier = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.landingFrictionMultiplier = lPatcher.UnpackSingleFull(aOld.data[aOldRow].landingFrictionMultiplier);
+			row.landingFrictionMultiplier = cp.UnpackSingleFull(table1.data[i1].landingFrictionMultiplier);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsmarkEnemyTime(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsmarkEnemyTime(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).markEnemyTime);
+			cp.PackSingleFull((table2.data[i2]).markEnemyTime);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).markEnemyTime, (aNew.data[aNewRow]).markEnemyTime);
+			cp.PackSingleFull((table1.data[i1]).markEnemyTime, (table2.data[i2]).markEnemyTime);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsmarkEnemyTime(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsmarkEnemyTime(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.markEnemyTime = lPatcher.UnpackSingleFull();
+			row.markEnemyTime = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.markEnemyTime = lPatcher.UnpackSingleFull(aOld.data[aOldRow].markEnemyTime);
+			row.markEnemyTime = cp.UnpackSingleFull(table1.data[i1].markEnemyTime);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsmaxAirSpeed(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsmaxAirSpeed(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).maxAirSpeed);
+			cp.PackSingleFull((table2.data[i2]).maxAirSpeed);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).maxAirSpeed, (aNew.data[aNewRow]).maxAirSpeed);
+			cp.PackSingleFull((table1.data[i1]).maxAirSpeed, (table2.data[i2]).maxAirSpeed);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsmaxAirSpeed(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsmaxAirSpeed(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.maxAirSpeed = lPatcher.UnpackSingleFull();
+			row.maxAirSpeed = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.maxAirSpeed = lPatcher.UnpackSingleFull(aOld.data[aOldRow].maxAirSpeed);
+			row.maxAirSpeed = cp.UnpackSingleFull(table1.data[i1].maxAirSpeed);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsmineCount(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsmineCount(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).mineCount);
+			cp.PackSingleFull((table2.data[i2]).mineCount);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).mineCount, (aNew.data[aNewRow]).mineCount);
+			cp.PackSingleFull((table1.data[i1]).mineCount, (table2.data[i2]).mineCount);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsmineCount(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsmineCount(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.mineCount = lPatcher.UnpackSingleFull();
+			row.mineCount = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.mineCount = lPatcher.UnpackSingleFull(aOld.data[aOldRow].mineCount);
+			row.mineCount = cp.UnpackSingleFull(table1.data[i1].mineCount);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsmineExplosionDelay(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsmineExplosionDelay(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).mineExplosionDelay);
+			cp.PackSingleFull((table2.data[i2]).mineExplosionDelay);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).mineExplosionDelay, (aNew.data[aNewRow]).mineExplosionDelay);
+			cp.PackSingleFull((table1.data[i1]).mineExplosionDelay, (table2.data[i2]).mineExplosionDelay);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsmineExplosionDelay(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsmineExplosionDelay(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.mineExplosionDelay = lPatcher.UnpackSingleFull();
+			row.mineExplosionDelay = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.mineExplosionDelay = lPatcher.UnpackSingleFull(aOld.data[aOldRow].mineExplosionDelay);
+			row.mineExplosionDelay = cp.UnpackSingleFull(table1.data[i1].mineExplosionDelay);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsmineMaxDamage(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsmineMaxDamage(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).mineMaxDamage);
+			cp.PackSingleFull((table2.data[i2]).mineMaxDamage);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).mineMaxDamage, (aNew.data[aNewRow]).mineMaxDamage);
+			cp.PackSingleFull((table1.data[i1]).mineMaxDamage, (table2.data[i2]).mineMaxDamage);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsmineMaxDamage(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsmineMaxDamage(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.mineMaxDamage = lPatcher.UnpackSingleFull();
+			row.mineMaxDamage = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.mineMaxDamage = lPatcher.UnpackSingleFull(aOld.data[aOldRow].mineMaxDamage);
+			row.mineMaxDamage = cp.UnpackSingleFull(table1.data[i1].mineMaxDamage);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsmineMaxDamageDistance(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsmineMaxDamageDistance(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).mineMaxDamageDistance);
+			cp.PackSingleFull((table2.data[i2]).mineMaxDamageDistance);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).mineMaxDamageDistance, (aNew.data[aNewRow]).mineMaxDamageDistance);
+			cp.PackSingleFull((table1.data[i1]).mineMaxDamageDistance, (table2.data[i2]).mineMaxDamageDistance);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsmineMaxDamageDistance(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsmineMaxDamageDistance(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.mineMaxDamageDistance = lPatcher.UnpackSingleFull();
+			row.mineMaxDamageDistance = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.mineMaxDamageDistance = lPatcher.UnpackSingleFull(aOld.data[aOldRow].mineMaxDamageDistance);
+			row.mineMaxDamageDistance = cp.UnpackSingleFull(table1.data[i1].mineMaxDamageDistance);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsmineMinDamage(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsmineMinDamage(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).mineMinDamage);
+			cp.PackSingleFull((table2.data[i2]).mineMinDamage);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).mineMinDamage, (aNew.data[aNewRow]).mineMinDamage);
+			cp.PackSingleFull((table1.data[i1]).mineMinDamage, (table2.data[i2]).mineMinDamage);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsmineMinDamage(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsmineMinDamage(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.mineMinDamage = lPatcher.UnpackSingleFull();
+			row.mineMinDamage = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.mineMinDamage = lPatcher.UnpackSingleFull(aOld.data[aOldRow].mineMinDamage);
+			row.mineMinDamage = cp.UnpackSingleFull(table1.data[i1].mineMinDamage);
 		}
 	}
 	
-	public static void DoCDiffCharacterSheetParamsmineMinDamageDistance(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCDiffCharacterSheetParamsmineMinDamageDistance(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		if (i1 == -1)
 		{
 			// Add
-			lPatcher.PackSingleFull((aNew.data[aNewRow]).mineMinDamageDistance);
+			cp.PackSingleFull((table2.data[i2]).mineMinDamageDistance);
 		}
 		else
 		{
-			lPatcher.PackSingleFull((aOld.data[aOldRow]).mineMinDamageDistance, (aNew.data[aNewRow]).mineMinDamageDistance);
+			cp.PackSingleFull((table1.data[i1]).mineMinDamageDistance, (table2.data[i2]).mineMinDamageDistance);
 		}
 	}
 	
-	public static void DoCApplyCharacterSheetParamsmineMinDamageDistance(Common.ColumnPatcher aCopy, ES.Table<Common.CharacterSheetParams> aOld, int aOldRow, ES.Table<Common.CharacterSheetParams> aNew, int aNewRow)
+	public static void DoCApplyCharacterSheetParamsmineMinDamageDistance(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, int i1, ES.Table<Common.CharacterSheetParams> table2, int i2)
 	{
-		ref Common.CharacterSheetParams lRecord = ref aNew.data [aNewRow];
-		Common.ColumnPatcher lPatcher = aCopy;
-		if (aOldRow == -1)
+		ref Common.CharacterSheetParams row = ref table2.data [i2];
+		if (i1 == -1)
 		{
 			// Add
-			lRecord.mineMinDamageDistance = lPatcher.UnpackSingleFull();
+			row.mineMinDamageDistance = cp.UnpackSingleFull();
 		}
 		else
 		{
-			lRecord.mineMinDamageDistance = lPatcher.UnpackSingleFull(aOld.data[aOldRow].mineMinDamageDistance);
+			row.mineMinDamageDistance = cp.UnpackSingleFull(table1.data[i1].mineMinDamageDistance);
 		}
 	}
 }

@@ -4,703 +4,642 @@ using System.Runtime.InteropServices;
 
 [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
 public static partial class ILGenerated {
-    public static void DoCDiffCharacterSheetParamspickupAmmo(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].pickupAmmo);
+    public static void DoCDiffCharacterSheetParamspickupAmmo(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].pickupAmmo);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].pickupAmmo, __tbl__.data[__idx].pickupAmmo);
+            cp.PackSingleFull(table1.data[i1].pickupAmmo, table2.data[i2].pickupAmmo);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamspickupAmmo(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.pickupAmmo = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamspickupAmmo(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.pickupAmmo = cp.UnpackSingleFull();
             
         } else {
-            __r.pickupAmmo = cp.UnpackSingleFull(__b__0.data[__idx0].pickupAmmo);
+            row.pickupAmmo = cp.UnpackSingleFull(table1.data[i1].pickupAmmo);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamspickupHealth(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].pickupHealth);
+    public static void DoCDiffCharacterSheetParamspickupHealth(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].pickupHealth);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].pickupHealth, __tbl__.data[__idx].pickupHealth);
+            cp.PackSingleFull(table1.data[i1].pickupHealth, table2.data[i2].pickupHealth);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamspickupHealth(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.pickupHealth = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamspickupHealth(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.pickupHealth = cp.UnpackSingleFull();
             
         } else {
-            __r.pickupHealth = cp.UnpackSingleFull(__b__0.data[__idx0].pickupHealth);
+            row.pickupHealth = cp.UnpackSingleFull(table1.data[i1].pickupHealth);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamsregenerationAmount(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].regenerationAmount);
+    public static void DoCDiffCharacterSheetParamsregenerationAmount(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].regenerationAmount);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].regenerationAmount, __tbl__.data[__idx].regenerationAmount);
+            cp.PackSingleFull(table1.data[i1].regenerationAmount, table2.data[i2].regenerationAmount);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamsregenerationAmount(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.regenerationAmount = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamsregenerationAmount(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.regenerationAmount = cp.UnpackSingleFull();
             
         } else {
-            __r.regenerationAmount = cp.UnpackSingleFull(__b__0.data[__idx0].regenerationAmount);
+            row.regenerationAmount = cp.UnpackSingleFull(table1.data[i1].regenerationAmount);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamsregenerationCooldown(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].regenerationCooldown);
+    public static void DoCDiffCharacterSheetParamsregenerationCooldown(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].regenerationCooldown);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].regenerationCooldown, __tbl__.data[__idx].regenerationCooldown);
+            cp.PackSingleFull(table1.data[i1].regenerationCooldown, table2.data[i2].regenerationCooldown);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamsregenerationCooldown(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.regenerationCooldown = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamsregenerationCooldown(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.regenerationCooldown = cp.UnpackSingleFull();
             
         } else {
-            __r.regenerationCooldown = cp.UnpackSingleFull(__b__0.data[__idx0].regenerationCooldown);
+            row.regenerationCooldown = cp.UnpackSingleFull(table1.data[i1].regenerationCooldown);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamsregenerationThreshold(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].regenerationThreshold);
+    public static void DoCDiffCharacterSheetParamsregenerationThreshold(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].regenerationThreshold);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].regenerationThreshold, __tbl__.data[__idx].regenerationThreshold);
+            cp.PackSingleFull(table1.data[i1].regenerationThreshold, table2.data[i2].regenerationThreshold);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamsregenerationThreshold(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.regenerationThreshold = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamsregenerationThreshold(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.regenerationThreshold = cp.UnpackSingleFull();
             
         } else {
-            __r.regenerationThreshold = cp.UnpackSingleFull(__b__0.data[__idx0].regenerationThreshold);
+            row.regenerationThreshold = cp.UnpackSingleFull(table1.data[i1].regenerationThreshold);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamsregenerationTickTime(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].regenerationTickTime);
+    public static void DoCDiffCharacterSheetParamsregenerationTickTime(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].regenerationTickTime);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].regenerationTickTime, __tbl__.data[__idx].regenerationTickTime);
+            cp.PackSingleFull(table1.data[i1].regenerationTickTime, table2.data[i2].regenerationTickTime);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamsregenerationTickTime(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.regenerationTickTime = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamsregenerationTickTime(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.regenerationTickTime = cp.UnpackSingleFull();
             
         } else {
-            __r.regenerationTickTime = cp.UnpackSingleFull(__b__0.data[__idx0].regenerationTickTime);
+            row.regenerationTickTime = cp.UnpackSingleFull(table1.data[i1].regenerationTickTime);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamsreloadOneByOne(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].reloadOneByOne);
+    public static void DoCDiffCharacterSheetParamsreloadOneByOne(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].reloadOneByOne);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].reloadOneByOne, __tbl__.data[__idx].reloadOneByOne);
+            cp.PackSingleFull(table1.data[i1].reloadOneByOne, table2.data[i2].reloadOneByOne);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamsreloadOneByOne(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.reloadOneByOne = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamsreloadOneByOne(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.reloadOneByOne = cp.UnpackSingleFull();
             
         } else {
-            __r.reloadOneByOne = cp.UnpackSingleFull(__b__0.data[__idx0].reloadOneByOne);
+            row.reloadOneByOne = cp.UnpackSingleFull(table1.data[i1].reloadOneByOne);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamsseeAllyTraps(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].seeAllyTraps);
+    public static void DoCDiffCharacterSheetParamsseeAllyTraps(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].seeAllyTraps);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].seeAllyTraps, __tbl__.data[__idx].seeAllyTraps);
+            cp.PackSingleFull(table1.data[i1].seeAllyTraps, table2.data[i2].seeAllyTraps);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamsseeAllyTraps(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.seeAllyTraps = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamsseeAllyTraps(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.seeAllyTraps = cp.UnpackSingleFull();
             
         } else {
-            __r.seeAllyTraps = cp.UnpackSingleFull(__b__0.data[__idx0].seeAllyTraps);
+            row.seeAllyTraps = cp.UnpackSingleFull(table1.data[i1].seeAllyTraps);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamsseeEnemyTraps(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].seeEnemyTraps);
+    public static void DoCDiffCharacterSheetParamsseeEnemyTraps(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].seeEnemyTraps);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].seeEnemyTraps, __tbl__.data[__idx].seeEnemyTraps);
+            cp.PackSingleFull(table1.data[i1].seeEnemyTraps, table2.data[i2].seeEnemyTraps);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamsseeEnemyTraps(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.seeEnemyTraps = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamsseeEnemyTraps(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.seeEnemyTraps = cp.UnpackSingleFull();
             
         } else {
-            __r.seeEnemyTraps = cp.UnpackSingleFull(__b__0.data[__idx0].seeEnemyTraps);
+            row.seeEnemyTraps = cp.UnpackSingleFull(table1.data[i1].seeEnemyTraps);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamsseeMarkedEnemyThroughTheWalls(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].seeMarkedEnemyThroughTheWalls);
+    public static void DoCDiffCharacterSheetParamsseeMarkedEnemyThroughTheWalls(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].seeMarkedEnemyThroughTheWalls);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].seeMarkedEnemyThroughTheWalls, __tbl__.data[__idx].seeMarkedEnemyThroughTheWalls);
+            cp.PackSingleFull(table1.data[i1].seeMarkedEnemyThroughTheWalls, table2.data[i2].seeMarkedEnemyThroughTheWalls);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamsseeMarkedEnemyThroughTheWalls(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.seeMarkedEnemyThroughTheWalls = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamsseeMarkedEnemyThroughTheWalls(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.seeMarkedEnemyThroughTheWalls = cp.UnpackSingleFull();
             
         } else {
-            __r.seeMarkedEnemyThroughTheWalls = cp.UnpackSingleFull(__b__0.data[__idx0].seeMarkedEnemyThroughTheWalls);
+            row.seeMarkedEnemyThroughTheWalls = cp.UnpackSingleFull(table1.data[i1].seeMarkedEnemyThroughTheWalls);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamsshockDecayTime(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].shockDecayTime);
+    public static void DoCDiffCharacterSheetParamsshockDecayTime(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].shockDecayTime);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].shockDecayTime, __tbl__.data[__idx].shockDecayTime);
+            cp.PackSingleFull(table1.data[i1].shockDecayTime, table2.data[i2].shockDecayTime);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamsshockDecayTime(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.shockDecayTime = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamsshockDecayTime(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.shockDecayTime = cp.UnpackSingleFull();
             
         } else {
-            __r.shockDecayTime = cp.UnpackSingleFull(__b__0.data[__idx0].shockDecayTime);
+            row.shockDecayTime = cp.UnpackSingleFull(table1.data[i1].shockDecayTime);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamsshockFrictionMultiplier(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].shockFrictionMultiplier);
+    public static void DoCDiffCharacterSheetParamsshockFrictionMultiplier(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].shockFrictionMultiplier);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].shockFrictionMultiplier, __tbl__.data[__idx].shockFrictionMultiplier);
+            cp.PackSingleFull(table1.data[i1].shockFrictionMultiplier, table2.data[i2].shockFrictionMultiplier);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamsshockFrictionMultiplier(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.shockFrictionMultiplier = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamsshockFrictionMultiplier(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.shockFrictionMultiplier = cp.UnpackSingleFull();
             
         } else {
-            __r.shockFrictionMultiplier = cp.UnpackSingleFull(__b__0.data[__idx0].shockFrictionMultiplier);
+            row.shockFrictionMultiplier = cp.UnpackSingleFull(table1.data[i1].shockFrictionMultiplier);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamssniper(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].sniper);
+    public static void DoCDiffCharacterSheetParamssniper(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].sniper);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].sniper, __tbl__.data[__idx].sniper);
+            cp.PackSingleFull(table1.data[i1].sniper, table2.data[i2].sniper);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamssniper(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.sniper = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamssniper(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.sniper = cp.UnpackSingleFull();
             
         } else {
-            __r.sniper = cp.UnpackSingleFull(__b__0.data[__idx0].sniper);
+            row.sniper = cp.UnpackSingleFull(table1.data[i1].sniper);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamssniperSwayAmplitude(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].sniperSwayAmplitude);
+    public static void DoCDiffCharacterSheetParamssniperSwayAmplitude(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].sniperSwayAmplitude);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].sniperSwayAmplitude, __tbl__.data[__idx].sniperSwayAmplitude);
+            cp.PackSingleFull(table1.data[i1].sniperSwayAmplitude, table2.data[i2].sniperSwayAmplitude);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamssniperSwayAmplitude(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.sniperSwayAmplitude = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamssniperSwayAmplitude(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.sniperSwayAmplitude = cp.UnpackSingleFull();
             
         } else {
-            __r.sniperSwayAmplitude = cp.UnpackSingleFull(__b__0.data[__idx0].sniperSwayAmplitude);
+            row.sniperSwayAmplitude = cp.UnpackSingleFull(table1.data[i1].sniperSwayAmplitude);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamssniperSwayAmplitudeMultiplier(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].sniperSwayAmplitudeMultiplier);
+    public static void DoCDiffCharacterSheetParamssniperSwayAmplitudeMultiplier(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].sniperSwayAmplitudeMultiplier);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].sniperSwayAmplitudeMultiplier, __tbl__.data[__idx].sniperSwayAmplitudeMultiplier);
+            cp.PackSingleFull(table1.data[i1].sniperSwayAmplitudeMultiplier, table2.data[i2].sniperSwayAmplitudeMultiplier);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamssniperSwayAmplitudeMultiplier(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.sniperSwayAmplitudeMultiplier = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamssniperSwayAmplitudeMultiplier(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.sniperSwayAmplitudeMultiplier = cp.UnpackSingleFull();
             
         } else {
-            __r.sniperSwayAmplitudeMultiplier = cp.UnpackSingleFull(__b__0.data[__idx0].sniperSwayAmplitudeMultiplier);
+            row.sniperSwayAmplitudeMultiplier = cp.UnpackSingleFull(table1.data[i1].sniperSwayAmplitudeMultiplier);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamssniperSwayIncreaseSpeed(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].sniperSwayIncreaseSpeed);
+    public static void DoCDiffCharacterSheetParamssniperSwayIncreaseSpeed(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].sniperSwayIncreaseSpeed);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].sniperSwayIncreaseSpeed, __tbl__.data[__idx].sniperSwayIncreaseSpeed);
+            cp.PackSingleFull(table1.data[i1].sniperSwayIncreaseSpeed, table2.data[i2].sniperSwayIncreaseSpeed);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamssniperSwayIncreaseSpeed(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.sniperSwayIncreaseSpeed = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamssniperSwayIncreaseSpeed(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.sniperSwayIncreaseSpeed = cp.UnpackSingleFull();
             
         } else {
-            __r.sniperSwayIncreaseSpeed = cp.UnpackSingleFull(__b__0.data[__idx0].sniperSwayIncreaseSpeed);
+            row.sniperSwayIncreaseSpeed = cp.UnpackSingleFull(table1.data[i1].sniperSwayIncreaseSpeed);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamssniperSwaySpeedPitch(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].sniperSwaySpeedPitch);
+    public static void DoCDiffCharacterSheetParamssniperSwaySpeedPitch(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].sniperSwaySpeedPitch);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].sniperSwaySpeedPitch, __tbl__.data[__idx].sniperSwaySpeedPitch);
+            cp.PackSingleFull(table1.data[i1].sniperSwaySpeedPitch, table2.data[i2].sniperSwaySpeedPitch);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamssniperSwaySpeedPitch(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.sniperSwaySpeedPitch = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamssniperSwaySpeedPitch(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.sniperSwaySpeedPitch = cp.UnpackSingleFull();
             
         } else {
-            __r.sniperSwaySpeedPitch = cp.UnpackSingleFull(__b__0.data[__idx0].sniperSwaySpeedPitch);
+            row.sniperSwaySpeedPitch = cp.UnpackSingleFull(table1.data[i1].sniperSwaySpeedPitch);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamssniperSwaySpeedYaw(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].sniperSwaySpeedYaw);
+    public static void DoCDiffCharacterSheetParamssniperSwaySpeedYaw(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].sniperSwaySpeedYaw);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].sniperSwaySpeedYaw, __tbl__.data[__idx].sniperSwaySpeedYaw);
+            cp.PackSingleFull(table1.data[i1].sniperSwaySpeedYaw, table2.data[i2].sniperSwaySpeedYaw);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamssniperSwaySpeedYaw(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.sniperSwaySpeedYaw = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamssniperSwaySpeedYaw(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.sniperSwaySpeedYaw = cp.UnpackSingleFull();
             
         } else {
-            __r.sniperSwaySpeedYaw = cp.UnpackSingleFull(__b__0.data[__idx0].sniperSwaySpeedYaw);
+            row.sniperSwaySpeedYaw = cp.UnpackSingleFull(table1.data[i1].sniperSwaySpeedYaw);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamssniperSwayStabilizationSpeed(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].sniperSwayStabilizationSpeed);
+    public static void DoCDiffCharacterSheetParamssniperSwayStabilizationSpeed(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].sniperSwayStabilizationSpeed);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].sniperSwayStabilizationSpeed, __tbl__.data[__idx].sniperSwayStabilizationSpeed);
+            cp.PackSingleFull(table1.data[i1].sniperSwayStabilizationSpeed, table2.data[i2].sniperSwayStabilizationSpeed);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamssniperSwayStabilizationSpeed(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.sniperSwayStabilizationSpeed = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamssniperSwayStabilizationSpeed(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.sniperSwayStabilizationSpeed = cp.UnpackSingleFull();
             
         } else {
-            __r.sniperSwayStabilizationSpeed = cp.UnpackSingleFull(__b__0.data[__idx0].sniperSwayStabilizationSpeed);
+            row.sniperSwayStabilizationSpeed = cp.UnpackSingleFull(table1.data[i1].sniperSwayStabilizationSpeed);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamsspeedLimitBackward(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].speedLimitBackward);
+    public static void DoCDiffCharacterSheetParamsspeedLimitBackward(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].speedLimitBackward);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].speedLimitBackward, __tbl__.data[__idx].speedLimitBackward);
+            cp.PackSingleFull(table1.data[i1].speedLimitBackward, table2.data[i2].speedLimitBackward);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamsspeedLimitBackward(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.speedLimitBackward = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamsspeedLimitBackward(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.speedLimitBackward = cp.UnpackSingleFull();
             
         } else {
-            __r.speedLimitBackward = cp.UnpackSingleFull(__b__0.data[__idx0].speedLimitBackward);
+            row.speedLimitBackward = cp.UnpackSingleFull(table1.data[i1].speedLimitBackward);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamsspeedLimitBackwardAim(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].speedLimitBackwardAim);
+    public static void DoCDiffCharacterSheetParamsspeedLimitBackwardAim(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].speedLimitBackwardAim);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].speedLimitBackwardAim, __tbl__.data[__idx].speedLimitBackwardAim);
+            cp.PackSingleFull(table1.data[i1].speedLimitBackwardAim, table2.data[i2].speedLimitBackwardAim);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamsspeedLimitBackwardAim(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.speedLimitBackwardAim = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamsspeedLimitBackwardAim(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.speedLimitBackwardAim = cp.UnpackSingleFull();
             
         } else {
-            __r.speedLimitBackwardAim = cp.UnpackSingleFull(__b__0.data[__idx0].speedLimitBackwardAim);
+            row.speedLimitBackwardAim = cp.UnpackSingleFull(table1.data[i1].speedLimitBackwardAim);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamsspeedLimitForward(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].speedLimitForward);
+    public static void DoCDiffCharacterSheetParamsspeedLimitForward(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].speedLimitForward);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].speedLimitForward, __tbl__.data[__idx].speedLimitForward);
+            cp.PackSingleFull(table1.data[i1].speedLimitForward, table2.data[i2].speedLimitForward);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamsspeedLimitForward(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.speedLimitForward = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamsspeedLimitForward(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.speedLimitForward = cp.UnpackSingleFull();
             
         } else {
-            __r.speedLimitForward = cp.UnpackSingleFull(__b__0.data[__idx0].speedLimitForward);
+            row.speedLimitForward = cp.UnpackSingleFull(table1.data[i1].speedLimitForward);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamsspeedLimitForwardAim(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].speedLimitForwardAim);
+    public static void DoCDiffCharacterSheetParamsspeedLimitForwardAim(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].speedLimitForwardAim);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].speedLimitForwardAim, __tbl__.data[__idx].speedLimitForwardAim);
+            cp.PackSingleFull(table1.data[i1].speedLimitForwardAim, table2.data[i2].speedLimitForwardAim);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamsspeedLimitForwardAim(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.speedLimitForwardAim = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamsspeedLimitForwardAim(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.speedLimitForwardAim = cp.UnpackSingleFull();
             
         } else {
-            __r.speedLimitForwardAim = cp.UnpackSingleFull(__b__0.data[__idx0].speedLimitForwardAim);
+            row.speedLimitForwardAim = cp.UnpackSingleFull(table1.data[i1].speedLimitForwardAim);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamsspeedLimitSide(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].speedLimitSide);
+    public static void DoCDiffCharacterSheetParamsspeedLimitSide(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].speedLimitSide);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].speedLimitSide, __tbl__.data[__idx].speedLimitSide);
+            cp.PackSingleFull(table1.data[i1].speedLimitSide, table2.data[i2].speedLimitSide);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamsspeedLimitSide(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.speedLimitSide = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamsspeedLimitSide(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.speedLimitSide = cp.UnpackSingleFull();
             
         } else {
-            __r.speedLimitSide = cp.UnpackSingleFull(__b__0.data[__idx0].speedLimitSide);
+            row.speedLimitSide = cp.UnpackSingleFull(table1.data[i1].speedLimitSide);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamsspeedLimitSideAim(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].speedLimitSideAim);
+    public static void DoCDiffCharacterSheetParamsspeedLimitSideAim(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].speedLimitSideAim);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].speedLimitSideAim, __tbl__.data[__idx].speedLimitSideAim);
+            cp.PackSingleFull(table1.data[i1].speedLimitSideAim, table2.data[i2].speedLimitSideAim);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamsspeedLimitSideAim(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.speedLimitSideAim = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamsspeedLimitSideAim(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.speedLimitSideAim = cp.UnpackSingleFull();
             
         } else {
-            __r.speedLimitSideAim = cp.UnpackSingleFull(__b__0.data[__idx0].speedLimitSideAim);
+            row.speedLimitSideAim = cp.UnpackSingleFull(table1.data[i1].speedLimitSideAim);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamsspreadADS(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].spreadADS);
+    public static void DoCDiffCharacterSheetParamsspreadADS(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].spreadADS);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].spreadADS, __tbl__.data[__idx].spreadADS);
+            cp.PackSingleFull(table1.data[i1].spreadADS, table2.data[i2].spreadADS);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamsspreadADS(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.spreadADS = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamsspreadADS(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.spreadADS = cp.UnpackSingleFull();
             
         } else {
-            __r.spreadADS = cp.UnpackSingleFull(__b__0.data[__idx0].spreadADS);
+            row.spreadADS = cp.UnpackSingleFull(table1.data[i1].spreadADS);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamsspreadDecayRate(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].spreadDecayRate);
+    public static void DoCDiffCharacterSheetParamsspreadDecayRate(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].spreadDecayRate);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].spreadDecayRate, __tbl__.data[__idx].spreadDecayRate);
+            cp.PackSingleFull(table1.data[i1].spreadDecayRate, table2.data[i2].spreadDecayRate);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamsspreadDecayRate(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.spreadDecayRate = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamsspreadDecayRate(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.spreadDecayRate = cp.UnpackSingleFull();
             
         } else {
-            __r.spreadDecayRate = cp.UnpackSingleFull(__b__0.data[__idx0].spreadDecayRate);
+            row.spreadDecayRate = cp.UnpackSingleFull(table1.data[i1].spreadDecayRate);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamsspreadFireAdd(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].spreadFireAdd);
+    public static void DoCDiffCharacterSheetParamsspreadFireAdd(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].spreadFireAdd);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].spreadFireAdd, __tbl__.data[__idx].spreadFireAdd);
+            cp.PackSingleFull(table1.data[i1].spreadFireAdd, table2.data[i2].spreadFireAdd);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamsspreadFireAdd(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.spreadFireAdd = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamsspreadFireAdd(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.spreadFireAdd = cp.UnpackSingleFull();
             
         } else {
-            __r.spreadFireAdd = cp.UnpackSingleFull(__b__0.data[__idx0].spreadFireAdd);
+            row.spreadFireAdd = cp.UnpackSingleFull(table1.data[i1].spreadFireAdd);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamsspreadMax(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].spreadMax);
+    public static void DoCDiffCharacterSheetParamsspreadMax(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].spreadMax);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].spreadMax, __tbl__.data[__idx].spreadMax);
+            cp.PackSingleFull(table1.data[i1].spreadMax, table2.data[i2].spreadMax);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamsspreadMax(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.spreadMax = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamsspreadMax(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.spreadMax = cp.UnpackSingleFull();
             
         } else {
-            __r.spreadMax = cp.UnpackSingleFull(__b__0.data[__idx0].spreadMax);
+            row.spreadMax = cp.UnpackSingleFull(table1.data[i1].spreadMax);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamsspreadMin(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].spreadMin);
+    public static void DoCDiffCharacterSheetParamsspreadMin(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].spreadMin);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].spreadMin, __tbl__.data[__idx].spreadMin);
+            cp.PackSingleFull(table1.data[i1].spreadMin, table2.data[i2].spreadMin);
             
         }
     }
     
-    public static void DoCApplyCharacterSheetParamsspreadMin(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __e__, System.Int32 __idx) {
-        ref Common.CharacterSheetParams __r = ref __e__.data[__idx];
-        Common.ColumnPatcher cp = __1;
-        if (__idx0 == -1) {
-            __r.spreadMin = cp.UnpackSingleFull();
+    public static void DoCApplyCharacterSheetParamsspreadMin(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        ref Common.CharacterSheetParams row = ref table2.data[i2];
+        if (i1 == -1) {
+            row.spreadMin = cp.UnpackSingleFull();
             
         } else {
-            __r.spreadMin = cp.UnpackSingleFull(__b__0.data[__idx0].spreadMin);
+            row.spreadMin = cp.UnpackSingleFull(table1.data[i1].spreadMin);
             
         }
     }
     
-    public static void DoCDiffCharacterSheetParamsspreadMoveAddRate(Common.ColumnPatcher __1, ES.Table<Common.CharacterSheetParams> __b__0, System.Int32 __idx0, ES.Table<Common.CharacterSheetParams> __tbl__, System.Int32 __idx) {
-        Common.ColumnPatcher __cp = __1;
-        if (__idx0 == -1) {
-            __cp.PackSingleFull(__tbl__.data[__idx].spreadMoveAddRate);
+    public static void DoCDiffCharacterSheetParamsspreadMoveAddRate(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
+        if (i1 == -1) {
+            cp.PackSingleFull(table2.data[i2].spreadMoveAddRate);
             
         } else {
-            __cp.PackSingleFull(__b__0.data[__idx0].spreadMoveAddRate, __tbl__.data[__idx].spreadMoveAddRate);
+            cp.PackSingleFull(table1.data[i1].spreadMoveAddRate, table2.data[i2].spreadMoveAddRate);
             
         }
     }

@@ -5,873 +5,753 @@ using Common;
 
 public static partial class ILGenerated
 {
-    public static void DoCApplyCharacterSheetParamsspreadMoveAddRate(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsspreadMoveAddRate(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.spreadMoveAddRate = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.spreadMoveAddRate = patcher.UnpackSingleFull(parent.spreadMoveAddRate);
+            target.spreadMoveAddRate = patcher.UnpackSingleFull(parentTable.data[parentIndex].spreadMoveAddRate);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsviewKickCenterAccMagnitude(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsviewKickCenterAccMagnitude(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].viewKickCenterAccMagnitude);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.viewKickCenterAccMagnitude, table.data[rowIndex].viewKickCenterAccMagnitude);
+            patcher.PackSingleFull(parentTable.data[parentIndex].viewKickCenterAccMagnitude, table.data[rowIndex].viewKickCenterAccMagnitude);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsviewKickCenterAccMagnitude(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsviewKickCenterAccMagnitude(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.viewKickCenterAccMagnitude = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.viewKickCenterAccMagnitude = patcher.UnpackSingleFull(parent.viewKickCenterAccMagnitude);
+            target.viewKickCenterAccMagnitude = patcher.UnpackSingleFull(parentTable.data[parentIndex].viewKickCenterAccMagnitude);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsviewKickPitchLimit(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsviewKickPitchLimit(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].viewKickPitchLimit);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.viewKickPitchLimit, table.data[rowIndex].viewKickPitchLimit);
+            patcher.PackSingleFull(parentTable.data[parentIndex].viewKickPitchLimit, table.data[rowIndex].viewKickPitchLimit);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsviewKickPitchLimit(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsviewKickPitchLimit(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.viewKickPitchLimit = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.viewKickPitchLimit = patcher.UnpackSingleFull(parent.viewKickPitchLimit);
+            target.viewKickPitchLimit = patcher.UnpackSingleFull(parentTable.data[parentIndex].viewKickPitchLimit);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsviewKickReducedKickBullets(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsviewKickReducedKickBullets(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].viewKickReducedKickBullets);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.viewKickReducedKickBullets, table.data[rowIndex].viewKickReducedKickBullets);
+            patcher.PackSingleFull(parentTable.data[parentIndex].viewKickReducedKickBullets, table.data[rowIndex].viewKickReducedKickBullets);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsviewKickReducedKickBullets(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsviewKickReducedKickBullets(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.viewKickReducedKickBullets = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.viewKickReducedKickBullets = patcher.UnpackSingleFull(parent.viewKickReducedKickBullets);
+            target.viewKickReducedKickBullets = patcher.UnpackSingleFull(parentTable.data[parentIndex].viewKickReducedKickBullets);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsviewKickReducedKickPercent(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsviewKickReducedKickPercent(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].viewKickReducedKickPercent);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.viewKickReducedKickPercent, table.data[rowIndex].viewKickReducedKickPercent);
+            patcher.PackSingleFull(parentTable.data[parentIndex].viewKickReducedKickPercent, table.data[rowIndex].viewKickReducedKickPercent);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsviewKickReducedKickPercent(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsviewKickReducedKickPercent(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.viewKickReducedKickPercent = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.viewKickReducedKickPercent = patcher.UnpackSingleFull(parent.viewKickReducedKickPercent);
+            target.viewKickReducedKickPercent = patcher.UnpackSingleFull(parentTable.data[parentIndex].viewKickReducedKickPercent);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsviewKickVMaxX(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsviewKickVMaxX(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].viewKickVMaxX);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.viewKickVMaxX, table.data[rowIndex].viewKickVMaxX);
+            patcher.PackSingleFull(parentTable.data[parentIndex].viewKickVMaxX, table.data[rowIndex].viewKickVMaxX);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsviewKickVMaxX(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsviewKickVMaxX(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.viewKickVMaxX = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.viewKickVMaxX = patcher.UnpackSingleFull(parent.viewKickVMaxX);
+            target.viewKickVMaxX = patcher.UnpackSingleFull(parentTable.data[parentIndex].viewKickVMaxX);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsviewKickVMaxY(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsviewKickVMaxY(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].viewKickVMaxY);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.viewKickVMaxY, table.data[rowIndex].viewKickVMaxY);
+            patcher.PackSingleFull(parentTable.data[parentIndex].viewKickVMaxY, table.data[rowIndex].viewKickVMaxY);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsviewKickVMaxY(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsviewKickVMaxY(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.viewKickVMaxY = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.viewKickVMaxY = patcher.UnpackSingleFull(parent.viewKickVMaxY);
+            target.viewKickVMaxY = patcher.UnpackSingleFull(parentTable.data[parentIndex].viewKickVMaxY);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsviewKickVMinX(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsviewKickVMinX(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].viewKickVMinX);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.viewKickVMinX, table.data[rowIndex].viewKickVMinX);
+            patcher.PackSingleFull(parentTable.data[parentIndex].viewKickVMinX, table.data[rowIndex].viewKickVMinX);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsviewKickVMinX(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsviewKickVMinX(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.viewKickVMinX = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.viewKickVMinX = patcher.UnpackSingleFull(parent.viewKickVMinX);
+            target.viewKickVMinX = patcher.UnpackSingleFull(parentTable.data[parentIndex].viewKickVMinX);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsviewKickVMinY(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsviewKickVMinY(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].viewKickVMinY);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.viewKickVMinY, table.data[rowIndex].viewKickVMinY);
+            patcher.PackSingleFull(parentTable.data[parentIndex].viewKickVMinY, table.data[rowIndex].viewKickVMinY);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsviewKickVMinY(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsviewKickVMinY(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.viewKickVMinY = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.viewKickVMinY = patcher.UnpackSingleFull(parent.viewKickVMinY);
+            target.viewKickVMinY = patcher.UnpackSingleFull(parentTable.data[parentIndex].viewKickVMinY);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsviewKickYawLimit(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsviewKickYawLimit(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].viewKickYawLimit);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.viewKickYawLimit, table.data[rowIndex].viewKickYawLimit);
+            patcher.PackSingleFull(parentTable.data[parentIndex].viewKickYawLimit, table.data[rowIndex].viewKickYawLimit);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsviewKickYawLimit(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsviewKickYawLimit(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.viewKickYawLimit = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.viewKickYawLimit = patcher.UnpackSingleFull(parent.viewKickYawLimit);
+            target.viewKickYawLimit = patcher.UnpackSingleFull(parentTable.data[parentIndex].viewKickYawLimit);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsweaponAmmoInClip(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsweaponAmmoInClip(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].weaponAmmoInClip);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.weaponAmmoInClip, table.data[rowIndex].weaponAmmoInClip);
+            patcher.PackSingleFull(parentTable.data[parentIndex].weaponAmmoInClip, table.data[rowIndex].weaponAmmoInClip);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsweaponAmmoInClip(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsweaponAmmoInClip(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.weaponAmmoInClip = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.weaponAmmoInClip = patcher.UnpackSingleFull(parent.weaponAmmoInClip);
+            target.weaponAmmoInClip = patcher.UnpackSingleFull(parentTable.data[parentIndex].weaponAmmoInClip);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsweaponAmmoInInventory(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsweaponAmmoInInventory(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].weaponAmmoInInventory);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.weaponAmmoInInventory, table.data[rowIndex].weaponAmmoInInventory);
+            patcher.PackSingleFull(parentTable.data[parentIndex].weaponAmmoInInventory, table.data[rowIndex].weaponAmmoInInventory);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsweaponAmmoInInventory(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsweaponAmmoInInventory(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.weaponAmmoInInventory = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.weaponAmmoInInventory = patcher.UnpackSingleFull(parent.weaponAmmoInInventory);
+            target.weaponAmmoInInventory = patcher.UnpackSingleFull(parentTable.data[parentIndex].weaponAmmoInInventory);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsweaponArmourPenetration(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsweaponArmourPenetration(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].weaponArmourPenetration);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.weaponArmourPenetration, table.data[rowIndex].weaponArmourPenetration);
+            patcher.PackSingleFull(parentTable.data[parentIndex].weaponArmourPenetration, table.data[rowIndex].weaponArmourPenetration);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsweaponArmourPenetration(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsweaponArmourPenetration(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.weaponArmourPenetration = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.weaponArmourPenetration = patcher.UnpackSingleFull(parent.weaponArmourPenetration);
+            target.weaponArmourPenetration = patcher.UnpackSingleFull(parentTable.data[parentIndex].weaponArmourPenetration);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsweaponDamageArm(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsweaponDamageArm(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].weaponDamageArm);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.weaponDamageArm, table.data[rowIndex].weaponDamageArm);
+            patcher.PackSingleFull(parentTable.data[parentIndex].weaponDamageArm, table.data[rowIndex].weaponDamageArm);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsweaponDamageArm(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsweaponDamageArm(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.weaponDamageArm = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.weaponDamageArm = patcher.UnpackSingleFull(parent.weaponDamageArm);
+            target.weaponDamageArm = patcher.UnpackSingleFull(parentTable.data[parentIndex].weaponDamageArm);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsweaponDamageBody(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsweaponDamageBody(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].weaponDamageBody);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.weaponDamageBody, table.data[rowIndex].weaponDamageBody);
+            patcher.PackSingleFull(parentTable.data[parentIndex].weaponDamageBody, table.data[rowIndex].weaponDamageBody);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsweaponDamageBody(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsweaponDamageBody(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.weaponDamageBody = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.weaponDamageBody = patcher.UnpackSingleFull(parent.weaponDamageBody);
+            target.weaponDamageBody = patcher.UnpackSingleFull(parentTable.data[parentIndex].weaponDamageBody);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsweaponDamageHead(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsweaponDamageHead(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].weaponDamageHead);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.weaponDamageHead, table.data[rowIndex].weaponDamageHead);
+            patcher.PackSingleFull(parentTable.data[parentIndex].weaponDamageHead, table.data[rowIndex].weaponDamageHead);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsweaponDamageHead(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsweaponDamageHead(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.weaponDamageHead = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.weaponDamageHead = patcher.UnpackSingleFull(parent.weaponDamageHead);
+            target.weaponDamageHead = patcher.UnpackSingleFull(parentTable.data[parentIndex].weaponDamageHead);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsweaponDamageLeg(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsweaponDamageLeg(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].weaponDamageLeg);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.weaponDamageLeg, table.data[rowIndex].weaponDamageLeg);
+            patcher.PackSingleFull(parentTable.data[parentIndex].weaponDamageLeg, table.data[rowIndex].weaponDamageLeg);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsweaponDamageLeg(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsweaponDamageLeg(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.weaponDamageLeg = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.weaponDamageLeg = patcher.UnpackSingleFull(parent.weaponDamageLeg);
+            target.weaponDamageLeg = patcher.UnpackSingleFull(parentTable.data[parentIndex].weaponDamageLeg);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsweaponDamageOnMaxDistance(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsweaponDamageOnMaxDistance(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].weaponDamageOnMaxDistance);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.weaponDamageOnMaxDistance, table.data[rowIndex].weaponDamageOnMaxDistance);
+            patcher.PackSingleFull(parentTable.data[parentIndex].weaponDamageOnMaxDistance, table.data[rowIndex].weaponDamageOnMaxDistance);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsweaponDamageOnMaxDistance(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsweaponDamageOnMaxDistance(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.weaponDamageOnMaxDistance = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.weaponDamageOnMaxDistance = patcher.UnpackSingleFull(parent.weaponDamageOnMaxDistance);
+            target.weaponDamageOnMaxDistance = patcher.UnpackSingleFull(parentTable.data[parentIndex].weaponDamageOnMaxDistance);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsweaponDamageOnMinDistance(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsweaponDamageOnMinDistance(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].weaponDamageOnMinDistance);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.weaponDamageOnMinDistance, table.data[rowIndex].weaponDamageOnMinDistance);
+            patcher.PackSingleFull(parentTable.data[parentIndex].weaponDamageOnMinDistance, table.data[rowIndex].weaponDamageOnMinDistance);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsweaponDamageOnMinDistance(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsweaponDamageOnMinDistance(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.weaponDamageOnMinDistance = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.weaponDamageOnMinDistance = patcher.UnpackSingleFull(parent.weaponDamageOnMinDistance);
+            target.weaponDamageOnMinDistance = patcher.UnpackSingleFull(parentTable.data[parentIndex].weaponDamageOnMinDistance);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsweaponFireBurstInterval(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsweaponFireBurstInterval(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].weaponFireBurstInterval);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.weaponFireBurstInterval, table.data[rowIndex].weaponFireBurstInterval);
+            patcher.PackSingleFull(parentTable.data[parentIndex].weaponFireBurstInterval, table.data[rowIndex].weaponFireBurstInterval);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsweaponFireBurstInterval(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsweaponFireBurstInterval(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.weaponFireBurstInterval = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.weaponFireBurstInterval = patcher.UnpackSingleFull(parent.weaponFireBurstInterval);
+            target.weaponFireBurstInterval = patcher.UnpackSingleFull(parentTable.data[parentIndex].weaponFireBurstInterval);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsweaponFireBurstLength(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsweaponFireBurstLength(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].weaponFireBurstLength);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.weaponFireBurstLength, table.data[rowIndex].weaponFireBurstLength);
+            patcher.PackSingleFull(parentTable.data[parentIndex].weaponFireBurstLength, table.data[rowIndex].weaponFireBurstLength);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsweaponFireBurstLength(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsweaponFireBurstLength(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.weaponFireBurstLength = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.weaponFireBurstLength = patcher.UnpackSingleFull(parent.weaponFireBurstLength);
+            target.weaponFireBurstLength = patcher.UnpackSingleFull(parentTable.data[parentIndex].weaponFireBurstLength);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsweaponFireRate(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsweaponFireRate(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].weaponFireRate);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.weaponFireRate, table.data[rowIndex].weaponFireRate);
+            patcher.PackSingleFull(parentTable.data[parentIndex].weaponFireRate, table.data[rowIndex].weaponFireRate);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsweaponFireRate(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsweaponFireRate(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.weaponFireRate = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.weaponFireRate = patcher.UnpackSingleFull(parent.weaponFireRate);
+            target.weaponFireRate = patcher.UnpackSingleFull(parentTable.data[parentIndex].weaponFireRate);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsweaponHideDuration(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsweaponHideDuration(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].weaponHideDuration);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.weaponHideDuration, table.data[rowIndex].weaponHideDuration);
+            patcher.PackSingleFull(parentTable.data[parentIndex].weaponHideDuration, table.data[rowIndex].weaponHideDuration);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsweaponHideDuration(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsweaponHideDuration(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.weaponHideDuration = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.weaponHideDuration = patcher.UnpackSingleFull(parent.weaponHideDuration);
+            target.weaponHideDuration = patcher.UnpackSingleFull(parentTable.data[parentIndex].weaponHideDuration);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsweaponMaxDistance(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsweaponMaxDistance(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].weaponMaxDistance);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.weaponMaxDistance, table.data[rowIndex].weaponMaxDistance);
+            patcher.PackSingleFull(parentTable.data[parentIndex].weaponMaxDistance, table.data[rowIndex].weaponMaxDistance);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsweaponMaxDistance(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsweaponMaxDistance(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.weaponMaxDistance = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.weaponMaxDistance = patcher.UnpackSingleFull(parent.weaponMaxDistance);
+            target.weaponMaxDistance = patcher.UnpackSingleFull(parentTable.data[parentIndex].weaponMaxDistance);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsweaponMinDistance(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsweaponMinDistance(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].weaponMinDistance);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.weaponMinDistance, table.data[rowIndex].weaponMinDistance);
+            patcher.PackSingleFull(parentTable.data[parentIndex].weaponMinDistance, table.data[rowIndex].weaponMinDistance);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsweaponMinDistance(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsweaponMinDistance(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.weaponMinDistance = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.weaponMinDistance = patcher.UnpackSingleFull(parent.weaponMinDistance);
+            target.weaponMinDistance = patcher.UnpackSingleFull(parentTable.data[parentIndex].weaponMinDistance);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsweaponReloadActualPercent(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsweaponReloadActualPercent(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].weaponReloadActualPercent);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.weaponReloadActualPercent, table.data[rowIndex].weaponReloadActualPercent);
+            patcher.PackSingleFull(parentTable.data[parentIndex].weaponReloadActualPercent, table.data[rowIndex].weaponReloadActualPercent);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsweaponReloadActualPercent(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsweaponReloadActualPercent(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.weaponReloadActualPercent = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.weaponReloadActualPercent = patcher.UnpackSingleFull(parent.weaponReloadActualPercent);
+            target.weaponReloadActualPercent = patcher.UnpackSingleFull(parentTable.data[parentIndex].weaponReloadActualPercent);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsweaponReloadBeginDuration(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsweaponReloadBeginDuration(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].weaponReloadBeginDuration);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.weaponReloadBeginDuration, table.data[rowIndex].weaponReloadBeginDuration);
+            patcher.PackSingleFull(parentTable.data[parentIndex].weaponReloadBeginDuration, table.data[rowIndex].weaponReloadBeginDuration);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsweaponReloadBeginDuration(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsweaponReloadBeginDuration(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.weaponReloadBeginDuration = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.weaponReloadBeginDuration = patcher.UnpackSingleFull(parent.weaponReloadBeginDuration);
+            target.weaponReloadBeginDuration = patcher.UnpackSingleFull(parentTable.data[parentIndex].weaponReloadBeginDuration);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsweaponReloadCancelDuration(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsweaponReloadCancelDuration(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].weaponReloadCancelDuration);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.weaponReloadCancelDuration, table.data[rowIndex].weaponReloadCancelDuration);
+            patcher.PackSingleFull(parentTable.data[parentIndex].weaponReloadCancelDuration, table.data[rowIndex].weaponReloadCancelDuration);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsweaponReloadCancelDuration(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsweaponReloadCancelDuration(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.weaponReloadCancelDuration = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.weaponReloadCancelDuration = patcher.UnpackSingleFull(parent.weaponReloadCancelDuration);
+            target.weaponReloadCancelDuration = patcher.UnpackSingleFull(parentTable.data[parentIndex].weaponReloadCancelDuration);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsweaponReloadDuration(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsweaponReloadDuration(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].weaponReloadDuration);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.weaponReloadDuration, table.data[rowIndex].weaponReloadDuration);
+            patcher.PackSingleFull(parentTable.data[parentIndex].weaponReloadDuration, table.data[rowIndex].weaponReloadDuration);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsweaponReloadDuration(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsweaponReloadDuration(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.weaponReloadDuration = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.weaponReloadDuration = patcher.UnpackSingleFull(parent.weaponReloadDuration);
+            target.weaponReloadDuration = patcher.UnpackSingleFull(parentTable.data[parentIndex].weaponReloadDuration);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsweaponReloadEndDuration(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsweaponReloadEndDuration(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].weaponReloadEndDuration);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.weaponReloadEndDuration, table.data[rowIndex].weaponReloadEndDuration);
+            patcher.PackSingleFull(parentTable.data[parentIndex].weaponReloadEndDuration, table.data[rowIndex].weaponReloadEndDuration);
         }
     }
 
-    public static void DoCApplyCharacterSheetParamsweaponReloadEndDuration(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCApplyCharacterSheetParamsweaponReloadEndDuration(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
         ref CharacterSheetParams target = ref table.data[rowIndex];
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             target.weaponReloadEndDuration = patcher.UnpackSingleFull();
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            target.weaponReloadEndDuration = patcher.UnpackSingleFull(parent.weaponReloadEndDuration);
+            target.weaponReloadEndDuration = patcher.UnpackSingleFull(parentTable.data[parentIndex].weaponReloadEndDuration);
         }
     }
 
-    public static void DoCDiffCharacterSheetParamsweaponReloadFullDuration(ColumnPatcher p, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
+    public static void DoCDiffCharacterSheetParamsweaponReloadFullDuration(ColumnPatcher patcher, Table<CharacterSheetParams> parentTable, int parentIndex, Table<CharacterSheetParams> table, int rowIndex)
     {
-        ColumnPatcher patcher = p;
         if (parentIndex == -1)
         {
             patcher.PackSingleFull(table.data[rowIndex].weaponReloadFullDuration);
         }
         else
         {
-            var parent = parentTable.data[parentIndex];
-            patcher.PackSingleFull(parent.weaponReloadFullDuration, table.data[rowIndex].weaponReloadFullDuration);
+            patcher.PackSingleFull(parentTable.data[parentIndex].weaponReloadFullDuration, table.data[rowIndex].weaponReloadFullDuration);
         }
     }
 }

@@ -6,728 +6,659 @@ using BEPUutilities;
 
 public static partial class ILGenerated
 {
-    public static void DoCDiffClientScorecrouchTime(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCDiffClientScorecrouchTime(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].crouchTime);
+            cp.PackSInt32(tableB.data[i2].crouchTime);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].crouchTime,tableB.data[handleB].crouchTime);
+        cp.PackSInt32(tableA.data[i1].crouchTime,tableB.data[i2].crouchTime);
     }
-    public static void DoCApplyClientScorecrouchTime(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCApplyClientScorecrouchTime(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ref ClientScore row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ClientScore row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.crouchTime= cpC.UnpackSInt32();
+            row.crouchTime= cp.UnpackSInt32();
             return;
         }
-        row.crouchTime= cpC.UnpackSInt32(tableA.data[handleA].crouchTime);
+        row.crouchTime= cp.UnpackSInt32(tableA.data[i1].crouchTime);
     }
-    public static void DoCDiffClientScoredamage(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCDiffClientScoredamage(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].damage);
+            cp.PackSInt32(tableB.data[i2].damage);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].damage,tableB.data[handleB].damage);
+        cp.PackSInt32(tableA.data[i1].damage,tableB.data[i2].damage);
     }
-    public static void DoCApplyClientScoredamage(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCApplyClientScoredamage(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ref ClientScore row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ClientScore row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.damage= cpC.UnpackSInt32();
+            row.damage= cp.UnpackSInt32();
             return;
         }
-        row.damage= cpC.UnpackSInt32(tableA.data[handleA].damage);
+        row.damage= cp.UnpackSInt32(tableA.data[i1].damage);
     }
-    public static void DoCDiffClientScoredeaths(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCDiffClientScoredeaths(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].deaths);
+            cp.PackSInt32(tableB.data[i2].deaths);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].deaths,tableB.data[handleB].deaths);
+        cp.PackSInt32(tableA.data[i1].deaths,tableB.data[i2].deaths);
     }
-    public static void DoCApplyClientScoredeaths(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCApplyClientScoredeaths(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ref ClientScore row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ClientScore row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.deaths= cpC.UnpackSInt32();
+            row.deaths= cp.UnpackSInt32();
             return;
         }
-        row.deaths= cpC.UnpackSInt32(tableA.data[handleA].deaths);
+        row.deaths= cp.UnpackSInt32(tableA.data[i1].deaths);
     }
-    public static void DoCDiffClientScoreflyDistance(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCDiffClientScoreflyDistance(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSingleFull(tableB.data[handleB].flyDistance);
+            cp.PackSingleFull(tableB.data[i2].flyDistance);
             return;
         }
-        cpC.PackSingleFull(tableA.data[handleA].flyDistance,tableB.data[handleB].flyDistance);
+        cp.PackSingleFull(tableA.data[i1].flyDistance,tableB.data[i2].flyDistance);
     }
-    public static void DoCApplyClientScoreflyDistance(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCApplyClientScoreflyDistance(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ref ClientScore row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ClientScore row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.flyDistance= cpC.UnpackSingleFull();
+            row.flyDistance= cp.UnpackSingleFull();
             return;
         }
-        row.flyDistance= cpC.UnpackSingleFull(tableA.data[handleA].flyDistance);
+        row.flyDistance= cp.UnpackSingleFull(tableA.data[i1].flyDistance);
     }
-    public static void DoCDiffClientScoreheadshots(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCDiffClientScoreheadshots(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].headshots);
+            cp.PackSInt32(tableB.data[i2].headshots);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].headshots,tableB.data[handleB].headshots);
+        cp.PackSInt32(tableA.data[i1].headshots,tableB.data[i2].headshots);
     }
-    public static void DoCApplyClientScoreheadshots(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCApplyClientScoreheadshots(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ref ClientScore row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ClientScore row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.headshots= cpC.UnpackSInt32();
+            row.headshots= cp.UnpackSInt32();
             return;
         }
-        row.headshots= cpC.UnpackSInt32(tableA.data[handleA].headshots);
+        row.headshots= cp.UnpackSInt32(tableA.data[i1].headshots);
     }
-    public static void DoCDiffClientScorehipShots(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCDiffClientScorehipShots(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].hipShots);
+            cp.PackSInt32(tableB.data[i2].hipShots);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].hipShots,tableB.data[handleB].hipShots);
+        cp.PackSInt32(tableA.data[i1].hipShots,tableB.data[i2].hipShots);
     }
-    public static void DoCApplyClientScorehipShots(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCApplyClientScorehipShots(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ref ClientScore row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ClientScore row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.hipShots= cpC.UnpackSInt32();
+            row.hipShots= cp.UnpackSInt32();
             return;
         }
-        row.hipShots= cpC.UnpackSInt32(tableA.data[handleA].hipShots);
+        row.hipShots= cp.UnpackSInt32(tableA.data[i1].hipShots);
     }
-    public static void DoCDiffClientScorehits(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCDiffClientScorehits(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].hits);
+            cp.PackSInt32(tableB.data[i2].hits);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].hits,tableB.data[handleB].hits);
+        cp.PackSInt32(tableA.data[i1].hits,tableB.data[i2].hits);
     }
-    public static void DoCApplyClientScorehits(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCApplyClientScorehits(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ref ClientScore row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ClientScore row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.hits= cpC.UnpackSInt32();
+            row.hits= cp.UnpackSInt32();
             return;
         }
-        row.hits= cpC.UnpackSInt32(tableA.data[handleA].hits);
+        row.hits= cp.UnpackSInt32(tableA.data[i1].hits);
     }
-    public static void DoCDiffClientScorejumpCount(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCDiffClientScorejumpCount(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].jumpCount);
+            cp.PackSInt32(tableB.data[i2].jumpCount);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].jumpCount,tableB.data[handleB].jumpCount);
+        cp.PackSInt32(tableA.data[i1].jumpCount,tableB.data[i2].jumpCount);
     }
-    public static void DoCApplyClientScorejumpCount(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCApplyClientScorejumpCount(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ref ClientScore row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ClientScore row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.jumpCount= cpC.UnpackSInt32();
+            row.jumpCount= cp.UnpackSInt32();
             return;
         }
-        row.jumpCount= cpC.UnpackSInt32(tableA.data[handleA].jumpCount);
+        row.jumpCount= cp.UnpackSInt32(tableA.data[i1].jumpCount);
     }
-    public static void DoCDiffClientScorekilledEnemyTeam(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCDiffClientScorekilledEnemyTeam(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].killedEnemyTeam);
+            cp.PackSInt32(tableB.data[i2].killedEnemyTeam);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].killedEnemyTeam,tableB.data[handleB].killedEnemyTeam);
+        cp.PackSInt32(tableA.data[i1].killedEnemyTeam,tableB.data[i2].killedEnemyTeam);
     }
-    public static void DoCApplyClientScorekilledEnemyTeam(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCApplyClientScorekilledEnemyTeam(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ref ClientScore row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ClientScore row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.killedEnemyTeam= cpC.UnpackSInt32();
+            row.killedEnemyTeam= cp.UnpackSInt32();
             return;
         }
-        row.killedEnemyTeam= cpC.UnpackSInt32(tableA.data[handleA].killedEnemyTeam);
+        row.killedEnemyTeam= cp.UnpackSInt32(tableA.data[i1].killedEnemyTeam);
     }
-    public static void DoCDiffClientScorekills(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCDiffClientScorekills(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].kills);
+            cp.PackSInt32(tableB.data[i2].kills);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].kills,tableB.data[handleB].kills);
+        cp.PackSInt32(tableA.data[i1].kills,tableB.data[i2].kills);
     }
-    public static void DoCApplyClientScorekills(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCApplyClientScorekills(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ref ClientScore row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ClientScore row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.kills= cpC.UnpackSInt32();
+            row.kills= cp.UnpackSInt32();
             return;
         }
-        row.kills= cpC.UnpackSInt32(tableA.data[handleA].kills);
+        row.kills= cp.UnpackSInt32(tableA.data[i1].kills);
     }
-    public static void DoCDiffClientScoreplayingTime(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCDiffClientScoreplayingTime(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].playingTime);
+            cp.PackSInt32(tableB.data[i2].playingTime);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].playingTime,tableB.data[handleB].playingTime);
+        cp.PackSInt32(tableA.data[i1].playingTime,tableB.data[i2].playingTime);
     }
-    public static void DoCApplyClientScoreplayingTime(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCApplyClientScoreplayingTime(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ref ClientScore row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ClientScore row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.playingTime= cpC.UnpackSInt32();
+            row.playingTime= cp.UnpackSInt32();
             return;
         }
-        row.playingTime= cpC.UnpackSInt32(tableA.data[handleA].playingTime);
+        row.playingTime= cp.UnpackSInt32(tableA.data[i1].playingTime);
     }
-    public static void DoCDiffClientScoreqteDeaths(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCDiffClientScoreqteDeaths(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].qteDeaths);
+            cp.PackSInt32(tableB.data[i2].qteDeaths);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].qteDeaths,tableB.data[handleB].qteDeaths);
+        cp.PackSInt32(tableA.data[i1].qteDeaths,tableB.data[i2].qteDeaths);
     }
-    public static void DoCApplyClientScoreqteDeaths(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCApplyClientScoreqteDeaths(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ref ClientScore row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ClientScore row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.qteDeaths= cpC.UnpackSInt32();
+            row.qteDeaths= cp.UnpackSInt32();
             return;
         }
-        row.qteDeaths= cpC.UnpackSInt32(tableA.data[handleA].qteDeaths);
+        row.qteDeaths= cp.UnpackSInt32(tableA.data[i1].qteDeaths);
     }
-    public static void DoCDiffClientScoreqteKills(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCDiffClientScoreqteKills(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].qteKills);
+            cp.PackSInt32(tableB.data[i2].qteKills);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].qteKills,tableB.data[handleB].qteKills);
+        cp.PackSInt32(tableA.data[i1].qteKills,tableB.data[i2].qteKills);
     }
-    public static void DoCApplyClientScoreqteKills(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCApplyClientScoreqteKills(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ref ClientScore row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ClientScore row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.qteKills= cpC.UnpackSInt32();
+            row.qteKills= cp.UnpackSInt32();
             return;
         }
-        row.qteKills= cpC.UnpackSInt32(tableA.data[handleA].qteKills);
+        row.qteKills= cp.UnpackSInt32(tableA.data[i1].qteKills);
     }
-    public static void DoCDiffClientScoreregeneration(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCDiffClientScoreregeneration(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].regeneration);
+            cp.PackSInt32(tableB.data[i2].regeneration);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].regeneration,tableB.data[handleB].regeneration);
+        cp.PackSInt32(tableA.data[i1].regeneration,tableB.data[i2].regeneration);
     }
-    public static void DoCApplyClientScoreregeneration(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCApplyClientScoreregeneration(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ref ClientScore row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ClientScore row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.regeneration= cpC.UnpackSInt32();
+            row.regeneration= cp.UnpackSInt32();
             return;
         }
-        row.regeneration= cpC.UnpackSInt32(tableA.data[handleA].regeneration);
+        row.regeneration= cp.UnpackSInt32(tableA.data[i1].regeneration);
     }
-    public static void DoCDiffClientScorerescuedTeam(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCDiffClientScorerescuedTeam(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].rescuedTeam);
+            cp.PackSInt32(tableB.data[i2].rescuedTeam);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].rescuedTeam,tableB.data[handleB].rescuedTeam);
+        cp.PackSInt32(tableA.data[i1].rescuedTeam,tableB.data[i2].rescuedTeam);
     }
-    public static void DoCApplyClientScorerescuedTeam(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCApplyClientScorerescuedTeam(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ref ClientScore row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ClientScore row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.rescuedTeam= cpC.UnpackSInt32();
+            row.rescuedTeam= cp.UnpackSInt32();
             return;
         }
-        row.rescuedTeam= cpC.UnpackSInt32(tableA.data[handleA].rescuedTeam);
+        row.rescuedTeam= cp.UnpackSInt32(tableA.data[i1].rescuedTeam);
     }
-    public static void DoCDiffClientScorerescues(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCDiffClientScorerescues(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].rescues);
+            cp.PackSInt32(tableB.data[i2].rescues);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].rescues,tableB.data[handleB].rescues);
+        cp.PackSInt32(tableA.data[i1].rescues,tableB.data[i2].rescues);
     }
-    public static void DoCApplyClientScorerescues(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCApplyClientScorerescues(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ref ClientScore row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ClientScore row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.rescues= cpC.UnpackSInt32();
+            row.rescues= cp.UnpackSInt32();
             return;
         }
-        row.rescues= cpC.UnpackSInt32(tableA.data[handleA].rescues);
+        row.rescues= cp.UnpackSInt32(tableA.data[i1].rescues);
     }
-    public static void DoCDiffClientScorerunDistance(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCDiffClientScorerunDistance(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSingleFull(tableB.data[handleB].runDistance);
+            cp.PackSingleFull(tableB.data[i2].runDistance);
             return;
         }
-        cpC.PackSingleFull(tableA.data[handleA].runDistance,tableB.data[handleB].runDistance);
+        cp.PackSingleFull(tableA.data[i1].runDistance,tableB.data[i2].runDistance);
     }
-    public static void DoCApplyClientScorerunDistance(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCApplyClientScorerunDistance(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ref ClientScore row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ClientScore row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.runDistance= cpC.UnpackSingleFull();
+            row.runDistance= cp.UnpackSingleFull();
             return;
         }
-        row.runDistance= cpC.UnpackSingleFull(tableA.data[handleA].runDistance);
+        row.runDistance= cp.UnpackSingleFull(tableA.data[i1].runDistance);
     }
-    public static void DoCDiffClientScorescore(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCDiffClientScorescore(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].score);
+            cp.PackSInt32(tableB.data[i2].score);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].score,tableB.data[handleB].score);
+        cp.PackSInt32(tableA.data[i1].score,tableB.data[i2].score);
     }
-    public static void DoCApplyClientScorescore(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCApplyClientScorescore(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ref ClientScore row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ClientScore row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.score= cpC.UnpackSInt32();
+            row.score= cp.UnpackSInt32();
             return;
         }
-        row.score= cpC.UnpackSInt32(tableA.data[handleA].score);
+        row.score= cp.UnpackSInt32(tableA.data[i1].score);
     }
-    public static void DoCDiffClientScoreshots(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCDiffClientScoreshots(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].shots);
+            cp.PackSInt32(tableB.data[i2].shots);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].shots,tableB.data[handleB].shots);
+        cp.PackSInt32(tableA.data[i1].shots,tableB.data[i2].shots);
     }
-    public static void DoCApplyClientScoreshots(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCApplyClientScoreshots(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ref ClientScore row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ClientScore row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.shots= cpC.UnpackSInt32();
+            row.shots= cp.UnpackSInt32();
             return;
         }
-        row.shots= cpC.UnpackSInt32(tableA.data[handleA].shots);
+        row.shots= cp.UnpackSInt32(tableA.data[i1].shots);
     }
-    public static void DoCDiffClientScorewalkDistance(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCDiffClientScorewalkDistance(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSingleFull(tableB.data[handleB].walkDistance);
+            cp.PackSingleFull(tableB.data[i2].walkDistance);
             return;
         }
-        cpC.PackSingleFull(tableA.data[handleA].walkDistance,tableB.data[handleB].walkDistance);
+        cp.PackSingleFull(tableA.data[i1].walkDistance,tableB.data[i2].walkDistance);
     }
-    public static void DoCApplyClientScorewalkDistance(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCApplyClientScorewalkDistance(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ref ClientScore row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ClientScore row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.walkDistance= cpC.UnpackSingleFull();
+            row.walkDistance= cp.UnpackSingleFull();
             return;
         }
-        row.walkDistance= cpC.UnpackSingleFull(tableA.data[handleA].walkDistance);
+        row.walkDistance= cp.UnpackSingleFull(tableA.data[i1].walkDistance);
     }
-    public static void DoCDiffClientScorezombieKills(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCDiffClientScorezombieKills(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].zombieKills);
+            cp.PackSInt32(tableB.data[i2].zombieKills);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].zombieKills,tableB.data[handleB].zombieKills);
+        cp.PackSInt32(tableA.data[i1].zombieKills,tableB.data[i2].zombieKills);
     }
-    public static void DoCApplyClientScorezombieKills(ColumnPatcher cp, Table<ClientScore> tableA, int handleA, Table<ClientScore> tableB, int handleB)
+    public static void DoCApplyClientScorezombieKills(ColumnPatcher cp, Table<ClientScore> tableA, int i1, Table<ClientScore> tableB, int i2)
     {
-        ref ClientScore row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ClientScore row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.zombieKills= cpC.UnpackSInt32();
+            row.zombieKills= cp.UnpackSInt32();
             return;
         }
-        row.zombieKills= cpC.UnpackSInt32(tableA.data[handleA].zombieKills);
+        row.zombieKills= cp.UnpackSInt32(tableA.data[i1].zombieKills);
     }
-    public static void DoCDiffMatchSettingsclosingDuration(ColumnPatcher cp, Table<MatchSettings> tableA, int handleA, Table<MatchSettings> tableB, int handleB)
+    public static void DoCDiffMatchSettingsclosingDuration(ColumnPatcher cp, Table<MatchSettings> tableA, int i1, Table<MatchSettings> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSingleFull(tableB.data[handleB].closingDuration);
+            cp.PackSingleFull(tableB.data[i2].closingDuration);
             return;
         }
-        cpC.PackSingleFull(tableA.data[handleA].closingDuration,tableB.data[handleB].closingDuration);
+        cp.PackSingleFull(tableA.data[i1].closingDuration,tableB.data[i2].closingDuration);
     }
-    public static void DoCApplyMatchSettingsclosingDuration(ColumnPatcher cp, Table<MatchSettings> tableA, int handleA, Table<MatchSettings> tableB, int handleB)
+    public static void DoCApplyMatchSettingsclosingDuration(ColumnPatcher cp, Table<MatchSettings> tableA, int i1, Table<MatchSettings> tableB, int i2)
     {
-        ref MatchSettings row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref MatchSettings row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.closingDuration= cpC.UnpackSingleFull();
+            row.closingDuration= cp.UnpackSingleFull();
             return;
         }
-        row.closingDuration= cpC.UnpackSingleFull(tableA.data[handleA].closingDuration);
+        row.closingDuration= cp.UnpackSingleFull(tableA.data[i1].closingDuration);
     }
-    public static void DoCDiffMatchSettingsfreezeDuration(ColumnPatcher cp, Table<MatchSettings> tableA, int handleA, Table<MatchSettings> tableB, int handleB)
+    public static void DoCDiffMatchSettingsfreezeDuration(ColumnPatcher cp, Table<MatchSettings> tableA, int i1, Table<MatchSettings> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSingleFull(tableB.data[handleB].freezeDuration);
+            cp.PackSingleFull(tableB.data[i2].freezeDuration);
             return;
         }
-        cpC.PackSingleFull(tableA.data[handleA].freezeDuration,tableB.data[handleB].freezeDuration);
+        cp.PackSingleFull(tableA.data[i1].freezeDuration,tableB.data[i2].freezeDuration);
     }
-    public static void DoCApplyMatchSettingsfreezeDuration(ColumnPatcher cp, Table<MatchSettings> tableA, int handleA, Table<MatchSettings> tableB, int handleB)
+    public static void DoCApplyMatchSettingsfreezeDuration(ColumnPatcher cp, Table<MatchSettings> tableA, int i1, Table<MatchSettings> tableB, int i2)
     {
-        ref MatchSettings row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref MatchSettings row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.freezeDuration= cpC.UnpackSingleFull();
+            row.freezeDuration= cp.UnpackSingleFull();
             return;
         }
-        row.freezeDuration= cpC.UnpackSingleFull(tableA.data[handleA].freezeDuration);
+        row.freezeDuration= cp.UnpackSingleFull(tableA.data[i1].freezeDuration);
     }
-    public static void DoCDiffMatchSettingsmatchDuration(ColumnPatcher cp, Table<MatchSettings> tableA, int handleA, Table<MatchSettings> tableB, int handleB)
+    public static void DoCDiffMatchSettingsmatchDuration(ColumnPatcher cp, Table<MatchSettings> tableA, int i1, Table<MatchSettings> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSingleFull(tableB.data[handleB].matchDuration);
+            cp.PackSingleFull(tableB.data[i2].matchDuration);
             return;
         }
-        cpC.PackSingleFull(tableA.data[handleA].matchDuration,tableB.data[handleB].matchDuration);
+        cp.PackSingleFull(tableA.data[i1].matchDuration,tableB.data[i2].matchDuration);
     }
-    public static void DoCApplyMatchSettingsmatchDuration(ColumnPatcher cp, Table<MatchSettings> tableA, int handleA, Table<MatchSettings> tableB, int handleB)
+    public static void DoCApplyMatchSettingsmatchDuration(ColumnPatcher cp, Table<MatchSettings> tableA, int i1, Table<MatchSettings> tableB, int i2)
     {
-        ref MatchSettings row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref MatchSettings row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.matchDuration= cpC.UnpackSingleFull();
+            row.matchDuration= cp.UnpackSingleFull();
             return;
         }
-        row.matchDuration= cpC.UnpackSingleFull(tableA.data[handleA].matchDuration);
+        row.matchDuration= cp.UnpackSingleFull(tableA.data[i1].matchDuration);
     }
-    public static void DoCDiffMatchSettingsmimimumAvatarsToStart(ColumnPatcher cp, Table<MatchSettings> tableA, int handleA, Table<MatchSettings> tableB, int handleB)
+    public static void DoCDiffMatchSettingsmimimumAvatarsToStart(ColumnPatcher cp, Table<MatchSettings> tableA, int i1, Table<MatchSettings> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].mimimumAvatarsToStart);
+            cp.PackSInt32(tableB.data[i2].mimimumAvatarsToStart);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].mimimumAvatarsToStart,tableB.data[handleB].mimimumAvatarsToStart);
+        cp.PackSInt32(tableA.data[i1].mimimumAvatarsToStart,tableB.data[i2].mimimumAvatarsToStart);
     }
-    public static void DoCApplyMatchSettingsmimimumAvatarsToStart(ColumnPatcher cp, Table<MatchSettings> tableA, int handleA, Table<MatchSettings> tableB, int handleB)
+    public static void DoCApplyMatchSettingsmimimumAvatarsToStart(ColumnPatcher cp, Table<MatchSettings> tableA, int i1, Table<MatchSettings> tableB, int i2)
     {
-        ref MatchSettings row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref MatchSettings row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.mimimumAvatarsToStart= cpC.UnpackSInt32();
+            row.mimimumAvatarsToStart= cp.UnpackSInt32();
             return;
         }
-        row.mimimumAvatarsToStart= cpC.UnpackSInt32(tableA.data[handleA].mimimumAvatarsToStart);
+        row.mimimumAvatarsToStart= cp.UnpackSInt32(tableA.data[i1].mimimumAvatarsToStart);
     }
-    public static void DoCDiffMatchStatematchMode(ColumnPatcher cp, Table<MatchState> tableA, int handleA, Table<MatchState> tableB, int handleB)
+    public static void DoCDiffMatchStatematchMode(ColumnPatcher cp, Table<MatchState> tableA, int i1, Table<MatchState> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackUInt32((UInt32)tableB.data[handleB].matchMode);
+            cp.PackUInt32((UInt32)tableB.data[i2].matchMode);
             return;
         }
-        cpC.PackUInt32((UInt32)tableA.data[handleA].matchMode,(UInt32)tableB.data[handleB].matchMode);
+        cp.PackUInt32((UInt32)tableA.data[i1].matchMode,(UInt32)tableB.data[i2].matchMode);
     }
-    public static void DoCApplyMatchStatematchMode(ColumnPatcher cp, Table<MatchState> tableA, int handleA, Table<MatchState> tableB, int handleB)
+    public static void DoCApplyMatchStatematchMode(ColumnPatcher cp, Table<MatchState> tableA, int i1, Table<MatchState> tableB, int i2)
     {
-        ref MatchState row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref MatchState row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.matchMode= (MatchMode)cpC.UnpackUInt32();
+            row.matchMode= (MatchMode)cp.UnpackUInt32();
             return;
         }
-        row.matchMode= (MatchMode)cpC.UnpackUInt32((UInt32)tableA.data[handleA].matchMode);
+        row.matchMode= (MatchMode)cp.UnpackUInt32((UInt32)tableA.data[i1].matchMode);
     }
-    public static void DoCDiffMatchStatematchModeSwitchTime(ColumnPatcher cp, Table<MatchState> tableA, int handleA, Table<MatchState> tableB, int handleB)
+    public static void DoCDiffMatchStatematchModeSwitchTime(ColumnPatcher cp, Table<MatchState> tableA, int i1, Table<MatchState> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].matchModeSwitchTime);
+            cp.PackSInt32(tableB.data[i2].matchModeSwitchTime);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].matchModeSwitchTime,tableB.data[handleB].matchModeSwitchTime);
+        cp.PackSInt32(tableA.data[i1].matchModeSwitchTime,tableB.data[i2].matchModeSwitchTime);
     }
-    public static void DoCApplyMatchStatematchModeSwitchTime(ColumnPatcher cp, Table<MatchState> tableA, int handleA, Table<MatchState> tableB, int handleB)
+    public static void DoCApplyMatchStatematchModeSwitchTime(ColumnPatcher cp, Table<MatchState> tableA, int i1, Table<MatchState> tableB, int i2)
     {
-        ref MatchState row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref MatchState row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.matchModeSwitchTime= cpC.UnpackSInt32();
+            row.matchModeSwitchTime= cp.UnpackSInt32();
             return;
         }
-        row.matchModeSwitchTime= cpC.UnpackSInt32(tableA.data[handleA].matchModeSwitchTime);
+        row.matchModeSwitchTime= cp.UnpackSInt32(tableA.data[i1].matchModeSwitchTime);
     }
-    public static void DoCDiffScoringSettingspersonalRewardForAvatar(ColumnPatcher cp, Table<ScoringSettings> tableA, int handleA, Table<ScoringSettings> tableB, int handleB)
+    public static void DoCDiffScoringSettingspersonalRewardForAvatar(ColumnPatcher cp, Table<ScoringSettings> tableA, int i1, Table<ScoringSettings> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].personalRewardForAvatar);
+            cp.PackSInt32(tableB.data[i2].personalRewardForAvatar);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].personalRewardForAvatar,tableB.data[handleB].personalRewardForAvatar);
+        cp.PackSInt32(tableA.data[i1].personalRewardForAvatar,tableB.data[i2].personalRewardForAvatar);
     }
-    public static void DoCApplyScoringSettingspersonalRewardForAvatar(ColumnPatcher cp, Table<ScoringSettings> tableA, int handleA, Table<ScoringSettings> tableB, int handleB)
+    public static void DoCApplyScoringSettingspersonalRewardForAvatar(ColumnPatcher cp, Table<ScoringSettings> tableA, int i1, Table<ScoringSettings> tableB, int i2)
     {
-        ref ScoringSettings row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ScoringSettings row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.personalRewardForAvatar= cpC.UnpackSInt32();
+            row.personalRewardForAvatar= cp.UnpackSInt32();
             return;
         }
-        row.personalRewardForAvatar= cpC.UnpackSInt32(tableA.data[handleA].personalRewardForAvatar);
+        row.personalRewardForAvatar= cp.UnpackSInt32(tableA.data[i1].personalRewardForAvatar);
     }
-    public static void DoCDiffScoringSettingspersonalRewardForZombie(ColumnPatcher cp, Table<ScoringSettings> tableA, int handleA, Table<ScoringSettings> tableB, int handleB)
+    public static void DoCDiffScoringSettingspersonalRewardForZombie(ColumnPatcher cp, Table<ScoringSettings> tableA, int i1, Table<ScoringSettings> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].personalRewardForZombie);
+            cp.PackSInt32(tableB.data[i2].personalRewardForZombie);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].personalRewardForZombie,tableB.data[handleB].personalRewardForZombie);
+        cp.PackSInt32(tableA.data[i1].personalRewardForZombie,tableB.data[i2].personalRewardForZombie);
     }
-    public static void DoCApplyScoringSettingspersonalRewardForZombie(ColumnPatcher cp, Table<ScoringSettings> tableA, int handleA, Table<ScoringSettings> tableB, int handleB)
+    public static void DoCApplyScoringSettingspersonalRewardForZombie(ColumnPatcher cp, Table<ScoringSettings> tableA, int i1, Table<ScoringSettings> tableB, int i2)
     {
-        ref ScoringSettings row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ScoringSettings row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.personalRewardForZombie= cpC.UnpackSInt32();
+            row.personalRewardForZombie= cp.UnpackSInt32();
             return;
         }
-        row.personalRewardForZombie= cpC.UnpackSInt32(tableA.data[handleA].personalRewardForZombie);
+        row.personalRewardForZombie= cp.UnpackSInt32(tableA.data[i1].personalRewardForZombie);
     }
-    public static void DoCDiffScoringSettingsteamRewardForAvatar(ColumnPatcher cp, Table<ScoringSettings> tableA, int handleA, Table<ScoringSettings> tableB, int handleB)
+    public static void DoCDiffScoringSettingsteamRewardForAvatar(ColumnPatcher cp, Table<ScoringSettings> tableA, int i1, Table<ScoringSettings> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].teamRewardForAvatar);
+            cp.PackSInt32(tableB.data[i2].teamRewardForAvatar);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].teamRewardForAvatar,tableB.data[handleB].teamRewardForAvatar);
+        cp.PackSInt32(tableA.data[i1].teamRewardForAvatar,tableB.data[i2].teamRewardForAvatar);
     }
-    public static void DoCApplyScoringSettingsteamRewardForAvatar(ColumnPatcher cp, Table<ScoringSettings> tableA, int handleA, Table<ScoringSettings> tableB, int handleB)
+    public static void DoCApplyScoringSettingsteamRewardForAvatar(ColumnPatcher cp, Table<ScoringSettings> tableA, int i1, Table<ScoringSettings> tableB, int i2)
     {
-        ref ScoringSettings row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ScoringSettings row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.teamRewardForAvatar= cpC.UnpackSInt32();
+            row.teamRewardForAvatar= cp.UnpackSInt32();
             return;
         }
-        row.teamRewardForAvatar= cpC.UnpackSInt32(tableA.data[handleA].teamRewardForAvatar);
+        row.teamRewardForAvatar= cp.UnpackSInt32(tableA.data[i1].teamRewardForAvatar);
     }
-    public static void DoCDiffScoringSettingsteamRewardForZombie(ColumnPatcher cp, Table<ScoringSettings> tableA, int handleA, Table<ScoringSettings> tableB, int handleB)
+    public static void DoCDiffScoringSettingsteamRewardForZombie(ColumnPatcher cp, Table<ScoringSettings> tableA, int i1, Table<ScoringSettings> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].teamRewardForZombie);
+            cp.PackSInt32(tableB.data[i2].teamRewardForZombie);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].teamRewardForZombie,tableB.data[handleB].teamRewardForZombie);
+        cp.PackSInt32(tableA.data[i1].teamRewardForZombie,tableB.data[i2].teamRewardForZombie);
     }
-    public static void DoCApplyScoringSettingsteamRewardForZombie(ColumnPatcher cp, Table<ScoringSettings> tableA, int handleA, Table<ScoringSettings> tableB, int handleB)
+    public static void DoCApplyScoringSettingsteamRewardForZombie(ColumnPatcher cp, Table<ScoringSettings> tableA, int i1, Table<ScoringSettings> tableB, int i2)
     {
-        ref ScoringSettings row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ScoringSettings row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.teamRewardForZombie= cpC.UnpackSInt32();
+            row.teamRewardForZombie= cp.UnpackSInt32();
             return;
         }
-        row.teamRewardForZombie= cpC.UnpackSInt32(tableA.data[handleA].teamRewardForZombie);
+        row.teamRewardForZombie= cp.UnpackSInt32(tableA.data[i1].teamRewardForZombie);
     }
-    public static void DoCDiffScoringSettingsteamScoreToWin(ColumnPatcher cp, Table<ScoringSettings> tableA, int handleA, Table<ScoringSettings> tableB, int handleB)
+    public static void DoCDiffScoringSettingsteamScoreToWin(ColumnPatcher cp, Table<ScoringSettings> tableA, int i1, Table<ScoringSettings> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].teamScoreToWin);
+            cp.PackSInt32(tableB.data[i2].teamScoreToWin);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].teamScoreToWin,tableB.data[handleB].teamScoreToWin);
+        cp.PackSInt32(tableA.data[i1].teamScoreToWin,tableB.data[i2].teamScoreToWin);
     }
-    public static void DoCApplyScoringSettingsteamScoreToWin(ColumnPatcher cp, Table<ScoringSettings> tableA, int handleA, Table<ScoringSettings> tableB, int handleB)
+    public static void DoCApplyScoringSettingsteamScoreToWin(ColumnPatcher cp, Table<ScoringSettings> tableA, int i1, Table<ScoringSettings> tableB, int i2)
     {
-        ref ScoringSettings row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref ScoringSettings row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.teamScoreToWin= cpC.UnpackSInt32();
+            row.teamScoreToWin= cp.UnpackSInt32();
             return;
         }
-        row.teamScoreToWin= cpC.UnpackSInt32(tableA.data[handleA].teamScoreToWin);
+        row.teamScoreToWin= cp.UnpackSInt32(tableA.data[i1].teamScoreToWin);
     }
-    public static void DoCDiffTeammask(ColumnPatcher cp, Table<Team> tableA, int handleA, Table<Team> tableB, int handleB)
+    public static void DoCDiffTeammask(ColumnPatcher cp, Table<Team> tableA, int i1, Table<Team> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].mask);
+            cp.PackSInt32(tableB.data[i2].mask);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].mask,tableB.data[handleB].mask);
+        cp.PackSInt32(tableA.data[i1].mask,tableB.data[i2].mask);
     }
-    public static void DoCApplyTeammask(ColumnPatcher cp, Table<Team> tableA, int handleA, Table<Team> tableB, int handleB)
+    public static void DoCApplyTeammask(ColumnPatcher cp, Table<Team> tableA, int i1, Table<Team> tableB, int i2)
     {
-        ref Team row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref Team row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.mask= cpC.UnpackSInt32();
+            row.mask= cp.UnpackSInt32();
             return;
         }
-        row.mask= cpC.UnpackSInt32(tableA.data[handleA].mask);
+        row.mask= cp.UnpackSInt32(tableA.data[i1].mask);
     }
-    public static void DoCDiffTeamScorebestManScore(ColumnPatcher cp, Table<TeamScore> tableA, int handleA, Table<TeamScore> tableB, int handleB)
+    public static void DoCDiffTeamScorebestManScore(ColumnPatcher cp, Table<TeamScore> tableA, int i1, Table<TeamScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].bestManScore);
+            cp.PackSInt32(tableB.data[i2].bestManScore);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].bestManScore,tableB.data[handleB].bestManScore);
+        cp.PackSInt32(tableA.data[i1].bestManScore,tableB.data[i2].bestManScore);
     }
-    public static void DoCApplyTeamScorebestManScore(ColumnPatcher cp, Table<TeamScore> tableA, int handleA, Table<TeamScore> tableB, int handleB)
+    public static void DoCApplyTeamScorebestManScore(ColumnPatcher cp, Table<TeamScore> tableA, int i1, Table<TeamScore> tableB, int i2)
     {
-        ref TeamScore row = ref tableB.data[handleB];
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        ref TeamScore row = ref tableB.data[i2];
+        if (i1 == -1)
         {
-            row.bestManScore= cpC.UnpackSInt32();
+            row.bestManScore= cp.UnpackSInt32();
             return;
         }
-        row.bestManScore= cpC.UnpackSInt32(tableA.data[handleA].bestManScore);
+        row.bestManScore= cp.UnpackSInt32(tableA.data[i1].bestManScore);
     }
-    public static void DoCDiffTeamScorescore(ColumnPatcher cp, Table<TeamScore> tableA, int handleA, Table<TeamScore> tableB, int handleB)
+    public static void DoCDiffTeamScorescore(ColumnPatcher cp, Table<TeamScore> tableA, int i1, Table<TeamScore> tableB, int i2)
     {
-        ColumnPatcher cpC = cp;
-        if (handleA == -1)
+        if (i1 == -1)
         {
-            cpC.PackSInt32(tableB.data[handleB].score);
+            cp.PackSInt32(tableB.data[i2].score);
             return;
         }
-        cpC.PackSInt32(tableA.data[handleA].score,tableB.data[handleB].score);
+        cp.PackSInt32(tableA.data[i1].score,tableB.data[i2].score);
     }
 }
