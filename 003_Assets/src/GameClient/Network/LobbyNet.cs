@@ -104,7 +104,7 @@ namespace GameClient.Network
 			ClientMonitor.logger.Log(LogTag.Lobby, string.Format("Connect to lobby. Address: {0}",lobbyAddress));
 			var ip	= Dns.GetHostAddresses(GameConfig.ConfigStorage.lobbyAddress).First(a => a.AddressFamily == AddressFamily.InterNetwork);
 			var result = new Common.Lobby.LobbyClient(
-				4096,
+				Common.Lobby.Config.MaxC2LMessageSize,
 				(kind, unpacker) => Lobby.Protocol.L2C.unpackers[kind](unpacker),
 				new IPEndPoint(ip, GameConfig.ConfigStorage.lobbyPort),
 #pragma warning disable 612

@@ -32,7 +32,7 @@ namespace GameClient.Storage
         public int maxDownloadingTryCount = 5;
         public string resourceUrl = "http://localhost:8080/content_android/";
         public string lobbyAddress = "127.0.0.1";
-        public int lobbyPort = 4000;
+        public int lobbyPort = Common.Lobby.Config.UserPort;
         public string autoserverProxy = "localhost";
         public string mainMenuSceneName = "main_menu";
         public string tranquility = "";
