@@ -17,7 +17,7 @@ namespace Servers
 {
 	public class GameServer
 	{
-		public const int TickMs = 1000 / 30;
+		public const int TickMs = 1000 / Ticks.PerSecond;
 
 		readonly LobbyServer lobby;
 		readonly Socket socket;

@@ -28,7 +28,7 @@ namespace Servers
 		public const int HistoryCount = 64;
 		public const int ClipSize = 30;
 		public const int InventoryAmmo = 90;
-		public const int RespawnDelay = 30 * 3;
+		public const int RespawnDelay = Ticks.PerSecond * 3;
 		public const float WalkSpeed = 4, RunSpeed = 6;
 
 		public class Player
@@ -251,7 +251,7 @@ namespace Servers
 			t.position = new Vector3(t.position.X + velocity.X, t.position.Y, t.position.Z + velocity.Z);
 			t.rotation = rotation;
 			tables.transformation.AddReplace(avatar, ref t);
-			tables.bodyVelocity.AddReplace(avatar, new BodyVelocity { linearVelocity = new Vector3(velocity.X * 30, 0, velocity.Z * 30) });
+			tables.bodyVelocity.AddReplace(avatar, new BodyVelocity { linearVelocity = new Vector3(velocity.X * Ticks.PerSecond, 0, velocity.Z * Ticks.PerSecond) });
 
 			var pressed = command.buttons & ~player.prevButtons;
 			player.prevButtons = command.buttons;

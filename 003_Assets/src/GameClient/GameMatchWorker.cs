@@ -95,7 +95,7 @@ namespace GameClient
 					}
 				}
 
-				float passTime = 1000.0f / 30.0f;
+				float passTime = 1000.0f / Ticks.PerSecond;
 				float defaultSleepTime = passTime - (timer.ElapsedMilliseconds - time);
 
 				if (defaultSleepTime > 1.0f)

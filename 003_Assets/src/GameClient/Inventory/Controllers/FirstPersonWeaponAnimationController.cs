@@ -185,7 +185,7 @@ namespace GameClient.Inventory.Controllers
                 weaponLoader.Animator.SetFloat("SpeedMultiplier", 1);
                 return;
             }
-            var timeLeft = (currentState.changingWeapon.endTime - GameMatch.instance.gamestate.Time) * (1f / 30f);
+            var timeLeft = (currentState.changingWeapon.endTime - GameMatch.instance.gamestate.Time) * (1f / Ticks.PerSecond);
             CalculateAndSetAnimationSpeed(stateInfo, timeLeft);
         }
 
@@ -256,7 +256,7 @@ namespace GameClient.Inventory.Controllers
         /// <param name="currentState">Current state.</param>
         private void PlayReloadingAnimation(State currentState)
         {
-            var timeLeft = (currentState.reloading.endTime - GameMatch.instance.gamestate.Time) * (1f / 30f);
+            var timeLeft = (currentState.reloading.endTime - GameMatch.instance.gamestate.Time) * (1f / Ticks.PerSecond);
             switch (currentState.reloading.state)
             {
                 case Reloading.State.PartialReload:

@@ -113,7 +113,7 @@ namespace GameClient.UI.HUD
                 }
                 else if (deathmatchTime <= 300)
                 {
-                    int countDown = deathmatchTime / 30;
+                    int countDown = deathmatchTime / Ticks.PerSecond;
                     label.text = string.Format("{0}: {1}", LocalizationManager.instance.GetLocalizedValue("match_finish"), countDown);
                 }
                 return;
@@ -121,7 +121,7 @@ namespace GameClient.UI.HUD
 
             if (deathmatchTime <= 300)
             {
-                int countDown = deathmatchTime / 30;
+                int countDown = deathmatchTime / Ticks.PerSecond;
                 messageType = MessageType.FinalCountDown;
                 label.text = string.Format("{0}: {1}", LocalizationManager.instance.GetLocalizedValue("match_finish"), countDown);
                 state = State.Show;
@@ -216,7 +216,7 @@ namespace GameClient.UI.HUD
             }
 
             messageType = MessageType.Respawn;
-            int seconds = (int)((float)respawnTime / 30f);
+            int seconds = (int)((float)respawnTime / Ticks.PerSecond);
             bool wait = seconds > 0;
             if (wait)
             {

@@ -78,7 +78,7 @@ namespace GameClient.UI.HUD
 			if (matchState.matchMode == MatchMode.INACTIVE)
 			{
 				float deltaTimeInFrames = matchState.matchModeSwitchTime - GameMatch.instance.lastReceivedTime;
-				float deltaTimeInSec = deltaTimeInFrames * (1f / 30);
+				float deltaTimeInSec = deltaTimeInFrames * (1f / Ticks.PerSecond);
 				startMatchText.enabled = true;
 				startMatchText.text = string.Format("{0} {1}",
 					 LocalizationManager.instance.GetLocalizedValue("MatchStartAfter"), (int)deltaTimeInSec + 1);
@@ -103,7 +103,7 @@ namespace GameClient.UI.HUD
 				case MatchMode.RESULTS:
 					matchInfo.text = "";
 					int deltaTimeTicks = matchState.matchModeSwitchTime - GameMatch.instance.lastReceivedTime;
-					int deltaTimeSec = deltaTimeTicks / 30;
+					int deltaTimeSec = deltaTimeTicks / Ticks.PerSecond;
 					int seconds = deltaTimeSec % 60;
 					int minutes = deltaTimeSec / 60;
 					string remainingTimeText = "";

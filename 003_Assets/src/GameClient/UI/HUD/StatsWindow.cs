@@ -187,8 +187,8 @@ namespace GameClient.UI.HUD {
                 }
                 if (matchState.matchMode == Common.Game.MatchMode.ACTIVE) {
                     int time = matchState.matchModeSwitchTime - GameMatch.instance.gamestate.Time;
-                    int ticksForSecond = time / 30;
-                    self.timeLeftLabel.text = string.Format("{0:00}:{1:00}", ticksForSecond / 60, ticksForSecond % 60);
+                    int secondsLeft = time / Common.Game.Ticks.PerSecond;
+                    self.timeLeftLabel.text = string.Format("{0:00}:{1:00}", secondsLeft / 60, secondsLeft % 60);
 
                     string untillTheEndOfMatchText = LocalizationManager.instance.GetLocalizedValue("UntilTheEndOfTheMatch");
                     self.timeLeftStaticLabel.text = untillTheEndOfMatchText;
