@@ -44,11 +44,11 @@ namespace GameClient
 			
 			weight = progress > 1 ? (2-progress) : progress;
 
-			var tmp = transform.rotation;
+			var baseRotation = transform.rotation;
 			
-			var rot = tmp;
-			rot = Quaternion.Lerp(rot, prevRotations * tmp, prevWeight);
-			rot = Quaternion.Lerp(rot, rotation * tmp, weight);
+			var rot = baseRotation;
+			rot = Quaternion.Lerp(rot, prevRotations * baseRotation, prevWeight);
+			rot = Quaternion.Lerp(rot, rotation * baseRotation, weight);
 			
 			transform.rotation = rot;			
 		}

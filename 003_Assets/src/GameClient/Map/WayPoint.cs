@@ -10,20 +10,16 @@ namespace GameClient.Map
 
 		void OnDrawGizmos()
 		{
-			var tmp = new Color(1.0f, 1.0f, 1.0f, 0.4f);
-			var wireColor = new Color(1.0f, 1.0f, 1.0f, 1.0f);
-			tmp = waypointColorWalk;
-			wireColor = waypointColorWalk;
 			var oldGizmoMatrix = Gizmos.matrix;
 			var newGizmosMatrix = Matrix4x4.TRS(transform.position, transform.rotation, new Vector3(1f, 1f, 1f));
 			Gizmos.matrix = newGizmosMatrix;
-			Gizmos.color = tmp;
+			Gizmos.color = waypointColorWalk;
 
 			Gizmos.DrawCube(new Vector3(0f, 1.0f, 0f),
 				new Vector3(1f,
 				2.0f,
 				1f));
-			Gizmos.color = wireColor;
+			Gizmos.color = waypointColorWalk;
 			Gizmos.DrawWireCube(new Vector3(0f, 1.0f, 0f),
 				new Vector3(1f,
 				2.0f,

@@ -209,9 +209,9 @@ namespace GameClient.UI {
                 Destroy(playerGameObject);
             }
             playerGameObjects.Clear();
-            foreach (var neam in playerNickNameObjects)
+            foreach (var nickName in playerNickNameObjects)
             {
-                Destroy(neam.gameObject);
+                Destroy(nickName.gameObject);
             }
             playerNickNameObjects.Clear();
         }

@@ -149,9 +149,9 @@ namespace GameClient.UI.MainMenu
             }
         }
 
-        private void CreateCraftMaterial(CraftMaterial worceMaterial, ulong priceId, int cost)
+        private void CreateCraftMaterial(CraftMaterial worseMaterial, ulong priceId, int cost)
         {
-            var recipe = new MaterialAmount[1] { new MaterialAmount(worceMaterial, 0) };
+            var recipe = new MaterialAmount[1] { new MaterialAmount(worseMaterial, 0) };
 
             craftRecipe = new Recipe(recipe, 0, priceId, 0, cost);
         }

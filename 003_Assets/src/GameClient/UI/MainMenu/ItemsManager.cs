@@ -205,7 +205,7 @@ namespace GameClient.UI.MainMenu
             getLeaseRecipes = itemId => {
                 List<LeaseRecipe> result = new List<LeaseRecipe>();
                 var bundleContentData = LobbyNet.instance.Items.bundleContent.data;
-                int count = (int)LobbyNet.instance.Items.bundleContent.Count;
+                int count = LobbyNet.instance.Items.bundleContent.Count;
                 for (int i = 0; i < count; ++i)
                 {
                     if (bundleContentData[i].item == itemId && bundleContentData[i].leaseDuration != 0)
@@ -261,7 +261,7 @@ namespace GameClient.UI.MainMenu
 
                 var data = LobbyNet.instance.Items.item.data;
                 ulong[] itemsIds = LobbyNet.instance.Items.item.ids;
-                int count = (int)LobbyNet.instance.Items.item.Count;
+                int count = LobbyNet.instance.Items.item.Count;
                 for (int i = 0; i < count; ++i)
                 {
                     var itemName = data[i].name;
@@ -545,7 +545,7 @@ namespace GameClient.UI.MainMenu
         {
             var result = new List<BundleContent>();
             var data = LobbyNet.instance.Items.bundleContent.data;
-            int count = (int)LobbyNet.instance.Items.bundleContent.Count;
+            int count = LobbyNet.instance.Items.bundleContent.Count;
             for (int i = 0; i < count; ++i)
             {
                 if (data[i].item == itemId)
@@ -558,7 +558,7 @@ namespace GameClient.UI.MainMenu
         {
             var result = new List<BundleContent>();
             var data = LobbyNet.instance.Items.bundleContent.data;
-            int count = (int)LobbyNet.instance.Items.bundleContent.Count;
+            int count = LobbyNet.instance.Items.bundleContent.Count;
             for (int i = 0; i < count; ++i)
             {
                 if (data[i].bundle== bundleId)
@@ -664,7 +664,7 @@ namespace GameClient.UI.MainMenu
         {
             var result = new List<BundleRequirement>();
             var data = LobbyNet.instance.Items.bundleRequirement.data;
-            int count = (int)LobbyNet.instance.Items.bundleRequirement.Count;
+            int count = LobbyNet.instance.Items.bundleRequirement.Count;
             for (int i = 0; i < count; ++i)
             {
                 if (bundleId == data[i].bundle)
@@ -729,7 +729,7 @@ namespace GameClient.UI.MainMenu
 
             var leagueDatas = LobbyNet.instance.Items.league.data;
             var leagueIds = LobbyNet.instance.Items.league.ids;
-            var count = (int)LobbyNet.instance.Items.league.Count;
+            var count = LobbyNet.instance.Items.league.Count;
             for (int i = 0; i < count; ++i)
             {
                 if (leagueIds[i] != 0)
