@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Tests.ClientJobs
 {
-    // Issue 5: the main menu's jobs on the started client. The menu scene's views are not written, so each job is run at
+    // The main menu's jobs on the started client. The menu scene's views are not written, so each job is run at
     // the deepest level without them: its model, or the LobbyNet call of its controller and the model refresh that follows.
     public partial class StartedClientTests
     {

@@ -16,7 +16,7 @@ using SceneManager = GameClient.Managers.SceneManager;
 
 namespace Tests.ClientJobs
 {
-    // Issue 8: loading, audio and animation jobs, on one client started to the main menu.
+    // Loading, audio and animation jobs, on one client started to the main menu.
     [Collection("Unity")]
     public class PresentationTests : IClassFixture<StartedClient>
     {

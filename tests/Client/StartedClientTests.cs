@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Tests.ClientJobs
 {
-    // Issue 4: the jobs of the start, on one started client.
+    // The jobs of the start, on one started client.
     [Collection("Unity")]
     public partial class StartedClientTests : IClassFixture<StartedClient>
     {

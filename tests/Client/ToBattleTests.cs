@@ -21,7 +21,7 @@ namespace Tests.ClientJobs
                 LobbyNet.instance.Play("mobile_factory_v1", map => SceneManager.LoadScene(map, SceneManager.SceneType.Game), () => { });
                 Assert.True(client.Run(() => GameObject.Find("__GAME_MATCH__") != null && GameMatch.instance != null, 30));
                 Assert.NotNull(GameObject.Find("__GAME_MATCH__").GetComponent<GameMatchWrapper>());
-                // the equipped weapons and clothes were loaded for the battle (issue 8, job 1)
+                // the equipped weapons and clothes were loaded for the battle
                 Assert.Equal((1f, 1f), (SceneManager.LoadingWeaponsProgress(), SceneManager.LoadingClothesProgress()));
 
                 // the match ends before the client stops (GameMatch.Kill needs the Singleton's Net)
