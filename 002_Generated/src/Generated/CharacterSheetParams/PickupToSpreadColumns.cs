@@ -1,8 +1,6 @@
 using System;
 using ES;
-using System.Runtime.InteropServices;
 
-[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
 public static partial class ILGenerated {
     public static void DoCDiffCharacterSheetParamspickupAmmo(Common.ColumnPatcher cp, ES.Table<Common.CharacterSheetParams> table1, System.Int32 i1, ES.Table<Common.CharacterSheetParams> table2, System.Int32 i2) {
         if (i1 == -1) {
