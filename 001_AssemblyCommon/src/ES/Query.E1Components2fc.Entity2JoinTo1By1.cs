@@ -112,17 +112,17 @@ namespace ES {
                                 this.key = key;
                             }
 
-                            public E3Components2cс<E3C1, E3C2> Components<E3C1, E3C2>(Func<TS3, Table<E3C1>> table1, Func<TS3, Table<E3C2>> table2) where E3C1 : IComponent, new() where E3C2 : IComponent, new() {
-                                return new E3Components2cс<E3C1, E3C2>(this, table1: table1, table2: table2);
+                            public E3Components2cc<E3C1, E3C2> Components<E3C1, E3C2>(Func<TS3, Table<E3C1>> table1, Func<TS3, Table<E3C2>> table2) where E3C1 : IComponent, new() where E3C2 : IComponent, new() {
+                                return new E3Components2cc<E3C1, E3C2>(this, table1: table1, table2: table2);
                             }
 
-                            public class E3Components2cс<E3C1, E3C2> where E3C1 : IComponent, new() where E3C2 : IComponent, new() {
+                            public class E3Components2cc<E3C1, E3C2> where E3C1 : IComponent, new() where E3C2 : IComponent, new() {
                                 public class Prepared {
                                     public delegate void Processor(ulong e1id, ref E1C1 e1c1, ref E1C2 e1c2, ulong e2id, ref E2C1 e2c1, ulong e3id, ref E3C1 e3c1, ref E3C2 e3c2);
 
                                     public QueryExecutor queryExecutor;
 
-                                    public E3Components2cс<E3C1, E3C2> e3c;
+                                    public E3Components2cc<E3C1, E3C2> e3c;
 
                                     private IEnumerator<int>[] e1iter;
                                     private ulong[][] tables1id;
@@ -141,7 +141,7 @@ namespace ES {
                                     private IndexEnumerator<E3C1> e3c1iter;
                                     private IndexEnumerator<E3C2> e3c2iter;
 
-                                    public Prepared(QueryExecutor queryExecutor, E3Components2cс<E3C1, E3C2> e3c) {
+                                    public Prepared(QueryExecutor queryExecutor, E3Components2cc<E3C1, E3C2> e3c) {
                                         this.queryExecutor = queryExecutor;
                                         this.e3c = e3c;
 
@@ -270,7 +270,7 @@ namespace ES {
                                 public Func<TS3, Table<E3C1>> table1;
                                 public Func<TS3, Table<E3C2>> table2;
 
-                                public E3Components2cс(
+                                public E3Components2cc(
                                     E1Components2fc<E1C1, E1C2>.Entity2JoinTo1By1<TS2>.E2Components1c<E2C1>.Entity3JoinTo1By1<TS3> parent,
                                     Func<TS3, Table<E3C1>> table1,
                                     Func<TS3, Table<E3C2>> table2) {
