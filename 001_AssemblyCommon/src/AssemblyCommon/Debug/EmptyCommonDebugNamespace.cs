@@ -1,5 +1,0 @@
-using ES;
-
-namespace Common.Debug
-{
-}
