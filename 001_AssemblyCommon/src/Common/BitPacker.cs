@@ -38,7 +38,7 @@ namespace Common
         private float[] floatBuf = new float[1];
         private uint[] uint32Buf = new uint[1];
 
-        private byte[] tmp;
+        private byte[] stringBuf;
 
         //-------------------------------------------------------------
 
@@ -290,7 +290,7 @@ namespace Common
             }
             else
             {
-                uint MSBMask = (uint)(~(0xFFFFFFFF << size));
+                uint MSBMask = ~(0xFFFFFFFF << size);
 
                 if (~(v | (MSBMask >> 1)) != 0)
                 {
@@ -416,7 +416,7 @@ namespace Common
         {
             floatBuf[0] = val;
             Buffer.BlockCopy(floatBuf, 0, uint32Buf, 0, 4);
-            PackUInt32((uint)uint32Buf[0]);
+            PackUInt32(uint32Buf[0]);
         }
 
         public float UnpackSingle()
@@ -459,13 +459,13 @@ namespace Common
             }
             else if (minCodedExp <= codedExp)//values above, clamp high
             {
-                resultFrac = (uint)(255 >> (8 - exponent)) << (int)(mantissa);
+                resultFrac = (uint)(255 >> (8 - exponent)) << mantissa;
             }
             else//regular floats
             {
                 //this does not keep the float sign, but it keeps the actual magnitude	
                 //   but also keeps exponent zero at normalized form
-                resultFrac = (uint)(((codedExp + ofs) - 127) << (int)(mantissa)) | (uint)(frac >> (int)(23 - mantissa));
+                resultFrac = (((codedExp + ofs) - 127) << mantissa) | (frac >> (23 - mantissa));
             }
 
             if (sign == 1)
@@ -558,9 +558,9 @@ namespace Common
 
         public string UnpackString(int size = DefaultStringBits)
         {
-            if (tmp == null)
+            if (stringBuf == null)
             {
-                tmp = new byte[4096];
+                stringBuf = new byte[4096];
             }
             int len = UnpackByte();
             if (len == 255)
@@ -570,10 +570,10 @@ namespace Common
 
             for (int i = 0; i < len; i++)
             {
-                tmp[i] = UnpackByte();
+                stringBuf[i] = UnpackByte();
             }
 
-            return Encoding.UTF8.GetString(tmp, 0, len);
+            return Encoding.UTF8.GetString(stringBuf, 0, len);
         }
 
         public void PackDateTime(DateTime val, int size = 64)

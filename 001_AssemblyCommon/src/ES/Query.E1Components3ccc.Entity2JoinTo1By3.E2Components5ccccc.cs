@@ -48,7 +48,7 @@ namespace ES
                                 var table1id2 = e2c.table1(ts2);
 
                                 tables2id[0] = table1id2.ids;
-                                e2c1iter.Reset((Table<E2C1>)table1id2);
+                                e2c1iter.Reset(table1id2);
                                 if (!e2c1iter.MoveNext())
                                 {
                                     return;
@@ -56,7 +56,7 @@ namespace ES
                                 var table2id2 = e2c.table2(ts2);
 
                                 tables2id[1] = table2id2.ids;
-                                e2c2iter.Reset((Table<E2C2>)table2id2);
+                                e2c2iter.Reset(table2id2);
                                 if (!e2c2iter.MoveNext())
                                 {
                                     return;
@@ -64,7 +64,7 @@ namespace ES
                                 var table3id2 = e2c.table3(ts2);
 
                                 tables2id[2] = table3id2.ids;
-                                e2c3iter.Reset((Table<E2C3>)table3id2);
+                                e2c3iter.Reset(table3id2);
                                 if (!e2c3iter.MoveNext())
                                 {
                                     return;
@@ -228,7 +228,7 @@ namespace ES
                                 var table1id2 = e2c.table1(ts2);
 
                                 tables2id[0] = table1id2.ids;
-                                e2c1iter.Reset((Table<E2C1>)table1id2);
+                                e2c1iter.Reset(table1id2);
                                 if (!e2c1iter.MoveNext())
                                 {
                                     return;
@@ -236,7 +236,7 @@ namespace ES
                                 var table2id2 = e2c.table2(ts2);
 
                                 tables2id[1] = table2id2.ids;
-                                e2c2iter.Reset((Table<E2C2>)table2id2);
+                                e2c2iter.Reset(table2id2);
                                 if (!e2c2iter.MoveNext())
                                 {
                                     return;
@@ -244,7 +244,7 @@ namespace ES
                                 var table3id2 = e2c.table3(ts2);
 
                                 tables2id[2] = table3id2.ids;
-                                e2c3iter.Reset((Table<E2C3>)table3id2);
+                                e2c3iter.Reset(table3id2);
                                 if (!e2c3iter.MoveNext())
                                 {
                                     return;
@@ -252,7 +252,7 @@ namespace ES
                                 var table4id2 = e2c.table4(ts2);
 
                                 tables2id[3] = table4id2.ids;
-                                e2c4iter.Reset((Table<E2C4>)table4id2);
+                                e2c4iter.Reset(table4id2);
                                 if (!e2c4iter.MoveNext())
                                 {
                                     return;
@@ -422,7 +422,7 @@ namespace ES
                                 var table1id2 = e2c.table1(ts2);
 
                                 tables2id[0] = table1id2.ids;
-                                e2c1iter.Reset((Table<E2C1>)table1id2);
+                                e2c1iter.Reset(table1id2);
                                 if (!e2c1iter.MoveNext())
                                 {
                                     return;
@@ -430,7 +430,7 @@ namespace ES
                                 var table2id2 = e2c.table2(ts2);
 
                                 tables2id[1] = table2id2.ids;
-                                e2c2iter.Reset((Table<E2C2>)table2id2);
+                                e2c2iter.Reset(table2id2);
                                 if (!e2c2iter.MoveNext())
                                 {
                                     return;
@@ -438,7 +438,7 @@ namespace ES
                                 var table3id2 = e2c.table3(ts2);
 
                                 tables2id[2] = table3id2.ids;
-                                e2c3iter.Reset((Table<E2C3>)table3id2);
+                                e2c3iter.Reset(table3id2);
                                 if (!e2c3iter.MoveNext())
                                 {
                                     return;
@@ -446,7 +446,7 @@ namespace ES
                                 var table4id2 = e2c.table4(ts2);
 
                                 tables2id[3] = table4id2.ids;
-                                e2c4iter.Reset((Table<E2C4>)table4id2);
+                                e2c4iter.Reset(table4id2);
                                 if (!e2c4iter.MoveNext())
                                 {
                                     return;
@@ -454,7 +454,7 @@ namespace ES
                                 var table5id2 = e2c.table5(ts2);
 
                                 tables2id[4] = table5id2.ids;
-                                e2c5iter.Reset((Table<E2C5>)table5id2);
+                                e2c5iter.Reset(table5id2);
                                 if (!e2c5iter.MoveNext())
                                 {
                                     return;
@@ -604,7 +604,7 @@ namespace ES
                                 var table1id2 = e2c.table1(ts2);
 
                                 tables2id[0] = table1id2.ids;
-                                e2c1iter.Reset((Table<E2C1>)table1id2);
+                                e2c1iter.Reset(table1id2);
                                 if (!e2c1iter.MoveNext())
                                 {
                                     return;
