@@ -15,7 +15,7 @@ namespace Common.Game.Physics
     public class PhyBepuScene
     {
         // длительность тика матча (30 Гц)
-        const float TimeStep = 1f / 30f;
+        const float TimeStep = 1f / Ticks.PerSecond;
 
         public ILogger logger;
 

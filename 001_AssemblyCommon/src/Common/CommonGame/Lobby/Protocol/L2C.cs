@@ -314,7 +314,7 @@ namespace Common.Lobby.Protocol
 				int n = packer.UnpackSInt32(32);
 
 				// a message holds at most 0xffffff bytes and every entry takes 12 of them
-				if (n > 0xffffff / 12)
+				if (n > Config.MaxLobbyLargeMessageSize / 12)
 				{
 					throw new InvalidOperationException();
 				}
@@ -369,7 +369,7 @@ namespace Common.Lobby.Protocol
 				int n = packer.UnpackSInt32(32);
 
 				// a message holds at most 0xffffff bytes and every entry takes 12 of them
-				if (n > 0xffffff / 12)
+				if (n > Config.MaxLobbyLargeMessageSize / 12)
 				{
 					throw new InvalidOperationException();
 				}

@@ -25,7 +25,7 @@ namespace Common.Lobby.Protocol
 
 		public static void PackHeader(byte messageKind, uint messageSize, byte[] array, int offset)
 		{
-			if (messageSize > 0xffffff)
+			if (messageSize > Config.MaxLobbyLargeMessageSize)
 			{
 				throw new ArgumentOutOfRangeException("messageSize");
 			}
@@ -33,7 +33,7 @@ namespace Common.Lobby.Protocol
 			array[offset + 0] = (byte)(messageSize & 0xff);
 			array[offset + 1] = (byte)((messageSize >> 8) & 0xff);
 			array[offset + 2] = (byte)((messageSize >> 16) & 0xff);
-			array[offset + 3] = (byte)(messageKind);
+			array[offset + 3] = messageKind;
 		}
 
 		public static void UnpackHeader(byte[] array, int offset, out byte messageKind, out uint messageSize)
