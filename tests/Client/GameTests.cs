@@ -448,6 +448,26 @@ namespace Tests.ClientJobs
             }
         }
 
+        // while the explosion's effect is still loading, the explosion is heard once, not at each frame
+        [Fact]
+        public void EffectManagerPlaysAnExplosionOnceWhileItsEffectLoads()
+        {
+            using (var client = BattleClient())
+            {
+                var clip = AudioClipStore.Add("grenade_explosion", ResourceType.General);
+                Assert.True(client.Run(() => clip.IsLoaded, 5));
+                var match = NewMatch(false);
+                var effects = Started<EffectManager>(match);
+
+                server.explosionEffect.Add(40, new ExplosionEffect { position = new BEPUutilities.Vector3(6, 0, 0) });
+                Receive(match);
+                effects.FrameUpdate();
+                effects.FrameUpdate();
+                var group = MixerGroupManager.GetGroup(MixerGroupManager.Group.GrenadeExplosion);
+                Assert.Single(Object.FindObjectsOfType<AudioSourcePoolItem>(), s => s.source.isPlaying && s.source.outputAudioMixerGroup == group);
+            }
+        }
+
         static Vector3[] Explosions()
         {
             return Object.FindObjectsOfType<ParticleSystem>().Select(p => p.transform.position).ToArray();

@@ -222,10 +222,9 @@ namespace GameClient.Managers.Game
                         {
                             explosion = GameObject.Instantiate(explosionPrefab, Geom.ToUnity(explosionEffect.position),
                                                                     Quaternion.identity) as GameObject;
-
-                            handles.explosionEffect.Add(explosionId,
-                                new ExplosionEffectHandle(){ gameObject = explosion });
                         }
+                        handles.explosionEffect.Add(explosionId,
+                            new ExplosionEffectHandle(){ gameObject = explosion });
                         AudioManager.PlayGrenadeExplosion(Geom.ToUnity(explosionEffect.position));
 
                     }
@@ -294,6 +293,7 @@ namespace GameClient.Managers.Game
 
                             if (avatarDescription != null)
                             {
+                                handles.shotEffect.Add(weaponShotEffectId);
                                 // ... then apply fire animation on avatar model and
                                 // shot effect on weapon model attached to the avatar
 
@@ -305,7 +305,6 @@ namespace GameClient.Managers.Game
 
                                 if (weaponDescription != null && weaponDescription.weaponLoader != null)
                                 {
-                                    handles.shotEffect.Add(weaponShotEffectId);
                                     CreateWeaponShotEffect(weaponShotEffectId, weaponDescription.weaponLoader,
                                         gameMatch.localAvatarID == avatarDescription.id);
                                 }
