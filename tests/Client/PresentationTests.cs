@@ -46,6 +46,20 @@ namespace Tests.ClientJobs
             Assert.All(weapons.OfType<FirstPersonWeaponLoader>(), l => Assert.NotNull(l.Animator.runtimeAnimatorController));
             Assert.Subset(clothes.Select(l => l.ItemName).ToHashSet(), GameClient.Storage.Config.DefaultClothes.ToHashSet());
             Assert.All(clothes, l => Assert.NotNull(l.Clothes[0].GetComponent<SkinnedMeshRenderer>()));
+
+            // a model's attachment (AddWithSkinnedMesh) goes with its skinned meshes to the same bone of the new root
+            var model = new GameObject("model");
+            var mesh = new GameObject("mesh", typeof(SkinnedMeshRenderer)).GetComponent<SkinnedMeshRenderer>();
+            mesh.sharedMesh = new Mesh();
+            mesh.transform.SetParent(model.transform);
+            new GameObject("bone").transform.SetParent(model.transform);
+            var attachment = new GameObject("attachment", typeof(SkinnedMeshRenderer), typeof(AddWithSkinnedMesh));
+            attachment.GetComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh();
+            attachment.transform.SetParent(model.transform.Find("bone"));
+            var root = new GameObject("root").transform;
+            new GameObject("bone").transform.SetParent(root);
+            SkinnedMeshTools.AddSkinnedMeshTo(model, root);
+            Assert.NotNull(root.Find("bone/attachment"));
         }
 
         // Job: the menu music. SceneManager.OnSceneLoaded stops the loading theme and plays main_menu_theme from

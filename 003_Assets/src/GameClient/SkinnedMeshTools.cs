@@ -24,7 +24,7 @@ namespace GameClient
             if (hideFromObj)
                 obj.SetActive(false);
 
-            foreach (var o in obj.GetComponentsInChildren<AddWithSkinnedMesh>())
+            foreach (var o in obj.GetComponentsInChildren<AddWithSkinnedMesh>(true))
             {
                 GameObject addObject = o.gameObject;
                 GameObject addInstance = UnityEngine.Object.Instantiate(addObject);
