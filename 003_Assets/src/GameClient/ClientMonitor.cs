@@ -22,7 +22,7 @@ namespace GameClient
 		
 		public void UpdateTime()
 		{
-			time = (int)(UnityEngine.Time.realtimeSinceStartup * 1000000.0);
+			time = (int)(UnityEngine.Time.realtimeSinceStartup * 1000.0);
 		}
 	}
 }
