@@ -49,9 +49,6 @@ namespace Tests.ClientJobs
 
             // a model's attachment (AddWithSkinnedMesh) goes with its skinned meshes to the same bone of the new root
             var model = new GameObject("model");
-            var mesh = new GameObject("mesh", typeof(SkinnedMeshRenderer)).GetComponent<SkinnedMeshRenderer>();
-            mesh.sharedMesh = new Mesh();
-            mesh.transform.SetParent(model.transform);
             new GameObject("bone").transform.SetParent(model.transform);
             var attachment = new GameObject("attachment", typeof(SkinnedMeshRenderer), typeof(AddWithSkinnedMesh));
             attachment.GetComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh();
